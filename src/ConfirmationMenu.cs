@@ -1,0 +1,75 @@
+using UnityEngine;
+using TMPro;
+
+public class ConfirmationMenu : BaseMenu
+{
+	public override void Confirm()
+	{
+		if (ConfirmCallback != new ConfirmationMenu.ResultCallback(Confirm))
+		{
+			ConfirmCallback();
+		}
+		CleanUpMenu(true, false);
+	}
+
+	public virtual void ShowDirectPrompt(string messageTitle, string yesString, string noString, ConfirmationMenu.ResultCallback onNo, ConfirmationMenu.ResultCallback onYes, string _messageBody = null)
+	{
+		CloseDialogs();
+		messageTitleText.text = LanguageManager.Instance.Translate(messageTitle);
+		if (_messageBody != null)
+		{
+			// A null body keeps the previous body text rather than clearing it.
+			messageBodyText.text = _messageBody;
+		}
+		// One entry when noString is null, giving a single-choice prompt.
+		menuStrings = ((noString != null) ? new string[2] : new string[1]);
+		menuStrings[0] = LanguageManager.Instance.Translate(yesString);
+		if (noString != null)
+		{
+			menuStrings[1] = LanguageManager.Instance.Translate(noString);
+		}
+		// A missing callback falls back to Confirm, which Confirm itself detects by delegate
+		// equality and skips, avoiding endless recursion.
+		ConfirmCallback = ((onYes != null) ? onYes : new ConfirmationMenu.ResultCallback(Confirm));
+		CancelCallback = ((onNo != null) ? onNo : new ConfirmationMenu.ResultCallback(Confirm));
+		SetSaveSlotMenu();
+		ConstructMenu();
+		gameObject.SetActive(true);
+		Canvas.ForceUpdateCanvases();
+	}
+
+	public override void HandleChoice()
+	{
+		string str = messageTitleText.text;
+		if (previousMenuButton == 0)
+		{
+			CancelCallback();
+		}
+		else if (previousMenuButton == 1)
+		{
+			ConfirmCallback();
+		}
+		// The title text is used as a marker: if a callback opened a new prompt, the title
+		// changed, so this menu stays open for it.
+		if (str == messageTitleText.text)
+		{
+			CleanUpMenu(true, false);
+		}
+	}
+
+	public ConfirmationMenu()
+	{
+	}
+
+	public delegate void ResultCallback();
+
+	protected ConfirmationMenu.ResultCallback CancelCallback;
+
+	protected ConfirmationMenu.ResultCallback ConfirmCallback;
+
+	[SerializeField]
+	private TextMeshProUGUI messageTitleText;
+
+	[SerializeField]
+	private TextMeshProUGUI messageBodyText;
+}

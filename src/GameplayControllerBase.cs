@@ -1,0 +1,11 @@
+/// <summary>
+/// Takes its client from the lobby controller rather than holding one.
+/// </summary>
+public abstract class GameplayControllerBase : GameplayBase
+{
+    protected override NetworkClient Client => NetworkLobbyController.Instance.GetClient();
+
+    protected GameplayControllerBase()
+    {
+    }
+}

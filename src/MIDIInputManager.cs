@@ -1,0 +1,781 @@
+using Rewired;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using YamlDotNet.Serialization;
+
+public class MIDIInputManager : MonoBehaviour
+{
+	public struct MidiProfile
+	{
+		private string _DeviceName;
+
+		private Dictionary<string, List<NoteMapping>> _MidiMap;
+
+		[YamlMember(Alias = "Mappings", ApplyNamingConventions = false)]
+		public Dictionary<string, List<NoteMapping>> Mappings
+		{
+			get
+			{
+				return _MidiMap;
+			}
+			set
+			{
+				_MidiMap = value;
+			}
+		}
+
+		[YamlMember(Alias = "DeviceName", ApplyNamingConventions = false)]
+		public string DeviceName
+		{
+			get
+			{
+				return _DeviceName;
+			}
+			set
+			{
+				_DeviceName = value;
+			}
+		}
+	}
+
+	public class NoteMapping
+	{
+		private byte _NoteNumber;
+
+		private byte _Velocity;
+
+		private float _OverHitThreshold;
+
+		internal double Time;
+
+		[YamlMember(Alias = "OverHitThreshold", ApplyNamingConventions = false)]
+		public float OverHitThreshold
+		{
+			get
+			{
+				return _OverHitThreshold;
+			}
+			set
+			{
+				_OverHitThreshold = value;
+			}
+		}
+
+		[YamlMember(Alias = "NoteNumber", ApplyNamingConventions = false)]
+		public byte NoteNumber
+		{
+			get
+			{
+				return _NoteNumber;
+			}
+			set
+			{
+				_NoteNumber = value;
+			}
+		}
+
+		[YamlMember(Alias = "Velocity", ApplyNamingConventions = false)]
+		public byte Velocity
+		{
+			get
+			{
+				return _Velocity;
+			}
+			set
+			{
+				_Velocity = value;
+			}
+		}
+
+		/// <summary>
+		/// End of the repeat-suppression window after the last accepted hit. Time starts at 0, so
+		/// the first hit passes once its timestamp exceeds the threshold.
+		/// </summary>
+		internal double WindowEnd
+		{
+			get
+			{
+				return Time + OverHitThreshold;
+			}
+		}
+	}
+
+	public struct NoteHit
+	{
+		public string DeviceName;
+
+		public byte NoteNumber;
+
+		public byte Velocity;
+
+		public double Time;
+	}
+
+	private class ControllerSlot
+	{
+		public CustomController Controller;
+
+		public MidiInputSource Input;
+
+		public PlayerSlot Player;
+
+		public MidiProfile Profile;
+
+		public List<NoteHit> PendingHits;
+
+		public bool IsActive;
+	}
+
+	public static MIDIInputManager Instance;
+
+	private MidiDriver eventsQueue;
+
+	private bool listening;
+
+	private int midiDevices;
+
+	public const string GreenPad = "Green Pad";
+
+	public const string RedPad = "Red Pad";
+
+	public const string YellowPad = "Yellow Pad";
+
+	public const string BluePad = "Blue Pad";
+
+	public const string KickPad = "Kick Pad";
+
+	public const string YellowCymbal = "Yellow Cymbal";
+
+	public const string BlueCymbal = "Blue Cymbal";
+
+	public const string GreenCymbal = "Green Cymbal";
+
+	public const string StartButton = "Start";
+
+	public const string SelectButton = "Select";
+
+	private string MidiProfilesPath;
+
+	private List<ControllerSlot> Managers = new List<ControllerSlot>();
+
+	/// <summary>
+	/// Default pad-to-note table used for new or unreadable profiles. Start and Select map to
+	/// nothing until configured. Each call builds fresh lists because the note mappings carry
+	/// per-hit timing state.
+	/// </summary>
+	private Dictionary<string, List<NoteMapping>> DefaultGemMappings()
+	{
+		Dictionary<string, List<NoteMapping>> dictionary = new Dictionary<string, List<NoteMapping>>();
+		dictionary.Add("Red Pad", new List<NoteMapping>
+		{
+			new NoteMapping
+			{
+				NoteNumber = 38,
+				Velocity = 10
+			}
+		});
+		dictionary.Add("Yellow Pad", new List<NoteMapping>
+		{
+			new NoteMapping
+			{
+				NoteNumber = 48,
+				Velocity = 10
+			}
+		});
+		dictionary.Add("Blue Pad", new List<NoteMapping>
+		{
+			new NoteMapping
+			{
+				NoteNumber = 45,
+				Velocity = 10
+			}
+		});
+		dictionary.Add("Green Pad", new List<NoteMapping>
+		{
+			new NoteMapping
+			{
+				NoteNumber = 41,
+				Velocity = 10
+			}
+		});
+		dictionary.Add("Kick Pad", new List<NoteMapping>
+		{
+			new NoteMapping
+			{
+				NoteNumber = 48,
+				Velocity = 10
+			}
+		});
+		dictionary.Add("Yellow Cymbal", new List<NoteMapping>
+		{
+			new NoteMapping
+			{
+				NoteNumber = 22,
+				Velocity = 10
+			}
+		});
+		dictionary.Add("Blue Cymbal", new List<NoteMapping>
+		{
+			new NoteMapping
+			{
+				NoteNumber = 51,
+				Velocity = 10
+			}
+		});
+		dictionary.Add("Green Cymbal", new List<NoteMapping>
+		{
+			new NoteMapping
+			{
+				NoteNumber = 49,
+				Velocity = 10
+			}
+		});
+		dictionary.Add("Start", new List<NoteMapping>());
+		dictionary.Add("Select", new List<NoteMapping>());
+		return dictionary;
+	}
+
+	/// <summary>
+	/// Only note number, velocity and timestamp are kept; the status byte is ignored, so any
+	/// message type is queued as a hit.
+	/// </summary>
+	public void AddNoteHitFromInput(string DeviceName, double Timestamp, byte Status, byte Data1, byte Data2)
+	{
+		// Every slot whose input reports this device name receives the hit, so it does not depend
+		// on a single match.
+		for (int num = Managers.Count - 1; num >= 0; num--)
+		{
+			ControllerSlot mIDIDevice = Managers[num];
+			if (DeviceName == mIDIDevice.Input.DeviceName)
+			{
+				NoteHit item = new NoteHit
+				{
+					DeviceName = DeviceName,
+					NoteNumber = Data1,
+					Velocity = Data2,
+					Time = Timestamp
+				};
+				mIDIDevice.PendingHits.Add(item);
+			}
+		}
+	}
+
+	private void DevicePurgeProcedure(ControllerSlot Controller)
+	{
+		for (int i = 0; i < Managers.Count; i++)
+		{
+			if (Managers[i] == Controller)
+			{
+				Managers[i].Input.ProcessMessages();
+				break;
+			}
+		}
+	}
+
+	public void SetSlotPolling(PlayerSlot Player, bool State)
+	{
+		for (int i = 0; i < Managers.Count; i++)
+		{
+			if (Managers[i].Player == Player)
+			{
+				Managers[i].IsActive = State;
+			}
+		}
+	}
+
+	public void OnApplicationQuit()
+	{
+		CloseMIDI();
+	}
+
+	public void SetSlotPollingChecked(PlayerSlot Player, bool State)
+	{
+		for (int i = 0; i < Managers.Count; i++)
+		{
+			if (Managers[i].Player == Player)
+			{
+				Managers[i].IsActive = State;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Returns a profile whose DeviceName is always the given identifier. A missing or unreadable
+	/// file is replaced on disk with the default mappings.
+	/// </summary>
+	private MidiProfile LoadMIDIProfile(string Guid)
+	{
+		MidiProfile result = default(MidiProfile);
+		// The load path sanitizes the identifier but the save path below uses it as given, so
+		// names with invalid file characters can be saved and loaded under different paths.
+		string path = Path.Combine(ChartLookup.WorkingDirectory(), "MIDI Profiles", ChartLookup.SanitizeFileName(Guid) + ".yaml");
+		if (File.Exists(path))
+		{
+			IDeserializer deserializer = new DeserializerBuilder().Build();
+			try
+			{
+				result = deserializer.Deserialize<MidiProfile>(File.ReadAllText(path));
+				result.DeviceName = Guid;
+			}
+			catch (Exception ex)
+			{
+				// DeviceName is still unset here, so the logged name is empty.
+				Debug.LogError((object)("Error while reading MIDI Profile for " + result.DeviceName + ": " + ex.Message));
+				result.DeviceName = Guid;
+				result.Mappings = DefaultGemMappings();
+				SaveMIDIProfile(result, Guid);
+			}
+		}
+		else
+		{
+			result.Mappings = DefaultGemMappings();
+			result.DeviceName = Guid;
+			SaveMIDIProfile(result, Guid);
+		}
+		return result;
+	}
+
+	private void SaveMIDIProfile(MidiProfile Profile, string Guid)
+	{
+		string path = Path.Combine(ChartLookup.WorkingDirectory(), "MIDI Profiles", Guid + ".yaml");
+		if (!Directory.Exists(MidiProfilesPath))
+		{
+			Directory.CreateDirectory(MidiProfilesPath);
+		}
+		ISerializer serializer = new SerializerBuilder().DisableAliases().Build();
+		try
+		{
+			File.WriteAllText(path, serializer.Serialize(Profile));
+		}
+		catch (Exception ex)
+		{
+			Debug.LogError((object)ex.Message);
+		}
+	}
+
+	public List<NoteMapping> GetNoteMappings(PlayerSlot Player, string DeviceGuid)
+	{
+		for (int i = 0; i < Managers.Count; i++)
+		{
+			if (Managers[i].Player == Player)
+			{
+				List<NoteMapping> value = new List<NoteMapping>();
+				// The out value replaces the new list; a player with no slot, or a slot without
+				// this pad name, yields null.
+				if (Managers[i].Profile.Mappings.TryGetValue(DeviceGuid, out value))
+				{
+					return value;
+				}
+			}
+		}
+		return null;
+	}
+
+	public void SetNoteMappings(PlayerSlot Player, string DeviceGuid, List<NoteMapping> MappingsToApply)
+	{
+		for (int i = 0; i < Managers.Count; i++)
+		{
+			if (Managers[i].Player == Player)
+			{
+				if (MappingsToApply == null)
+				{
+					MappingsToApply = new List<NoteMapping>();
+				}
+				// A null list is stored as empty so the pad stays present but matches nothing, and
+				// the change is written to disk at once.
+				Managers[i].Profile.Mappings[DeviceGuid] = MappingsToApply;
+				SaveMIDIProfile(Managers[i].Profile, Managers[i].Input.DeviceName);
+			}
+		}
+	}
+
+	private void Awake()
+	{
+		// MIDI input is not used on Android, so the component removes itself before claiming the
+		// singleton.
+		if (Application.platform == RuntimePlatform.Android)
+		{
+			Destroy(this);
+			return;
+		}
+		// The first instance becomes Instance; later ones stay alive but are not referenced
+		// through it.
+		if (Instance == null)
+		{
+			Instance = this;
+			return;
+		}
+		if (Application.isEditor)
+		{
+			Debug.LogWarning("MIDI Input Manager instance already present.");
+		}
+	}
+
+	private void Start()
+	{
+		eventsQueue = new MidiDriver(MidiDriver.Api.Unspecified);
+		MidiProfilesPath = Path.Combine(ChartLookup.WorkingDirectory(), "MIDI Profiles");
+	}
+
+	private void Update()
+	{
+		if (listening)
+		{
+			SyncManagerList();
+		}
+	}
+
+	public string GetDeviceInUsePrefix()
+	{
+		return LanguageManager.Instance.Translate("Device in use by ");
+	}
+
+	public int GetDeviceCount()
+	{
+		return eventsQueue.GetInputDeviceCount();
+	}
+
+	public int GetConnectedDeviceCount()
+	{
+		return eventsQueue.GetInputDeviceCount();
+	}
+
+	public PlayerSlot FindPlayerByDevice(string DeviceName)
+	{
+		for (int i = 0; i < Managers.Count; i++)
+		{
+			ControllerSlot mIDIDevice = Managers[i];
+			if (mIDIDevice.Input.DeviceName == DeviceName)
+			{
+				return mIDIDevice.Player;
+			}
+		}
+		return null;
+	}
+
+	public string GetDeviceDisplayName(PlayerSlot Player, int idx)
+	{
+		string result = LanguageManager.Instance.Translate("Device not available.");
+		string inputDeviceIdentifier = eventsQueue.GetInputDeviceIdentifier(idx);
+		if (inputDeviceIdentifier != "")
+		{
+			// A device owned by another player is shown with that player's name instead of its
+			// identifier.
+			PlayerSlot owner = FindPlayerByDevice(inputDeviceIdentifier);
+			if (owner != null && owner != Player)
+			{
+				return GetDeviceInUsePrefix() + (string)owner.Peer.playerName;
+			}
+			return inputDeviceIdentifier;
+		}
+		return result;
+	}
+
+	public void AssignPlayerDevice(PlayerSlot Player, int idx)
+	{
+		if (Player.Peer.isRemotePlayer)
+		{
+			return;
+		}
+		if (Player.Peer.IsAnyDrumsController)
+		{
+			// Any existing slot for this player is dropped first, so a player holds at most one
+			// kit; an index of -1 just unassigns.
+			RemovePlayerSlot(Player);
+			if (idx == -1)
+			{
+				return;
+			}
+			try
+			{
+				if (idx > GetConnectedDeviceCount() - 1)
+				{
+					Player.Peer.midiComboBox.Reset();
+					return;
+				}
+				string inputDeviceIdentifier = eventsQueue.GetInputDeviceIdentifier(idx);
+				// A device already owned by any slot is refused, keeping one player per kit.
+				if (FindPlayerByDevice(inputDeviceIdentifier) != null)
+				{
+					Player.Peer.midiComboBox.Reset();
+					return;
+				}
+				MidiInputSource midiInputSource = new MidiInputSource(idx)
+				{
+					sendCallback = AddNoteHitFromInput
+				};
+				CustomController customController = ReInput.controllers.CreateCustomController(1);
+				Player.RewiredPlayer.controllers.AddController(customController, false);
+				ControllerSlot item = new ControllerSlot
+				{
+					Input = midiInputSource,
+					Player = Player,
+					Controller = customController,
+					PendingHits = new List<NoteHit>(),
+					IsActive = true,
+					Profile = LoadMIDIProfile(inputDeviceIdentifier)
+				};
+				Managers.Add(item);
+			}
+			catch (Exception ex)
+			{
+				Debug.LogError((object)ex.Message);
+				Player.Peer.midiComboBox.Reset();
+			}
+			// Listening starts with the first slot; it runs even after a failed assignment only if
+			// other slots exist.
+			if (Managers.Count > 0 && !listening)
+			{
+				ReInput.InputSourceUpdateEvent += LegacyBinding;
+				listening = true;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Returns true when the hit's note matches a mapping under the given pad name that is outside
+	/// its repeat window and at least as loud as its velocity floor. A missing pad key yields
+	/// false.
+	/// </summary>
+	private bool QueryOutputProcedure(ControllerSlot Controller, string DeviceGuid, NoteHit QueueEvent)
+	{
+		if (Controller.Profile.DeviceName != QueueEvent.DeviceName)
+		{
+			Debug.LogError((object)"Wrong midi device detected skipping check");
+			return false;
+		}
+		if (!Controller.Profile.Mappings.TryGetValue(DeviceGuid, out var value))
+		{
+			return false;
+		}
+		for (int i = 0; i < value.Count; i++)
+		{
+			NoteMapping mIDINoteMapping = value[i];
+			if (mIDINoteMapping.NoteNumber != QueueEvent.NoteNumber)
+			{
+				continue;
+			}
+			// A hit registers only once the previous match's window (last accepted time +
+			// OverHitThreshold) has passed; an earlier repeat stops the search so later mappings
+			// for the same note are not tried.
+			if (!(mIDINoteMapping.WindowEnd < QueueEvent.Time))
+			{
+				break;
+			}
+			// The window restarts from this hit even when its velocity is too low below, so a soft
+			// hit still blocks a hard one arriving within the threshold.
+			mIDINoteMapping.Time = QueueEvent.Time;
+			// Velocity acts as a minimum: a mapping with Velocity 10 ignores hits of 0 to 9.
+			if (QueueEvent.Velocity < mIDINoteMapping.Velocity)
+			{
+				break;
+			}
+			return true;
+		}
+		return false;
+	}
+
+	private void DestroyDecoder(MidiInputSource Input)
+	{
+		Input.Dispose();
+	}
+
+	public void RemovePlayerSlot(PlayerSlot Player)
+	{
+		for (int i = 0; i < Managers.Count; i++)
+		{
+			ControllerSlot mIDIDevice = Managers[i];
+			if (mIDIDevice.Player == Player)
+			{
+				DestroyDecoder(mIDIDevice.Input);
+				Player.RewiredPlayer.controllers.RemoveController(mIDIDevice.Controller);
+				Managers.Remove(mIDIDevice);
+				break;
+			}
+		}
+		// Unsubscribing once the last slot is gone stops the per-update mapping and the device
+		// rescan in Update.
+		if (Managers.Count == 0 && listening)
+		{
+			ReInput.InputSourceUpdateEvent -= LegacyBinding;
+			listening = false;
+		}
+	}
+
+	private void SyncManagerList()
+	{
+		if (!listening && Managers.Count == 0)
+		{
+			return;
+		}
+		int connectedDeviceCount = GetConnectedDeviceCount();
+		// Device lists are only rescanned when the connected count changes, so swapping one device
+		// for another in a single update goes unnoticed.
+		if (midiDevices == connectedDeviceCount)
+		{
+			return;
+		}
+		List<string> list = new List<string>();
+		for (int i = 0; i < connectedDeviceCount; i++)
+		{
+			list.Add(eventsQueue.GetInputDeviceIdentifier(i));
+		}
+		List<PlayerSlot> list2 = new List<PlayerSlot>();
+		for (int j = 0; j < Managers.Count; j++)
+		{
+			bool flag = false;
+			for (int k = 0; k < list.Count; k++)
+			{
+				if (Managers[j].Input.DeviceName == list[k])
+				{
+					flag = true;
+					// When a kit's index moved, the combo box is updated and the slot rebuilt at
+					// the new index, because the input source is opened by index.
+					if (Managers[j].Player.Peer.midiComboBox.CurrentValue != k)
+					{
+						Managers[j].Player.Peer.midiComboBox.CurrentValue = k;
+						// AssignPlayerDevice removes and may re-add this slot, so Managers can
+						// shrink or reorder during this loop.
+						AssignPlayerDevice(Managers[j].Player, k);
+					}
+					break;
+				}
+			}
+			if (!flag)
+			{
+				Debug.Log((object)(Managers[j].Input.DeviceName + " was disconnected"));
+				list2.Add(Managers[j].Player);
+			}
+		}
+		// Disconnected players are removed after the scan so the Managers loop above does not
+		// remove entries mid-iteration.
+		for (int l = 0; l < list2.Count; l++)
+		{
+			list2[l].Peer.midiComboBox.Reset();
+			RemovePlayerSlot(list2[l]);
+		}
+		midiDevices = connectedDeviceCount;
+	}
+
+	private void ResetStates()
+	{
+		for (int i = 0; i < Managers.Count; i++)
+		{
+			ControllerSlot mIDIDevice = Managers[i];
+			mIDIDevice.Controller.SetAxisValue("Snare", 0f);
+			mIDIDevice.Controller.SetAxisValue("Tom1", 0f);
+			mIDIDevice.Controller.SetAxisValue("Tom2", 0f);
+			mIDIDevice.Controller.SetAxisValue("Tom3", 0f);
+			mIDIDevice.Controller.SetAxisValue("Cymbal1", 0f);
+			mIDIDevice.Controller.SetAxisValue("Cymbal2", 0f);
+			mIDIDevice.Controller.SetAxisValue("Cymbal3", 0f);
+			mIDIDevice.Controller.SetAxisValue("Kick", 0f);
+			mIDIDevice.Controller.SetAxisValue("StartPad", 0f);
+			mIDIDevice.Controller.SetAxisValue("SelectPad", 0f);
+		}
+	}
+
+	private void CloseMIDI()
+	{
+		eventsQueue.Dispose();
+		// Iterates backwards because RemovePlayerSlot removes from Managers.
+		for (int i = Managers.Count - 1; i >= 0; i--)
+		{
+			RemovePlayerSlot(Managers[i].Player);
+		}
+	}
+
+	public NoteHit TakeNewestHit(PlayerSlot Player)
+	{
+		for (int i = 0; i < Managers.Count; i++)
+		{
+			if (Managers[i].Player == Player)
+			{
+				DevicePurgeProcedure(Managers[i]);
+				if (Managers[i].PendingHits.Count > 0)
+				{
+					// Only the most recent hit is returned and all older pending hits are dropped.
+					// With no slot or no hits the result is default, with a null device name and
+					// time 0.
+					NoteHit result = Managers[i].PendingHits[Managers[i].PendingHits.Count - 1];
+					Managers[i].PendingHits.Clear();
+					return result;
+				}
+			}
+		}
+		return default(NoteHit);
+	}
+
+	/// <summary>
+	/// Runs on Rewired's input source update while at least one slot exists; subscription and
+	/// removal are paired with the listening flag.
+	/// </summary>
+	private void LegacyBinding()
+	{
+		// Axes are zeroed every input update so a pad only reads as struck during the update in
+		// which its hit was consumed.
+		ResetStates();
+		for (int i = 0; i < Managers.Count; i++)
+		{
+			ControllerSlot mIDIDevice = Managers[i];
+			if (!mIDIDevice.IsActive)
+			{
+				continue;
+			}
+			DevicePurgeProcedure(mIDIDevice);
+			// One hit may drive several axes when pad names share a note number, as the default
+			// Yellow Pad and Kick Pad both use 48.
+			foreach (NoteHit eventsQueue in mIDIDevice.PendingHits)
+			{
+				// Maps MIDI velocity 0..127 onto 0.5..1.0 so any accepted hit reads at least half
+				// strength; velocity 127 gives 1.0 and velocity 0 gives 0.5.
+				float value = eventsQueue.Velocity / 127f / 2f + 0.5f;
+				if (QueryOutputProcedure(mIDIDevice, "Red Pad", eventsQueue))
+				{
+					mIDIDevice.Controller.SetAxisValue("Snare", value);
+				}
+				if (QueryOutputProcedure(mIDIDevice, "Yellow Pad", eventsQueue))
+				{
+					mIDIDevice.Controller.SetAxisValue("Tom1", value);
+				}
+				if (QueryOutputProcedure(mIDIDevice, "Blue Pad", eventsQueue))
+				{
+					mIDIDevice.Controller.SetAxisValue("Tom2", value);
+				}
+				if (QueryOutputProcedure(mIDIDevice, "Green Pad", eventsQueue))
+				{
+					mIDIDevice.Controller.SetAxisValue("Tom3", value);
+				}
+				if (QueryOutputProcedure(mIDIDevice, "Yellow Cymbal", eventsQueue))
+				{
+					mIDIDevice.Controller.SetAxisValue("Cymbal1", value);
+				}
+				if (QueryOutputProcedure(mIDIDevice, "Blue Cymbal", eventsQueue))
+				{
+					mIDIDevice.Controller.SetAxisValue("Cymbal2", value);
+				}
+				if (QueryOutputProcedure(mIDIDevice, "Green Cymbal", eventsQueue))
+				{
+					mIDIDevice.Controller.SetAxisValue("Cymbal3", value);
+				}
+				if (QueryOutputProcedure(mIDIDevice, "Kick Pad", eventsQueue))
+				{
+					mIDIDevice.Controller.SetAxisValue("Kick", 1f);
+				}
+				if (QueryOutputProcedure(mIDIDevice, "Start", eventsQueue))
+				{
+					mIDIDevice.Controller.SetAxisValue("StartPad", 1f);
+				}
+				if (QueryOutputProcedure(mIDIDevice, "Select", eventsQueue))
+				{
+					mIDIDevice.Controller.SetAxisValue("SelectPad", 1f);
+				}
+			}
+			// Inactive slots skip this clear, so their hits keep accumulating until they are
+			// polled again or taken by TakeNewestHit.
+			mIDIDevice.PendingHits.Clear();
+		}
+	}
+}

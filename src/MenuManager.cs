@@ -1,0 +1,442 @@
+using System;
+using Unity.Services.Analytics;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.SceneManagement;
+
+internal class PlayerSelectionHandler : GameplayControllerBase
+{
+	private PlayerSelectionMenu[] playerSelectionMenus;
+
+	private PlayerReadyState roleData = new PlayerReadyState();
+
+	public PlayerSelectionHandler() { }
+
+	public override void Enter() { }
+
+	public override void Initialize()
+	{
+		// Menus are found once here; menus created later are not updated by these handlers.
+		playerSelectionMenus = UnityEngine.Object.FindObjectsOfType<PlayerSelectionMenu>();
+	}
+
+	protected override void RegisterHandlers()
+	{
+		MessageRouter.RegisterHandler(HandlerId.PlayerReadyState, new MessageHandler(OnPlayerReadyState));
+	}
+
+	public override void Cleanup() { }
+
+	/// <summary>
+	/// Applies a role change only to the menu whose playerID matches; a message for an unknown user
+	/// changes nothing.
+	/// </summary>
+	private void OnPlayerReadyState()
+	{
+		GetIncomingMessage().ReadInto(roleData);
+
+		foreach (PlayerSelectionMenu playerSelection in playerSelectionMenus)
+		{
+			if (playerSelection.playerID == roleData.userID)
+			{
+				playerSelection.UpdateRole(roleData.playerRole);
+			}
+		}
+	}
+
+	public override void ShowPlayerProfile(int playerID)
+	{
+		PlayerProfileMenu.OpenProfileWithRole(playerID, string.Empty);
+	}
+
+	public override void HandlePeerUpdate(PeerInfo peer)
+	{
+		foreach (PlayerSelectionMenu playerSelection in playerSelectionMenus)
+		{
+			if (playerSelection.playerID == peer.playerID)
+			{
+				playerSelection.UpdateLobbyData();
+			}
+		}
+	}
+
+	/// <summary>
+	/// Returns true when the command was consumed so the caller can stop passing it on.
+	/// </summary>
+	public override bool HandleMenuAction(ComponentKind command)
+	{
+		if (command == ComponentKind.Start)
+		{
+			UnityEngine.Object.FindObjectOfType<PlayerSelectionCanvas>().OnStartSetlistClicked();
+
+			return true;
+		}
+
+		if (command == ComponentKind.Action)
+		{
+			UnityEngine.Object.FindObjectOfType<PlayerSelectionCanvas>().LocalReadyStateChange();
+
+			return true;
+		}
+
+		return false;
+	}
+}
+
+public class OnlineMenuHandler : GameplayControllerBase
+{
+	public OnlineMenuHandler() { }
+
+	public override void Initialize() { }
+
+	public override void Enter()
+	{
+		NetworkLobbyController.Instance.Room.Enter();
+	}
+
+	public override void Cleanup()
+	{
+		UnityEngine.Object.FindObjectOfType<OnlineMenu>().Cleanup();
+	}
+
+	public override bool HandleMenuAction(ComponentKind command)
+	{
+		if (command != ComponentKind.Action)
+		{
+			return false;
+		}
+		UnityEngine.Object.FindObjectOfType<OnlineMenu>().PlayClicked();
+		return true;
+	}
+
+	public override void ShowPlayerProfile(int playerID)
+	{
+		PlayerProfileMenu.OpenProfileWithRole(playerID, string.Empty);
+	}
+
+	protected override void RegisterHandlers() { }
+
+	public override void HandlePeerUpdate(PeerInfo peer) { }
+}
+
+public class SongSelectHandler : GameplayControllerBase
+{
+	private void OnSetlistRequest()
+	{
+		// The same SetlistRequest instance is reused for reading and for SetReadyState, so an
+		// incoming message overwrites the local canStartSong value.
+		GetIncomingMessage().ReadInto(setlistRequest);
+		SetlistMenu setlistMenu = UnityEngine.Object.FindObjectOfType<SetlistMenu>();
+		if (setlistRequest.canStartSong)
+		{
+			setlistMenu.SetWaitingForHost(false);
+			return;
+		}
+		setlistMenu.ShowWaitingForHost();
+	}
+
+	private void OnSongRequest()
+	{
+		GetIncomingMessage().ReadInto(songRequest);
+		// Matches on checksum only; if no library entry has the requested checksum the request is
+		// logged and dropped without touching the setlist.
+		SongEntry song1 = SongLibrary.songEntries.Find(SongExists);
+		string text = "";
+		// A playerID at or past the profile count is shown as "Host", so the host's requests need
+		// no profile entry.
+		if (songRequest.playerID < GlobalVariables.Instance.playerProfiles.Count)
+		{
+			// The cast to int follows the bounds check; a negative id would still fail here if
+			// playerID is a signed type.
+			text = GlobalVariables.Instance.playerProfiles[(int)songRequest.playerID].profile.playerName.CurrentValueDisplay;
+		}
+		else
+		{
+			text = "Host";
+		}
+
+		if (song1 == null)
+		{
+			Debug.LogError("Server tried adding a song that doesn't exist!");
+			return;
+		}
+
+		UnityEngine.Object.FindObjectOfType<SetlistMenu>().AddSongToSetlist(song1, songRequest.difficulty, text);
+	}
+
+	public override void Enter()
+	{
+		NetworkLobbyController.Instance.Room.Enter();
+	}
+
+	public override void ShowPlayerProfile(int playerID)
+	{
+		PlayerProfileMenu.OpenProfileWithRole(playerID, string.Empty);
+	}
+
+	public void SetReadyState(bool on)
+	{
+		// Broadcast reliable and ordered so peers see ready toggles in the order they were made.
+		setlistRequest.canStartSong = on;
+		NetworkLobbyController.Instance.BroadcastPacket(setlistRequest, DeliveryMode.ReliableOrdered, 0);
+	}
+
+	public override void Initialize() { }
+
+	public override bool HandleMenuAction(ComponentKind command)
+	{
+		if (command == ComponentKind.Confirm)
+		{
+			UnityEngine.Object.FindObjectOfType<SongSelect>().OnPlayClicked();
+			return true;
+		}
+		if (command == ComponentKind.Back)
+		{
+			UnityEngine.Object.FindObjectOfType<SongSelect>().BackClicked();
+			return true;
+		}
+		return false;
+	}
+
+	public override void Cleanup() { }
+
+	private SetlistRequest setlistRequest = new SetlistRequest();
+
+	private SongRequest songRequest = new SongRequest();
+
+	private SongMessage songMessage = new SongMessage();
+
+	public SongSelectHandler() { }
+
+	public void SendSong(SongEntry updatedSong)
+	{
+		// The song is identified to peers by checksum, which OnSongRequest resolves back through
+		// SongLibrary on the receiving side.
+		songMessage.songChecksum = SongLibrary.GetChecksum(updatedSong);
+		// The difficulty setting is narrowed to ushort for the packet; values above 65535 would
+		// wrap.
+		songMessage.difficulty = (ushort)GameSettings.difficulty.CurrentValue;
+		NetworkLobbyController.Instance.BroadcastPacket(songMessage, DeliveryMode.ReliableOrdered, 0);
+	}
+
+	private bool SongExists(SongEntry se)
+	{
+		return se.checksum.Equals(songRequest.checksum);
+	}
+
+	public override void HandlePeerUpdate(PeerInfo peer) { }
+
+	protected override void RegisterHandlers()
+	{
+		MessageRouter.RegisterHandler(HandlerId.SongRequest, new MessageHandler(OnSongRequest));
+		MessageRouter.RegisterHandler(HandlerId.SetlistRequest, new MessageHandler(OnSetlistRequest));
+	}
+}
+
+internal class EndOfSongHandler : GameplayControllerBase
+{
+	private PlayerStatsBox[] panel;
+
+	private bool notifiedNetGame;
+
+	private PlayerReadyState roleData = new PlayerReadyState();
+
+	public EndOfSongHandler() { }
+
+	public override void Initialize()
+	{
+		notifiedNetGame = false;
+	}
+
+	public override bool HandleMenuAction(ComponentKind command)
+	{
+		if (command == ComponentKind.Confirm)
+		{
+			UnityEngine.Object.FindObjectOfType<EndOfSong>().RestartSong();
+
+			// Clearing transitApproved while setting onSongTransition marks a restart that still
+			// waits for approval.
+			GlobalVariables.Instance.transitApproved = false;
+			GlobalVariables.Instance.onSongTransition = true;
+
+			return true;
+		}
+
+		if (command == ComponentKind.Action)
+		{
+			UnityEngine.Object.FindObjectOfType<EndOfSong>().RestartSong();
+
+			// This path restarts and also empties the setlist, unlike Confirm, which keeps it.
+			SongLibrary.ClearSetlist();
+			// Nulling panel makes the next Enter search the scene again instead of reusing boxes
+			// from this screen.
+			panel = null;
+
+			return true;
+		}
+
+		if (command == ComponentKind.Start)
+		{
+			UnityEngine.Object.FindObjectOfType<EndOfSong>().GoToNextSong();
+
+			panel = null;
+
+			return true;
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// panel must have been filled by Enter; after Action or Start nulls it, a quit, ready-state or
+	/// peer update arriving before the next Enter throws on the null array.
+	/// </summary>
+	public override void NotifyPlayerQuit(int playerID)
+	{
+		foreach (PlayerStatsBox playerStatsBox in panel)
+		{
+			if (playerStatsBox.playerID == playerID)
+			{
+				playerStatsBox.SetState("netQuit");
+			}
+		}
+	}
+
+	protected override void RegisterHandlers()
+	{
+		MessageRouter.RegisterHandler(HandlerId.PlayerReadyState, new MessageHandler(OnPlayerReadyState));
+	}
+
+	/// <summary>
+	/// The first Enter only gathers the stats boxes and returns; SendRoomReady is sent on a later
+	/// Enter, once panel is filled.
+	/// </summary>
+	public override void Enter()
+	{
+		if (panel == null || panel.Length == 0)
+		{
+			panel = UnityEngine.Object.FindObjectsOfType<PlayerStatsBox>();
+			return;
+		}
+		// notifiedNetGame is reset only by Initialize, so the host sends room-ready at most once
+		// per initialization.
+		if (NetworkLobbyController.Instance.IsHosting && !notifiedNetGame)
+		{
+			notifiedNetGame = true;
+			NetworkLobbyController.Instance.SendRoomReady();
+		}
+	}
+
+	private void OnPlayerReadyState()
+	{
+		GetIncomingMessage().ReadInto(roleData);
+
+		foreach (PlayerStatsBox playerStatsBox in panel)
+		{
+			if (playerStatsBox.playerID == roleData.userID)
+			{
+				playerStatsBox.UpdateRole(roleData.playerRole);
+			}
+		}
+	}
+
+	public override void Cleanup() { }
+
+	public override void HandlePeerUpdate(PeerInfo peer)
+	{
+		foreach (PlayerStatsBox playerStatsBox in panel)
+		{
+			if (playerStatsBox.playerID == peer.playerID)
+			{
+				playerStatsBox.SetState("Ready");
+			}
+		}
+	}
+}
+
+public class PlayerInfo : ChartElement
+{
+	private float positionX;
+
+	private float positionY;
+
+	public ChartNote NetInfo;
+
+	private uint timestamp;
+
+	private int index;
+
+	private bool isActive;
+
+	public int Index
+	{
+		get
+		{
+			return index;
+		}
+		set
+		{
+			index = value;
+		}
+	}
+
+	public float PositionX
+	{
+		get
+		{
+			return positionX;
+		}
+		set
+		{
+			positionX = value;
+		}
+	}
+
+	public bool IsActive
+	{
+		get
+		{
+			return isActive;
+		}
+		set
+		{
+			isActive = value;
+		}
+	}
+
+	public uint Timestamp
+	{
+		get
+		{
+			return timestamp;
+		}
+		set
+		{
+			timestamp = value;
+		}
+	}
+
+	public float PositionY
+	{
+		get
+		{
+			return positionY;
+		}
+		set
+		{
+			positionY = value;
+		}
+	}
+
+	/// <summary>
+	/// NetId reads from NetInfo, which must be assigned before this getter is used.
+	/// </summary>
+	public ushort NetId
+	{
+		get
+		{
+			return NetInfo.Buttons;
+		}
+	}
+
+	public PlayerInfo() { }
+}

@@ -1,0 +1,333 @@
+using StrikeCore;
+using UnityEngine;
+
+/// <summary>
+/// Client-side gameplay sync: sends ready, live state and final stats, and applies other players'
+/// packets to their players.
+/// </summary>
+public class NetworkGameplayController : GameplayControllerBase
+{
+    private GameManager gameManager;
+
+    private BasePlayer localPlayer;
+
+    private GameplayUpdatePacket updatePacket = new GameplayUpdatePacket();
+
+    private SongStartPacket songStartPacket = new SongStartPacket();
+
+    private bool songStarted;
+
+    private bool readySent;
+
+    private bool songEndHandled;
+
+    private SongDataPacket songDataPacket = new SongDataPacket();
+
+    private bool suppressUpdates;
+
+    private double nextUpdateTime;
+
+    private SongEndPacket songEndPacket = new SongEndPacket();
+
+    /// <summary>
+    /// UpdateGameplay and ResetState use the literal 2.0 instead of this constant.
+    /// </summary>
+    private const double UpdateInterval = 2.0;
+
+    /// <summary>
+    /// The three send methods differ only in delivery mode; all reuse one packet, so the fields are
+    /// overwritten on each call.
+    /// </summary>
+    public void SendGameplayUpdate(int eventType, bool isActive = false, int value = 0,
+        int secondaryValue = 0, float floatValue = 0f)
+    {
+        updatePacket.EventType = (byte)eventType;
+        updatePacket.IsActive = isActive;
+        updatePacket.Value = value;
+        updatePacket.SecondaryValue = secondaryValue;
+        updatePacket.FloatValue = floatValue;
+        NetworkLobbyController.Instance.SendPacket(
+            (NetChannel)updatePacket,
+            DeliveryMode.ReliableOrdered,
+            0);
+    }
+
+    public void SendLocalUpdate(int eventType, bool isActive = false,
+        int value = 0, int secondaryValue = 0, float floatValue = 0f)
+    {
+        updatePacket.EventType = (byte)eventType;
+        updatePacket.IsActive = isActive;
+        updatePacket.Value = value;
+        updatePacket.SecondaryValue = secondaryValue;
+        updatePacket.FloatValue = floatValue;
+        NetworkLobbyController.Instance.SendPacket(
+            (NetChannel)updatePacket,
+            DeliveryMode.Sequenced,
+            0);
+    }
+
+    /// <summary>
+    /// Ready is signalled by sending the song end packet.
+    /// </summary>
+    public void SendReady()
+    {
+        NetworkLobbyController.Instance.SendPacket(
+            (NetChannel)songEndPacket,
+            DeliveryMode.ReliableOrdered,
+            0);
+    }
+
+    public void SendScoreUpdate(int eventType, bool isActive = false,
+        int value = 0, int secondaryValue = 0, float floatValue = 0f)
+    {
+        updatePacket.EventType = (byte)eventType;
+        updatePacket.IsActive = isActive;
+        updatePacket.Value = value;
+        updatePacket.SecondaryValue = secondaryValue;
+        updatePacket.FloatValue = floatValue;
+        NetworkLobbyController.Instance.SendPacket(
+            (NetChannel)updatePacket,
+            DeliveryMode.ReliableUnordered,
+            0);
+    }
+
+    private void OnSongStart()
+    {
+        GetSessionClient().ReadMessage<SongStartPacket>(songStartPacket);
+        // Player index 5 marks the shared start signal; any other index carries one player's live
+        // state.
+        if (songStartPacket.PlayerIndex == 5)
+        {
+            if (!songStarted)
+            {
+                // Only the first start signal starts the song; repeats are logged and ignored.
+                gameManager.StartResumeCoroutine();
+                songStarted = true;
+                suppressUpdates = false;
+            }
+            else
+            {
+                Debug.LogError((object)"Received too many song start packets!");
+            }
+        }
+        else if (songStarted)
+        {
+            if (songStartPacket.PlayerIndex == NetworkLobbyController.Instance.OwnSlotIndex)
+            {
+                Debug.Log((object)"Received gameplay update for local player!");
+            }
+            else if (IsPlayerIndexInRange(songStartPacket.PlayerIndex))
+            {
+                gameManager.Players[songStartPacket.PlayerIndex].ApplyRemoteState(songStartPacket);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Guards every remote index before it is used to index Players, and also fails when the game
+    /// manager is gone.
+    /// </summary>
+    private bool IsPlayerIndexInRange(int playerIndex)
+    {
+        return (bool)gameManager && gameManager.Players != null && playerIndex >= 0 &&
+               playerIndex < gameManager.Players.Length;
+    }
+
+    private void OnSongData()
+    {
+        GetSessionClient().ReadMessage<SongDataPacket>(songDataPacket);
+        PlayerStatsRegistry.ApplyRemoteStats(songDataPacket);
+    }
+
+    private void OnGameplayUpdate()
+    {
+        GetSessionClient().ReadMessage<GameplayUpdatePacket>(updatePacket);
+        if (!IsPlayerIndexInRange(updatePacket.PlayerIndex))
+        {
+            return;
+        }
+        gameManager.Players[updatePacket.PlayerIndex].Stats.ApplyUpdate(updatePacket);
+    }
+
+    private void OnSongEnd()
+    {
+        GetSessionClient().ReadMessage<SongEndPacket>(songEndPacket);
+        if (!IsPlayerIndexInRange(songEndPacket.PlayerIndex))
+        {
+            return;
+        }
+        gameManager.Players[songEndPacket.PlayerIndex].FinishSong();
+    }
+
+    public override void PauseGame()
+    {
+        global::PauseMenu pauseMenu = Object.FindObjectOfType<global::PauseMenu>();
+        if (pauseMenu)
+        {
+            pauseMenu.ShowHostStrings();
+        }
+    }
+
+    public override void ResetState()
+    {
+        songStarted = false;
+        readySent = false;
+        gameManager = null;
+        localPlayer = null;
+        songEndHandled = false;
+        // Makes the first periodic state send wait until song time reaches 2 seconds.
+        nextUpdateTime = 2.0;
+        GlobalVariables.Instance.SessionFlags.IsPaused = false;
+    }
+
+    protected override void RegisterHandlers()
+    {
+        MessageRouter.Register(HandlerId.SongStart, OnSongStart);
+        MessageRouter.Register(HandlerId.SongData, OnSongData);
+        MessageRouter.Register(HandlerId.GameplayUpdate, OnGameplayUpdate);
+        MessageRouter.Register(HandlerId.SongEnd, OnSongEnd);
+    }
+
+    public override void OnPlayerDisconnected(PeerInfo peer)
+    {
+    }
+
+    public override void HideScoreEntry(int playerIndex)
+    {
+        if (!gameManager)
+        {
+            return;
+        }
+        // No lower bound check here; a negative index would throw.
+        if (gameManager.Players != null && playerIndex < gameManager.Players.Length)
+        {
+            gameManager.Players[playerIndex].gameObject.SetActive(value: false);
+            if (GlobalVariables.Instance.CurrentGameMode == global::StrikeCore.GameMode.Default)
+            {
+                ((Component)gameManager).GetComponent<ScoreManager>().ApplyPlayerPenalty(playerIndex);
+            }
+            else
+            {
+                ((Component)gameManager).GetComponent<ScoreManager_Versus>().RemovePlayer(playerIndex);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Updates are suppressed before acting, because each command tears down or replaces the scene;
+    /// an unhandled kind lets them resume.
+    /// </summary>
+    public override bool TryHandleCommand(ComponentKind kind)
+    {
+        suppressUpdates = true;
+        if (kind == ComponentKind.EndSong)
+        {
+            gameManager = null;
+            localPlayer = null;
+            Object.FindObjectOfType<GameManager>().EndSongAndFade();
+            return true;
+        }
+        if (kind == ComponentKind.RestartSong)
+        {
+            gameManager = null;
+            localPlayer = null;
+            FadeBehaviour.Instance.FadeToScene("Gameplay", 0f);
+            return true;
+        }
+        if (kind == ComponentKind.NextSong)
+        {
+            gameManager = null;
+            localPlayer = null;
+            // Advances the setlist index before reading it; past the last entry this indexes out
+            // of range.
+            GlobalVariables.Instance.CurrentSong = SongLibrary.Setlist[++GlobalVariables.Instance
+                .SetlistIndex];
+            FadeBehaviour.Instance.FadeToScene("Gameplay", 0f);
+            return true;
+        }
+        if (kind == ComponentKind.ExitToMenu)
+        {
+            gameManager = null;
+            localPlayer = null;
+            GlobalVariables.Instance.ReturningToMenu = true;
+            GlobalVariables.Instance.ResetSession(true);
+            GlobalVariables.Instance.IsPlayingSetlist = false;
+            GlobalVariables.Instance.SetlistIndex = 0;
+            SongLibrary.ClearSetlist();
+            BassAudioManager.Instance.ResetPlayback();
+            FadeBehaviour.Instance.FadeToScene("Main Menu", 0f);
+            return true;
+        }
+        suppressUpdates = false;
+        return false;
+    }
+
+    public override void UpdateGameplay()
+    {
+        if (!songStarted)
+        {
+            // Waits for any scene fade to end so it searches for the Game Manager in the new
+            // scene.
+            if (FadeBehaviour.Instance.IsFading)
+            {
+                return;
+            }
+            if (!gameManager)
+            {
+                GameObject gameObject = GameObject.Find("Game Manager");
+                if ((bool)gameObject)
+                {
+                    gameManager = gameObject.GetComponent<GameManager>();
+                }
+            }
+            // Hosts have no local player; a client takes the player at its own slot.
+            if (!localPlayer && !NetworkLobbyController.Instance.IsHosting &&
+                (Object)gameManager != null && gameManager.Players != null &&
+                gameManager.Players.Length != 0)
+            {
+                localPlayer = gameManager.Players[NetworkLobbyController.Instance.OwnSlotIndex];
+            }
+            // Ready is sent once per scene, only when the game manager and, for a client, the
+            // local player are both found.
+            if ((bool)gameManager && ((bool)localPlayer ||
+                                          NetworkLobbyController.Instance.IsHosting) && !readySent)
+            {
+                readySent = true;
+                NetworkLobbyController.Instance.SendRoomReady();
+            }
+        }
+        else if (gameManager.IsSetupDone)
+        {
+            // Runs once after setup is done: hosts send room ready, clients send their own final
+            // stats.
+            if (!songEndHandled)
+            {
+                songEndHandled = true;
+                suppressUpdates = true;
+                if (NetworkLobbyController.Instance.IsHosting)
+                {
+                    NetworkLobbyController.Instance.SendRoomReady();
+                    return;
+                }
+                songDataPacket.PlayerStats =
+                    PlayerStatsRegistry.PlayerStats[NetworkLobbyController.Instance.OwnSlotIndex];
+                NetworkLobbyController.Instance.SendPacket(
+                    (NetChannel)songDataPacket, DeliveryMode.ReliableOrdered,
+                    0);
+            }
+        }
+        else if (!suppressUpdates && !NetworkLobbyController.Instance.IsHosting)
+        {
+            // State is sent when it changes, or at least every 2 seconds of song time; the
+            // Sequenced mode means a later packet supersedes an earlier one.
+            localPlayer.WriteState(songStartPacket);
+            if (gameManager.CurrentTime >= nextUpdateTime || songStartPacket.HasChanged())
+            {
+                nextUpdateTime = gameManager.CurrentTime + 2.0;
+                NetworkLobbyController.Instance.SendPacket(
+                    (NetChannel)songStartPacket, DeliveryMode.Sequenced,
+                    0);
+            }
+        }
+    }
+}

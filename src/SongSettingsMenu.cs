@@ -1,0 +1,181 @@
+using StrikeCore;
+using UnityEngine;
+
+using TMPro;
+using UnityEngine.Serialization;
+
+public class SongSettingsMenu : BaseMenu {
+	[SerializeField] private PauseMenu pauseMenu;
+	[SerializeField] private ConfirmationMenu confirmMenu;
+	protected GameSetting CurrentSetting;
+	[SerializeField] private TextMeshProUGUI pausedText;
+	private int settingValue;
+	private bool update = false;
+
+	protected override void OnEnable() {
+		base.OnEnable();
+		pausedText.text = LanguageManager.Instance.Translate("SONG SETTINGS");
+	}
+
+	protected override void Update() {
+		// Input is skipped while the prompt is open, so back and arrow keys reach only the prompt.
+		if (confirmMenu.isShowing)
+			return;
+		base.Update();
+	}
+
+	private void UpdateValueText() {
+		string outStr = "";
+		switch (selectedOption) {
+			case "End Events":
+				if (settingValue == 1)
+					outStr = "true";
+				else
+					outStr = "false";
+				break;
+			case "Video Start Time":
+			case "Song Offset":
+				outStr = $"{settingValue}ms";
+				break;
+			default:
+				break;
+		}
+
+		// The value text is written into the row at keyIndex.
+		textObjects[keyIndex].text = outStr;
+	}
+
+	public override void OnBackPressed() {
+		// The first back press leaves edit mode without writing settingValue; only ApplySelection
+		// copies it into songOptions.
+		if (selectedOption != null) {
+			selectedOption = null;
+			OnRefreshBackground();
+			return;
+		}
+
+		if (update) {
+			try {
+				GlobalVariables.instance.currentSong.SaveMetadata(true);
+				CloseMenu(true, false);
+				pauseMenu.gameObject.SetActive(true);
+			} catch {
+				pauseMenu.SettingsChanged = false;
+				confirmMenu.ShowDirectPrompt("Error writing metadata", "Okay", null, null, null, null);
+			}
+			// Cleared whether the save worked or failed, so the next back press closes the menu
+			// without trying again.
+			update = false;
+			return;
+		}
+
+		CloseMenu(true, false);
+		pauseMenu.gameObject.SetActive(true);
+	}
+
+	public override void ApplySelection() {
+		GlobalVariables gv = GlobalVariables.instance;
+		// While isEnc is set, nothing can be selected, so no option can be edited.
+		if (gv.currentSong.isEnc)
+			return;
+
+		if (selectedOption == null) {
+			selectedOption = highlightedOption;
+			switch (selectedOption) {
+				case "Video Start Time":
+					settingValue = gv.songOptions.VideoStartTime;
+					break;
+				case "Song Offset":
+					settingValue = gv.songOptions.Delay;
+					break;
+				case "End Events":
+					settingValue = gv.songOptions.EndEvents ? 1 : 0;
+					break;
+				default:
+					break;
+			}
+			UpdateValueText();
+			return;
+		}
+
+		switch (selectedOption) {
+			case "Video Start Time":
+				gv.songOptions.VideoStartTime = settingValue;
+				break;
+			case "Song Offset":
+				gv.songOptions.Delay = settingValue;
+				break;
+			case "End Events":
+				gv.songOptions.EndEvents = settingValue == 1;
+				break;
+			default:
+				break;
+		}
+		selectedOption = null;
+		OnRefreshBackground();
+		// Set after any step since the last save, even one that was not confirmed, so the pause
+		// menu may see a change whose value was discarded.
+		pauseMenu.SettingsChanged = update;
+	}
+
+	public override void MoveLeft() {
+		if (selectedOption == null) {
+			base.MoveLeft();
+			return;
+		}
+
+		switch (selectedOption) {
+			case "End Events":
+				// End Events is held as 0 or 1, and 1 means true.
+				settingValue = Mathf.Clamp(settingValue - 1, 0, 1);
+				break;
+			case "Video Start Time":
+			case "Song Offset":
+				settingValue = Mathf.Clamp(settingValue - 1, -int.MaxValue, int.MaxValue);
+				break;
+			default:
+				break;
+		}
+		update = true;
+		UpdateValueText();
+	}
+
+	public override void MoveRight() {
+		if (selectedOption == null) {
+			base.MoveRight();
+			return;
+		}
+
+		switch (selectedOption) {
+			case "End Events":
+				settingValue = Mathf.Clamp(settingValue + 1, 0, 1);
+				break;
+			case "Video Start Time":
+			case "Song Offset":
+				settingValue = Mathf.Clamp(settingValue + 1, -int.MaxValue, int.MaxValue);
+				break;
+			default:
+				break;
+		}
+		update = true;
+		UpdateValueText();
+	}
+
+	public override void CoarseDecrement() {
+		// Coarse steps move 100 ms, for example 250 to 150. They do nothing for End Events, which
+		// only toggles between 0 and 1.
+		if (selectedOption != null && selectedOption != "End Events") {
+			settingValue = Mathf.Clamp(settingValue - 100, -int.MaxValue, int.MaxValue);
+			update = true;
+			UpdateValueText();
+		}
+	}
+
+	public override void CoarseIncrement() {
+		if (selectedOption != null && selectedOption != "End Events") {
+			settingValue = Mathf.Clamp(settingValue + 100, -int.MaxValue, int.MaxValue);
+			update = true;
+			UpdateValueText();
+		}
+	}
+}

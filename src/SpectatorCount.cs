@@ -1,0 +1,31 @@
+using UnityEngine;
+using TMPro;
+
+public class SpectatorCount : MonoBehaviour
+{
+    private TextMeshProUGUI countText;
+    private int lastCount;
+
+    void Start()
+    {
+        // Offline, or with a slot of 0, the label disables itself and FixedUpdate never runs.
+        if (!CHNetManager.Instance.IsConnected || NetworkLobbyController.Instance.SelectedSlot == 0)
+        {
+            gameObject.SetActive(false);
+            return;
+        }
+
+        countText = GetComponent<TextMeshProUGUI>();
+    }
+
+    void FixedUpdate()
+    {
+        // The text is rewritten only when the count changes.
+        if (NetworkLobbyController.Instance.SelectedSlot == lastCount)
+            return;
+
+        lastCount = NetworkLobbyController.Instance.SelectedSlot;
+        countText.text = lastCount + "";
+    }
+
+}
