@@ -73,9 +73,6 @@ public class BassAudioManager : MonoBehaviour
 		if (!Bass.Init((int)device, 48000, DeviceInitFlags.Latency | (DeviceInitFlags)GetDriverType(((NumericGameSetting<int>)GameSettings.AudioDriver).CurrentValue), IntPtr.Zero, IntPtr.Zero))
 		{
 			Debug.Log(Bass.LastError());
-		}
-		else
-		{
 			InitFailed = true;
 		}
 
@@ -128,8 +125,9 @@ public class BassAudioManager : MonoBehaviour
 	{
 		// With tempo, the mixer must be a decode stream so the tempo stream can pull from it.
 		// FxFreeSource frees the mixer together with the tempo stream. Stems are added to the
-		// inner mixer through GetMixerSource.
-		mixerHandle = tempo != -1
+		// inner mixer through GetMixerSource. useTempo decides, since a tempo of -1 (99 % speed) is
+		// a real tempo.
+		mixerHandle = useTempo
 			? CreateTempoStream(BassMix.CreateMixerStream(48000, 2, StreamFlags.Decode | StreamFlags.Float), tempo)
 			: BassMix.CreateMixerStream(48000, 2, StreamFlags.Float);
 		Bass.ChannelSetAttribute(mixerHandle, ChannelAttribute.MixerThreads, 2f);
@@ -363,7 +361,7 @@ public class BassAudioManager : MonoBehaviour
 			float stemVolume = volume == -1 ? GameSettings.StemVolumes[i].GetFloatPercent : volume / 100f;
 
 			// The same 0.325 floor for encrypted songs as in SetStemVolumeLevel.
-			if (GlobalVariables.Instance.SelectedSong.isEnc && stemVolume < 0.325f)
+			if (GlobalVariables.Instance.CurrentSong.isEnc && stemVolume < 0.325f)
 			{
 				stemVolume = 0.325f;
 			}
@@ -407,6 +405,10 @@ public class BassAudioManager : MonoBehaviour
 			if (streamHandle == 0)
 				continue;
 
+			// An effect already on the stem is removed first, so repeated calls do not stack them.
+			if (fxHandles[index] != 0)
+				RemoveEffect(streamHandle, index);
+
 			fxHandles[index] = Bass.ChannelSetFX(streamHandle, EffectType.PitchShift, 1);
 			int fxHandle = fxHandles[index];
 
@@ -423,7 +425,8 @@ public class BassAudioManager : MonoBehaviour
 			}
 
 			fxInstruments[index] = (int)instrument;
-			BassMix.ChannelSetPosition(streamHandle, GetStemPosition(streamHandle), PositionMode.Bytes);
+			// The stem moves ahead of its own position by the effect's latency, as in SeekTo.
+			BassMix.ChannelSetPosition(streamHandle, Bass.ChannelGetPosition(streamHandle, PositionMode.Bytes) + GetStemPosition(streamHandle), PositionMode.Bytes);
 		}
 	}
 
@@ -792,7 +795,7 @@ public class BassAudioManager : MonoBehaviour
 		float volume = isHit ? stemVolume : missVolume;
 
 		// Encrypted songs never drop below 0.325.
-		if (GlobalVariables.Instance.SelectedSong.isEnc && volume < 0.325f)
+		if (GlobalVariables.Instance.CurrentSong.isEnc && volume < 0.325f)
 		{
 			volume = 0.325f;
 		}
@@ -807,9 +810,9 @@ public class BassAudioManager : MonoBehaviour
 	{
 		UnloadAll();
 
-		if (SongLibrary.Songs != null)
+		if (SongLibrary.AllSongs != null)
 		{
-			foreach (var entry in SongLibrary.Songs)
+			foreach (var entry in SongLibrary.AllSongs)
 			{
 				entry.songEnc?.Dispose();
 				entry.songEnc = null;
@@ -1023,8 +1026,8 @@ public class BassAudioManager : MonoBehaviour
 		else
 		{
 			// A dedicated preview file always goes through the tempo stream.
-			CreateMixer(((NumericGameSetting<int>)GameSettings.SongSpeed).CurrentValue - 100);
 			useTempo = true;
+			CreateMixer(((NumericGameSetting<int>)GameSettings.SongSpeed).CurrentValue - 100);
 
 			stemEntries[0] = MappedEntry.FromFile(previewPath);
 			stemEntries[0].Load();

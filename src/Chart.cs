@@ -84,8 +84,8 @@ public class Chart {
         // A user offset that has already been set is never overwritten. The chart offset in
         // seconds is copied in as milliseconds only when the setting is 0. For example, 0.25
         // becomes 250.
-        if (GlobalVariables.Instance.Settings.offset == 0) {
-            GlobalVariables.Instance.Settings.offset = (int) (offset * 1000f);
+        if (GlobalVariables.Instance.CurrentSongOptions.Delay == 0) {
+            GlobalVariables.Instance.CurrentSongOptions.Delay = (int) (offset * 1000f);
         }
     }
     #endregion
@@ -549,7 +549,7 @@ public class Chart {
             "{0} Exception Encountered in \"{1}\" on line {2}{3}.{4}",
             stage,
             chart.chartName ?? "<unknown>",
-            TextUtils.GetLineNumber(text, index),
+            LineCounter.CountLines(text, index),
             contextText,
             detailsText
         );
@@ -953,7 +953,7 @@ public class Chart {
     public void SetEndTick(uint tick) {
         if (endEventValue == null) {
             endEventValue = new TextMessage("end", tick);
-            endEventValue.chart = this;
+            endEventValue.ParentChart = this;
         }
     }
 
@@ -1075,7 +1075,7 @@ public class Chart {
     public void Add(TimedOperation bpm) {
         // Tempos must be added in tick order. Each one's time in seconds is measured from the last
         // tempo in the list.
-        bpm.chart = this;
+        bpm.ParentChart = this;
 
         var count = BpmEvents.Count;
         float time;
@@ -1107,7 +1107,7 @@ public class Chart {
     }
 
     public void Add(TimeSignatureEvent timeSignature) {
-        timeSignature.chart = this;
+        timeSignature.ParentChart = this;
         // The signature's time in seconds comes from tempos that are already loaded. A tempo added
         // later at an earlier or equal tick would not update it.
         timeSignature.Weight = GetTimeAtTick(timeSignature.tick);
@@ -1122,7 +1122,7 @@ public class Chart {
     }
 
     public void Add(PracticeSection section) {
-        section.chart = this;
+        section.ParentChart = this;
         Sections.Add(section);
     }
     #endregion
@@ -1199,7 +1199,7 @@ public class Chart {
     /// <summary>
     /// This is the 'E' event-type tag, captured as the "eventtype" group.
     /// </summary>
-    private static string EventTypePattern = ChartFormat.NamedGroup('E', "eventtype");
+    private static string EventTypePattern = ChartFormat.BuildGroup('E', "eventtype");
 
     //  E 447207720 =      event "end"
     private static readonly Regex EventRegex =
@@ -1217,9 +1217,9 @@ public class Chart {
 
     //  480 = TS 4
     private static readonly object[] SyncEventTypes = { "TS", BpmTag, AnchorTag };
-    private static readonly string TimeSignatureEventType = ChartFormat.NamedGroup(TimeSignatureTag, "eventtype");
-    private static readonly string BpmEventType = ChartFormat.NamedGroup(BpmTag, "eventtype");
-    private static readonly string AnchorEventType = ChartFormat.NamedGroup(AnchorTag, "eventtype");
+    private static readonly string TimeSignatureEventType = ChartFormat.BuildGroup(TimeSignatureTag, "eventtype");
+    private static readonly string BpmEventType = ChartFormat.BuildGroup(BpmTag, "eventtype");
+    private static readonly string AnchorEventType = ChartFormat.BuildGroup(AnchorTag, "eventtype");
     /// <summary>
     /// The time-signature denominator is a single digit, meaning a power of two. The TS alternative
     /// is listed first, so "TS" is matched as a time signature before any single-letter tag is

@@ -1198,4 +1198,87 @@ public class ColorProfile
         // with the previous theme.
         FillColorArrays();
     }
+
+    /// <summary>
+    /// The lane tables under the names the renderers and animators read them by. Each reads the
+    /// tables FillColorArrays fills, so it follows the last ApplySettings.
+    /// </summary>
+    public Color Fret1Color => GuitarNoteColors[0];
+
+    public Color Fret2Color => GuitarNoteColors[1];
+
+    public Color Fret3Color => GuitarNoteColors[2];
+
+    public Color Fret4Color => GuitarNoteColors[3];
+
+    public Color Fret5Color => GuitarNoteColors[4];
+
+    public Color OpenColor => GuitarNoteColors[5];
+
+    /// <summary>
+    /// Sustain colours by lane, open at 5.
+    /// </summary>
+    public Color[] NotesColor => GuitarSustainColors;
+
+    public Color OpenSustainColor => GuitarSustainColors[5];
+
+    /// <summary>
+    /// Sustains while star power is active, those of a star-power phrase, and those of a phrase
+    /// while star power is active.
+    /// </summary>
+    public Color HighwayColor => GuitarSustainSpActive;
+
+    public Color StarPowerColor => GuitarSustainSpPhrase;
+
+    public Color StarPowerAltColor => GuitarSustainSpPhraseActive;
+
+    /// <summary>
+    /// Guitar striker layers by fret: cover, base, head cover and head light.
+    /// </summary>
+    public Color[] FretColors => GuitarStrikerCoverColors;
+
+    public Color[] FretBaseColors => GuitarStrikerBaseColors;
+
+    public Color[] StateColors => GuitarStrikerHeadCoverColors;
+
+    public Color[] HighlightColors => GuitarStrikerHeadLightColors;
+
+    /// <summary>
+    /// Every guitar striker shows the open head light when all of them flash at once.
+    /// </summary>
+    public Color ActiveColor => GuitarStrikerHeadLightColors[5];
+
+    /// <summary>
+    /// Drum pad layers by pad (red, yellow, blue, green): cover and base.
+    /// </summary>
+    public Color[] BaseColors => DrumStrikerCoverColors;
+
+    public Color[] ShadeColors => DrumStrikerBaseColors;
+
+    /// <summary>
+    /// Every pad shows the kick head light when a kick flashes them all.
+    /// </summary>
+    public Color RestColor => DrumStrikerHeadLightKick;
+
+    /// <summary>
+    /// Drum notes by lane: pads 0 to 3 (red, yellow, blue, green), the kick at 4, and the cymbals
+    /// of pads 0 to 3.
+    /// </summary>
+    public Color Lane0 => DrumNoteTomColors[0];
+
+    public Color Lane1 => DrumNoteTomColors[1];
+
+    public Color Lane2 => DrumNoteTomColors[2];
+
+    public Color Lane3 => DrumNoteTomColors[3];
+
+    public Color Lane4 => DrumNoteKick;
+
+    public Color Lane0Cymbal => DrumNoteCymColors[0];
+
+    public Color Lane1Cymbal => DrumNoteCymColors[1];
+
+    public Color Lane2Cymbal => DrumNoteCymColors[2];
+
+    public Color Lane3Cymbal => DrumNoteCymColors[3];
 }

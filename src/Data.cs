@@ -21,7 +21,7 @@ public class SongOptions
     {
         if (entry.isEnc)
         {
-            ApplyDefaults(entry.songEnc.archiveIndex);
+            ApplyDefaults(entry.songEnc.Index);
             return;
         }
         INIParser ini = new INIParser();
@@ -43,7 +43,7 @@ public class SongOptions
     }
     public void CopyFrom(EncodedSongOptions buffer)
     {
-        this.EighthNoteHopo = buffer.HopoOnEighthNote;
+        this.EighthNoteHopo = buffer.EighthNoteHopo;
         this.MultiplierNote = buffer.MultiplierNote;
         this.HopoFrequency = buffer.HopoFrequency;
         this.Delay = buffer.Delay;

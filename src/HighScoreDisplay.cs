@@ -4,7 +4,7 @@ using UnityEngine;
 public class HighScoreDisplay : MonoBehaviour
 {
 	[SerializeField]
-    private Animator animator;
+    private UnityEngine.Animator animator;
 	
 	[SerializeField]
 	private TextMeshProUGUI displayText;

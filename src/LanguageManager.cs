@@ -112,6 +112,8 @@ public class LanguageManager
         }
     }
 
+    public static LanguageManager Localizer => Instance;
+
     public string GetCurrentLanguage()
     {
         return currentLanguage;

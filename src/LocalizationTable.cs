@@ -65,7 +65,7 @@ public class LocalizationTable
         {
             foreach (string line in lines)
             {
-                string[] parts = line.Split(separator);
+                string[] parts = line.Split(separator, System.StringSplitOptions.None);
                 if (parts != null && parts.Length >= 2)
                 {
                     // A duplicate key makes Add throw. The catch below then stops parsing, so

@@ -19,14 +19,14 @@ public class LocalizeCredits : MonoBehaviour
 
     private void LocalizeText()
     {
-        LocalizationService localization = LocalizationFactory.GetService();
-        if (!localization.LanguageFileNames.TryGetValue(LanguageManager.Instance.CurrentLanguage, out string localizedText))
+        LocalizationService localization = LocalizationFactory.Create();
+        if (!localization.LanguageCodes.TryGetValue(LanguageManager.Instance.CurrentLanguage, out string localizedText))
         {
             // Languages without a mapped file fall back to English.
             localizedText = "en";
         }
-        string path = Path.Combine(Application.persistentDataPath, localizedText + ".yaml");
-        localization.LoadTranslations<TranslationRecord>(path, localizedText, localizedText, NodePath.FromNodes(new PathNode[] { PathNode.Create("CREDITS") }), false);
+        string path = Path.Combine(Application.persistentDataPath, "languages", localizedText + ".yaml");
+        localization.LoadFile<TranslationRecord>(path, localizedText, localizedText, NodePath.FromNodes(new PathNode[] { PathNode.Create("CREDITS") }), false);
         StringBuilder stringBuilder = new StringBuilder();
         using (StringReader stringReader = new StringReader(creditsText.text))
         {

@@ -252,7 +252,7 @@ public class MainMenu : BaseMenu
             gameObject.SetActive(false);
         }
 
-        if (!BassAudioManager.Instance.InitFailed)
+        if (BassAudioManager.Instance.InitFailed)
         {
             confirmMenu.ShowDirectPrompt("bassinitfail", "Quit", null, QuitApplication, QuitApplication, null);
         }
@@ -461,7 +461,7 @@ public class MainMenu : BaseMenu
             StartCoroutine(ScanBeforePlaying());
             return false;
         }
-        if (SongLibrary.allSongEntries.Count == 0)
+        if (SongLibrary.AllSongs.Count == 0)
         {
             confirmMenu.ShowDirectPrompt("No songs were found!", "Scan Songs", "Don't Scan Songs", ScanSongsAndRefresh, null, null);
             return false;
@@ -661,7 +661,7 @@ public class MainMenu : BaseMenu
                     return;
                 }
 
-                if (SongLibrary.allSongEntries.Count == 0)
+                if (SongLibrary.AllSongs.Count == 0)
                 {
                     confirmMenu.ShowDirectPrompt("No songs were found!", "Scan Songs", "Don't Scan Songs", ScanSongsAndRefresh, null, null);
                     return;

@@ -140,7 +140,7 @@ public class SongSelectHandler : GameplayControllerBase
 		GetIncomingMessage().ReadInto(songRequest);
 		// Matches on checksum only; if no library entry has the requested checksum the request is
 		// logged and dropped without touching the setlist.
-		SongEntry song1 = SongLibrary.songEntries.Find(SongExists);
+		SongEntry song1 = SongLibrary.AllSongs.Find(SongExists);
 		string text = "";
 		// A playerID at or past the profile count is shown as "Host", so the host's requests need
 		// no profile entry.

@@ -19,6 +19,7 @@ public struct NodePath : IComparable<NodePath>, IComparable, IEquatable<NodePath
 
     public override int GetHashCode()
     {
+        var nodes = Nodes;
         if (!cachedHashCode.HasValue)
         {
             // Null or zero-length paths all hash to -1, matching Equals, which treats them as
@@ -35,7 +36,7 @@ public struct NodePath : IComparable<NodePath>, IComparable, IEquatable<NodePath
             // hash; Equals still tells them apart.
             return
             (
-                from nd in Nodes
+                from nd in nodes
                 select nd.ToString()
             ).Aggregate
             (

@@ -16,7 +16,7 @@ public class PhraseMarker : ChartElement
     private uint tick;
 
     public uint TickLength;
-    public ushort Flags
+    public ushort Buttons
     {
         get
         {

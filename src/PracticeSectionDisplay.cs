@@ -183,7 +183,7 @@ public class PracticeSectionDisplay : MonoBehaviour
     {
         // The overlay only lives when autoScreenshot is on; otherwise the whole object is removed
         // before any other setup runs.
-        if (GlobalVariables.instance == null || !GlobalVariables.instance.autoScreenshot)
+        if (GlobalVariables.Instance == null || !GlobalVariables.Instance.autoScreenshot)
         {
             Destroy(gameObject);
             return;

@@ -103,9 +103,9 @@ public class SongDetails : MonoBehaviour
 	
 	private void Start()
 	{
-		// The speed percentage is added only when songOffset is not its preset value, so default
+		// The speed percentage is added only when SongSpeed is not its preset value, so default
 		// speed shows the bare title.
-		SongName.text = GlobalVariables.currentSongData.chartSongData.Name.Localized + (((NumericGameSetting<int>)GameSettings.songOffset).IsPresetValue ? "" : " (" + GameSettings.songOffset.GetPercentString + ")");
+		SongName.text = GlobalVariables.currentSongData.chartSongData.Name.Localized + (((NumericGameSetting<int>)GameSettings.SongSpeed).IsPresetValue ? "" : " (" + GameSettings.SongSpeed.GetPercentString + ")");
 		Artist.text = GlobalVariables.currentSongData.chartSongData.Artist.Localized;
 		// Practice runs, or a disabled difficulty display, take the overlayed-logo fade in;
 		// otherwise the panel fades out.

@@ -27,9 +27,9 @@ public class SongPathsManager : MonoBehaviour
             return true;
 
         if (instance.PathsCanvas == null)
-            return false;
+            return true;
 
-        return instance.PathsCanvas.gameObject.activeInHierarchy;
+        return !instance.PathsCanvas.gameObject.activeInHierarchy;
     }
 
 	/// <summary>
@@ -48,17 +48,17 @@ public class SongPathsManager : MonoBehaviour
 
 	private void RefreshPaths()
 	{
-		SongItemTemplate.SetActive(false);
+		SongItemTemplate.SetActive(true);
 		
 		foreach (Transform pathObject in ListContainer)
 		{
 			Destroy(pathObject.gameObject);
 		}
 	
-		for (int i = 1; i < GlobalVariables.instance.OtherCharts.Count; i++)
+		for (int i = 1; i < GlobalVariables.Instance.OtherCharts.Count; i++)
 		{
 			GameObject pathDisplay = Instantiate(SongItemTemplate, ListContainer);
-			pathDisplay.GetComponentInChildren<TextMeshProUGUI>().text = i > 0 ? GlobalVariables.instance.OtherCharts[i] : LanguageManager.Instance.Translate("Allow Clients To Remove Songs") + "playerCount" + GlobalVariables.instance.OtherCharts[i] + "<color=#FFFF04FF>{0}</color> {1}";
+			pathDisplay.GetComponentInChildren<TextMeshProUGUI>().text = i > 0 ? GlobalVariables.Instance.OtherCharts[i] : LanguageManager.Instance.Translate("Allow Clients To Remove Songs") + "playerCount" + GlobalVariables.Instance.OtherCharts[i] + "<color=#FFFF04FF>{0}</color> {1}";
 
 			Button pathDeleteButton = pathDisplay.GetComponentInChildren<Button>();
 
@@ -66,7 +66,7 @@ public class SongPathsManager : MonoBehaviour
 			{
 				if (i > 0)
 				{
-					int delIndex = i - 0;
+					int delIndex = i - 1;
 					pathDeleteButton.onClick.AddListener(() => RemovePath(delIndex));
 				
 				}
@@ -78,7 +78,7 @@ public class SongPathsManager : MonoBehaviour
 			
 		}
 
-		SongItemTemplate.SetActive(true);
+		SongItemTemplate.SetActive(false);
 	}
 
 	/// <summary>
@@ -96,8 +96,8 @@ public class SongPathsManager : MonoBehaviour
 		GameSettings.SongPaths.CurrentValue = paths.ToArray();
 		// Saved paths are refreshed before the cache, and the list is rebuilt last, so each step
 		// reads the updated settings.
-		GlobalVariables.instance.RefreshSavedPaths(true);
-		GlobalVariables.instance.RefreshCache();
+		GlobalVariables.Instance.RefreshSavedPaths(true);
+		GlobalVariables.Instance.RefreshCache();
 		RefreshPathsFalse();
 	}
 
@@ -225,8 +225,8 @@ public class SongPathsManager : MonoBehaviour
 			GameSettings.SongPaths.CurrentValue[0] = path;
 		else
 			GameSettings.SongPaths.AddValue(path);
-		GlobalVariables.instance.RefreshSavedPaths(true);
-		GlobalVariables.instance.RefreshCache();
+		GlobalVariables.Instance.RefreshSavedPaths(true);
+		GlobalVariables.Instance.RefreshCache();
 		RefreshPathsFalse();
 	}
 
@@ -260,10 +260,10 @@ public class SongPathsManager : MonoBehaviour
 			Destroy(pathObject.gameObject);
 		}
 	
-		for (int i = 0; i < GlobalVariables.instance.OtherCharts.Count; i++)
+		for (int i = 0; i < GlobalVariables.Instance.OtherCharts.Count; i++)
 		{
 			GameObject pathDisplay = Instantiate(SongItemTemplate, ListContainer);
-			pathDisplay.GetComponentInChildren<TextMeshProUGUI>().text = i > 0 ? GlobalVariables.instance.OtherCharts[i] : LanguageManager.Instance.Translate("Default") + " (" + GlobalVariables.instance.OtherCharts[i] + ")";
+			pathDisplay.GetComponentInChildren<TextMeshProUGUI>().text = i > 0 ? GlobalVariables.Instance.OtherCharts[i] : LanguageManager.Instance.Translate("Default") + " (" + GlobalVariables.Instance.OtherCharts[i] + ")";
 
 			Button pathDeleteButton = pathDisplay.GetComponentInChildren<Button>();
 

@@ -56,7 +56,7 @@ public class SongSettingsMenu : BaseMenu {
 
 		if (update) {
 			try {
-				GlobalVariables.instance.currentSong.SaveMetadata(true);
+				GlobalVariables.Instance.currentSong.SaveMetadata(true);
 				CloseMenu(true, false);
 				pauseMenu.gameObject.SetActive(true);
 			} catch {
@@ -74,7 +74,7 @@ public class SongSettingsMenu : BaseMenu {
 	}
 
 	public override void ApplySelection() {
-		GlobalVariables gv = GlobalVariables.instance;
+		GlobalVariables gv = GlobalVariables.Instance;
 		// While isEnc is set, nothing can be selected, so no option can be edited.
 		if (gv.currentSong.isEnc)
 			return;

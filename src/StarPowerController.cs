@@ -5,8 +5,8 @@ using UnityEngine;
 /// </summary>
 public class StarPowerController : MonoBehaviour, IColorCombo
 {
-	public Animator MainAnimator;
-	public Animator BackgroundAnimator;
+	public UnityEngine.Animator MainAnimator;
+	public UnityEngine.Animator BackgroundAnimator;
 	public AnimatorColorBehavior[] PrimaryColorizers;
 	public AnimatorColorBehavior[] SecondaryColorizers;
 	public SpriteRenderer MainRenderer;

@@ -131,7 +131,7 @@ public class TrackParser
                 ParseEvent(tick, ref a);
                 break;
             default:
-                Chart.ThrowSyntaxError(chart, a.fullChart, a.position, null);
+                Chart.ThrowTrackLexError(chart, a.fullChart, a.position, null);
                 return;
         }
         SkipWhitespace(ref a);
@@ -159,7 +159,7 @@ public class TrackParser
         uint result = 0;
         foreach (ChartNote2 i in Notes)
         {
-            uint end = i.Tick + i.Length;
+            uint end = i.tick + i.Length;
             if (end > result)
             {
                 result = end;
@@ -237,7 +237,7 @@ public class TrackParser
     {
         if (fullChart[position] != ' ' || fullChart[position + 1] != '=' || fullChart[position + 2] != ' ')
         {
-            Chart.ThrowSyntaxError(chart, fullChart, position, null);
+            Chart.ThrowTrackLexError(chart, fullChart, position, null);
         }
     }
 

@@ -1,0 +1,195 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Turns a parsed track (ChartNote2, ticks) into the notes that players and renderers read
+/// (ChartNote, seconds): lane buttons, play mode, chord links and the flags of the track's
+/// phrases.
+/// </summary>
+public static class ChartNoteBuilder
+{
+    /// <summary>Lane bits of each ChartNote2.NoteKind, in the order of the enum.</summary>
+    private static readonly ushort[] KindButtons =
+    {
+        0, 1, 2, 4, 8, 16, 64, 8, 16, 32, 1, 2, 4, 128, 256, 1, 2, 4, 8, 512, 16, 32, 64
+    };
+
+    /// <summary>
+    /// Guitar notes at one tick with one length become a single note holding every fret; with
+    /// different lengths (a disjoint chord), and on drums, each note stays its own, chained from
+    /// the first by ChildNote, the others marked SLAVE. A single note that is not the fret of the
+    /// note before and comes within the song's HOPO frequency in ticks of it (else half a beat with
+    /// eighth-note HOPOs, else 65/192 of a beat) is a HOPO; a forced flag flips that, a tap flag
+    /// makes it a tap.
+    /// </summary>
+    public static List<ChartNote> Build(Chart chart, SongOptions options, Chart.InstrumentType instrument, Chart.Difficulty2 difficulty)
+    {
+        TrackParser track = chart.GetTrack(instrument, difficulty);
+        bool drums = instrument == Chart.InstrumentType.Drums || instrument == Chart.InstrumentType.ProDrums;
+        uint hopoThreshold = options.HopoFrequency != 0 ? (uint)options.HopoFrequency
+            : (uint)(chart.resolutionRaw * (options.EighthNoteHopo ? 0.5f : 65f / 192f));
+        List<ChartNote2> source = track.Notes;
+        var notes = new List<ChartNote>();
+        var endTicks = new List<uint>();
+        ushort previousButtons = 0;
+        uint previousTick = 0;
+        for (int start = 0, end; start < source.Count; start = end + 1)
+        {
+            uint tick = source[start].tick;
+            ushort buttons = 0;
+            bool disjoint = false;
+            ChartNote2.NoteFlags groupFlags = ChartNote2.NoteFlags.NONE;
+            for (end = start; end < source.Count && source[end].tick == tick; end++)
+            {
+                buttons |= KindButtons[(int)source[end].Kind];
+                groupFlags |= source[end].Flags;
+                disjoint |= source[end].Length != source[start].Length;
+            }
+            end--;
+
+            var mode = ChartNote2.PlayMode.Strum;
+            if (!drums)
+            {
+                bool hopo = start > 0 && (buttons & (buttons - 1)) == 0 && buttons != previousButtons
+                            && tick - previousTick <= hopoThreshold;
+                if ((groupFlags & ChartNote2.NoteFlags.FORCED) != 0)
+                {
+                    hopo = !hopo;
+                }
+                mode = (groupFlags & ChartNote2.NoteFlags.TAP) != 0 ? ChartNote2.PlayMode.Tap
+                    : hopo ? ChartNote2.PlayMode.Hopo : ChartNote2.PlayMode.Strum;
+            }
+            previousButtons = buttons;
+            previousTick = tick;
+
+            ChartNote.NoteFlags chord = (buttons & (buttons - 1)) != 0 ? ChartNote.NoteFlags.CHORD : ChartNote.NoteFlags.NONE;
+            if (drums || disjoint)
+            {
+                ChartNote root = null;
+                for (int i = start; i <= end; i++)
+                {
+                    ChartNote note = Add(chart, notes, endTicks, source, i, KindButtons[(int)source[i].Kind], mode,
+                        chord | (disjoint ? ChartNote.NoteFlags.DISJOINT : ChartNote.NoteFlags.NONE) | DrumFlags(source[i]));
+                    if (root == null)
+                    {
+                        root = note;
+                        continue;
+                    }
+                    note.Flags |= ChartNote.NoteFlags.SLAVE;
+                    notes[notes.Count - 2].ChildNote = note;
+                }
+            }
+            else
+            {
+                Add(chart, notes, endTicks, source, start, buttons, mode, chord);
+            }
+        }
+
+        // A sustain that goes on past the start of a later note.
+        for (int i = 0; i < notes.Count && !drums; i++)
+        {
+            int next = i + 1;
+            while (next < notes.Count && notes[next].Tick == notes[i].Tick)
+            {
+                next++;
+            }
+            if (next < notes.Count && endTicks[i] > notes[next].Tick)
+            {
+                notes[i].Flags |= ChartNote.NoteFlags.EXTENDED_SUSTAIN;
+            }
+        }
+
+        foreach (ChartEvent starPower in track.Events)
+        {
+            Mark(notes, starPower.tick, starPower.tick + starPower.Length, ChartNote.NoteFlags.STAR_POWER,
+                ChartNote.NoteFlags.NONE, ChartNote.NoteFlags.STAR_POWER_END);
+        }
+        // A drum fill ends on the note that activates star power.
+        foreach (KeyedMessage fill in track.Sections)
+        {
+            Mark(notes, fill.tick, fill.tick + fill.Key + 1, ChartNote.NoteFlags.NONE,
+                ChartNote.NoteFlags.NONE, ChartNote.NoteFlags.DRUM_ACTIVATION);
+        }
+        // Drum rolls: 65 one lane, 66 two lanes (IsReady).
+        foreach (StatusMessage roll in track.SpecialPhrases)
+        {
+            Mark(notes, roll.tick, roll.tick + roll.Code,
+                roll.IsReady ? ChartNote.NoteFlags.DRUMS_LANE_DOUBLE : ChartNote.NoteFlags.DRUMS_LANE,
+                ChartNote.NoteFlags.NONE, ChartNote.NoteFlags.DRUMS_LANE_END);
+        }
+        uint soloStart = 0;
+        foreach (LabeledMessage text in track.TextEvents)
+        {
+            if (text.Label == "solo")
+            {
+                soloStart = text.tick;
+            }
+            else if (text.Label == "soloend")
+            {
+                Mark(notes, soloStart, text.tick + 1, ChartNote.NoteFlags.NONE,
+                    ChartNote.NoteFlags.SOLO_BEGIN, ChartNote.NoteFlags.SOLO_END);
+            }
+        }
+        return notes;
+    }
+
+    private static ChartNote Add(Chart chart, List<ChartNote> notes, List<uint> endTicks, List<ChartNote2> source,
+        int index, ushort buttons, ChartNote2.PlayMode mode, ChartNote.NoteFlags flags)
+    {
+        uint tick = source[index].tick;
+        uint endTick = tick + source[index].Length;
+        var note = new ChartNote(chart.GetTimeAtTick(tick), chart.GetDurationBetween(tick, endTick),
+            buttons, mode, flags, tick, notes.Count);
+        note.SourceIndex = index;
+        notes.Add(note);
+        endTicks.Add(endTick);
+        return note;
+    }
+
+    private static ChartNote.NoteFlags DrumFlags(ChartNote2 note)
+    {
+        var flags = ChartNote.NoteFlags.NONE;
+        if ((note.Flags & ChartNote2.NoteFlags.TOM) != 0)
+        {
+            // The red pad is the snare.
+            flags |= note.Kind == ChartNote2.NoteKind.TOM_RED ? ChartNote.NoteFlags.DRUMS_SNARE : ChartNote.NoteFlags.DRUMS_TOM;
+        }
+        if ((note.Flags & ChartNote2.NoteFlags.CYMBAL) != 0)
+        {
+            flags |= ChartNote.NoteFlags.DRUMS_CYMBAL;
+        }
+        if ((note.Flags & ChartNote2.NoteFlags.ACCENT) != 0)
+        {
+            flags |= ChartNote.NoteFlags.DRUMS_ACCENT;
+        }
+        if ((note.Flags & ChartNote2.NoteFlags.GHOST) != 0)
+        {
+            flags |= ChartNote.NoteFlags.DRUMS_GHOST;
+        }
+        return flags;
+    }
+
+    /// <summary>
+    /// Gives flag to the notes whose tick is in [start, end), firstFlag to those at the first such
+    /// tick and lastFlag to those at the last.
+    /// </summary>
+    private static void Mark(List<ChartNote> notes, uint start, uint end, ChartNote.NoteFlags flag,
+        ChartNote.NoteFlags firstFlag, ChartNote.NoteFlags lastFlag)
+    {
+        int first = -1;
+        int last = -1;
+        for (int i = 0; i < notes.Count; i++)
+        {
+            if (notes[i].Tick >= start && notes[i].Tick < end)
+            {
+                notes[i].Flags |= flag;
+                first = first == -1 ? i : first;
+                last = i;
+            }
+        }
+        for (int i = first; i != -1 && i <= last; i++)
+        {
+            notes[i].Flags |= notes[i].Tick == notes[first].Tick ? firstFlag : ChartNote.NoteFlags.NONE;
+            notes[i].Flags |= notes[i].Tick == notes[last].Tick ? lastFlag : ChartNote.NoteFlags.NONE;
+        }
+    }
+}

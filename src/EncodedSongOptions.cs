@@ -1,0 +1,19 @@
+/// <summary>
+/// A room's song options as they travel between the players (the network form of SongOptions).
+/// </summary>
+public class EncodedSongOptions
+{
+	public bool EighthNoteHopo;
+
+	public int MultiplierNote;
+
+	public int HopoFrequency;
+
+	public int Delay;
+
+	public int VideoStartTime;
+
+	public double PlaybackSpeed;
+
+	public bool EndEvents;
+}

@@ -1,0 +1,27 @@
+using StandIn;
+using UnityEngine.SceneManagement;
+
+// The game's start on the engine stand-in: names the root components of each scene that the code loads,
+// loads the first scene and runs the frame loop until the game quits or standard input ends.
+public static class GameStart
+{
+	private static void Main()
+	{
+		// The core library logs through the engine's Debug.
+		StrikeCore.Logging.Log.AddProvider(new UnityLogProvider());
+		DefineScenes();
+		SceneManager.LoadScene("Main Menu");
+		Engine.Run();
+	}
+
+	// The scenes the code loads, each with its root objects (what the scene files would hold).
+	public static void DefineScenes()
+	{
+		Engine.DefineScene("Main Menu", typeof(GlobalVariables));
+		// The audio manager keeps itself across scenes once the first scene has made it.
+		Engine.DefineRoot("Main Menu", "Audio Manager", typeof(BassAudioManager));
+		Engine.DefineScene("Credits", typeof(LocalizeCredits));
+		Engine.DefineScene("Pongers");
+		Engine.DefineScene("Gameplay");
+	}
+}

@@ -1,0 +1,28 @@
+namespace StrikeCore
+{
+	/// <summary>
+	/// Base of the game's settings: one key in a registered config file.
+	/// </summary>
+	public abstract class GameSetting : IGameSetting
+	{
+		protected readonly string keyName;
+
+		protected GameSetting(SectionKey section, string keyName)
+		{
+			this.keyName = keyName;
+			Settings.RegisterSetting(section, this);
+		}
+
+		public abstract bool ReadIni(INIParser ini, string section);
+
+		public abstract void WriteIni(INIParser ini, string section);
+
+		public abstract void Reset();
+
+		public abstract void RestoreDefault();
+
+		public abstract bool IsDefault { get; }
+
+		public abstract bool HasChanged { get; }
+	}
+}

@@ -1,0 +1,11 @@
+namespace StrikeCore.Logging
+{
+	public enum LogLevel
+	{
+		Debug,
+		Trace,
+		Info,
+		Warning,
+		Error
+	}
+}

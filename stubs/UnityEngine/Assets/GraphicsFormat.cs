@@ -1,0 +1,9 @@
+// Stands in for the engine's UnityEngine.Experimental.Rendering.GraphicsFormat (texture pixel formats).
+namespace UnityEngine.Experimental.Rendering
+{
+	public enum GraphicsFormat
+	{
+		None = 0,
+		R8G8B8A8_SRGB = 8
+	}
+}

@@ -1,0 +1,12 @@
+// Stands in for the engine's UnityEngine.Experimental.Rendering.TextureCreationFlags.
+using System;
+
+namespace UnityEngine.Experimental.Rendering
+{
+	[Flags]
+	public enum TextureCreationFlags
+	{
+		None = 0,
+		MipChain = 1
+	}
+}

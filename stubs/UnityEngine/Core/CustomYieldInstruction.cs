@@ -1,0 +1,21 @@
+// Stands in for the engine's UnityEngine.CustomYieldInstruction: a coroutine waits while keepWaiting is true.
+using System.Collections;
+
+namespace UnityEngine
+{
+	public abstract class CustomYieldInstruction : IEnumerator
+	{
+		public abstract bool keepWaiting { get; }
+
+		public object Current => null;
+
+		public bool MoveNext()
+		{
+			return keepWaiting;
+		}
+
+		public virtual void Reset()
+		{
+		}
+	}
+}

@@ -1,0 +1,9 @@
+// Stands in for the engine's UnityEngine.LogOption: options of a log message.
+namespace UnityEngine
+{
+	public enum LogOption
+	{
+		None,
+		NoStacktrace
+	}
+}

@@ -1,0 +1,23 @@
+// Stands in for the engine's UnityEngine.ScriptableObject: a data object outside the scene.
+using System;
+using StandIn;
+
+namespace UnityEngine
+{
+	public class ScriptableObject : Object
+	{
+		public static ScriptableObject CreateInstance(Type type)
+		{
+			ScriptableObject instance = (ScriptableObject)Activator.CreateInstance(type, true);
+			instance.name = "";
+			Engine.SendMessage(instance, "Awake");
+			Engine.SendMessage(instance, "OnEnable");
+			return instance;
+		}
+
+		public static T CreateInstance<T>() where T : ScriptableObject
+		{
+			return (T)CreateInstance(typeof(T));
+		}
+	}
+}

@@ -1,0 +1,33 @@
+// Stands in for the engine's UnityEngine.WaitForSecondsRealtime: waits seconds of unscaled time; reusable after Reset.
+namespace UnityEngine
+{
+	public class WaitForSecondsRealtime : CustomYieldInstruction
+	{
+		private float m_WaitUntilTime = -1f;
+
+		public WaitForSecondsRealtime(float time)
+		{
+			waitTime = time;
+		}
+
+		public float waitTime { get; set; }
+
+		public override bool keepWaiting
+		{
+			get
+			{
+				if (m_WaitUntilTime < 0f)
+					m_WaitUntilTime = Time.realtimeSinceStartup + waitTime;
+				bool wait = Time.realtimeSinceStartup < m_WaitUntilTime;
+				if (!wait)
+					Reset();
+				return wait;
+			}
+		}
+
+		public override void Reset()
+		{
+			m_WaitUntilTime = -1f;
+		}
+	}
+}

@@ -1,0 +1,17 @@
+// Stands in for the engine's UnityEngine.WaitUntil: a coroutine waits until the predicate is true.
+using System;
+
+namespace UnityEngine
+{
+	public sealed class WaitUntil : CustomYieldInstruction
+	{
+		private readonly Func<bool> m_Predicate;
+
+		public WaitUntil(Func<bool> predicate)
+		{
+			m_Predicate = predicate;
+		}
+
+		public override bool keepWaiting => !m_Predicate();
+	}
+}

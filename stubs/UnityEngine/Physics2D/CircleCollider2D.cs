@@ -1,0 +1,7 @@
+// Stands in for the engine's UnityEngine.CircleCollider2D.
+namespace UnityEngine
+{
+	public sealed class CircleCollider2D : Collider2D
+	{
+	}
+}

@@ -1,0 +1,10 @@
+// Stands in for the engine's UnityEngine.SpriteMaskInteraction.
+namespace UnityEngine
+{
+	public enum SpriteMaskInteraction
+	{
+		None = 0,
+		VisibleInsideMask = 1,
+		VisibleOutsideMask = 2
+	}
+}

@@ -1,0 +1,8 @@
+// Stands in for the engine's UnityEngine.UI.Image (shows a sprite; sprite and tint are kept).
+namespace UnityEngine.UI
+{
+	public class Image : MaskableGraphic
+	{
+		public Sprite sprite { get; set; }
+	}
+}

@@ -1,0 +1,8 @@
+// Stands in for the engine's UnityEngine.UI.RawImage (shows a texture; texture and tint are kept).
+namespace UnityEngine.UI
+{
+	public class RawImage : MaskableGraphic
+	{
+		public Texture texture { get; set; }
+	}
+}

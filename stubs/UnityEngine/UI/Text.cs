@@ -1,0 +1,31 @@
+// Stands in for the engine's UnityEngine.UI.Text (legacy UI text; each change is shown on the stand-in's screen).
+namespace UnityEngine.UI
+{
+	public class Text : MaskableGraphic
+	{
+		private string m_Text = string.Empty;
+		private TextGenerator m_TextCache;
+
+		public int fontSize { get; set; } = 14;
+
+		public virtual string text
+		{
+			get => m_Text;
+			set
+			{
+				string newText = value ?? string.Empty;
+				if (newText == m_Text) return;
+				m_Text = newText;
+				ScreenText.Show(this, m_Text);
+				SetVerticesDirty();
+			}
+		}
+
+		public TextGenerator cachedTextGenerator => m_TextCache ??= new TextGenerator();
+
+		public TextGenerationSettings GetGenerationSettings(Vector2 extents) =>
+			new TextGenerationSettings { generationExtents = extents, fontSize = fontSize };
+
+		public virtual float preferredWidth => TextGenerator.Width(m_Text, fontSize);
+	}
+}

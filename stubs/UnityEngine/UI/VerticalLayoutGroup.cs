@@ -1,0 +1,7 @@
+// Stands in for the engine's UnityEngine.UI.VerticalLayoutGroup.
+namespace UnityEngine.UI
+{
+	public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
+	{
+	}
+}
