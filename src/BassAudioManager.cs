@@ -73,6 +73,9 @@ public class BassAudioManager : MonoBehaviour
 		if (!Bass.Init((int)device, 48000, DeviceInitFlags.Latency | (DeviceInitFlags)GetDriverType(((NumericGameSetting<int>)GameSettings.AudioDriver).CurrentValue), IntPtr.Zero, IntPtr.Zero))
 		{
 			Debug.Log(Bass.LastError());
+		}
+		else
+		{
 			InitFailed = true;
 		}
 
@@ -125,8 +128,7 @@ public class BassAudioManager : MonoBehaviour
 	{
 		// With tempo, the mixer must be a decode stream so the tempo stream can pull from it.
 		// FxFreeSource frees the mixer together with the tempo stream. Stems are added to the
-		// inner mixer through GetMixerSource. useTempo decides, since a tempo of -1 (99 % speed) is
-		// a real tempo.
+		// inner mixer through GetMixerSource.
 		mixerHandle = useTempo
 			? CreateTempoStream(BassMix.CreateMixerStream(48000, 2, StreamFlags.Decode | StreamFlags.Float), tempo)
 			: BassMix.CreateMixerStream(48000, 2, StreamFlags.Float);

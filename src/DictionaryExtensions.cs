@@ -30,6 +30,6 @@ public static class DictionaryExtensions
 
     private static bool IsNumber(object value)
     {
-        return value is int || value is float || value is double || value is long || value is uint;
+        return value is int || value is float;
     }
 }

@@ -26,7 +26,6 @@ public class MappedEntry : ArchiveEntry
 	private MappedEntry(string path)
 	{
 		filePath = path;
-		size = new FileInfo(path).Length;
 	}
 
 	private MappedEntry(MemoryMappedFile file, long offset, long size, bool leaveOpen)

@@ -18,6 +18,4 @@ public struct SettingKey : IEquatable<SettingKey>
     public override bool Equals(object obj) => obj is SettingKey other && Equals(other);
 
     public override int GetHashCode() => Name == null ? 0 : Name.GetHashCode();
-
-    public override string ToString() => Name;
 }

@@ -45,7 +45,7 @@ public static class SongCache
 				}
 			}
 		}
-		catch (Exception e) when (e is IOException || e is ArgumentException || e is InvalidCastException)
+		catch (Exception e) when (e is IOException || e is ArgumentException || e is FormatException)
 		{
 			Debug.LogWarning("Song cache " + path + " is damaged (" + e.Message + "); every song is scanned again");
 			records.Clear();
@@ -55,27 +55,17 @@ public static class SongCache
 
 	public static void Save(string path, List<SongEntry> songs)
 	{
-		int count = 0;
-		foreach (SongEntry song in new SongEntryEnumerator(songs, true))
-		{
-			if (!song.isEnc && song.chartData.HasCharts)
-			{
-				count++;
-			}
-		}
+		List<SongEntry> records = songs.FindAll(song => !song.isEnc);
 		Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
 		string temporary = path + ".tmp";
 		using (BinaryWriter writer = new BinaryWriter(File.Create(temporary)))
 		{
 			writer.Write(Magic);
 			writer.Write(FormatVersion);
-			writer.Write(count);
-			foreach (SongEntry song in new SongEntryEnumerator(songs, true))
+			writer.Write(records.Count);
+			foreach (SongEntry song in records)
 			{
-				if (!song.isEnc && song.chartData.HasCharts)
-				{
-					WriteRecord(writer, song);
-				}
+				WriteRecord(writer, song);
 			}
 		}
 		File.Move(temporary, path, true);
@@ -95,8 +85,6 @@ public static class SongCache
 		writer.Write(song.year);
 		writer.Write(song.songLength);
 		writer.Write(song.previewStart);
-		writer.Write(song.delay);
-		writer.Write(song.videoStartTime);
 		song.chartData.WriteCharts(writer);
 	}
 
@@ -116,11 +104,9 @@ public static class SongCache
 		song.year = reader.ReadString();
 		song.songLength = reader.ReadInt32();
 		song.previewStart = reader.ReadSingle();
-		song.delay = reader.ReadInt32();
-		song.videoStartTime = reader.ReadInt32();
 		song.chartData.ReadWithRawHash(reader);
 		song.checksum = song.chartData.Hash;
-		song.checksumString = BitConverter.ToString(song.checksum.ToArray()).Replace("-", string.Empty).ToLowerInvariant();
+		song.checksumString = song.checksum.ToString();
 		return song;
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using StrikeCore;
@@ -16,25 +15,6 @@ public class SongEntry
 	public const string IniFileName = "song.ini";
 
 	private const string IniSection = "song";
-
-	/// <summary>
-	/// The song.ini key holding the intensity (0-6) of each instrument's chart.
-	/// </summary>
-	private static readonly Dictionary<Chart.InstrumentType, string> IntensityKeys = new Dictionary<Chart.InstrumentType, string>
-	{
-		{ Chart.InstrumentType.Guitar, "diff_guitar" },
-		{ Chart.InstrumentType.GuitarCoop, "diff_guitar_coop" },
-		{ Chart.InstrumentType.Bass, "diff_bass" },
-		{ Chart.InstrumentType.Rhythm, "diff_rhythm" },
-		{ Chart.InstrumentType.Keys, "diff_keys" },
-		{ Chart.InstrumentType.Drums, "diff_drums" },
-		{ Chart.InstrumentType.ProDrums, "diff_drums_real" },
-		{ Chart.InstrumentType.GHLGuitar, "diff_guitarghl" },
-		{ Chart.InstrumentType.GHLBass, "diff_bassghl" },
-		{ Chart.InstrumentType.GHLRhythm, "diff_rhythm_ghl" },
-		{ Chart.InstrumentType.GHLGuitarCoop, "diff_guitar_coop_ghl" },
-		{ Chart.InstrumentType.Vocals, "diff_vocals" }
-	};
 
 	public string folderPath;
 
@@ -70,13 +50,6 @@ public class SongEntry
 	/// Where the preview starts, in milliseconds; -1 when not set.
 	/// </summary>
 	public float previewStart = -1f;
-
-	/// <summary>
-	/// Audio offset of the song in milliseconds.
-	/// </summary>
-	public int delay;
-
-	public int videoStartTime;
 
 	public SongChartData chartData = new SongChartData();
 
@@ -119,18 +92,16 @@ public class SongEntry
 		entry.Charter = new SongText(chart.charter);
 		entry.Genre = new SongText(chart.genre);
 		entry.year = chart.year;
-		entry.delay = (int)Math.Round(chart.offset * 1000f);
 		if (chart.previewStart > 0f)
 		{
 			entry.previewStart = chart.previewStart * 1000f;
 		}
-		Dictionary<Chart.InstrumentType, int> intensities = new Dictionary<Chart.InstrumentType, int>();
 		if (File.Exists(entry.iniPath))
 		{
-			entry.ReadIni(intensities);
+			entry.ReadIni();
 			entry.iniWriteTime = File.GetLastWriteTimeUtc(entry.iniPath).Ticks;
 		}
-		entry.ReadCharts(chart, intensities);
+		entry.ReadCharts(chart);
 		if (!entry.chartData.HasCharts)
 		{
 			throw new InvalidDataException(ChartFileName + " has no notes");
@@ -174,14 +145,12 @@ public class SongEntry
 	/// </summary>
 	private void SetChecksum(byte[] data)
 	{
-		byte[] hash = new byte[16];
-		Array.Copy(new HashedBlob(data).Hash, hash, hash.Length);
-		checksum.SetData(hash);
+		checksum.SetData(new HashedBlob(data).Hash);
 		chartData.Hash = checksum;
-		checksumString = BitConverter.ToString(hash).Replace("-", string.Empty).ToLowerInvariant();
+		checksumString = checksum.ToString();
 	}
 
-	private void ReadIni(Dictionary<Chart.InstrumentType, int> intensities)
+	private void ReadIni()
 	{
 		INIParser ini = new INIParser();
 		ini.Open(iniPath);
@@ -193,19 +162,15 @@ public class SongEntry
 		year = ini.ReadValue(IniSection, "year", year);
 		songLength = ini.ReadValue(IniSection, "song_length", songLength);
 		previewStart = ini.ReadValue(IniSection, "preview_start_time", (int)previewStart);
-		delay = ini.ReadValue(IniSection, "delay", delay);
-		videoStartTime = ini.ReadValue(IniSection, "video_start_time", videoStartTime);
-		foreach (KeyValuePair<Chart.InstrumentType, string> key in IntensityKeys)
-		{
-			intensities[key.Key] = ini.ReadValue(IniSection, key.Value, -1);
-		}
 		ini.Close();
 	}
 
 	/// <summary>
-	/// One chart per instrument, at the hardest difficulty the chart has notes for.
+	/// One chart per instrument, at the hardest difficulty the chart has notes for, with no score
+	/// yet (the song list shows a chart record's intensity as its best percentage and its solo flag
+	/// as a full combo).
 	/// </summary>
-	private void ReadCharts(Chart chart, Dictionary<Chart.InstrumentType, int> intensities)
+	private void ReadCharts(Chart chart)
 	{
 		foreach (Chart.InstrumentType type in Enum.GetValues(typeof(Chart.InstrumentType)))
 		{
@@ -220,14 +185,7 @@ public class SongEntry
 				{
 					continue;
 				}
-				TrackParser track = chart.GetTrack(type, difficulty);
-				bool hasSolo = track.TextEvents.Exists(e => e.Label == "solo");
-				int intensity;
-				if (!intensities.TryGetValue(type, out intensity) || intensity < 0)
-				{
-					intensity = 0;
-				}
-				chartData.AddOrReplaceChart(new InstrumentChart(instrument, EnumConverter.ToDifficulty(difficulty), (byte)Math.Min(intensity, 255), hasSolo, 0, (Modifier)0, 0, 0));
+				chartData.AddOrReplaceChart(new InstrumentChart(instrument, EnumConverter.ToDifficulty(difficulty), 0, false, 0, (Modifier)0, 0, 0));
 				break;
 			}
 		}
@@ -250,8 +208,8 @@ public class SongEntry
 	/// <summary>
 	/// Writes the song's metadata to its song.ini, keeping the keys it does not know. With
 	/// applySongOptions the options being edited for the current song (GlobalVariables'
-	/// CurrentSongOptions) are taken in first, so they are saved with it. Throws when the file
-	/// cannot be written; a package has no song.ini to write.
+	/// CurrentSongOptions) are written with it. Throws when the file cannot be written; a package
+	/// has no song.ini to write.
 	/// </summary>
 	public void SaveMetadata(bool applySongOptions)
 	{
@@ -264,8 +222,8 @@ public class SongEntry
 		if (applySongOptions)
 		{
 			SongOptions options = GlobalVariables.Instance.CurrentSongOptions;
-			delay = options.Delay;
-			videoStartTime = options.VideoStartTime;
+			ini.WriteValue(IniSection, "delay", options.Delay.ToString(CultureInfo.InvariantCulture));
+			ini.WriteValue(IniSection, "video_start_time", options.VideoStartTime.ToString(CultureInfo.InvariantCulture));
 			ini.WriteValue(IniSection, "end_events", options.EndEvents.ToString());
 			ini.WriteValue(IniSection, "hopo_frequency", options.HopoFrequency.ToString(CultureInfo.InvariantCulture));
 			ini.WriteValue(IniSection, "eighthnote_hopo", options.EighthNoteHopo.ToString());
@@ -279,8 +237,6 @@ public class SongEntry
 		ini.WriteValue(IniSection, "charter", Charter.RawText);
 		ini.WriteValue(IniSection, "song_length", songLength.ToString(CultureInfo.InvariantCulture));
 		ini.WriteValue(IniSection, "preview_start_time", ((int)previewStart).ToString(CultureInfo.InvariantCulture));
-		ini.WriteValue(IniSection, "delay", delay.ToString(CultureInfo.InvariantCulture));
-		ini.WriteValue(IniSection, "video_start_time", videoStartTime.ToString(CultureInfo.InvariantCulture));
 		ini.Close();
 		iniWriteTime = File.GetLastWriteTimeUtc(iniPath).Ticks;
 	}

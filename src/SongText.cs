@@ -37,9 +37,4 @@ public class SongText
 		}
 		return cleanText;
 	}
-
-	public override string ToString()
-	{
-		return RawText;
-	}
 }

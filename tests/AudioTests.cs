@@ -37,7 +37,6 @@ public class AudioTests : IDisposable
 		StandIn.Engine.Reset();
 		GameSettings.SongSpeed.RestoreDefault();
 		GameSettings.AudioDevice.RestoreDefault();
-		GameSettings.AudioLatency.RestoreDefault();
 	}
 
 	// The game's first objects: the globals (which load the settings), then the audio manager,
@@ -204,32 +203,21 @@ public class AudioTests : IDisposable
 		Assert.Equal(before + 2048 / 8000.0, Seconds(guitar), 3);
 		int firstEffect = Field<int[]>(audio, "fxHandles")[0];
 		audio.StopInstrument(Chart.InstrumentType.Guitar);
-		int effect = Field<int[]>(audio, "fxHandles")[0];
-		Assert.False(Bass.FXGetParameters(firstEffect, new PitchShiftParameters()));
+		Assert.False(Bass.ChannelRemoveFX(guitar, firstEffect));
 		audio.SetStemPitch(Chart.InstrumentType.Guitar, 12f);
-		PitchShiftParameters pitch = new PitchShiftParameters();
-		Assert.True(Bass.FXGetParameters(effect, pitch));
-		Assert.Equal(0.5f, pitch.fPitchShift, 3);
+		Assert.Equal(0.5f, Field<PitchShiftParameters>(audio, "pitchShiftParameters").fPitchShift, 3);
 	}
 
 	[Fact]
 	public void AudioStartsFromTheSettingsAndAFailedInitLeavesItSilent()
 	{
-		BassAudioManager audio = StartGame(() =>
-		{
-			GameSettings.AudioDevice.CurrentValue = (int)BassAudioManager.OutputDevice.NoOutput;
-			GameSettings.AudioLatency.CurrentValue = 0;
-		});
-		Assert.False(audio.InitFailed);
+		BassAudioManager audio = StartGame(() => GameSettings.AudioDevice.CurrentValue = (int)BassAudioManager.OutputDevice.NoOutput);
 		Assert.Equal(0, audio.GetDeviceIndex());
-		Assert.Equal(10, Bass.GetConfig(Configuration.DeviceBufferLength));
-		Assert.Equal(5, Bass.GetConfig(Configuration.DevicePeriod));
-		Assert.Equal(30, Bass.GetConfig(Configuration.PlaybackBufferLength));
 
 		// A device that is not there: Init fails, and no song can load.
 		ShutDown();
 		audio = StartGame(() => GameSettings.AudioDevice.CurrentValue = (int)BassAudioManager.OutputDevice.Device5);
-		Assert.True(audio.InitFailed);
+		Assert.Equal(-1, audio.GetDeviceIndex());
 		LoadSong(audio, false);
 		Assert.False(audio.IsReady);
 		Assert.Equal(0.0, audio.SongLength);

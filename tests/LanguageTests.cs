@@ -18,7 +18,6 @@ public class LanguageTests : IDisposable
 		Directory.CreateDirectory(Path.Combine(dataFolder, "languages"));
 		File.WriteAllText(Path.Combine(dataFolder, "languages", "fr.yaml"),
 			"LANGUAGE: Français\nQuickplay: Partie rapide\nnoserversfound: Aucun serveur.\nCREDITS:\n  TITLE: Générique\n  THANKS: Remerciements\n");
-		StandIn.Engine.Reset();
 		new GameObject("GlobalVariables").AddComponent<GlobalVariables>();
 	}
 

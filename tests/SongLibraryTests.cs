@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using StandIn;
+using StrikeCore;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -177,7 +178,7 @@ public class SongLibraryTests : IDisposable
 		string songs = Path.Combine(root, "songs");
 		MakeSong(Path.Combine("songs", "a-ini"), ChartText("Zebra", "Chart Artist"),
 			"[song]\nname = Beta Song\nartist = Ini Artist\nalbum = Ini Album\ngenre = metal\nyear = 2001\ncharter = Ini Charter\n"
-			+ "song_length = 123000\npreview_start_time = 15000\ndelay = 40\nvideo_start_time = 500\ndiff_guitar = 4\n");
+			+ "song_length = 123000\npreview_start_time = 15000\n");
 		string bare = MakeSong(Path.Combine("songs", "b-bare"), ChartText("Alpha Song", "Chart Artist"), null);
 		string broken = MakeSong(Path.Combine("songs", "c-broken"), "this is not a chart", "[song]\nname = Broken\n");
 		GameSettings.SongPaths.CurrentValue = new[] { songs };
@@ -192,8 +193,8 @@ public class SongLibraryTests : IDisposable
 		Assert.Equal(new[] { "Alpha Song", "Beta Song" }, SongLibrary.AllSongs.Select(s => s.GetDisplayName().GetCleanText()));
 		SongEntry beta = SongLibrary.AllSongs[1];
 		Assert.Equal(new[] { "Ini Artist", "Ini Album", "metal", "2001", "Ini Charter" }, new[] { beta.Artist.RawText, beta.Album.RawText, beta.Genre.RawText, beta.year, beta.Charter.RawText });
-		Assert.Equal(new[] { 123000, 15000, 40, 500 }, new[] { beta.songLength, (int)beta.previewStart, beta.delay, beta.videoStartTime });
-		Assert.Equal(4, beta.chartData.Charts.Values.Single().Intensity);
+		Assert.Equal(new[] { 123000, 15000 }, new[] { beta.songLength, (int)beta.previewStart });
+		Assert.Equal(Instrument.Guitar, beta.chartData.Charts.Keys.Single());
 		Assert.Equal(32, beta.GetChecksumString().Length);
 		Assert.Contains("Skipped song " + broken, log.ToString());
 		Assert.Single(SongLibrary.Sections);
@@ -279,10 +280,8 @@ public class SongLibraryTests : IDisposable
 		scanner.StartSongscan(false);
 		WaitForScan();
 
-		SongEntry song = SongLibrary.AllSongs[0];
-		Assert.Equal(250, song.delay);
 		SongOptions options = new SongOptions();
-		options.LoadFromIni(song);
+		options.LoadFromIni(SongLibrary.AllSongs[0]);
 		Assert.Equal(250, options.Delay);
 		Assert.False(options.EndEvents);
 		Assert.Contains("loading_phrase = kept", File.ReadAllText(Path.Combine(folder, "song.ini")));

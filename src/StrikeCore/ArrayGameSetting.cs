@@ -45,8 +45,6 @@ namespace StrikeCore
 			CurrentValue = currentValue.Append(value).ToArray();
 		}
 
-		public override bool IsDefault => currentValue.SequenceEqual(defaultValue);
-
 		public override bool HasChanged => !currentValue.SequenceEqual(savedValue);
 
 		public override void Reset()

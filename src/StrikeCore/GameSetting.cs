@@ -21,8 +21,6 @@ namespace StrikeCore
 
 		public abstract void RestoreDefault();
 
-		public abstract bool IsDefault { get; }
-
 		public abstract bool HasChanged { get; }
 	}
 }

@@ -37,11 +37,9 @@ namespace StrikeCore
 		/// <summary>
 		/// True while the value is the preset (default) one.
 		/// </summary>
-		public bool IsPresetValue => ValueEquals(currentValue, defaultValue);
+		public bool IsPresetValue => EqualityComparer<T>.Default.Equals(currentValue, defaultValue);
 
-		public override bool IsDefault => IsPresetValue;
-
-		public override bool HasChanged => !ValueEquals(savedValue, currentValue);
+		public override bool HasChanged => !EqualityComparer<T>.Default.Equals(savedValue, currentValue);
 
 		public override void Reset()
 		{
@@ -62,7 +60,7 @@ namespace StrikeCore
 				value = defaultValue;
 			}
 			CurrentValue = value;
-			savedValue = Copy(currentValue);
+			savedValue = currentValue;
 			// A missing key is written back with its default, so the file lists every setting.
 			if (!found)
 			{
@@ -74,7 +72,7 @@ namespace StrikeCore
 		public override void WriteIni(INIParser ini, string section)
 		{
 			ini.WriteValue(section, keyName, Format(currentValue));
-			savedValue = Copy(currentValue);
+			savedValue = currentValue;
 		}
 
 		/// <summary>
@@ -83,15 +81,5 @@ namespace StrikeCore
 		protected abstract bool TryParse(string text, out T value);
 
 		protected abstract string Format(T value);
-
-		protected virtual bool ValueEquals(T a, T b)
-		{
-			return EqualityComparer<T>.Default.Equals(a, b);
-		}
-
-		protected virtual T Copy(T value)
-		{
-			return value;
-		}
 	}
 }

@@ -18,8 +18,6 @@ namespace StrikeCore
 
 		void RestoreDefault();
 
-		bool IsDefault { get; }
-
 		/// <summary>
 		/// True while the value differs from the one last read from or written to the file.
 		/// </summary>

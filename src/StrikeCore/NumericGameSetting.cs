@@ -109,7 +109,7 @@ namespace StrikeCore
 
 		private static T FromDouble(double value)
 		{
-			if (typeof(T) == typeof(int) || typeof(T) == typeof(long) || typeof(T) == typeof(short))
+			if (typeof(T) == typeof(int))
 			{
 				value = Math.Round(value);
 			}

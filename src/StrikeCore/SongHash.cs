@@ -1,7 +1,4 @@
 using System;
-using System.Globalization;
-using System.Security.Cryptography;
-using System.Text;
 
 namespace StrikeCore
 {
@@ -29,26 +26,11 @@ namespace StrikeCore
 		}
 
 		/// <summary>
-		/// The older text form: the hash as 32 hex digits. Other text is hashed (MD5) into the 16
-		/// bytes, so equal texts still give equal hashes.
+		/// The older text form: the hash as 32 hex digits.
 		/// </summary>
 		public void SetData(string text)
 		{
-			if (text.Length == Size * 2)
-			{
-				byte[] bytes = new byte[Size];
-				bool isHex = true;
-				for (int i = 0; i < Size && isHex; i++)
-				{
-					isHex = byte.TryParse(text.Substring(i * 2, 2), NumberStyles.AllowHexSpecifier, CultureInfo.InvariantCulture, out bytes[i]);
-				}
-				if (isHex)
-				{
-					SetData(bytes);
-					return;
-				}
-			}
-			SetData(MD5.HashData(Encoding.UTF8.GetBytes(text)));
+			SetData(Convert.FromHexString(text));
 		}
 
 		public byte[] ToArray()
@@ -72,16 +54,6 @@ namespace StrikeCore
 		public override int GetHashCode()
 		{
 			return (low ^ high).GetHashCode();
-		}
-
-		public static bool operator ==(SongHash a, SongHash b)
-		{
-			return a.Equals(b);
-		}
-
-		public static bool operator !=(SongHash a, SongHash b)
-		{
-			return !a.Equals(b);
 		}
 
 		public override string ToString()

@@ -1,4 +1,4 @@
-// Stands in for the BASS audio library's managed wrapper (ManagedBass `Bass`, with its older BASS_* names): no sound reaches a device, but devices, config, streams read from their files, channels that play on the engine's clock, attributes and slides, syncs, effects, samples and plugins keep their real state.
+// Stands in for the BASS audio library's managed wrapper (ManagedBass `Bass`, with its older BASS_* names): no sound reaches a device, but devices, streams read from their files, channels that play on the engine's clock, attributes and slides, syncs, effects, samples and plugins keep their real state.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -7,26 +7,10 @@ using System.Linq;
 public static class Bass
 {
 	/// <summary>The devices the stand-in offers: 0 plays nothing, 1 is the default output.</summary>
-	private static readonly string[] DeviceNames = { "No sound", "Default" };
+	private const int DeviceCount = 2;
 
 	/// <summary>Plugins the stand-in carries built in, by the file name they are loaded under.</summary>
 	private static readonly string[] KnownPlugins = { "bassopus" };
-
-	private static Dictionary<Configuration, int> config = DefaultConfig();
-
-	private static Dictionary<Configuration, int> DefaultConfig() => new Dictionary<Configuration, int>
-	{
-		{ Configuration.PlaybackBufferLength, 500 },
-		{ Configuration.UpdatePeriod, 100 },
-		{ Configuration.GlobalSampleVolume, 10000 },
-		{ Configuration.GlobalStreamVolume, 10000 },
-		{ Configuration.FloatDSP, 0 },
-		{ Configuration.UpdateThreads, 1 },
-		{ Configuration.DeviceBufferLength, 40 },
-		{ Configuration.IncludeDefaultDevice, 0 },
-		{ Configuration.AsyncFileBufferLength, 65536 },
-		{ Configuration.DevicePeriod, 10 },
-	};
 
 	private static readonly Dictionary<int, BassChannel> channels = new Dictionary<int, BassChannel>();
 
@@ -43,10 +27,6 @@ public static class Bass
 	private static bool initialized;
 
 	private static int device = -1;
-
-	private static int initFrequency;
-
-	private static DeviceInitFlags initFlags;
 
 	private static Errors lastError;
 
@@ -72,7 +52,6 @@ public static class Bass
 
 	public static bool GetErrorInfo(int code, ref ErrorInfo info)
 	{
-		info.Code = code;
 		info.Message = Describe((Errors)code);
 		return Succeed();
 	}
@@ -81,7 +60,7 @@ public static class Bass
 	{
 		// -1 is the default device.
 		int index = Device == -1 ? 1 : Device;
-		if (index < 0 || index >= DeviceNames.Length)
+		if (index < 0 || index >= DeviceCount)
 		{
 			return Fail(Errors.Device);
 		}
@@ -95,8 +74,6 @@ public static class Bass
 		}
 		initialized = true;
 		device = index;
-		initFrequency = Frequency;
-		initFlags = Flags;
 		lastClock = UnityEngine.Time.realtimeSinceStartup;
 		EnsureUpdater();
 		return Succeed();
@@ -130,7 +107,7 @@ public static class Bass
 
 	/// <summary>
 	/// The engine's objects have all gone (the game quit, or a test reset the engine): the library
-	/// is as a new process finds it, uninitialised, with no plugins and the default config.
+	/// is as a new process finds it, uninitialised and with no plugins.
 	/// </summary>
 	internal static void EngineEnded(UnityEngine.GameObject hook)
 	{
@@ -144,15 +121,12 @@ public static class Bass
 			Free();
 		}
 		plugins.Clear();
-		config = DefaultConfig();
 	}
 
 	/// <summary>Fills in the device in use; its index is -1 while none is initialised.</summary>
 	public static bool GetDeviceInfo(ref DeviceInfo info)
 	{
 		info.Index = device;
-		info.Name = device >= 0 ? DeviceNames[device] : null;
-		info.IsInitialized = initialized;
 		return initialized ? Succeed() : Fail(Errors.Init);
 	}
 
@@ -161,20 +135,14 @@ public static class Bass
 		return Configure(option, value ? 1 : 0);
 	}
 
+	/// <summary>No sound is made, so a setting only has to be valid.</summary>
 	public static bool Configure(Configuration option, int value)
 	{
 		if ((option == Configuration.GlobalStreamVolume || option == Configuration.GlobalSampleVolume) && (value < 0 || value > 10000))
 		{
 			return Fail(Errors.IllegalParameter);
 		}
-		config[option] = value;
 		return Succeed();
-	}
-
-	public static int GetConfig(Configuration option)
-	{
-		Succeed();
-		return config[option];
 	}
 
 	/// <summary>The output device's buffer, in milliseconds.</summary>
@@ -477,7 +445,7 @@ public static class Bass
 			return Fail(Errors.Handle, default(BASS_CHANNELINFO));
 		}
 		Succeed();
-		return new BASS_CHANNELINFO { Frequency = channel.Frequency, Channels = channel.Chans, Flags = channel.Flags };
+		return new BASS_CHANNELINFO { Frequency = channel.Frequency };
 	}
 
 	// ---- attributes
@@ -528,7 +496,7 @@ public static class Bass
 
 	/// <summary>
 	/// Slides an attribute to a value over the time in milliseconds; a Slide sync fires when it
-	/// is done. A volume slide to -1 fades out and then stops the channel.
+	/// is done.
 	/// </summary>
 	public static bool ChannelSlideAttribute(int Handle, ChannelAttribute Attribute, float Value, int Time, bool Logarithmic = false)
 	{
@@ -542,16 +510,13 @@ public static class Bass
 			return Fail(Errors.IllegalType);
 		}
 		Tick(false);
-		bool stop = Attribute == ChannelAttribute.Volume && Value < 0f;
 		channel.Slides.RemoveAll(slide => slide.Attribute == Attribute);
 		channel.Slides.Add(new BassSlide
 		{
 			Attribute = Attribute,
 			From = channel.GetAttribute(Attribute),
-			To = stop ? 0f : Value,
+			To = Value,
 			Duration = Math.Max(0, Time) / 1000.0,
-			Logarithmic = Logarithmic,
-			StopAtEnd = stop,
 		});
 		EnsureUpdater();
 		return Succeed();
@@ -608,7 +573,7 @@ public static class Bass
 		{
 			return Fail(Errors.IllegalType, 0);
 		}
-		var effect = new BassEffect { Handle = NewHandle(), Channel = channel, Type = Type, Priority = Priority };
+		var effect = new BassEffect { Handle = NewHandle(), Channel = channel };
 		effects[effect.Handle] = effect;
 		channel.Effects.Add(effect.Handle);
 		Succeed();
@@ -628,28 +593,17 @@ public static class Bass
 
 	public static bool FXSetParameters(int Handle, PitchShiftParameters Parameters)
 	{
-		if (!effects.TryGetValue(Handle, out BassEffect effect))
+		if (!effects.ContainsKey(Handle))
 		{
 			return Fail(Errors.Handle);
 		}
-		// The pitch factor must be positive, the FFT size a power of two from 4 to 4096 and the
-		// oversampling at least 4.
+		// No sound is made, so the parameters only have to be valid: the pitch factor must be
+		// positive, the FFT size a power of two from 4 to 4096 and the oversampling at least 4.
 		int fft = Parameters.lFFTsize;
 		if (!(Parameters.fPitchShift > 0f) || fft < 4 || fft > 4096 || (fft & (fft - 1)) != 0 || Parameters.lOsamp < 4)
 		{
 			return Fail(Errors.IllegalParameter);
 		}
-		Parameters.CopyTo(effect.PitchShift);
-		return Succeed();
-	}
-
-	public static bool FXGetParameters(int Handle, PitchShiftParameters Parameters)
-	{
-		if (!effects.TryGetValue(Handle, out BassEffect effect))
-		{
-			return Fail(Errors.Handle);
-		}
-		effect.PitchShift.CopyTo(Parameters);
 		return Succeed();
 	}
 

@@ -1,6 +1,5 @@
-// Stands in for the file decoders of the BASS audio library and its bassopus plugin: reads an audio file's format and length (Ogg Vorbis through NVorbis, MP3 through NLayer, Ogg Opus through Concentus, WAV from its header).
+// Stands in for the file decoders of the BASS audio library and its bassopus plugin: reads an audio file's format and length (Ogg Vorbis through NVorbis, MP3 through NLayer, Ogg Opus and WAV from their headers).
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Text;
 
@@ -109,11 +108,9 @@ internal sealed class BassAudioFile
 
 	private static BassAudioFile ReadOpus(Stream stream)
 	{
-		// The Ogg pages are read into packets: the first is the OpusHead (channels, pre-skip), the
-		// second the tags, the rest audio packets whose sample counts Concentus gives. The last
-		// page's granule position trims the end, as an Opus decoder does.
-		var packets = new List<byte[]>();
-		var packet = new List<byte>();
+		// The first Ogg page holds the OpusHead (channels at 9, pre-skip at 10); the granule
+		// position of the last page counts the 48 kHz samples up to the end, pre-skip included.
+		byte[] head = null;
 		long lastGranule = -1;
 		byte[] header = new byte[27];
 		while (ReadFully(stream, header, 0, 27) == 27 && Text(header, 0, 4) == "OggS")
@@ -121,42 +118,26 @@ internal sealed class BassAudioFile
 			long granule = BitConverter.ToInt64(header, 6);
 			byte[] lacing = new byte[header[26]];
 			ReadFully(stream, lacing, 0, lacing.Length);
+			int size = 0;
 			foreach (byte segment in lacing)
 			{
-				byte[] data = new byte[segment];
-				ReadFully(stream, data, 0, segment);
-				packet.AddRange(data);
-				if (segment < 255)
-				{
-					packets.Add(packet.ToArray());
-					packet.Clear();
-				}
+				size += segment;
 			}
+			byte[] body = new byte[size];
+			ReadFully(stream, body, 0, size);
+			head = head ?? body;
 			if (granule >= 0)
 			{
 				lastGranule = granule;
 			}
 		}
-		if (packets.Count < 2 || packets[0].Length < 19)
+		if (head == null || head.Length < 19 || lastGranule < 0)
 		{
 			return null;
 		}
-		int channels = packets[0][9];
-		int preSkip = BitConverter.ToUInt16(packets[0], 10);
-		long samples = 0;
-		for (int i = 2; i < packets.Count; i++)
-		{
-			if (packets[i].Length > 0)
-			{
-				samples += Concentus.Structs.OpusPacketInfo.GetNumSamples(packets[i], 48000);
-			}
-		}
-		if (lastGranule >= 0 && lastGranule < samples)
-		{
-			samples = lastGranule;
-		}
+		int preSkip = BitConverter.ToUInt16(head, 10);
 		// The bassopus plugin decodes at 48 kHz whatever rate the file was made from.
-		return new BassAudioFile { Frequency = 48000, Channels = channels, Frames = Math.Max(0, samples - preSkip) };
+		return new BassAudioFile { Frequency = 48000, Channels = head[9], Frames = Math.Max(0, lastGranule - preSkip) };
 	}
 
 	private static string Text(byte[] data, int offset, int count)

@@ -64,7 +64,7 @@ internal sealed class BassChannel
 
 	public bool IsDecode => (Flags & StreamFlags.Decode) != 0;
 
-	public int BytesPerSample => (Flags & StreamFlags.Float) != 0 ? 4 : (Flags & StreamFlags.Byte) != 0 ? 1 : 2;
+	public int BytesPerSample => (Flags & StreamFlags.Float) != 0 ? 4 : 2;
 
 	public int BlockAlign => Chans * BytesPerSample;
 
@@ -149,20 +149,10 @@ internal sealed class BassChannel
 				Time += seconds;
 				if (Frames >= 0 && Time * Frequency + 1e-6 >= Frames)
 				{
-					if ((Flags & StreamFlags.Loop) != 0 && Frames > 0)
-					{
-						Time %= Duration;
-						FirePosition(before, Duration, due);
-						before = 0;
-						AddDue(SyncFlags.End, 0, due);
-					}
-					else
-					{
-						Time = Duration;
-						FirePosition(before, Time, due);
-						End(due);
-						return;
-					}
+					Time = Duration;
+					FirePosition(before, Time, due);
+					End(due);
+					return;
 				}
 				break;
 		}
@@ -236,19 +226,11 @@ internal sealed class BassChannel
 		{
 			slide.Elapsed += seconds;
 			double t = slide.Duration <= 0 ? 1 : Math.Min(1, slide.Elapsed / slide.Duration);
-			float value = slide.Logarithmic && slide.From > 0 && slide.To > 0
-				? (float)(slide.From * Math.Pow(slide.To / slide.From, t))
-				: (float)(slide.From + (slide.To - slide.From) * t);
-			Attributes[slide.Attribute] = value;
+			Attributes[slide.Attribute] = (float)(slide.From + (slide.To - slide.From) * t);
 			if (t >= 1)
 			{
 				Slides.Remove(slide);
 				Attributes[slide.Attribute] = slide.To;
-				// A volume slide to -1 fades out and then stops the channel.
-				if (slide.StopAtEnd)
-				{
-					State = PlaybackState.Stopped;
-				}
 				AddDue(SyncFlags.Slide, (int)slide.Attribute, due);
 			}
 		}
@@ -275,10 +257,6 @@ internal sealed class BassSlide
 	public double Duration;
 
 	public double Elapsed;
-
-	public bool Logarithmic;
-
-	public bool StopAtEnd;
 }
 
 internal sealed class BassSync
@@ -321,10 +299,4 @@ internal sealed class BassEffect
 	public int Handle;
 
 	public BassChannel Channel;
-
-	public EffectType Type;
-
-	public int Priority;
-
-	public readonly PitchShiftParameters PitchShift = new PitchShiftParameters();
 }

@@ -17,7 +17,6 @@ public enum Errors
 	NotAvailable = 37,
 	Decode = 38,
 	FileFormat = 41,
-	Unknown = -1,
 }
 
 public enum Configuration
@@ -45,8 +44,6 @@ public enum DeviceInitFlags
 public enum StreamFlags
 {
 	Default = 0,
-	Byte = 0x1,
-	Loop = 0x4,
 	Float = 0x100,
 	FxFreeSource = 0x10000,
 	Decode = 0x200000,

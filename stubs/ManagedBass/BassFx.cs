@@ -24,7 +24,7 @@ public static class BassFx
 		{
 			return Bass.Fail(Errors.Decode, 0);
 		}
-		BassChannel tempo = Bass.AddChannel(BassChannelKind.Tempo, Flags | (source.Flags & (StreamFlags.Float | StreamFlags.Byte)), source.Frequency, source.Chans, -1);
+		BassChannel tempo = Bass.AddChannel(BassChannelKind.Tempo, Flags | (source.Flags & StreamFlags.Float), source.Frequency, source.Chans, -1);
 		tempo.Source = source;
 		return tempo.Handle;
 	}

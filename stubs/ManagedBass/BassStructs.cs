@@ -6,8 +6,6 @@ public class PitchShiftParameters
 	/// <summary>Pitch factor: 0.5 is an octave down, 1 no change, 2 an octave up.</summary>
 	public float fPitchShift = 1f;
 
-	public float fSemitones;
-
 	/// <summary>FFT frame size, a power of two from 4 to 4096.</summary>
 	public int lFFTsize = 2048;
 
@@ -15,22 +13,11 @@ public class PitchShiftParameters
 	public int lOsamp = 8;
 
 	public FXChannelFlags lChannel = FXChannelFlags.All;
-
-	internal void CopyTo(PitchShiftParameters target)
-	{
-		target.fPitchShift = fPitchShift;
-		target.fSemitones = fSemitones;
-		target.lFFTsize = lFFTsize;
-		target.lOsamp = lOsamp;
-		target.lChannel = lChannel;
-	}
 }
 
 /// <summary>An error code with its description.</summary>
 public struct ErrorInfo
 {
-	public int Code;
-
 	public string Message;
 
 	public string GetMessage()
@@ -39,14 +26,10 @@ public struct ErrorInfo
 	}
 }
 
-/// <summary>An output device: its index in the device list and its name.</summary>
+/// <summary>An output device: its index in the device list.</summary>
 public struct DeviceInfo
 {
 	public int Index;
-
-	public string Name;
-
-	public bool IsInitialized;
 
 	public int GetIndex()
 	{
@@ -58,10 +41,6 @@ public struct DeviceInfo
 public struct BASS_CHANNELINFO
 {
 	public int Frequency;
-
-	public int Channels;
-
-	public StreamFlags Flags;
 
 	public int GetFrequency()
 	{

@@ -8,12 +8,10 @@ namespace TMPro
 {
 	public abstract class TMP_Text : MaskableGraphic
 	{
-		// Visible characters are as wide as half the font size, lines as tall as the font size.
-		private const float AdvancePerFontSize = 0.5f;
-
 		private string m_text = string.Empty;
 
-		public float fontSize { get; set; } = 36f;
+		// The size the scene would give the text.
+		private const float FontSize = 36f;
 
 		public virtual string text
 		{
@@ -50,16 +48,12 @@ namespace TMPro
 		{
 		}
 
+		// Visible characters are laid out as by TextGenerator, lines as tall as the font size.
 		private Vector2 Measure(string source)
 		{
-			string[] lines = VisibleText(source).Split('\n');
-			int longest = 0;
-			foreach (string line in lines)
-			{
-				longest = Math.Max(longest, line.Length);
-			}
-			if (longest == 0 && lines.Length == 1) return Vector2.zero;
-			return new Vector2(longest * fontSize * AdvancePerFontSize, lines.Length * fontSize);
+			string visible = VisibleText(source);
+			if (visible.Length == 0) return Vector2.zero;
+			return new Vector2(TextGenerator.Width(visible, FontSize), visible.Split('\n').Length * FontSize);
 		}
 
 		// The text without rich-text tags; what stands between <noparse> and </noparse> is kept as written.

@@ -3,7 +3,6 @@ namespace UnityEngine.Experimental.Rendering
 {
 	public enum GraphicsFormat
 	{
-		None = 0,
 		R8G8B8A8_SRGB = 8
 	}
 }

@@ -5,7 +5,6 @@ namespace UnityEngine
 	{
 		private Texture2D m_Texture;
 		private Rect m_Rect;
-		private Vector2 m_Pivot;
 		private float m_PixelsPerUnit = 100f;
 		private Vector4 m_Border;
 
@@ -19,7 +18,6 @@ namespace UnityEngine
 			{
 				m_Texture = texture,
 				m_Rect = rect,
-				m_Pivot = pivot,
 				m_PixelsPerUnit = pixelsPerUnit,
 				m_Border = border
 			};
@@ -30,8 +28,6 @@ namespace UnityEngine
 		public float pixelsPerUnit => m_PixelsPerUnit;
 		// Left, bottom, right, top, in pixels.
 		public Vector4 border => m_Border;
-		// Pivot in pixels from the rect's bottom-left corner.
-		public Vector2 pivot => new Vector2(m_Pivot.x * m_Rect.width, m_Pivot.y * m_Rect.height);
 
 		// Texture coordinates of the quad's corners: top-left, top-right, bottom-left, bottom-right.
 		// A sprite without a texture covers the unit square.

@@ -7,13 +7,8 @@ namespace UnityEngine
 	{
 		private readonly byte[] m_Bytes;
 
-		public TextAsset() : this(string.Empty)
+		public TextAsset() : this(new byte[0])
 		{
-		}
-
-		public TextAsset(string text)
-		{
-			m_Bytes = Encoding.UTF8.GetBytes(text ?? string.Empty);
 		}
 
 		// Used where a resource file is read from disk.
@@ -23,8 +18,5 @@ namespace UnityEngine
 		}
 
 		public string text => Encoding.UTF8.GetString(m_Bytes);
-		public byte[] bytes => (byte[])m_Bytes.Clone();
-
-		public override string ToString() => text;
 	}
 }

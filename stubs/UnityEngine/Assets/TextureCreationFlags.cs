@@ -6,7 +6,6 @@ namespace UnityEngine.Experimental.Rendering
 	[Flags]
 	public enum TextureCreationFlags
 	{
-		None = 0,
-		MipChain = 1
+		None = 0
 	}
 }

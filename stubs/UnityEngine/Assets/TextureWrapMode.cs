@@ -4,8 +4,6 @@ namespace UnityEngine
 	public enum TextureWrapMode
 	{
 		Repeat = 0,
-		Clamp = 1,
-		Mirror = 2,
-		MirrorOnce = 3
+		Mirror = 2
 	}
 }

@@ -8,8 +8,7 @@ namespace UnityEngine
 	{
 		internal readonly MonoBehaviour owner;
 
-		// The routine that was started (for StopCoroutine(IEnumerator)) and the nested ones it waits on, innermost last.
-		internal readonly IEnumerator routine;
+		// The routine that was started and the nested ones it waits on, innermost last.
 		internal readonly List<IEnumerator> stack = new List<IEnumerator>();
 
 		// What the innermost routine last yielded, and when.
@@ -22,7 +21,6 @@ namespace UnityEngine
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			this.owner = owner;
-			this.routine = routine;
 			stack.Add(routine);
 		}
 	}

@@ -39,7 +39,6 @@ namespace UnityEngine
 				prefix = "[warning] ";
 				break;
 			case LogType.Error:
-			case LogType.Assert:
 				prefix = "[error] ";
 				break;
 			case LogType.Exception:

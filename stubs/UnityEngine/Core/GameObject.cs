@@ -27,14 +27,6 @@ namespace UnityEngine
 
 		private string m_Tag = "Untagged";
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
-		public GameObject(string name) : this(name, Type.EmptyTypes)
-		{
-		}
-
 		public GameObject(string name, params Type[] components)
 		{
 			this.name = name;
@@ -88,14 +80,9 @@ namespace UnityEngine
 			return Engine.FindGameObject(name);
 		}
 
-		public Component AddComponent(Type componentType)
-		{
-			return Engine.AddComponent(this, componentType);
-		}
-
 		public T AddComponent<T>() where T : Component
 		{
-			return (T)AddComponent(typeof(T));
+			return (T)Engine.AddComponent(this, typeof(T));
 		}
 
 		public Component GetComponent(Type type)
@@ -113,48 +100,16 @@ namespace UnityEngine
 			return (T)(object)GetComponent(typeof(T));
 		}
 
-		public Component GetComponentInChildren(Type type)
-		{
-			return GetComponentInChildren(type, false);
-		}
-
-		public Component GetComponentInChildren(Type type, bool includeInactive)
-		{
-			List<Component> found = new List<Component>();
-			Collect(type, true, includeInactive, found);
-			return found.Count > 0 ? found[0] : null;
-		}
-
 		public T GetComponentInChildren<T>()
 		{
-			return (T)(object)GetComponentInChildren(typeof(T), false);
-		}
-
-		public T GetComponentInChildren<T>(bool includeInactive)
-		{
-			return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-		}
-
-		public Component[] GetComponentsInChildren(Type type)
-		{
-			return GetComponentsInChildren(type, false);
-		}
-
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-		{
 			List<Component> found = new List<Component>();
-			Collect(type, true, includeInactive, found);
-			return found.ToArray();
+			Collect(typeof(T), false, found);
+			return found.Count > 0 ? (T)(object)found[0] : default;
 		}
 
 		public T[] GetComponentsInChildren<T>()
 		{
-			return Cast<T>(GetComponentsInChildren(typeof(T), false));
-		}
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive)
-		{
-			return Cast<T>(GetComponentsInChildren(typeof(T), includeInactive));
+			return GetComponentsInChildren<T>(false);
 		}
 
 		public void GetComponentsInChildren<T>(bool includeInactive, List<T> result)
@@ -163,12 +118,17 @@ namespace UnityEngine
 			result.AddRange(GetComponentsInChildren<T>(includeInactive));
 		}
 
-		public void GetComponentsInChildren<T>(List<T> result)
+		private T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
-			GetComponentsInChildren(false, result);
+			List<Component> found = new List<Component>();
+			Collect(typeof(T), includeInactive, found);
+			T[] result = new T[found.Count];
+			for (int i = 0; i < result.Length; i++)
+				result[i] = (T)(object)found[i];
+			return result;
 		}
 
-		public Component GetComponentInParent(Type type)
+		private Component GetComponentInParent(Type type)
 		{
 			for (Transform t = m_Transform; t != null; t = t.parentTransform)
 			{
@@ -188,11 +148,11 @@ namespace UnityEngine
 			return (T)(object)GetComponentInParent(typeof(T));
 		}
 
-		// Components of the type on this object (and, with children, on its subtree, depth first);
+		// Components of the type on this object and its subtree, depth first;
 		// a placeholder that holds none answers with one added to itself.
-		private void Collect(Type type, bool children, bool includeInactive, List<Component> found)
+		private void Collect(Type type, bool includeInactive, List<Component> found)
 		{
-			CollectFrom(this, type, children, includeInactive, found);
+			CollectFrom(this, type, includeInactive, found);
 			if (found.Count == 0 && isPlaceholder)
 			{
 				Component added = Engine.AddPlaceholderComponent(this, type);
@@ -201,27 +161,17 @@ namespace UnityEngine
 			}
 		}
 
-		private static void CollectFrom(GameObject gameObject, Type type, bool children, bool includeInactive, List<Component> found)
+		private static void CollectFrom(GameObject gameObject, Type type, bool includeInactive, List<Component> found)
 		{
-			if (!includeInactive && children && !gameObject.activeInHierarchy && !gameObject.isAsset)
+			if (!includeInactive && !gameObject.activeInHierarchy && !gameObject.isAsset)
 				return;
 			foreach (Component component in gameObject.components)
 			{
 				if (Object.IsAlive(component) && type.IsInstanceOfType(component))
 					found.Add(component);
 			}
-			if (!children)
-				return;
 			foreach (Transform child in gameObject.m_Transform.children)
-				CollectFrom(child.gameObject, type, true, includeInactive, found);
-		}
-
-		private static T[] Cast<T>(Component[] components)
-		{
-			T[] result = new T[components.Length];
-			for (int i = 0; i < result.Length; i++)
-				result[i] = (T)(object)components[i];
-			return result;
+				CollectFrom(child.gameObject, type, includeInactive, found);
 		}
 	}
 }

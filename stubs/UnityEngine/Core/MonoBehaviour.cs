@@ -16,11 +16,6 @@ namespace UnityEngine
 			Engine.StopCoroutine(this, routine);
 		}
 
-		public void StopCoroutine(IEnumerator routine)
-		{
-			Engine.StopCoroutine(this, routine);
-		}
-
 		public static void print(object message)
 		{
 			Debug.Log(message);

@@ -22,7 +22,7 @@ namespace UnityEngine
 			return (T)Load(path, typeof(T));
 		}
 
-		public static Object Load(string path, Type systemTypeInstance)
+		private static Object Load(string path, Type systemTypeInstance)
 		{
 			if (loaded.TryGetValue((path, systemTypeInstance), out Object asset) && asset)
 				return asset;

@@ -14,10 +14,5 @@ namespace UnityEngine
 			Engine.SendMessage(instance, "OnEnable");
 			return instance;
 		}
-
-		public static T CreateInstance<T>() where T : ScriptableObject
-		{
-			return (T)CreateInstance(typeof(T));
-		}
 	}
 }

@@ -90,17 +90,6 @@ namespace UnityEngine
 			set { SetParent(value, true); }
 		}
 
-		public Transform root
-		{
-			get
-			{
-				Transform t = this;
-				while (t.parentTransform != null)
-					t = t.parentTransform;
-				return t;
-			}
-		}
-
 		public int childCount => children.Count;
 
 		public Transform GetChild(int index)
@@ -162,24 +151,14 @@ namespace UnityEngine
 			return current;
 		}
 
-		public void Rotate(Vector3 eulers)
-		{
-			m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulers);
-		}
-
 		public void Rotate(float xAngle, float yAngle, float zAngle)
 		{
-			Rotate(new Vector3(xAngle, yAngle, zAngle));
+			m_LocalRotation = m_LocalRotation * Quaternion.Euler(xAngle, yAngle, zAngle);
 		}
 
 		public void Rotate(Vector3 axis, float angle)
 		{
 			m_LocalRotation = m_LocalRotation * Quaternion.AngleAxis(angle, axis);
-		}
-
-		public void LookAt(Transform target)
-		{
-			LookAt(target.position);
 		}
 
 		public void LookAt(Vector3 worldPosition)

@@ -3,21 +3,21 @@ namespace UnityEngine
 {
 	public class WaitForSecondsRealtime : CustomYieldInstruction
 	{
+		private readonly float m_WaitTime;
+
 		private float m_WaitUntilTime = -1f;
 
 		public WaitForSecondsRealtime(float time)
 		{
-			waitTime = time;
+			m_WaitTime = time;
 		}
-
-		public float waitTime { get; set; }
 
 		public override bool keepWaiting
 		{
 			get
 			{
 				if (m_WaitUntilTime < 0f)
-					m_WaitUntilTime = Time.realtimeSinceStartup + waitTime;
+					m_WaitUntilTime = Time.realtimeSinceStartup + m_WaitTime;
 				bool wait = Time.realtimeSinceStartup < m_WaitUntilTime;
 				if (!wait)
 					Reset();

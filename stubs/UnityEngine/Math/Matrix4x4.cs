@@ -8,14 +8,14 @@ namespace UnityEngine
 		public float m20, m21, m22, m23;
 		public float m30, m31, m32, m33;
 
-		public float this[int row, int column]
+		private float this[int row, int column]
 		{
 			get => this[row + column * 4];
 			set => this[row + column * 4] = value;
 		}
 
 		// Column-major index, as the engine lays it out.
-		public float this[int index]
+		private float this[int index]
 		{
 			get
 			{
@@ -40,8 +40,6 @@ namespace UnityEngine
 				}
 			}
 		}
-
-		public static Matrix4x4 identity => new Matrix4x4 { m00 = 1f, m11 = 1f, m22 = 1f, m33 = 1f };
 
 		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
 		{
@@ -107,11 +105,6 @@ namespace UnityEngine
 			float w = 1f / (m30 * p.x + m31 * p.y + m32 * p.z + m33);
 			return new Vector3(x * w, y * w, z * w);
 		}
-
-		public Vector3 MultiplyPoint3x4(Vector3 p) => new Vector3(
-			m00 * p.x + m01 * p.y + m02 * p.z + m03,
-			m10 * p.x + m11 * p.y + m12 * p.z + m13,
-			m20 * p.x + m21 * p.y + m22 * p.z + m23);
 
 		public Vector3 MultiplyVector(Vector3 v) => new Vector3(
 			m00 * v.x + m01 * v.y + m02 * v.z,

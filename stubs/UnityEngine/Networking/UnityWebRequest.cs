@@ -19,18 +19,19 @@ namespace UnityEngine.Networking
 
 		private static readonly HttpClient s_Client = new HttpClient { Timeout = Timeout.InfiniteTimeSpan };
 
+		private readonly string m_Url;
+		private readonly string m_Method;
+
 		private readonly CancellationTokenSource m_Cancel = new CancellationTokenSource();
 		private volatile bool m_IsDone;
 		private UnityWebRequestAsyncOperation m_Operation;
 
-		public UnityWebRequest(string url, string method)
+		private UnityWebRequest(string url, string method)
 		{
-			this.url = url;
-			this.method = method;
+			m_Url = url;
+			m_Method = method;
 		}
 
-		public string url { get; set; }
-		public string method { get; set; }
 		// Seconds; 0 waits for ever.
 		public int timeout { get; set; }
 		public DownloadHandler downloadHandler { get; set; }
@@ -47,7 +48,7 @@ namespace UnityEngine.Networking
 			{
 				throw new InvalidOperationException("UnityWebRequest has already been sent; its request cannot be sent again.");
 			}
-			m_Operation = new UnityWebRequestAsyncOperation(this);
+			m_Operation = new UnityWebRequestAsyncOperation();
 			Task.Run(Send);
 			return m_Operation;
 		}
@@ -58,7 +59,7 @@ namespace UnityEngine.Networking
 			if (timeout > 0) limit.CancelAfter(TimeSpan.FromSeconds(timeout));
 			try
 			{
-				using HttpRequestMessage request = new HttpRequestMessage(new HttpMethod(method), url);
+				using HttpRequestMessage request = new HttpRequestMessage(new HttpMethod(m_Method), m_Url);
 				using HttpResponseMessage response = await s_Client.SendAsync(request, limit.Token);
 				byte[] body = await response.Content.ReadAsByteArrayAsync(limit.Token);
 				downloadHandler?.SetData(body);

@@ -3,11 +3,5 @@ namespace UnityEngine.Networking
 {
 	public class UnityWebRequestAsyncOperation : AsyncOperation
 	{
-		internal UnityWebRequestAsyncOperation(UnityWebRequest request)
-		{
-			webRequest = request;
-		}
-
-		public UnityWebRequest webRequest { get; }
 	}
 }

@@ -1,16 +1,14 @@
-// Stands in for the engine's UnityEngine.Animator (no animation controller runs: the played state and set triggers are kept).
-using System.Collections.Generic;
-
+// Stands in for the engine's UnityEngine.Animator (no animation controller runs here, so states and triggers lead nowhere).
 namespace UnityEngine
 {
 	public class Animator : Behaviour
 	{
-		private readonly HashSet<string> m_Triggers = new HashSet<string>();
+		public void Play(string stateName)
+		{
+		}
 
-		private string m_StateName;
-
-		public void Play(string stateName) => m_StateName = stateName;
-
-		public void SetTrigger(string name) => m_Triggers.Add(name);
+		public void SetTrigger(string name)
+		{
+		}
 	}
 }

@@ -9,7 +9,8 @@ namespace UnityEngine
 		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
 		public int cullingMask { get; set; } = -1;
 		public float fieldOfView { get; set; } = 60f;
-		public float nearClipPlane { get; set; } = 0.3f;
+		// Distance of the near clip plane, where rays from the screen start.
+		private const float NearClipPlane = 0.3f;
 		// Normalized viewport rect on the screen or target texture.
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 		public RenderTexture targetTexture { get; set; }
@@ -53,7 +54,7 @@ namespace UnityEngine
 			float tan = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 			Vector3 local = new Vector3(nx * tan * aspect, ny * tan, 1f);
 			Quaternion rotation = transform.rotation;
-			Vector3 origin = transform.position + rotation * (local * nearClipPlane);
+			Vector3 origin = transform.position + rotation * (local * NearClipPlane);
 			return new Ray(origin, rotation * local);
 		}
 	}

@@ -1,10 +1,10 @@
-// Stands in for the engine's UnityEngine.CanvasRenderer (a UI element's draw state; its alpha is kept).
+// Stands in for the engine's UnityEngine.CanvasRenderer (a UI element's draw state; nothing is drawn, so its alpha goes nowhere).
 namespace UnityEngine
 {
 	public sealed class CanvasRenderer : Component
 	{
-		private float m_Alpha = 1f;
-
-		public void SetAlpha(float alpha) => m_Alpha = alpha;
+		public void SetAlpha(float alpha)
+		{
+		}
 	}
 }

@@ -8,7 +8,7 @@ namespace UnityEngine
 			"Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null, "SoftMask"
 		};
 
-		public static int NameToLayer(string layerName) => System.Array.IndexOf(s_Layers, layerName);
+		private static int NameToLayer(string layerName) => System.Array.IndexOf(s_Layers, layerName);
 
 		// Unknown names add no bit.
 		public static int GetMask(params string[] layerNames)

@@ -1,4 +1,4 @@
-// Stands in for the engine's UnityEngine.Shader (shader assets, property ids and global shader values).
+// Stands in for the engine's UnityEngine.Shader (shader assets and property ids).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -7,7 +7,6 @@ namespace UnityEngine
 	{
 		private static readonly Dictionary<string, int> s_PropertyIds = new Dictionary<string, int>();
 		private static readonly Dictionary<string, Shader> s_Shaders = new Dictionary<string, Shader>();
-		private static readonly Dictionary<int, Texture> s_GlobalTextures = new Dictionary<int, Texture>();
 
 		// The same name always gives the same id for the whole run.
 		public static int PropertyToID(string name)
@@ -33,6 +32,9 @@ namespace UnityEngine
 			return shader;
 		}
 
-		public static void SetGlobalTexture(string name, Texture value) => s_GlobalTextures[PropertyToID(name)] = value;
+		// Nothing is drawn, so no shader reads a global value.
+		public static void SetGlobalTexture(string name, Texture value)
+		{
+		}
 	}
 }

@@ -4,7 +4,6 @@ namespace UnityEngine
 	public enum SpriteMaskInteraction
 	{
 		None = 0,
-		VisibleInsideMask = 1,
-		VisibleOutsideMask = 2
+		VisibleInsideMask = 1
 	}
 }

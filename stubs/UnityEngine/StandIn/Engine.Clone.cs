@@ -14,7 +14,7 @@ namespace StandIn
 	{
 		private const int MaxCopyNesting = 8;
 
-		internal static Object Clone(Object original, Transform parent, bool worldPositionStays, Vector3? position, Quaternion? rotation)
+		internal static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation)
 		{
 			if (!Object.IsAlive(original))
 				throw new ArgumentException("The Object you want to instantiate is null.");
@@ -43,7 +43,7 @@ namespace StandIn
 					transform.position = position.Value;
 					transform.rotation = rotation.Value;
 				}
-				else if (parent == null || worldPositionStays)
+				else if (parent == null)
 				{
 					transform.position = source.transform.position;
 					transform.rotation = source.transform.rotation;

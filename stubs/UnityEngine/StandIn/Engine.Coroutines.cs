@@ -111,15 +111,6 @@ namespace StandIn
 				coroutine.finished = true;
 		}
 
-		internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-		{
-			foreach (UnityEngine.Coroutine coroutine in coroutines)
-			{
-				if (ReferenceEquals(coroutine.owner, owner) && coroutine.routine == routine)
-					coroutine.finished = true;
-			}
-		}
-
 		internal static void StopCoroutines(MonoBehaviour owner)
 		{
 			foreach (UnityEngine.Coroutine coroutine in coroutines)

@@ -18,7 +18,7 @@ namespace StandIn
 		// Their components other than transforms, in the order they were added.
 		internal static readonly List<Component> components = new List<Component>();
 
-		private static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
+		private static readonly List<Object> destroyQueue = new List<Object>();
 
 		private static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 
@@ -187,7 +187,7 @@ namespace StandIn
 		}
 
 		// The method the engine would call for a message: public or not, declared on the type or a base type.
-		internal static MethodInfo FindMethod(Type type, string name, int parameterCount)
+		private static MethodInfo FindMethod(Type type, string name, int parameterCount)
 		{
 			var key = (type, name, parameterCount);
 			if (methods.TryGetValue(key, out MethodInfo found))
@@ -230,25 +230,23 @@ namespace StandIn
 			}
 		}
 
-		internal static void ScheduleDestroy(Object obj, float delay)
+		internal static void ScheduleDestroy(Object obj)
 		{
-			destroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
+			destroyQueue.Add(obj);
 		}
 
+		// What OnDestroy destroys in turn goes at the end of the queue and is destroyed in the same pass.
 		private static void ProcessDestroys()
 		{
 			for (int i = 0; i < destroyQueue.Count; i++)
 			{
-				KeyValuePair<Object, float> entry = destroyQueue[i];
-				if (entry.Value > Time.time)
-					continue;
-				destroyQueue.RemoveAt(i--);
-				if (Object.IsAlive(entry.Key))
-					DestroyNow(entry.Key);
+				if (Object.IsAlive(destroyQueue[i]))
+					DestroyNow(destroyQueue[i]);
 			}
+			destroyQueue.Clear();
 		}
 
-		internal static void DestroyNow(Object obj)
+		private static void DestroyNow(Object obj)
 		{
 			switch (obj)
 			{

@@ -20,9 +20,9 @@ namespace StandIn
 		private static readonly Dictionary<Type, List<FieldInfo>> serializedFields = new Dictionary<Type, List<FieldInfo>>();
 
 		// Fields the engine would fill from a scene: public or [SerializeField], not static, readonly, constant or [NonSerialized].
-		internal static bool IsSerialized(FieldInfo field)
+		private static bool IsSerialized(FieldInfo field)
 		{
-			return !field.IsStatic && !field.IsInitOnly && !field.IsLiteral && !field.IsNotSerialized
+			return !field.IsStatic && !field.IsInitOnly && !field.IsLiteral && !field.IsDefined(typeof(NonSerializedAttribute), false)
 				&& (field.IsPublic || field.IsDefined(typeof(SerializeField), false));
 		}
 
@@ -44,7 +44,7 @@ namespace StandIn
 			return fields;
 		}
 
-		internal static void FillPlaceholders(Component component)
+		private static void FillPlaceholders(Component component)
 		{
 			FillFields(component, component.gameObject, 0);
 		}

@@ -20,8 +20,6 @@ namespace StandIn
 
 		private static string pendingScene;
 
-		private static string activeScene;
-
 		// The root components of the scene being built, which its placeholders refer to instead of copies.
 		private static readonly List<Component> loadingRoots = new List<Component>();
 
@@ -41,8 +39,6 @@ namespace StandIn
 				scenes[scene] = roots = new List<Root>();
 			roots.Add(new Root { objectName = objectName, componentTypes = components });
 		}
-
-		internal static string ActiveScene => activeScene;
 
 		internal static void RequestScene(string name)
 		{
@@ -66,7 +62,6 @@ namespace StandIn
 					DestroyGameObject(gameObject);
 			}
 			Compact();
-			activeScene = name;
 			// All roots exist before any placeholder is made and before any Awake, as in a loaded scene.
 			Hold();
 			try

@@ -27,9 +27,6 @@ namespace StandIn
 
 		private static bool hasQuit;
 
-		// True once Application.Quit was called (or the run's input ended).
-		public static bool QuitRequested => quitRequested;
-
 		internal static float RealtimeSinceStartup => realTime ? (float)realClock.Elapsed.TotalSeconds : (float)virtualSeconds;
 
 		internal static void RequestQuit()
@@ -99,7 +96,7 @@ namespace StandIn
 		}
 
 		// Sends OnApplicationFocus(hasFocus) to every active script, as the engine does when the window gains or loses focus.
-		public static void Focus(bool hasFocus)
+		private static void Focus(bool hasFocus)
 		{
 			foreach (Component component in components.ToArray())
 			{
@@ -149,7 +146,6 @@ namespace StandIn
 			coroutines.Clear();
 			destroyQueue.Clear();
 			pendingScene = null;
-			activeScene = null;
 			quitRequested = false;
 			hasQuit = false;
 			realTime = false;
@@ -162,12 +158,6 @@ namespace StandIn
 			TerminalInput.Clear();
 			Resources.Clear();
 			PlayerPrefs.Forget();
-		}
-
-		// Queues lines of key input as redirected standard input would give them (for tests).
-		public static void QueueInput(params string[] lines)
-		{
-			TerminalInput.Queue(lines);
 		}
 
 		private static void RunStarts()

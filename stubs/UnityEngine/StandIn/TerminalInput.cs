@@ -53,12 +53,6 @@ namespace StandIn
 		internal static bool Ended => redirected && inputEnded && lines.IsEmpty && pressedLastFrame.Count == 0
 			&& Engine.RealtimeSinceStartup >= waitUntil;
 
-		internal static void Queue(string[] queued)
-		{
-			foreach (string line in queued)
-				lines.Enqueue(line);
-		}
-
 		internal static void Clear()
 		{
 			while (lines.TryDequeue(out _))

@@ -6,7 +6,8 @@ namespace UnityEngine.UI
 		private string m_Text = string.Empty;
 		private TextGenerator m_TextCache;
 
-		public int fontSize { get; set; } = 14;
+		// The size the scene would give the text.
+		private const int FontSize = 14;
 
 		public virtual string text
 		{
@@ -24,8 +25,8 @@ namespace UnityEngine.UI
 		public TextGenerator cachedTextGenerator => m_TextCache ??= new TextGenerator();
 
 		public TextGenerationSettings GetGenerationSettings(Vector2 extents) =>
-			new TextGenerationSettings { generationExtents = extents, fontSize = fontSize };
+			new TextGenerationSettings { generationExtents = extents, fontSize = FontSize };
 
-		public virtual float preferredWidth => TextGenerator.Width(m_Text, fontSize);
+		public virtual float preferredWidth => TextGenerator.Width(m_Text, FontSize);
 	}
 }

@@ -3,7 +3,6 @@ namespace UnityEngine.Video
 {
 	public sealed class VideoClip : Object
 	{
-		public string originalPath { get; internal set; }
 		// Seconds.
 		public double length { get; internal set; }
 	}
