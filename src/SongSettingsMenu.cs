@@ -47,7 +47,7 @@ public class SongSettingsMenu : BaseMenu {
 
 	public override void OnBackPressed() {
 		// The first back press leaves edit mode without writing settingValue; only ApplySelection
-		// copies it into songOptions.
+		// copies it into CurrentSongOptions.
 		if (selectedOption != null) {
 			selectedOption = null;
 			OnRefreshBackground();
@@ -56,7 +56,7 @@ public class SongSettingsMenu : BaseMenu {
 
 		if (update) {
 			try {
-				GlobalVariables.Instance.currentSong.SaveMetadata(true);
+				GlobalVariables.Instance.CurrentSong.SaveMetadata(true);
 				CloseMenu(true, false);
 				pauseMenu.gameObject.SetActive(true);
 			} catch {
@@ -76,20 +76,20 @@ public class SongSettingsMenu : BaseMenu {
 	public override void ApplySelection() {
 		GlobalVariables gv = GlobalVariables.Instance;
 		// While isEnc is set, nothing can be selected, so no option can be edited.
-		if (gv.currentSong.isEnc)
+		if (gv.CurrentSong.isEnc)
 			return;
 
 		if (selectedOption == null) {
 			selectedOption = highlightedOption;
 			switch (selectedOption) {
 				case "Video Start Time":
-					settingValue = gv.songOptions.VideoStartTime;
+					settingValue = gv.CurrentSongOptions.VideoStartTime;
 					break;
 				case "Song Offset":
-					settingValue = gv.songOptions.Delay;
+					settingValue = gv.CurrentSongOptions.Delay;
 					break;
 				case "End Events":
-					settingValue = gv.songOptions.EndEvents ? 1 : 0;
+					settingValue = gv.CurrentSongOptions.EndEvents ? 1 : 0;
 					break;
 				default:
 					break;
@@ -100,13 +100,13 @@ public class SongSettingsMenu : BaseMenu {
 
 		switch (selectedOption) {
 			case "Video Start Time":
-				gv.songOptions.VideoStartTime = settingValue;
+				gv.CurrentSongOptions.VideoStartTime = settingValue;
 				break;
 			case "Song Offset":
-				gv.songOptions.Delay = settingValue;
+				gv.CurrentSongOptions.Delay = settingValue;
 				break;
 			case "End Events":
-				gv.songOptions.EndEvents = settingValue == 1;
+				gv.CurrentSongOptions.EndEvents = settingValue == 1;
 				break;
 			default:
 				break;
