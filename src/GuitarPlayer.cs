@@ -55,19 +55,19 @@ public sealed class GuitarPlayer : BaseGuitarPlayer
     {
         if (!isBeingPlayed) return;
         // Remote players' masks are not polled from the local controller here.
-        if (rewiredPlayer.ownerPlayer.isRemotePlayer) return;
+        if (profile.isRemotePlayer) return;
 
         pressedButtonMask = 0;
 
         // Fret buttons
-        if (rewiredPlayer.rewiredPlayer.GetButton(0)) pressedButtonMask |= ButtonGreen;
-        if (rewiredPlayer.rewiredPlayer.GetButton(1)) pressedButtonMask |= ButtonRed;
-        if (rewiredPlayer.rewiredPlayer.GetButton(2)) pressedButtonMask |= ButtonYellow;
-        if (rewiredPlayer.rewiredPlayer.GetButton(3)) pressedButtonMask |= ButtonBlue;
-        if (rewiredPlayer.rewiredPlayer.GetButton(4)) pressedButtonMask |= ButtonOrange;
+        if (inputHub.RewiredPlayer.GetButton(0)) pressedButtonMask |= ButtonGreen;
+        if (inputHub.RewiredPlayer.GetButton(1)) pressedButtonMask |= ButtonRed;
+        if (inputHub.RewiredPlayer.GetButton(2)) pressedButtonMask |= ButtonYellow;
+        if (inputHub.RewiredPlayer.GetButton(3)) pressedButtonMask |= ButtonBlue;
+        if (inputHub.RewiredPlayer.GetButton(4)) pressedButtonMask |= ButtonOrange;
 
         // Open strum
-        if (pressedButtonMask == 0 && rewiredPlayer.rewiredPlayer.GetButton(8))
+        if (pressedButtonMask == 0 && inputHub.RewiredPlayer.GetButton(8))
         {
             strumAnimCounter = 0;
             pressedButtonMask |= StrumFlag;

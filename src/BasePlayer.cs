@@ -1,0 +1,332 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// One player on a highway: the notes of the player's chart come into the hit window as the song
+/// clock (GameplayState.SongTime) runs, and each is hit or missed. A hit scores 50 points a lane
+/// times the multiplier (1 plus one for every 10 notes in a row, up to 4, doubled while star power
+/// is on) and raises the rock meter; a miss breaks the combo and lowers it, and at 0 the song fails.
+/// A star power phrase hit in full fills a quarter of the meter; half a meter can be activated,
+/// which then drains over StarPowerSeconds for a full meter. The notes of a solo are counted.
+/// </summary>
+public abstract class BasePlayer : MonoBehaviour
+{
+	/// <summary>
+	/// How far either side of a note's time it can be hit, in seconds.
+	/// </summary>
+	public const float HitWindowHalf = 0.07f;
+
+	public const int PointsPerNote = 50;
+
+	public const int MaxMultiplier = 4;
+
+	public const int NotesPerMultiplier = 10;
+
+	/// <summary>
+	/// What a star power phrase hit in full adds to the meter (a full meter is 1).
+	/// </summary>
+	public const float PhraseGain = 0.25f;
+
+	/// <summary>
+	/// How long a full meter of star power lasts once activated.
+	/// </summary>
+	public const float StarPowerSeconds = 16f;
+
+	public const float RockMeterStart = 0.5f;
+
+	public const float RockMeterHitGain = 0.02f;
+
+	public const float RockMeterMissLoss = 0.05f;
+
+	private const int MaxActiveNotes = 32;
+
+	/// <summary>
+	/// The seat this player plays for: its input player and profile.
+	/// </summary>
+	[HideInInspector]
+	public PlayerSlot inputHub;
+
+	/// <summary>
+	/// The player's profile and settings (instrument, difficulty, note speed, lefty flip...).
+	/// </summary>
+	public NetworkPlayer profile;
+
+	public int playerIndex;
+
+	[HideInInspector]
+	public GameManager gameManager;
+
+	/// <summary>
+	/// The player's chart notes in time order; the notes of a disjoint chord after its first are
+	/// reached through it (SLAVE). A hit note is marked ForcedHopo.
+	/// </summary>
+	[HideInInspector]
+	public List<ChartNote> Notes = new List<ChartNote>();
+
+	/// <summary>
+	/// The notes now inside the hit window, not yet hit, in time order.
+	/// </summary>
+	protected ChartNote[] activeNotes = new ChartNote[MaxActiveNotes];
+
+	protected int activeNoteCount;
+
+	/// <summary>
+	/// The first note not yet hit or missed.
+	/// </summary>
+	protected int noteIndex;
+
+	public int score;
+
+	public int combo;
+
+	public int maxCombo;
+
+	public int notesHit;
+
+	public int notesMissed;
+
+	public int overhitCount;
+
+	public float starPowerAmount;
+
+	public bool isStarPowerActive;
+
+	public float rockMeterValue = RockMeterStart;
+
+	/// <summary>
+	/// Set by a missed note of the current star power phrase, which then gives nothing.
+	/// </summary>
+	protected bool phraseMissed;
+
+	public int soloNotesHit;
+
+	public int soloNoteCount;
+
+	protected bool isInSolo;
+
+	/// <summary>
+	/// Each solo's hit percentage once it has ended.
+	/// </summary>
+	public List<int> soloResults = new List<int>();
+
+	public bool isBotActive;
+
+	public bool isSongPlaying;
+
+	/// <summary>
+	/// The whole hit window's length in seconds.
+	/// </summary>
+	public float HitWindowLength => HitWindowHalf * 2f;
+
+	public bool canActivateStarPower => starPowerAmount >= 0.5f && !isStarPowerActive;
+
+	public int Multiplier
+	{
+		get
+		{
+			int multiplier = Mathf.Min(MaxMultiplier, 1 + combo / NotesPerMultiplier);
+			return isStarPowerActive ? multiplier * 2 : multiplier;
+		}
+	}
+
+	public bool IsFullCombo => notesMissed == 0 && overhitCount == 0 && notesHit == TotalNoteCount;
+
+	public int TotalNoteCount
+	{
+		get
+		{
+			int count = 0;
+			foreach (ChartNote note in Notes)
+			{
+				if (!note.IsSlave)
+				{
+					count++;
+				}
+			}
+			return count;
+		}
+	}
+
+	protected virtual void Awake()
+	{
+		isBotActive = inputHub != null && inputHub.IsBot();
+	}
+
+	protected virtual void Update()
+	{
+		if (!isSongPlaying)
+		{
+			return;
+		}
+		ReadPlayerInput();
+		UpdateActiveNotes(GameplayState.SongTime);
+		if (isBotActive)
+		{
+			UpdateThresholdsFromNotes();
+		}
+		if (isStarPowerActive)
+		{
+			starPowerAmount -= Time.deltaTime / StarPowerSeconds;
+			if (starPowerAmount <= 0f)
+			{
+				starPowerAmount = 0f;
+				isStarPowerActive = false;
+				BassAudioManager.Instance.PlayStem(DrumSoundId.StarPowerRelease);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Misses the notes whose window has passed and gathers the ones inside it.
+	/// </summary>
+	protected void UpdateActiveNotes(double time)
+	{
+		while (noteIndex < Notes.Count)
+		{
+			ChartNote note = Notes[noteIndex];
+			if (!note.IsSlave && !note.ForcedHopo)
+			{
+				if (note.Time >= time - HitWindowHalf)
+				{
+					break;
+				}
+				HandleNoteInput(note);
+			}
+			noteIndex++;
+		}
+		activeNoteCount = 0;
+		for (int i = noteIndex; i < Notes.Count && Notes[i].Time <= time + HitWindowHalf && activeNoteCount < MaxActiveNotes; i++)
+		{
+			if (!Notes[i].IsSlave && !Notes[i].ForcedHopo)
+			{
+				activeNotes[activeNoteCount++] = Notes[i];
+			}
+		}
+	}
+
+	protected virtual void ReadPlayerInput()
+	{
+	}
+
+	/// <summary>
+	/// Bot play: the input is set from the notes due now.
+	/// </summary>
+	protected virtual void UpdateThresholdsFromNotes()
+	{
+	}
+
+	/// <summary>
+	/// A note is hit: combo, rock meter, star power phrase and solo count.
+	/// </summary>
+	protected virtual void ProcessNoteHit(ChartNote note)
+	{
+		note.ForcedHopo = true;
+		notesHit++;
+		combo++;
+		maxCombo = Mathf.Max(maxCombo, combo);
+		rockMeterValue = Mathf.Min(1f, rockMeterValue + RockMeterHitGain);
+		if (isInSolo || note.IsSoloBegin)
+		{
+			soloNotesHit++;
+		}
+		EndPhrases(note);
+	}
+
+	/// <summary>
+	/// A note has left the hit window unhit.
+	/// </summary>
+	public virtual void HandleNoteInput(ChartNote note)
+	{
+		notesMissed++;
+		BreakCombo(false);
+		if (note.HasStarPower)
+		{
+			phraseMissed = true;
+		}
+		rockMeterValue = Mathf.Max(0f, rockMeterValue - RockMeterMissLoss);
+		EndPhrases(note);
+		if (rockMeterValue <= 0f && !isBotActive)
+		{
+			gameManager.FailSong();
+		}
+	}
+
+	// The solo and the star power phrase that a judged note opens or closes.
+	private void EndPhrases(ChartNote note)
+	{
+		if (note.IsSoloBegin)
+		{
+			isInSolo = true;
+		}
+		if (isInSolo)
+		{
+			soloNoteCount++;
+		}
+		if (note.IsSoloEnd && isInSolo)
+		{
+			isInSolo = false;
+			soloResults.Add(soloNotesHit * 100 / soloNoteCount);
+			soloNotesHit = 0;
+			soloNoteCount = 0;
+		}
+		if (note.IsStarPowerEnd)
+		{
+			if (!phraseMissed && note.ForcedHopo)
+			{
+				OnSongTimeUpdate(PhraseGain, true);
+			}
+			phraseMissed = false;
+		}
+	}
+
+	/// <summary>
+	/// Scores a hit note: offset points a lane times the multiplier.
+	/// </summary>
+	protected virtual void ApplyNoteOffset(ChartNote note, int offset = PointsPerNote)
+	{
+		int lanes = 0;
+		for (int buttons = note.IsDisjoint ? note.ChordButtons : note.Buttons; buttons != 0; buttons &= buttons - 1)
+		{
+			lanes++;
+		}
+		score += offset * lanes * Multiplier;
+	}
+
+	/// <summary>
+	/// Adds to the star power meter (a full meter is 1).
+	/// </summary>
+	protected virtual void OnSongTimeUpdate(float amount, bool notify)
+	{
+		starPowerAmount = Mathf.Min(1f, starPowerAmount + amount);
+	}
+
+	public void ActivateStarPower()
+	{
+		if (!canActivateStarPower)
+		{
+			return;
+		}
+		isStarPowerActive = true;
+		BassAudioManager.Instance.PlayStem(DrumSoundId.StarPowerDeployed);
+	}
+
+	/// <summary>
+	/// Ends the combo; an overhit (a strum or pad hit with no note to hit) plays its sound.
+	/// </summary>
+	protected void BreakCombo(bool overhit)
+	{
+		combo = 0;
+		if (overhit)
+		{
+			BassAudioManager.Instance.PlayStem(Random.Range(0, 2) == 0 ? DrumSoundId.OverStrum1 : DrumSoundId.OverStrum2);
+		}
+	}
+
+	/// <summary>
+	/// The song is over for this player: the notes still to come are not judged any more.
+	/// </summary>
+	public virtual void FinishSong()
+	{
+		isSongPlaying = false;
+	}
+}
