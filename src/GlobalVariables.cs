@@ -32,6 +32,12 @@ public class GlobalVariables : MonoBehaviour
 	public SongOptions CurrentSongOptions = new SongOptions();
 
 	/// <summary>
+	/// The four seats. A seat is joined when it holds an input player and a profile; the first is
+	/// joined from the start to input player 0, which holds the keyboard.
+	/// </summary>
+	public List<PlayerSlot> PlayerSlots = new List<PlayerSlot>();
+
+	/// <summary>
 	/// When on, the audio's pitch-shift effects are taken off while the song plays at another
 	/// speed, and put back at normal speed.
 	/// </summary>
@@ -49,6 +55,12 @@ public class GlobalVariables : MonoBehaviour
 		Instance = this;
 		DontDestroyOnLoad(gameObject);
 		GameSettings.Load();
+		for (int i = 0; i < 4; i++)
+		{
+			PlayerSlots.Add(new PlayerSlot { PlayerIndex = i });
+		}
+		PlayerSlots[0].Peer = new NetworkPlayer();
+		PlayerSlots[0].RewiredPlayer = Rewired.ReInput.players.GetPlayer(0);
 	}
 
 	/// <summary>

@@ -117,6 +117,7 @@ namespace StandIn
 			Time.deltaTime = deltaTime * Time.timeScale;
 			Time.time += Time.deltaTime;
 			TerminalInput.Frame();
+			Rewired.ReInput.Update();
 
 			RunStarts();
 			SendToEnabled("FixedUpdate");
@@ -139,6 +140,12 @@ namespace StandIn
 				Step(FrameTime);
 		}
 
+		// Queues a key line as redirected standard input gives it (key names, or "wait S"), for tests.
+		public static void Feed(string line)
+		{
+			TerminalInput.Enqueue(line);
+		}
+
 		// Destroys every object; time back to 0; clears quit, input, pending work (for tests).
 		public static void Reset()
 		{
@@ -156,6 +163,7 @@ namespace StandIn
 			Time.frameCount = 0;
 			Time.timeScale = 1f;
 			TerminalInput.Clear();
+			Rewired.ReInput.Reset();
 			Resources.Clear();
 			PlayerPrefs.Forget();
 		}

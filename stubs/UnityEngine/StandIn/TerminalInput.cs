@@ -53,6 +53,11 @@ namespace StandIn
 		internal static bool Ended => redirected && inputEnded && lines.IsEmpty && pressedLastFrame.Count == 0
 			&& Engine.RealtimeSinceStartup >= waitUntil;
 
+		internal static void Enqueue(string line)
+		{
+			lines.Enqueue(line);
+		}
+
 		internal static void Clear()
 		{
 			while (lines.TryDequeue(out _))

@@ -1,0 +1,21 @@
+using StrikeCore;
+
+/// <summary>
+/// A player's profile: who plays a seat and with what settings. Local seats have one too; a remote
+/// seat's comes from the network.
+/// </summary>
+public class NetworkPlayer
+{
+	private static readonly SectionKey ProfileSection = new SectionKey("profile", "player");
+
+	public bool isRemotePlayer;
+
+	public ControllerTypeSetting controllerType = new ControllerTypeSetting(ProfileSection, "controller_type", ControllerType.Guitar);
+
+	/// <summary>
+	/// The input profile of the player's controller; -1 is the default mapping.
+	/// </summary>
+	public IntGameSetting InputProfile = new IntGameSetting(ProfileSection, "input_profile", -1, -1, 99);
+
+	public BoolGameSetting isBot = new BoolGameSetting(ProfileSection, "bot", false);
+}

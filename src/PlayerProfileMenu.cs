@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// A seat's profile panel.
+/// </summary>
+public class PlayerProfileMenu : MonoBehaviour
+{
+}

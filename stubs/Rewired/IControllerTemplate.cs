@@ -1,0 +1,7 @@
+// Stands in for the input library's (Rewired) IControllerTemplate: what every controller template is.
+namespace Rewired
+{
+	public interface IControllerTemplate
+	{
+	}
+}
