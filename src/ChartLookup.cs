@@ -74,4 +74,20 @@ public static class ChartLookup
     {
         return System.IO.Path.Combine(Application.dataPath, "Plugins");
     }
+
+    /// <summary>
+    /// The data compressed with raw deflate, as it is hidden in a screenshot's pixels: the record
+    /// takes fewer of them, and a reader inflates it back.
+    /// </summary>
+    public static byte[] Pack(byte[] data)
+    {
+        using (System.IO.MemoryStream packed = new System.IO.MemoryStream())
+        {
+            using (System.IO.Compression.DeflateStream deflate = new System.IO.Compression.DeflateStream(packed, System.IO.Compression.CompressionLevel.Optimal))
+            {
+                deflate.Write(data, 0, data.Length);
+            }
+            return packed.ToArray();
+        }
+    }
 }

@@ -49,7 +49,13 @@ public class GlobalVariables : MonoBehaviour
 		Instance = this;
 		DontDestroyOnLoad(gameObject);
 		GameSettings.Load();
+		scores = ScoreStore.Load(Path.Combine(ChartLookup.WorkingDirectory(), ScoreStore.FileName));
 	}
+
+	/// <summary>
+	/// The best scores played on this machine.
+	/// </summary>
+	public ScoreStore scores;
 
 	/// <summary>
 	/// The colour themes of the data folder, and the chosen one (GameSettings.ColorTheme) as the

@@ -310,7 +310,7 @@ public class NetworkGameplayController : GameplayControllerBase
                     return;
                 }
                 songDataPacket.PlayerStats =
-                    PlayerStatsRegistry.PlayerStats[NetworkLobbyController.Instance.OwnSlotIndex];
+                    PlayerStatsRegistry.AllStats[NetworkLobbyController.Instance.OwnSlotIndex];
                 NetworkLobbyController.Instance.SendPacket(
                     (NetChannel)songDataPacket, DeliveryMode.ReliableOrdered,
                     0);

@@ -50,10 +50,10 @@ public class ScaleWorldSpaceCanvas : UnityEngine.EventSystems.UIBehaviour
 
 	protected virtual void LateUpdate()
 	{
-		UpdateWorldSpaceDriver();
+		RefreshWorldSpace();
 	}
 
-	protected virtual void UpdateWorldSpaceDriver()
+	public virtual void RefreshWorldSpace()
 	{
 		driver = this;
 		if (!(canvas == null) && canvas.isRootCanvas)

@@ -159,6 +159,7 @@ public class SongScan : MonoBehaviour
 				}
 				Interlocked.Increment(ref foldersScanned);
 			}
+			globals.scores.ApplyTo(songs);
 			SongLibrary.SetSongs(songs, folders);
 			try
 			{
