@@ -61,7 +61,13 @@ public class GlobalVariables : MonoBehaviour
 		}
 		PlayerSlots[0].Peer = new NetworkPlayer();
 		PlayerSlots[0].RewiredPlayer = Rewired.ReInput.players.GetPlayer(0);
+		scores = ScoreStore.Load(Path.Combine(ChartLookup.WorkingDirectory(), ScoreStore.FileName));
 	}
+
+	/// <summary>
+	/// The best scores played on this machine.
+	/// </summary>
+	public ScoreStore scores;
 
 	/// <summary>
 	/// The colour themes of the data folder, and the chosen one (GameSettings.ColorTheme) as the

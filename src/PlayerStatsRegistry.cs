@@ -1,7 +1,9 @@
+using StrikeCore;
+
 /// <summary>
-/// The stats of each seat, by the seat's PlayerIndex.
+/// The results of each of the four seats, indexed as GlobalVariables' player slots are.
 /// </summary>
 public static class PlayerStatsRegistry
 {
-	public static readonly StrikeCore.PlayerStats[] AllStats = { new StrikeCore.PlayerStats(), new StrikeCore.PlayerStats(), new StrikeCore.PlayerStats(), new StrikeCore.PlayerStats() };
+	public static readonly PlayerStats[] AllStats = { new PlayerStats(), new PlayerStats(), new PlayerStats(), new PlayerStats() };
 }
