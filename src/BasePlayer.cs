@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using StrikeCore;
 using UnityEngine;
 
 /// <summary>
@@ -53,7 +54,7 @@ public abstract class BasePlayer : MonoBehaviour
 
 	public int playerIndex;
 
-	[HideInInspector]
+	[System.NonSerialized]
 	public GameManager gameManager;
 
 	/// <summary>
@@ -75,15 +76,18 @@ public abstract class BasePlayer : MonoBehaviour
 	/// </summary>
 	protected int noteIndex;
 
-	public int score;
+	/// <summary>
+	/// The seat's results, which the player fills as the song goes.
+	/// </summary>
+	public PlayerStats Stats = new PlayerStats();
+
+	public int score
+	{
+		get { return Stats.score; }
+		set { Stats.score = value; }
+	}
 
 	public int combo;
-
-	public int maxCombo;
-
-	public int notesHit;
-
-	public int notesMissed;
 
 	public int overhitCount;
 
@@ -98,16 +102,11 @@ public abstract class BasePlayer : MonoBehaviour
 	/// </summary>
 	protected bool phraseMissed;
 
-	public int soloNotesHit;
+	private int soloHits;
 
-	public int soloNoteCount;
+	private int soloNotes;
 
 	protected bool isInSolo;
-
-	/// <summary>
-	/// Each solo's hit percentage once it has ended.
-	/// </summary>
-	public List<int> soloResults = new List<int>();
 
 	public bool isBotActive;
 
@@ -129,7 +128,7 @@ public abstract class BasePlayer : MonoBehaviour
 		}
 	}
 
-	public bool IsFullCombo => notesMissed == 0 && overhitCount == 0 && notesHit == TotalNoteCount;
+	public bool IsFullCombo => Stats.notesMissed == 0 && overhitCount == 0 && Stats.notesHit == TotalNoteCount;
 
 	public int TotalNoteCount
 	{
@@ -149,7 +148,9 @@ public abstract class BasePlayer : MonoBehaviour
 
 	protected virtual void Awake()
 	{
-		isBotActive = inputHub != null && inputHub.IsBot();
+		isBotActive = inputHub.IsBot();
+		Stats = inputHub.Stats;
+		Stats.Reset();
 	}
 
 	protected virtual void Update()
@@ -221,13 +222,13 @@ public abstract class BasePlayer : MonoBehaviour
 	protected virtual void ProcessNoteHit(ChartNote note)
 	{
 		note.ForcedHopo = true;
-		notesHit++;
+		Stats.notesHit++;
 		combo++;
-		maxCombo = Mathf.Max(maxCombo, combo);
+		Stats.bestStreak = Mathf.Max(Stats.bestStreak, combo);
 		rockMeterValue = Mathf.Min(1f, rockMeterValue + RockMeterHitGain);
 		if (isInSolo || note.IsSoloBegin)
 		{
-			soloNotesHit++;
+			soloHits++;
 		}
 		EndPhrases(note);
 	}
@@ -237,7 +238,7 @@ public abstract class BasePlayer : MonoBehaviour
 	/// </summary>
 	public virtual void HandleNoteInput(ChartNote note)
 	{
-		notesMissed++;
+		Stats.notesMissed++;
 		BreakCombo(false);
 		if (note.HasStarPower)
 		{
@@ -260,19 +261,22 @@ public abstract class BasePlayer : MonoBehaviour
 		}
 		if (isInSolo)
 		{
-			soloNoteCount++;
+			soloNotes++;
 		}
 		if (note.IsSoloEnd && isInSolo)
 		{
 			isInSolo = false;
-			soloResults.Add(soloNotesHit * 100 / soloNoteCount);
-			soloNotesHit = 0;
-			soloNoteCount = 0;
+			Stats.soloNotesHit.Add(soloHits);
+			Stats.soloNotesTotal.Add(soloNotes);
+			soloHits = 0;
+			soloNotes = 0;
 		}
 		if (note.IsStarPowerEnd)
 		{
+			Stats.starPowerPhrasesTotal++;
 			if (!phraseMissed && note.ForcedHopo)
 			{
+				Stats.starPowerPhrasesHit++;
 				OnSongTimeUpdate(PhraseGain, true);
 			}
 			phraseMissed = false;

@@ -23,5 +23,6 @@ public static class GameStart
 		Engine.DefineScene("Credits", typeof(LocalizeCredits));
 		Engine.DefineScene("Pongers");
 		Engine.DefineScene("Gameplay");
+		Engine.DefineRoot("Gameplay", "Game Manager", typeof(GameManager));
 	}
 }

@@ -18,4 +18,8 @@ public class NetworkPlayer
 	public IntGameSetting InputProfile = new IntGameSetting(ProfileSection, "input_profile", -1, -1, 99);
 
 	public BoolGameSetting isBot = new BoolGameSetting(ProfileSection, "bot", false);
+
+	public Chart.InstrumentType instrument = Chart.InstrumentType.Guitar;
+
+	public Chart.Difficulty2 difficulty = Chart.Difficulty2.Expert;
 }

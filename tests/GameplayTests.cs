@@ -1,0 +1,141 @@
+using System;
+using System.IO;
+using System.Text;
+using Rewired;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class GameplayTests : IDisposable
+{
+	private readonly string dataFolder = Path.Combine(Path.GetTempPath(), "gameplay-tests-" + Guid.NewGuid().ToString("N"));
+
+	private GameManager game;
+
+	// Frets held through the input library: the MIDI kit's custom controller, whose pads are bound
+	// to the fret actions (Tom3 green, Snare red, Tom1 yellow, Tom2 blue, Kick orange).
+	private CustomController frets;
+
+	public GameplayTests()
+	{
+		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", Path.Combine(dataFolder, "persistent"));
+		Environment.SetEnvironmentVariable("PROGRAM_STREAMING_ASSETS", Path.Combine(dataFolder, "streaming"));
+		StandIn.Engine.Reset();
+	}
+
+	public void Dispose()
+	{
+		StandIn.Engine.Reset();
+		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", null);
+		Environment.SetEnvironmentVariable("PROGRAM_STREAMING_ASSETS", null);
+		if (Directory.Exists(dataFolder))
+		{
+			Directory.Delete(dataFolder, true);
+		}
+	}
+
+	// A song folder with the chart's guitar track and a silent backing track of the given length.
+	private void StartSong(string track, float seconds, bool bot = false)
+	{
+		string folder = Path.Combine(dataFolder, "song");
+		Directory.CreateDirectory(folder);
+		File.WriteAllText(Path.Combine(folder, "notes.chart"),
+			"[Song]\n{\n  Resolution = 192\n}\n[SyncTrack]\n{\n  0 = TS 4\n  0 = B 120000\n}\n[ExpertSingle]\n{\n" + track + "}\n");
+		int samples = (int)(seconds * 8000);
+		using (var writer = new BinaryWriter(File.Create(Path.Combine(folder, "song.wav"))))
+		{
+			writer.Write(Encoding.ASCII.GetBytes("RIFF"));
+			writer.Write(36 + samples);
+			writer.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
+			writer.Write(16);
+			writer.Write((short)1);
+			writer.Write((short)1);
+			writer.Write(8000);
+			writer.Write(8000);
+			writer.Write((short)1);
+			writer.Write((short)8);
+			writer.Write(Encoding.ASCII.GetBytes("data"));
+			writer.Write(samples);
+			writer.Write(new byte[samples]);
+		}
+		GameStart.DefineScenes();
+		SceneManager.LoadScene("Main Menu");
+		StandIn.Engine.Advance(0.1f);
+		PlayerSlot seat = GlobalVariables.Instance.PlayerSlots[0];
+		seat.Peer.isBot.CurrentValue = bot;
+		frets = ReInput.controllers.CreateCustomController(1);
+		seat.RewiredPlayer.controllers.AddController(frets, false);
+		GlobalVariables.Instance.CurrentSong = new SongEntry { folderPath = folder };
+		SceneManager.LoadScene("Gameplay");
+		StandIn.Engine.Step(1f / 60f);
+		game = GameObject.Find("Game Manager").GetComponent<GameManager>();
+	}
+
+	private BasePlayer Player => game.Players[0];
+
+	// Frames go on until the song clock reaches the time; the keys are then pressed for a frame.
+	private void PlayAt(double time, string keys = null)
+	{
+		while (game.CurrentTime < time - 1.0 / 60.0)
+		{
+			StandIn.Engine.Step(1f / 60f);
+		}
+		if (keys != null)
+		{
+			StandIn.Engine.Feed(keys);
+		}
+		StandIn.Engine.Step(1f / 60f);
+	}
+
+	private void RunToEnd()
+	{
+		for (int frames = 0; !game.IsSongEnded && frames < 1000; frames++)
+		{
+			StandIn.Engine.Step(1f / 60f);
+		}
+		Assert.True(game.IsSongEnded);
+	}
+
+	// A note, a HOPO and a chord in a star power phrase, a sustain, an overstrum, then a solo whose
+	// second note is not played. Each hit scores 50 a fret at multiplier 1, the sustain 25 a
+	// second; the phrase hit in full fills a quarter of the meter.
+	[Fact]
+	public void ScriptedInputPlaysTheSongAndItEndsWithItsAudio()
+	{
+		StartSong("  384 = N 0 0\n  384 = S 2 200\n  432 = N 1 0\n  576 = N 0 0\n  576 = N 1 0\n  768 = N 2 192\n"
+			+ "  1152 = E solo\n  1152 = N 3 0\n  1248 = N 4 0\n  1250 = E soloend\n", 4.5f);
+		PlayAt(1.0, "Alpha1+UpArrow");
+		PlayAt(1.125, "Alpha2");
+		PlayAt(1.5, "Alpha1+Alpha2+UpArrow");
+		Assert.Equal(3, Player.combo);
+		Assert.Equal(200, Player.score);
+		Assert.Equal(0.25f, Player.starPowerAmount);
+
+		frets.SetAxisValue("Tom1", 1f);
+		PlayAt(2.0, "UpArrow");
+		PlayAt(2.55);
+		frets.SetAxisValue("Tom1", 0f);
+		Assert.Equal(262, Player.score);
+		Assert.Equal(4, Player.combo);
+
+		PlayAt(2.7, "UpArrow");
+		Assert.Equal(0, Player.combo);
+		Assert.Equal(1, Player.overhitCount);
+
+		PlayAt(3.0, "Alpha4+UpArrow");
+		Assert.Equal(1, Player.combo);
+		RunToEnd();
+
+		Assert.Equal(312, Player.score);
+		Assert.Equal(0, Player.combo);
+		Assert.Equal(1, Player.Multiplier);
+		Assert.Equal(5, Player.Stats.notesHit);
+		Assert.Equal(1, Player.Stats.notesMissed);
+		Assert.Equal(4, Player.Stats.bestStreak);
+		Assert.Equal(1, Player.Stats.starPowerPhrasesHit);
+		Assert.Equal(new[] { 1 }, Player.Stats.soloNotesHit);
+		Assert.Equal(new[] { 2 }, Player.Stats.soloNotesTotal);
+		Assert.False(game.IsSongFailed);
+		Assert.True(game.CurrentTime >= 4.4);
+	}
+}
