@@ -27,6 +27,18 @@ public static class ChartLookup
     }
 
     /// <summary>
+    /// The text as a file name: each character that a file name may not hold becomes '_'.
+    /// </summary>
+    public static string SanitizeFileName(string name)
+    {
+        foreach (char c in System.IO.Path.GetInvalidFileNameChars())
+        {
+            name = name.Replace(c, '_');
+        }
+        return name;
+    }
+
+    /// <summary>
     /// The game's data folder: colour themes, MIDI profiles and language files live under it.
     /// </summary>
     public static string WorkingDirectory()

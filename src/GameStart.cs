@@ -17,7 +17,9 @@ public static class GameStart
 	// The scenes the code loads, each with its root objects (what the scene files would hold).
 	public static void DefineScenes()
 	{
-		Engine.DefineScene("Main Menu", typeof(GlobalVariables));
+		// The MIDI input manager is on the game-wide state's object, and outlives scene changes with it.
+		Engine.DefineScene("Main Menu");
+		Engine.DefineRoot("Main Menu", "GlobalVariables", typeof(GlobalVariables), typeof(MIDIInputManager));
 		// The audio manager keeps itself across scenes once the first scene has made it.
 		Engine.DefineRoot("Main Menu", "Audio Manager", typeof(BassAudioManager));
 		Engine.DefineScene("Credits", typeof(LocalizeCredits));

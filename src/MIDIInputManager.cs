@@ -204,7 +204,7 @@ public class MIDIInputManager : MonoBehaviour
 		{
 			new NoteMapping
 			{
-				NoteNumber = 48,
+				NoteNumber = 36,
 				Velocity = 10
 			}
 		});
@@ -492,14 +492,14 @@ public class MIDIInputManager : MonoBehaviour
 			{
 				if (idx > GetConnectedDeviceCount() - 1)
 				{
-					Player.Peer.midiComboBox.Reset();
+					Player.Peer.MIDIDevice.Reset();
 					return;
 				}
 				string inputDeviceIdentifier = eventsQueue.GetInputDeviceIdentifier(idx);
 				// A device already owned by any slot is refused, keeping one player per kit.
 				if (FindPlayerByDevice(inputDeviceIdentifier) != null)
 				{
-					Player.Peer.midiComboBox.Reset();
+					Player.Peer.MIDIDevice.Reset();
 					return;
 				}
 				MidiInputSource midiInputSource = new MidiInputSource(idx)
@@ -522,7 +522,7 @@ public class MIDIInputManager : MonoBehaviour
 			catch (Exception ex)
 			{
 				Debug.LogError((object)ex.Message);
-				Player.Peer.midiComboBox.Reset();
+				Player.Peer.MIDIDevice.Reset();
 			}
 			// Listening starts with the first slot; it runs even after a failed assignment only if
 			// other slots exist.
@@ -633,9 +633,9 @@ public class MIDIInputManager : MonoBehaviour
 					flag = true;
 					// When a kit's index moved, the combo box is updated and the slot rebuilt at
 					// the new index, because the input source is opened by index.
-					if (Managers[j].Player.Peer.midiComboBox.CurrentValue != k)
+					if (Managers[j].Player.Peer.MIDIDevice.CurrentValue != k)
 					{
-						Managers[j].Player.Peer.midiComboBox.CurrentValue = k;
+						Managers[j].Player.Peer.MIDIDevice.CurrentValue = k;
 						// AssignPlayerDevice removes and may re-add this slot, so Managers can
 						// shrink or reorder during this loop.
 						AssignPlayerDevice(Managers[j].Player, k);
@@ -653,7 +653,7 @@ public class MIDIInputManager : MonoBehaviour
 		// remove entries mid-iteration.
 		for (int l = 0; l < list2.Count; l++)
 		{
-			list2[l].Peer.midiComboBox.Reset();
+			list2[l].Peer.MIDIDevice.Reset();
 			RemovePlayerSlot(list2[l]);
 		}
 		midiDevices = connectedDeviceCount;
@@ -725,8 +725,7 @@ public class MIDIInputManager : MonoBehaviour
 				continue;
 			}
 			DevicePurgeProcedure(mIDIDevice);
-			// One hit may drive several axes when pad names share a note number, as the default
-			// Yellow Pad and Kick Pad both use 48.
+			// One hit may drive several axes when pad names share a note number.
 			foreach (NoteHit eventsQueue in mIDIDevice.PendingHits)
 			{
 				// Maps MIDI velocity 0..127 onto 0.5..1.0 so any accepted hit reads at least half

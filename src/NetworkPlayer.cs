@@ -10,6 +10,8 @@ public class NetworkPlayer
 
 	public bool isRemotePlayer;
 
+	public StringGameSetting playerName = new StringGameSetting(ProfileSection, "name", "Player");
+
 	public ControllerTypeSetting controllerType = new ControllerTypeSetting(ProfileSection, "controller_type", ControllerType.Guitar);
 
 	/// <summary>
@@ -18,4 +20,13 @@ public class NetworkPlayer
 	public IntGameSetting InputProfile = new IntGameSetting(ProfileSection, "input_profile", -1, -1, 99);
 
 	public BoolGameSetting isBot = new BoolGameSetting(ProfileSection, "bot", false);
+
+	/// <summary>
+	/// The MIDI input device of the player's drum kit, by its index; -1 is none.
+	/// </summary>
+	public IntGameSetting MIDIDevice = new IntGameSetting(ProfileSection, "midi_device", -1, -1, 15);
+
+	public IntGameSetting MIDIDynamicsThreshold = new IntGameSetting(ProfileSection, "midi_dynamics_threshold", 64, 1, 127);
+
+	public bool IsAnyDrumsController => controllerType.GetControllerType == ControllerType.Drums;
 }

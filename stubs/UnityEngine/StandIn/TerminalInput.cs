@@ -1,7 +1,8 @@
 // Stands in for the keyboard of the engine's window: keys come from the terminal. With standard input
 // redirected, each line names one or more KeyCodes (joined by '+' or spaces) pressed on the next frame and
 // released on the one after; a line "wait S" lets S seconds pass before the next line is read; the end of the
-// input ends the run. With an interactive terminal, keys are read as they are typed, without blocking.
+// input ends the run; a line "midi NOTE VELOCITY" is a note-on from the MIDI stand-in's test kit. With an
+// interactive terminal, keys are read as they are typed, without blocking.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -91,6 +92,11 @@ namespace StandIn
 							Debug.LogWarning("Input line not understood: " + line);
 						continue;
 					}
+					if (line.StartsWith("midi ", StringComparison.OrdinalIgnoreCase))
+					{
+						MidiNoteOn(line);
+						continue;
+					}
 					down = ParseKeys(line);
 					typed = Typed(down);
 					if (down.Count > 0)
@@ -101,6 +107,16 @@ namespace StandIn
 				ReadConsole(down, ref typed);
 			pressedLastFrame.AddRange(down);
 			Input.SetFrame(up, down, typed);
+		}
+
+		// "midi NOTE VELOCITY": a note-on played on the MIDI stand-in's test kit (drum channel).
+		private static void MidiNoteOn(string line)
+		{
+			string[] parts = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+			if (parts.Length == 3 && byte.TryParse(parts[1], out byte note) && byte.TryParse(parts[2], out byte velocity) && note < 128 && velocity < 128)
+				MidiDriver.Receive(0x99, note, velocity);
+			else
+				Debug.LogWarning("Input line not understood: " + line);
 		}
 
 		private static List<KeyCode> ParseKeys(string line)

@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class MidiTests : IDisposable
+{
+	private readonly string dataFolder = Path.Combine(Path.GetTempPath(), "midi-tests-" + Guid.NewGuid().ToString("N"));
+
+	public MidiTests()
+	{
+		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", dataFolder);
+		StartRun();
+	}
+
+	public void Dispose()
+	{
+		StandIn.Engine.Reset();
+		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", null);
+		if (Directory.Exists(dataFolder))
+		{
+			Directory.Delete(dataFolder, true);
+		}
+	}
+
+	// A run of the game up to the main menu, with the first seat playing drums on the test kit.
+	private static PlayerSlot StartRun()
+	{
+		StandIn.Engine.Reset();
+		GameStart.DefineScenes();
+		SceneManager.LoadScene("Main Menu");
+		StandIn.Engine.Advance(0.1f);
+		PlayerSlot seat = GlobalVariables.Instance.PlayerSlots[0];
+		seat.Peer.controllerType.CurrentValue = (int)StrikeCore.ControllerType.Drums;
+		seat.Peer.MIDIDevice.CurrentValue = 0;
+		MIDIInputManager.Instance.AssignPlayerDevice(seat, 0);
+		return seat;
+	}
+
+	// A pad hit on the kit reaches the seat's input player as the pad's action, with its velocity
+	// on the action's axis; the default yellow pad does not also play the kick.
+	[Fact]
+	public void PadHitsReachTheSeatsPlayerAsThePadsActions()
+	{
+		Rewired.Player player = GlobalVariables.Instance.PlayerSlots[0].RewiredPlayer;
+		StandIn.Engine.Feed("midi 38 127");
+		StandIn.Engine.Step(1f / 60f);
+		Assert.True(player.GetButtonDown(1));
+		Assert.Equal(1f, player.GetAxis(1));
+		StandIn.Engine.Step(1f / 60f);
+		Assert.True(player.GetButtonUp(1));
+
+		StandIn.Engine.Feed("midi 48 127");
+		StandIn.Engine.Step(1f / 60f);
+		Assert.True(player.GetButtonDown(2));
+		Assert.False(player.GetButton(4));
+		StandIn.Engine.Feed("midi 36 90");
+		StandIn.Engine.Step(1f / 60f);
+		Assert.True(player.GetButtonDown(4));
+	}
+
+	// A pad's mappings are saved in the kit's profile and read back by the next run.
+	[Fact]
+	public void AKitsProfileIsSavedAndReadBackInTheNextRun()
+	{
+		PlayerSlot seat = GlobalVariables.Instance.PlayerSlots[0];
+		Assert.True(File.Exists(Path.Combine(dataFolder, "MIDI Profiles", "Test Drum Kit.yaml")));
+		MIDIInputManager.Instance.SetNoteMappings(seat, "Red Pad", new List<MIDIInputManager.NoteMapping>
+		{
+			new MIDIInputManager.NoteMapping { NoteNumber = 40, Velocity = 30, OverHitThreshold = 0.02f }
+		});
+
+		seat = StartRun();
+		MIDIInputManager.NoteMapping mapping = Assert.Single(MIDIInputManager.Instance.GetNoteMappings(seat, "Red Pad"));
+		Assert.Equal(40, mapping.NoteNumber);
+		Assert.Equal(30, mapping.Velocity);
+		Assert.Equal(0.02f, mapping.OverHitThreshold);
+		// The old note is no longer the red pad's; a hit under the velocity floor is not played,
+		// and it still opens the over-hit window that drops the next hit 17 ms later.
+		StandIn.Engine.Feed("midi 38 127");
+		StandIn.Engine.Feed("midi 40 29");
+		StandIn.Engine.Step(1f / 60f);
+		Assert.False(seat.RewiredPlayer.GetButton(1));
+		StandIn.Engine.Feed("midi 40 30");
+		StandIn.Engine.Step(1f / 60f);
+		Assert.False(seat.RewiredPlayer.GetButton(1));
+		StandIn.Engine.Advance(0.05f);
+		StandIn.Engine.Feed("midi 40 30");
+		StandIn.Engine.Step(1f / 60f);
+		Assert.True(seat.RewiredPlayer.GetButton(1));
+	}
+}
