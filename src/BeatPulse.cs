@@ -18,9 +18,13 @@ public class BeatPulse : MonoBehaviour
     {
         gameManager = FindObjectOfType<GameManager>();
         Beats = gameManager.PlaybackInfo;
-        // At least two markers are needed so that a beat duration exists.
-        if (Beats.ValidatedMarkerCount < 2)
+        // At least two markers are needed so that a beat duration exists; with fewer the component
+        // stays off and reads none.
+        if (Beats.BeatCount < 2)
+        {
             enabled = false;
+            return;
+        }
         UpdateNextMarker();
     }
 
@@ -35,7 +39,7 @@ public class BeatPulse : MonoBehaviour
 
         // Stops before the final marker because UpdateNextMarker reads the marker after the new
         // index.
-        while (nextMarkerIndex + 1 < Beats.Markers.Count)
+        while (nextMarkerIndex + 2 < Beats.BeatCount)
         {
             if (nextColorChangeTime <= gameManager.CurrentTime)
                 UpdateNextMarker();
@@ -54,8 +58,8 @@ public class BeatPulse : MonoBehaviour
     private void UpdateNextMarker()
     {
         nextMarkerIndex += 1;
-        latestColorChangeTime = Beats.Markers[nextMarkerIndex];
-        nextColorChangeTime = Beats.Markers[nextMarkerIndex + 1];
+        latestColorChangeTime = (float)Beats.BeatTimes[nextMarkerIndex];
+        nextColorChangeTime = (float)Beats.BeatTimes[nextMarkerIndex + 1];
         beatDurationTime = nextColorChangeTime - latestColorChangeTime;
     }
 }
@@ -130,7 +134,8 @@ public static class BeatSynthesizer
                 gain -= (float)shiftForDur;
 
             for (int j = 0; j < channels; j++)
-                buffer[i * channels + j] += (float)Math.Sin(2 * Math.PI * (i + k) * f / rate) * gain;
+                // k counts the tone's own frames, so each tone starts at phase 0 and sounds at f.
+                buffer[i * channels + j] += (float)Math.Sin(2 * Math.PI * k * f / rate) * gain;
 
             k++;
         }

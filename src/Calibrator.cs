@@ -40,7 +40,7 @@ public class Calibrator : MonoBehaviour
         state = CalibrationPhase.Video;
         this.latencyButtonPlayer = latencyButtonPlayer;
         renderer.Reset();
-        latencyGraph.Clear();
+        latencyGraph.ClearSamplesFirst();
     }
 
     public void BeginAudioPhase(PlayerSlot latencyButtonPlayer)
@@ -51,7 +51,7 @@ public class Calibrator : MonoBehaviour
         this.latencyButtonPlayer = latencyButtonPlayer;
         renderer.Reset();
         midsongStartWait = true;
-        latencyGraph.Clear();
+        latencyGraph.ClearSamplesFirst();
         ResetAudioCue();
     }
 
@@ -90,12 +90,12 @@ public class Calibrator : MonoBehaviour
 
     public void ResetAudioCue()
     {
-        BeatSynthesizer.playSong();
+        BeatSynthesizer.InitStream();
     }
 
     private PlayerSlot getButtonDownLatency()
     {
-        foreach (var thePlayer in GlobalVariables.theCalibrator.thePlayers)
+        foreach (var thePlayer in GlobalVariables.Instance.PlayerSlots)
         {
             if (thePlayer.HasPlayer && thePlayer.RewiredPlayer.GetButtonDown(1))
                 return thePlayer;
@@ -106,7 +106,7 @@ public class Calibrator : MonoBehaviour
 
     private PlayerSlot getButtonDownSubmit()
     {
-        foreach (var thePlayer in GlobalVariables.theCalibrator.thePlayers)
+        foreach (var thePlayer in GlobalVariables.Instance.PlayerSlots)
         {
             if (thePlayer.HasPlayer && thePlayer.RewiredPlayer.GetButtonDown(0))
                 return thePlayer;
@@ -145,7 +145,7 @@ public class Calibrator : MonoBehaviour
 
     private PlayerSlot checkAnyButtonDown()
     {
-        foreach (var thePlayer in GlobalVariables.theCalibrator.thePlayers)
+        foreach (var thePlayer in GlobalVariables.Instance.PlayerSlots)
         {
             if (thePlayer.HasPlayer && thePlayer.RewiredPlayer.GetAnyButtonDown())
                 return thePlayer;
@@ -173,7 +173,7 @@ public class Calibrator : MonoBehaviour
                 // can only land at 1.5 s or later.
                 closestClick.HitTime = Elapsed;
                 closestClick.IsHit = true;
-                latencyGraph.AddClick((float)(Elapsed - closestClick.Time));
+                latencyGraph.SpawnSampleAtBaseline((float)(Elapsed - closestClick.Time));
             }
         }
     }
@@ -182,27 +182,37 @@ public class Calibrator : MonoBehaviour
     private void showAudioCalEndUI()
     {
         startText.gameObject.SetActive(true);
-        // Seconds are converted to whole milliseconds, rounding up. For example, 0.0123 s gives 13
-        // ms and -0.0127 s gives -12 ms.
-        int avg = Mathf.CeilToInt((float)Beats.FilteredMeanOffset() * 1000f);
+        int avg = PassOffset(GameSettings.audioOffset.CurrentValue);
         startText.text = String.Format("Audio Cal: {0} ms\npress green to calibrate video, or red to try again!", avg);
-        GameSettings.audioOffset.CurrentValue = Mathf.CeilToInt((float)Beats.FilteredMeanOffset() * 1000f);
-        BeatSynthesizer.stopSong();
+        GameSettings.audioOffset.CurrentValue = avg;
+        BeatSynthesizer.CloseStream();
         state = CalibrationPhase.AudioFinished;
     }
 
     private void showVideoCalEndUI()
     {
         startText.gameObject.SetActive(true);
-        int avg = Mathf.CeilToInt((float)Beats.FilteredMeanOffset() * 1000f);
+        int avg = PassOffset(GameSettings.videoOffset.CurrentValue);
         GameSettings.videoOffset.CurrentValue = avg;
         startText.text = String.Format("Video Cal: {0} ms\npress green to return to the main menu, or red to try again!", avg);
         state = CalibrationPhase.VideoFinished;
     }
 
+    /// <summary>
+    /// The pass's offset: seconds converted to whole milliseconds, rounding up. For example, 0.0123
+    /// s gives 13 ms and -0.0127 s gives -12 ms. The spread that filters the taps needs two of
+    /// them, so a pass with fewer keeps the old offset.
+    /// </summary>
+    private int PassOffset(int oldOffset)
+    {
+        if (Beats.FindAll(click => click.IsHit).Count < 2)
+            return oldOffset;
+        return Mathf.CeilToInt((float)Beats.FilteredMeanOffset() * 1000f);
+    }
+
     private void showMixStartUI()
     {
-        double songTime = BeatSynthesizer.getSongTime();
+        double songTime = BeatSynthesizer.GetTime();
         // One beat is 0.5 s at 120 BPM. The count shows beats 0 to 3 and is hidden after 2 s, when
         // the first click arrives.
         double TIME_PER_BEAT = (1.0 / (TIME_BPM / 60));
@@ -235,7 +245,7 @@ public class Calibrator : MonoBehaviour
                 // the song time. Until then, nothing is timed.
                 if (midsongStartWait)
                 {
-                    double dspTime = BeatSynthesizer.getSongTime();
+                    double dspTime = BeatSynthesizer.GetTime();
                     if (dspTime == 0)
                         break;
                     double diff = Time.realtimeSinceStartup - startTimeAudio - dspTime;
@@ -285,6 +295,7 @@ public class Calibrator : MonoBehaviour
                 {
                     BeginVideoPhase(confirmPlayer);
                     startText.gameObject.SetActive(false);
+                    break;
                 }
 
                 submitPlayer = getButtonDownSubmit();
@@ -306,7 +317,7 @@ public class Calibrator : MonoBehaviour
         Beats = GenerateClicks();
         // The click track is synthesized once here. Later passes regenerate identical Beats only
         // to clear their hit flags.
-        BeatSynthesizer.generateClickTrack(Beats);
+        BeatSynthesizer.SetupNotes(Beats);
         state = CalibrationPhase.Intro;
         // The phase ends one second after the final click, 26.5 s with the default pattern.
         lastFrameTime = Beats[Beats.Count - 1].Time + 1;

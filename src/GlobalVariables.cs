@@ -53,6 +53,19 @@ public class GlobalVariables : MonoBehaviour
 	}
 
 	/// <summary>
+	/// The calibration's state: calibrated is set when a calibration is completed and cleared when
+	/// one starts.
+	/// </summary>
+	public static GlobalVariables theCalibrator => Instance;
+
+	public bool calibrated;
+
+	public void setCalibration(bool done)
+	{
+		calibrated = done;
+	}
+
+	/// <summary>
 	/// The best scores played on this machine.
 	/// </summary>
 	public ScoreStore scores;
