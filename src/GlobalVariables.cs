@@ -38,6 +38,13 @@ public class GlobalVariables : MonoBehaviour
 	public List<PlayerSlot> PlayerSlots = new List<PlayerSlot>();
 
 	/// <summary>
+	/// True while a song is practised (its obfuscated twin is read by the views).
+	/// </summary>
+	public bool isPracticeMode;
+
+	public bool ʽʹʷʵʿʼʿʺʾʶʴ => isPracticeMode;
+
+	/// <summary>
 	/// When on, the audio's pitch-shift effects are taken off while the song plays at another
 	/// speed, and put back at normal speed.
 	/// </summary>

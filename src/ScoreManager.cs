@@ -124,7 +124,7 @@ public class ScoreManager : MonoBehaviour {
         enabled = false;
         GameManager manager = GameObject.Find("Game Manager").GetComponent<GameManager>();
         scoreUpdateCoroutine = ScoreFlashRoutine();
-        highScoreDisplay.DisplayScore(true);
+        highScoreDisplay.ShowBaseAnimation(true);
         // Waits frame by frame, so the match may start before players are assigned.
         while (manager.Players == null || manager.Players.Length == 0) {
             yield return null;
@@ -136,9 +136,9 @@ public class ScoreManager : MonoBehaviour {
     }
 
     private IEnumerator ScoreFlashRoutine() {
-        highScoreDisplay.DisplayScore(false);
+        highScoreDisplay.ShowBaseAnimation(false);
         yield return SCORE_WAIT_TIME;
-        highScoreDisplay.DisplayScore(true);
+        highScoreDisplay.ShowBaseAnimation(true);
     }
 
     #endregion
