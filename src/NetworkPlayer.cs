@@ -21,11 +21,10 @@ public class NetworkPlayer
 
 	public BoolGameSetting isBot = new BoolGameSetting(ProfileSection, "bot", false);
 
-<<<<<<< HEAD
 	public Chart.InstrumentType instrument = Chart.InstrumentType.Guitar;
 
 	public Chart.Difficulty2 difficulty = Chart.Difficulty2.Expert;
-=======
+
 	/// <summary>
 	/// The MIDI input device of the player's drum kit, by its index; -1 is none.
 	/// </summary>
@@ -34,5 +33,4 @@ public class NetworkPlayer
 	public IntGameSetting MIDIDynamicsThreshold = new IntGameSetting(ProfileSection, "midi_dynamics_threshold", 64, 1, 127);
 
 	public bool IsAnyDrumsController => controllerType.GetControllerType == ControllerType.Drums;
->>>>>>> main
 }
