@@ -102,6 +102,12 @@ public abstract class BasePlayer : MonoBehaviour
 	/// </summary>
 	protected bool phraseMissed;
 
+	/// <summary>
+	/// The tick of the last star power phrase end judged: the notes of a drum chord there end the
+	/// phrase once.
+	/// </summary>
+	private uint phraseEndTick = uint.MaxValue;
+
 	private int soloHits;
 
 	private int soloNotes;
@@ -111,6 +117,82 @@ public abstract class BasePlayer : MonoBehaviour
 	public bool isBotActive;
 
 	public bool isSongPlaying;
+
+	/// <summary>
+	/// The lanes hit this frame (drums: the pads struck).
+	/// </summary>
+	protected ushort inputBits;
+
+	/// <summary>
+	/// Ghost and accent notes score only when hit softly or hard enough.
+	/// </summary>
+	public bool requireDynamics;
+
+	public int ghostHitCount;
+
+	public int accentHitCount;
+
+	protected bool lastNoteMissed;
+
+	/// <summary>
+	/// The lanes are mirrored for a left-handed player (the profile's lefty flip).
+	/// </summary>
+	protected bool isLeftyFlipped;
+
+	/// <summary>
+	/// The strike line's hit effects.
+	/// </summary>
+	public BaseNeckController neckController;
+
+	/// <summary>
+	/// The camera, which a kick shakes.
+	/// </summary>
+	public CameraShake spinAroundConstant;
+
+	public TrackSidebarColoring trackSidebarLeft;
+
+	public TrackSidebarColoring trackSidebarRight;
+
+	/// <summary>
+	/// The highway is drawn at an angle (precision look), which narrows the dead zones.
+	/// </summary>
+	protected bool renderAtAngle;
+
+	protected float PRIV_DEAD_ZONE_WINDOW;
+
+	protected float NEXT_NOTE_DEAD_ZONE;
+
+	protected bool GetBigMashLogic;
+
+	protected bool USE_COMBO_RAINBOW_LOGIC = true;
+
+	/// <summary>
+	/// Free play: the instrument's stem is never muted.
+	/// </summary>
+	protected bool isFreePlayMode;
+
+	/// <summary>
+	/// How early (positive) or late the last hit note was, in seconds, and the offset that the hit
+	/// shows at (ComputeHitOffset).
+	/// </summary>
+	protected float deltaNoteTime;
+
+	public float hitOffset;
+
+	/// <summary>
+	/// The drum fills of the chart in time order; each ends on a note that activates star power.
+	/// </summary>
+	public List<PlayerInfo> drumFills = new List<PlayerInfo>();
+
+	/// <summary>
+	/// The controller is read unless the game is paused.
+	/// </summary>
+	protected bool inputEnabled => !gameManager.IsPaused;
+
+	/// <summary>
+	/// The neck's hit effects show in their star power highlight.
+	/// </summary>
+	protected bool noteHitAnimations => isStarPowerActive;
 
 	/// <summary>
 	/// The whole hit window's length in seconds.
@@ -149,17 +231,29 @@ public abstract class BasePlayer : MonoBehaviour
 	protected virtual void Awake()
 	{
 		isBotActive = inputHub.IsBot();
+		isLeftyFlipped = profile.leftyFlip;
 		Stats = inputHub.Stats;
+		ResetSongState();
+	}
+
+	/// <summary>
+	/// A fresh start of the song: the results and counts are cleared.
+	/// </summary>
+	public virtual void ResetSongState()
+	{
 		Stats.Reset();
+		combo = 0;
+		overhitCount = 0;
 	}
 
 	protected virtual void Update()
 	{
+		// The controller is read outside the song too (drum pads then only sound).
+		ReadPlayerInput();
 		if (!isSongPlaying)
 		{
 			return;
 		}
-		ReadPlayerInput();
 		UpdateActiveNotes(GameplayState.SongTime);
 		if (isBotActive)
 		{
@@ -210,6 +304,32 @@ public abstract class BasePlayer : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Whether the lanes hit fit the note.
+	/// </summary>
+	protected virtual bool CanHitNote(ChartNote note)
+	{
+		return HasLaneFlag(note, inputBits);
+	}
+
+	protected virtual bool HasLaneFlag(ChartNote note, ushort lanes)
+	{
+		return (lanes & note.Buttons) != 0;
+	}
+
+	/// <summary>
+	/// Where a hit shows against the strike line for a hit that was i seconds early.
+	/// </summary>
+	protected virtual float ComputeHitOffset(float i)
+	{
+		return i;
+	}
+
+	protected void RecordHitTiming()
+	{
+		hitOffset = ComputeHitOffset(deltaNoteTime);
+	}
+
+	/// <summary>
 	/// Bot play: the input is set from the notes due now.
 	/// </summary>
 	protected virtual void UpdateThresholdsFromNotes()
@@ -238,9 +358,10 @@ public abstract class BasePlayer : MonoBehaviour
 	/// </summary>
 	public virtual void HandleNoteInput(ChartNote note)
 	{
+		lastNoteMissed = true;
 		Stats.notesMissed++;
 		BreakCombo(false);
-		if (note.HasStarPower)
+		if (note.HasStarPower && note.Tick != phraseEndTick)
 		{
 			phraseMissed = true;
 		}
@@ -271,8 +392,9 @@ public abstract class BasePlayer : MonoBehaviour
 			soloHits = 0;
 			soloNotes = 0;
 		}
-		if (note.IsStarPowerEnd)
+		if (note.IsStarPowerEnd && note.Tick != phraseEndTick)
 		{
+			phraseEndTick = note.Tick;
 			Stats.starPowerPhrasesTotal++;
 			if (!phraseMissed && note.ForcedHopo)
 			{

@@ -68,7 +68,8 @@ public class ChartNote2 : Packet
         TOM = 4,
         CYMBAL = 8,
         FORCED = 16,
-        TAP = 32
+        TAP = 32,
+        FLAM = 64
     }
 
     /// <summary>How a guitar note is played: strummed, hammered on/pulled off, or tapped.</summary>

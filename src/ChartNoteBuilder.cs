@@ -15,16 +15,21 @@ public static class ChartNoteBuilder
 
     /// <summary>
     /// Guitar notes at one tick with one length become a single note holding every fret; with
-    /// different lengths (a disjoint chord), and on drums, each note stays its own, chained from
-    /// the first by ChildNote, the others marked SLAVE. A single note that is not the fret of the
+    /// different lengths (a disjoint chord) each note stays its own, chained from the first by
+    /// ChildNote, the others marked SLAVE. On drums each note is its own and is judged on its own,
+    /// chained the same way but not SLAVE; a pro drums player plays the drums track with its
+    /// cymbals, any other player has the cymbals on the toms of their colour, and in a disco flip
+    /// section (a "drums…d" mix event) the pro player's snare and yellow cymbal swap. A single note that is not the fret of the
     /// note before and comes within the song's HOPO frequency in ticks of it (else half a beat with
     /// eighth-note HOPOs, else 65/192 of a beat) is a HOPO; a forced flag flips that, a tap flag
     /// makes it a tap.
     /// </summary>
     public static List<ChartNote> Build(Chart chart, SongOptions options, Chart.InstrumentType instrument, Chart.Difficulty2 difficulty)
     {
-        TrackParser track = chart.GetTrack(instrument, difficulty);
         bool drums = instrument == Chart.InstrumentType.Drums || instrument == Chart.InstrumentType.ProDrums;
+        bool proDrums = instrument == Chart.InstrumentType.ProDrums;
+        TrackParser track = chart.GetTrack(drums ? Chart.InstrumentType.Drums : instrument, difficulty);
+        List<(uint start, uint end)> disco = DiscoSections(track, difficulty);
         uint hopoThreshold = options.HopoFrequency != 0 ? (uint)options.HopoFrequency
             : (uint)(chart.resolutionRaw * (options.EighthNoteHopo ? 0.5f : 65f / 192f));
         List<ChartNote2> source = track.Notes;
@@ -69,12 +74,16 @@ public static class ChartNoteBuilder
                 {
                     ChartNote note = Add(chart, notes, endTicks, source, i, KindButtons[(int)source[i].Kind], mode,
                         chord | (disjoint ? ChartNote.NoteFlags.DISJOINT : ChartNote.NoteFlags.NONE) | DrumFlags(source[i]));
+                    if (drums)
+                    {
+                        SetDrumPiece(note, proDrums, disco.Exists(d => tick >= d.start && tick < d.end));
+                    }
                     if (root == null)
                     {
                         root = note;
                         continue;
                     }
-                    note.Flags |= ChartNote.NoteFlags.SLAVE;
+                    note.Flags |= drums ? ChartNote.NoteFlags.NONE : ChartNote.NoteFlags.SLAVE;
                     notes[notes.Count - 2].ChildNote = note;
                 }
             }
@@ -165,7 +174,82 @@ public static class ChartNoteBuilder
         {
             flags |= ChartNote.NoteFlags.DRUMS_GHOST;
         }
+        if ((note.Flags & ChartNote2.NoteFlags.FLAM) != 0)
+        {
+            flags |= ChartNote.NoteFlags.DRUMS_FLAM;
+        }
         return flags;
+    }
+
+    /// <summary>
+    /// The drum a note is played on: off pro drums a cymbal is the tom of its colour; in a disco
+    /// flip the snare is the yellow cymbal and the yellow cymbal the snare.
+    /// </summary>
+    private static void SetDrumPiece(ChartNote note, bool proDrums, bool disco)
+    {
+        if (disco)
+        {
+            note.Flags |= ChartNote.NoteFlags.DRUMS_DISCO;
+        }
+        if (!proDrums && note.IsDrumCymbal)
+        {
+            note.Buttons >>= 3;
+            note.Flags = note.Flags & ~ChartNote.NoteFlags.DRUMS_CYMBAL | ChartNote.NoteFlags.DRUMS_TOM;
+        }
+        else if (proDrums && disco && note.Buttons == (ushort)ChartNote.DrumPiece.TomRed)
+        {
+            note.Buttons = (ushort)ChartNote.DrumPiece.CymbalYellow;
+            note.Flags = note.Flags & ~ChartNote.NoteFlags.DRUMS_SNARE | ChartNote.NoteFlags.DRUMS_CYMBAL;
+        }
+        else if (proDrums && disco && note.Buttons == (ushort)ChartNote.DrumPiece.CymbalYellow)
+        {
+            note.Buttons = (ushort)ChartNote.DrumPiece.TomRed;
+            note.Flags = note.Flags & ~ChartNote.NoteFlags.DRUMS_CYMBAL | ChartNote.NoteFlags.DRUMS_SNARE;
+        }
+    }
+
+    /// <summary>
+    /// The disco flip sections of a difficulty: from a mix event "drums&lt;n&gt;d" to its next mix
+    /// event.
+    /// </summary>
+    private static List<(uint start, uint end)> DiscoSections(TrackParser track, Chart.Difficulty2 difficulty)
+    {
+        var sections = new List<(uint start, uint end)>();
+        foreach (ValueMessage mix in track.MixEvents)
+        {
+            if (EnumConverter.Convert(mix.Value) != difficulty)
+            {
+                continue;
+            }
+            if (sections.Count > 0 && sections[sections.Count - 1].end == uint.MaxValue)
+            {
+                sections[sections.Count - 1] = (sections[sections.Count - 1].start, mix.tick);
+            }
+            if (mix.Text.EndsWith("d"))
+            {
+                sections.Add((mix.tick, uint.MaxValue));
+            }
+        }
+        return sections;
+    }
+
+    /// <summary>
+    /// The drum fills of a chart's notes (Build's): each from its start to the note that ends it,
+    /// which activates star power.
+    /// </summary>
+    public static List<PlayerInfo> BuildFills(Chart chart, Chart.Difficulty2 difficulty, List<ChartNote> notes)
+    {
+        var fills = new List<PlayerInfo>();
+        foreach (KeyedMessage fill in chart.GetTrack(Chart.InstrumentType.Drums, difficulty).Sections)
+        {
+            ChartNote end = notes.FindLast(n => n.Tick >= fill.tick && n.Tick <= fill.tick + fill.Key && n.IsDrumActivation);
+            if (end != null)
+            {
+                float start = chart.GetTimeAtTick(fill.tick);
+                fills.Add(new PlayerInfo { Time = start, Length = end.Time - start, NetInfo = end, IsActive = true, Index = fills.Count });
+            }
+        }
+        return fills;
     }
 
     /// <summary>

@@ -103,7 +103,7 @@ public class DrumsPlayer : BasePlayer
 		base.ProcessNoteHit(note);
 		ApplyNoteOffset(note, 50);
 		ShowSustainEffect(note);
-		int stream = BassAudioManager.GetPreviewStreamFlags(playerIndex, note.IsDrumTom, note.IsDrumCymbal, note.Buttons == PadOneTwentyEight, note.IsDrumSnare);
+		int stream = BassAudioManager.GetPreviewStreamFlags(BassAudioManager.Instance.GetStemCount(Chart.InstrumentType.Drums), note.IsDrumTom, note.IsDrumCymbal, note.Buttons == PadOneTwentyEight, note.IsDrumSnare);
 		if (!isBotActive) {
 			BassAudioManager.Instance.SetStemVolumeLevel(stream, true, -1f);
 		}
@@ -116,7 +116,7 @@ public class DrumsPlayer : BasePlayer
 			neckController.UpdateNeck(note, false, noteHitAnimations);
 		}
 		if (note.Buttons == PadOneTwentyEight) {
-			spinAroundConstant.StartSpin(new Vector3(0f, 0.0225f, 0f), 0.25f);
+			spinAroundConstant.BeginRecover(new Vector3(0f, 0.0225f, 0f), 0.25f);
 		}
 	}
 
@@ -195,24 +195,24 @@ public class DrumsPlayer : BasePlayer
 		nonLaneHitCount = 0u;
 		laneKickUsed = false;
 		laneEnded = false;
-		velocityThreshold = (uint)((NumericGameSetting<int>)inputHub.settings.drumVelocityThreshold).CurrentValue;
+		velocityThreshold = (uint)((NumericGameSetting<int>)profile.MIDIDynamicsThreshold).CurrentValue;
 		padVelocities.ResetAll();
-		leftyFlip = inputHub.settings.leftyFlip.GetBoolValue;
+		leftyFlip = profile.leftyFlip.GetBoolValue;
 		base.Awake();
 		GetBigMashLogic = true;
 		if (renderAtAngle) {
 			PRIV_DEAD_ZONE_WINDOW = 0.04f;
 			NEXT_NOTE_DEAD_ZONE = 0.025f;
-			trackSidebarLeft.UpdateOffsetX(SidebarMode.PrecisionMode);
-			trackSidebarRight.UpdateOffsetX(SidebarMode.PrecisionMode);
+			trackSidebarLeft.UpdateModeColor(SidebarMode.PrecisionMode);
+			trackSidebarRight.UpdateModeColor(SidebarMode.PrecisionMode);
 		}
 		else {
 			PRIV_DEAD_ZONE_WINDOW = 0.085f;
 			NEXT_NOTE_DEAD_ZONE = 0.0375f;
 		}
 		USE_COMBO_RAINBOW_LOGIC = false;
-		useDigitalInput = inputHub.UsesDigitalDrums();
-		isProDrums = inputHub.settings.instrument == Instrument.ProDrums;
+		useDigitalInput = inputHub.AllButtonMapsBound();
+		isProDrums = profile.instrument == Chart.InstrumentType.ProDrums;
 	}
 
 	private void ProcessInputHits() {
@@ -236,7 +236,7 @@ public class DrumsPlayer : BasePlayer
 					// notes.
 					if (((inputBits ^ hitPads) & inputBits & childNote.Buttons) != 0) {
 						hitPads |= childNote.Buttons;
-						if (!inputHub.isBot && canActivateStarPower & childNote.IsDrumActivation) {
+						if (!inputHub.IsBot() && canActivateStarPower & childNote.IsDrumActivation) {
 							ActivateStarPower();
 						}
 						if ((childNote.Flags & (ChartNote.NoteFlags.DRUMS_LANE | ChartNote.NoteFlags.DRUMS_LANE_DOUBLE)) != 0) {
@@ -354,7 +354,7 @@ public class DrumsPlayer : BasePlayer
 			ResetLaneState();
 		}
 		base.HandleNoteInput(note);
-		int stream = BassAudioManager.GetPreviewStreamFlags(playerIndex, note.IsDrumTom, note.IsDrumCymbal, note.Buttons == PadOneTwentyEight, note.IsDrumSnare);
+		int stream = BassAudioManager.GetPreviewStreamFlags(BassAudioManager.Instance.GetStemCount(Chart.InstrumentType.Drums), note.IsDrumTom, note.IsDrumCymbal, note.Buttons == PadOneTwentyEight, note.IsDrumSnare);
 		if (!isBotActive) {
 			BassAudioManager.Instance.SetStemVolumeLevel(stream, false, -1f);
 		}
@@ -373,7 +373,8 @@ public class DrumsPlayer : BasePlayer
 				// Bot and chart-driven hits get a synthetic velocity: just under the threshold for
 				// ghosts, full 127 for accents, so the dynamics checks pass.
 				int velocity = childNote.IsDrumGhost ? (int)velocityThreshold - 1 : (childNote.IsDrumAccent ? 127 : 0);
-				switch (childNote.Buttons) {
+				// Stored under the pad that plays the note, which the lefty flip mirrors.
+				switch (leftyFlip ? ApplyLeftyFlip(childNote.Buttons) : childNote.Buttons) {
 					case 1: padVelocities.Lane1Velocity = velocity; break;
 					case 2: padVelocities.Lane2Velocity = velocity; break;
 					case 4: padVelocities.Lane3Velocity = velocity; break;
@@ -413,20 +414,20 @@ public class DrumsPlayer : BasePlayer
 		if (!inputEnabled) {
 			return;
 		}
-		if (inputHub.settings.isRemotePlayer) {
+		if (profile.isRemotePlayer) {
 			return;
 		}
 		rawPadHits = 0;
 		inputBits = 0;
 		if (useDigitalInput) {
-			bool blue = inputHub.rewiredPlayer.GetButton(3);
-			bool yellow = inputHub.rewiredPlayer.GetButton(2);
-			bool green = inputHub.rewiredPlayer.GetButton(0);
-			bool red = inputHub.rewiredPlayer.GetButton(1);
-			bool tomModifier = inputHub.rewiredPlayer.GetButton(40);
-			bool cymbalModifier = inputHub.rewiredPlayer.GetButton(41);
-			bool yellowCymbal = inputHub.rewiredPlayer.GetButton(42);
-			bool blueCymbal = inputHub.rewiredPlayer.GetButton(43);
+			bool blue = inputHub.RewiredPlayer.GetButton(3);
+			bool yellow = inputHub.RewiredPlayer.GetButton(2);
+			bool green = inputHub.RewiredPlayer.GetButton(0);
+			bool red = inputHub.RewiredPlayer.GetButton(1);
+			bool tomModifier = inputHub.RewiredPlayer.GetButton(40);
+			bool cymbalModifier = inputHub.RewiredPlayer.GetButton(41);
+			bool yellowCymbal = inputHub.RewiredPlayer.GetButton(42);
+			bool blueCymbal = inputHub.RewiredPlayer.GetButton(43);
 			ushort pressed = 0;
 			// Both modifiers held with more than one pad at once means a cymbal was struck
 			// together with something else, so the cymbal bits are resolved first and the matching
@@ -472,31 +473,31 @@ public class DrumsPlayer : BasePlayer
 			inputBits = (ushort)(pressed ^ (previousButtons & pressed));
 			previousButtons = pressed;
 		} else {
-			if (inputHub.rewiredPlayer.GetButtonDown(1)) {
+			if (inputHub.RewiredPlayer.GetButtonDown(1)) {
 				padVelocities.Lane1Velocity = ReadPadVelocity(1);
 				inputBits |= 1;
 			}
-			if (inputHub.rewiredPlayer.GetButtonDown(2)) {
+			if (inputHub.RewiredPlayer.GetButtonDown(2)) {
 				padVelocities.Lane2Velocity = ReadPadVelocity(2);
 				inputBits |= 2;
 			}
-			if (inputHub.rewiredPlayer.GetButtonDown(3)) {
+			if (inputHub.RewiredPlayer.GetButtonDown(3)) {
 				padVelocities.Lane3Velocity = ReadPadVelocity(3);
 				inputBits |= 4;
 			}
-			if (inputHub.rewiredPlayer.GetButtonDown(0)) {
+			if (inputHub.RewiredPlayer.GetButtonDown(0)) {
 				padVelocities.Lane4Velocity = ReadPadVelocity(0);
 				inputBits |= 8;
 			}
-			if (inputHub.rewiredPlayer.GetButtonDown(37)) {
+			if (inputHub.RewiredPlayer.GetButtonDown(37)) {
 				padVelocities.Lane5Velocity = ReadPadVelocity(37);
 				inputBits |= 16;
 			}
-			if (inputHub.rewiredPlayer.GetButtonDown(38)) {
+			if (inputHub.RewiredPlayer.GetButtonDown(38)) {
 				padVelocities.Lane6Velocity = ReadPadVelocity(38);
 				inputBits |= 32;
 			}
-			if (inputHub.rewiredPlayer.GetButtonDown(39)) {
+			if (inputHub.RewiredPlayer.GetButtonDown(39)) {
 				padVelocities.Lane7Velocity = ReadPadVelocity(39);
 				inputBits |= 64;
 			}
@@ -511,16 +512,16 @@ public class DrumsPlayer : BasePlayer
 			// free play still sounds cymbals.
 			inputBits = (ushort)((inputBits & LowNibbleMask) | ((inputBits & CymbalPadsMask) >> 3));
 		}
-		if (inputHub.rewiredPlayer.GetButtonDown(4) || inputHub.rewiredPlayer.GetButtonDown(24)) {
+		if (inputHub.RewiredPlayer.GetButtonDown(4) || inputHub.RewiredPlayer.GetButtonDown(24)) {
 			inputBits |= 128;
 			rawPadHits |= 128;
 		}
 	}
 
 	private int ReadPadVelocity(int actionId) {
-		float axis = inputHub.rewiredPlayer.GetAxis(actionId);
+		float axis = inputHub.RewiredPlayer.GetAxis(actionId);
 		// A sensitivity of -1 turns velocity off; -1 then means "unknown" to every consumer.
-		if (((NumericGameSetting<int>)inputHub.settings.velocitySensitivity).CurrentValue == -1) {
+		if (((NumericGameSetting<int>)profile.velocitySensitivity).CurrentValue == -1) {
 			return -1;
 		}
 		// Maps the axis range 0.5..1 onto 0..127 velocity. Example: axis 0.75 gives
@@ -564,7 +565,8 @@ public class DrumsPlayer : BasePlayer
 	}
 
 	private int GetLaneVelocity(ChartNote note) {
-		switch (note.Buttons) {
+		// The velocity of the pad struck, which the lefty flip mirrors onto the note's lane.
+		switch (leftyFlip ? ApplyLeftyFlip(note.Buttons) : note.Buttons) {
 			case 1: return padVelocities.Lane1Velocity;
 			case 2: return padVelocities.Lane2Velocity;
 			case 4: return padVelocities.Lane3Velocity;
@@ -580,13 +582,13 @@ public class DrumsPlayer : BasePlayer
 
 	public void UnflagPassedNotes(double time) {
 		foreach (PlayerInfo fill in drumFills) {
-			if (fill.PositionX > time + FillLookAhead) {
+			if (fill.Time > time + FillLookAhead) {
 				return;
 			}
-			// A fill is disabled when it starts sooner than its own PositionY lead time or within
+			// A fill is disabled when it starts sooner than its own Length lead time or within
 			// FillMinGap (0.25 s) from now. Fills further out than FillLookAhead stop the scan, so
 			// drumFills must be in time order.
-			if (fill.PositionX < time + fill.PositionY * 1f || fill.PositionX < time + FillMinGap) {
+			if (fill.Time < time + fill.Length * 1f || fill.Time < time + FillMinGap) {
 				fill.IsActive = false;
 				fill.NetInfo.Flags &= ~ChartNote.NoteFlags.DRUM_ACTIVATION;
 			}

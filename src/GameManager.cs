@@ -17,6 +17,11 @@ public class GameManager : MonoBehaviour
 	public GameObject GuitarPlayerPrefab;
 
 	/// <summary>
+	/// The player prefab of the drums (and pro drums).
+	/// </summary>
+	public GameObject DrumsPlayerPrefab;
+
+	/// <summary>
 	/// One player a seat, null for a seat nobody has joined.
 	/// </summary>
 	public BasePlayer[] Players;
@@ -82,6 +87,7 @@ public class GameManager : MonoBehaviour
 		Players = new BasePlayer[GlobalVariables.Instance.PlayerSlots.Count];
 		// The prefab stays out of play; its copies are set up before they wake.
 		GuitarPlayerPrefab.SetActive(false);
+		DrumsPlayerPrefab.SetActive(false);
 		for (int i = 0; i < Players.Length; i++)
 		{
 			PlayerSlot slot = GlobalVariables.Instance.PlayerSlots[i];
@@ -89,13 +95,19 @@ public class GameManager : MonoBehaviour
 			{
 				continue;
 			}
-			GameObject playerObject = Instantiate(GuitarPlayerPrefab, transform);
-			BasePlayer player = playerObject.GetComponent<GuitarPlayer>();
+			bool drums = slot.Peer.instrument == Chart.InstrumentType.Drums || slot.Peer.instrument == Chart.InstrumentType.ProDrums;
+			GameObject playerObject = Instantiate(drums ? DrumsPlayerPrefab : GuitarPlayerPrefab, transform);
+			BasePlayer player = drums ? playerObject.GetComponent<DrumsPlayer>() : playerObject.GetComponent<GuitarPlayer>();
 			player.inputHub = slot;
 			player.profile = slot.Peer;
 			player.playerIndex = i;
 			player.gameManager = this;
 			player.Notes = ChartNoteBuilder.Build(Chart, GlobalVariables.Instance.CurrentSongOptions, slot.Peer.instrument, slot.Peer.difficulty);
+			if (drums)
+			{
+				player.drumFills = ChartNoteBuilder.BuildFills(Chart, slot.Peer.difficulty, player.Notes);
+				player.neckController = playerObject.GetComponentInChildren<DrumsNeckController>();
+			}
 			Players[i] = player;
 			playerObject.SetActive(true);
 		}

@@ -30,7 +30,20 @@ public class NetworkPlayer
 	/// </summary>
 	public IntGameSetting MIDIDevice = new IntGameSetting(ProfileSection, "midi_device", -1, -1, 15);
 
+	/// <summary>
+	/// The velocity (0 to 127) that splits the soft hits of ghost notes from the hard ones of accents.
+	/// </summary>
 	public IntGameSetting MIDIDynamicsThreshold = new IntGameSetting(ProfileSection, "midi_dynamics_threshold", 64, 1, 127);
+
+	/// <summary>
+	/// The lanes are mirrored for a left-handed player.
+	/// </summary>
+	public BoolGameSetting leftyFlip = new BoolGameSetting(ProfileSection, "lefty_flip", false);
+
+	/// <summary>
+	/// How pad velocity is read; -1 turns velocity off.
+	/// </summary>
+	public IntGameSetting velocitySensitivity = new IntGameSetting(ProfileSection, "velocity_sensitivity", 0, -1, 0);
 
 	public bool IsAnyDrumsController => controllerType.GetControllerType == ControllerType.Drums;
 }

@@ -567,6 +567,9 @@ public class TrackParser
                             break;
                         case 39:
                             break;
+                        case 109:
+                            note.Flags |= ChartNote2.NoteFlags.FLAM;
+                            break;
                     }
                 }
             }

@@ -58,7 +58,7 @@ public class ChartTests
         Assert.True(guitar[7].IsStarPowerEnd);
         Assert.True(guitar[8].IsSoloBegin && guitar[9].IsSoloEnd);
 
-        var drums = ChartNoteBuilder.Build(chart, new SongOptions(), Chart.InstrumentType.Drums, Chart.Difficulty2.Expert);
+        var drums = ChartNoteBuilder.Build(chart, new SongOptions(), Chart.InstrumentType.ProDrums, Chart.Difficulty2.Expert);
         Assert.Equal(new ushort[] { 128, 16, 1, 8 }, drums.Select(n => n.Buttons));
         Assert.True(drums[1].IsDrumCymbal && drums[1].IsDrumAccent && !drums[1].IsDrumTom);
         Assert.Equal(144, drums[0].ChordButtons);

@@ -8,7 +8,7 @@ namespace StrikeCore
         /// Yields list[start..endInclusive], the end clamped to the last element; nothing when
         /// start is past the end.
         /// </summary>
-        public static IEnumerable<T> EnumerateRange<T>(List<T> list, int start, int endInclusive)
+        public static IEnumerable<T> EnumerateRange<T>(IList<T> list, int start, int endInclusive)
         {
             if (endInclusive > list.Count - 1)
             {
