@@ -25,5 +25,6 @@ public static class GameStart
 		Engine.DefineScene("Credits", typeof(LocalizeCredits));
 		Engine.DefineScene("Pongers");
 		Engine.DefineScene("Gameplay");
+		Engine.DefineRoot("Gameplay", "Game Manager", typeof(GameManager));
 	}
 }

@@ -21,6 +21,10 @@ public class NetworkPlayer
 
 	public BoolGameSetting isBot = new BoolGameSetting(ProfileSection, "bot", false);
 
+	public Chart.InstrumentType instrument = Chart.InstrumentType.Guitar;
+
+	public Chart.Difficulty2 difficulty = Chart.Difficulty2.Expert;
+
 	/// <summary>
 	/// The MIDI input device of the player's drum kit, by its index; -1 is none.
 	/// </summary>
