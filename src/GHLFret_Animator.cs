@@ -61,6 +61,16 @@ public class GHLFret_Animator : BaseFretAnimator
 		this.overlayRenderer.color = colors.StrikerBaseColors[index] * this.baseColor;
 	}
 
+	/// <summary>
+	/// A struck striker (atRest false) shows the body cut-out of both rows; at rest it shows none.
+	/// </summary>
+	public override void ApplyState(bool locked, bool atRest)
+	{
+		this.IsLocked = locked;
+		this.IsHighlighted = !atRest;
+		this.ApplyCutoutFrame(this.Config, this.StringNumber, (ushort)(atRest ? 0 : 3));
+	}
+
 	public override void PrepareFrets()
 	{
 	}

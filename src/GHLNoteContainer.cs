@@ -104,6 +104,24 @@ public class GHLNoteContainer : MonoBehaviour, INoteRenderer, IColorCombo
 		}
 	}
 
+	ColorProfile INoteRenderer.Filter
+	{
+		set => Colors = value;
+	}
+
+	Vector3 INoteRenderer.ʸˀʿʾʿʹʾʳʺʿʷ
+	{
+		set => Offset = value;
+	}
+
+	/// <summary>
+	/// The lane is the column (0 to 2); the flag picks the primary bar overlay.
+	/// </summary>
+	void INoteRenderer.ShowHoldNote(Vector3 position, int lane, ChartNote note, bool spActive, bool flag)
+	{
+		ApplyNoteLayersWide(position, lane, note, spActive, flag);
+	}
+
 	public void FlipBody()
 	{
 		Body.flipY = true;

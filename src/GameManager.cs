@@ -17,6 +17,11 @@ public class GameManager : MonoBehaviour
 	public GameObject GuitarPlayerPrefab;
 
 	/// <summary>
+	/// The player prefab of the six-fret instruments.
+	/// </summary>
+	public GameObject GHLPlayerPrefab;
+
+	/// <summary>
 	/// One player a seat, null for a seat nobody has joined.
 	/// </summary>
 	public BasePlayer[] Players;
@@ -82,6 +87,7 @@ public class GameManager : MonoBehaviour
 		Players = new BasePlayer[GlobalVariables.Instance.PlayerSlots.Count];
 		// The prefab stays out of play; its copies are set up before they wake.
 		GuitarPlayerPrefab.SetActive(false);
+		GHLPlayerPrefab.SetActive(false);
 		for (int i = 0; i < Players.Length; i++)
 		{
 			PlayerSlot slot = GlobalVariables.Instance.PlayerSlots[i];
@@ -89,8 +95,16 @@ public class GameManager : MonoBehaviour
 			{
 				continue;
 			}
-			GameObject playerObject = Instantiate(GuitarPlayerPrefab, transform);
-			BasePlayer player = playerObject.GetComponent<GuitarPlayer>();
+			BasePlayer player;
+			if (IsSixFret(slot.Peer.instrument))
+			{
+				player = Instantiate(GHLPlayerPrefab, transform).GetComponent<GHLPlayer>();
+			}
+			else
+			{
+				player = Instantiate(GuitarPlayerPrefab, transform).GetComponent<GuitarPlayer>();
+			}
+			GameObject playerObject = player.gameObject;
 			player.inputHub = slot;
 			player.profile = slot.Peer;
 			player.playerIndex = i;
@@ -99,6 +113,12 @@ public class GameManager : MonoBehaviour
 			Players[i] = player;
 			playerObject.SetActive(true);
 		}
+	}
+
+	public static bool IsSixFret(Chart.InstrumentType instrument)
+	{
+		return instrument == Chart.InstrumentType.GHLGuitar || instrument == Chart.InstrumentType.GHLBass
+			|| instrument == Chart.InstrumentType.GHLRhythm || instrument == Chart.InstrumentType.GHLGuitarCoop;
 	}
 
 	private void Update()
