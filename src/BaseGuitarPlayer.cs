@@ -161,12 +161,19 @@ public abstract class BaseGuitarPlayer : BasePlayer
 		ProcessNoteHit(note);
 		ApplyNoteOffset(note, PointsPerNote);
 		BassAudioManager.Instance.ResetInstrumentVolume(profile.instrument, true);
-		if (note.Length > 0f)
+		// Each note of a disjoint chord holds its own sustain; a held note shows its tail without
+		// its head.
+		ChartNote.ChordEnumerator chord = note.Chord.GetEnumerator();
+		while (chord.MoveNext())
 		{
-			// A held note shows its tail without its head.
-			note.ForcedStrum = true;
-			heldNotes.Add(note);
-			BassAudioManager.Instance.StopInstrument(profile.instrument);
+			ChartNote part = chord.Current;
+			part.ForcedHopo = true;
+			if (part.Length > 0f)
+			{
+				part.ForcedStrum = true;
+				heldNotes.Add(part);
+				BassAudioManager.Instance.StopInstrument(profile.instrument);
+			}
 		}
 	}
 
@@ -196,7 +203,7 @@ public abstract class BaseGuitarPlayer : BasePlayer
 		for (int i = heldNotes.Count - 1; i >= 0; i--)
 		{
 			ChartNote note = heldNotes[i];
-			ushort buttons = note.IsDisjoint ? note.ChordButtons : note.Buttons;
+			ushort buttons = note.Buttons;
 			bool held = buttons == StrumMask ? (pressedButtonMask & ~StrumMask) == 0 : (pressedButtonMask & buttons) == buttons;
 			float seconds = Mathf.Min(Time.deltaTime, Mathf.Max(0f, note.EndTime - (float)(time - Time.deltaTime)));
 			if (held)

@@ -138,4 +138,104 @@ public class GameplayTests : IDisposable
 		Assert.False(game.IsSongFailed);
 		Assert.True(game.CurrentTime >= 4.4);
 	}
+
+	private static string Notes(int count, int firstTick, int spacing, string extra = "")
+	{
+		var track = new StringBuilder(extra);
+		for (int i = 0; i < count; i++)
+		{
+			track.Append("  " + (firstTick + i * spacing) + " = N " + (i % 2) + " 0\n");
+		}
+		return track.ToString();
+	}
+
+	// With no input every note is missed, the rock meter falls by a miss's loss each time and the
+	// song fails when it is empty; the bot hits every note, and the song ends in a full combo.
+	[Fact]
+	public void WithoutInputTheSongFailsAndWithEveryNoteHitItEndsInAFullCombo()
+	{
+		StartSong(Notes(12, 384, 192), 8f);
+		PlayAt(1.5 + 0.1);
+		Assert.Equal(0.5f - 2 * BasePlayer.RockMeterMissLoss, Player.rockMeterValue, 3);
+		Assert.False(game.IsSongFailed);
+		RunToEnd();
+		Assert.True(game.IsSongFailed);
+		Assert.Equal(10, Player.Stats.notesMissed);
+		Assert.True(game.CurrentTime < 6.5);
+
+		StandIn.Engine.Reset();
+		StartSong(Notes(12, 384, 192, "  384 = N 2 300\n"), 8f, true);
+		RunToEnd();
+		Assert.False(game.IsSongFailed);
+		Assert.True(Player.IsFullCombo);
+		Assert.Equal(12, Player.Stats.notesHit);
+		Assert.Equal(12, Player.Stats.bestStreak);
+	}
+
+	// Two phrases fill half the meter, which can then be activated: the multiplier doubles until it
+	// has drained, half a meter lasting half of StarPowerSeconds.
+	[Fact]
+	public void StarPowerFromFullPhrasesDoublesTheMultiplierWhileItLasts()
+	{
+		StartSong("  384 = N 0 0\n  384 = S 2 1\n  576 = N 1 0\n  576 = S 2 1\n  768 = N 0 0\n  3840 = N 1 0\n", 10.5f);
+		PlayAt(1.0, "Alpha1+UpArrow");
+		PlayAt(1.5, "Alpha2+UpArrow");
+		Assert.Equal(0.5f, Player.starPowerAmount);
+		PlayAt(1.7, "Q");
+		Assert.True(Player.isStarPowerActive);
+		Assert.Equal(2, Player.Multiplier);
+		PlayAt(2.0, "Alpha1+UpArrow");
+		Assert.Equal(200, Player.score);
+
+		PlayAt(1.7 + BasePlayer.StarPowerSeconds / 2f - 0.1);
+		Assert.True(Player.isStarPowerActive);
+		PlayAt(1.7 + BasePlayer.StarPowerSeconds / 2f + 0.1);
+		Assert.False(Player.isStarPowerActive);
+		PlayAt(10.0, "Alpha2+UpArrow");
+		Assert.Equal(250, Player.score);
+	}
+
+	// The rules' branches: the hit window's edges, a chord strummed with a fret missing, a single
+	// note anchored on a lower fret, a HOPO (by frets only while the combo runs, with a strum just
+	// after it forgiven) and a sustain let go early.
+	[Fact]
+	public void HitWindowChordHopoAndSustainRules()
+	{
+		StartSong("  384 = N 0 0\n  768 = N 0 0\n  1152 = N 0 0\n  1152 = N 1 0\n  1344 = N 1 0\n  1536 = N 0 0\n  1584 = N 1 0\n"
+			+ "  1920 = N 0 0\n  1968 = N 1 0\n  2304 = N 2 192\n", 7f);
+		PlayAt(0.9, "Alpha1+UpArrow");
+		Assert.Equal(1, Player.overhitCount);
+		PlayAt(0.97, "Alpha1+UpArrow");
+		Assert.Equal(1, Player.combo);
+		PlayAt(2.1, "Alpha1+UpArrow");
+		Assert.Equal(2, Player.overhitCount);
+		Assert.Equal(1, Player.Stats.notesMissed);
+
+		PlayAt(3.0, "Alpha1+UpArrow");
+		Assert.Equal(3, Player.overhitCount);
+		PlayAt(3.5, "Alpha1+Alpha2+UpArrow");
+		Assert.Equal(2, Player.Stats.notesMissed);
+		Assert.Equal(1, Player.combo);
+
+		PlayAt(4.0, "Alpha1+UpArrow");
+		PlayAt(4.125, "Alpha2");
+		Assert.Equal(3, Player.combo);
+		PlayAt(4.18, "UpArrow");
+		Assert.Equal(3, Player.overhitCount);
+
+		PlayAt(5.125, "Alpha2");
+		Assert.Equal(0, Player.combo);
+		PlayAt(5.16, "Alpha2+UpArrow");
+		Assert.Equal(1, Player.combo);
+		Assert.Equal(3, Player.Stats.notesMissed);
+
+		int before = Player.score;
+		frets.SetAxisValue("Tom1", 1f);
+		PlayAt(6.0, "UpArrow");
+		PlayAt(6.2);
+		frets.SetAxisValue("Tom1", 0f);
+		PlayAt(6.3);
+		Assert.InRange(Player.score - before, 54, 56);
+		Assert.False(Player.Notes[Player.Notes.Count - 1].ForcedStrum);
+	}
 }
