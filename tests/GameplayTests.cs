@@ -34,13 +34,13 @@ public class GameplayTests : IDisposable
 		}
 	}
 
-	// A song folder with the chart's guitar track and a silent backing track of the given length.
-	private void StartSong(string track, float seconds, bool bot = false)
+	// A song folder with the chart's track of the instrument and a silent backing track of the given length.
+	private void StartSong(string track, float seconds, bool bot = false, Chart.InstrumentType instrument = Chart.InstrumentType.Guitar)
 	{
 		string folder = Path.Combine(dataFolder, "song");
 		Directory.CreateDirectory(folder);
 		File.WriteAllText(Path.Combine(folder, "notes.chart"),
-			"[Song]\n{\n  Resolution = 192\n}\n[SyncTrack]\n{\n  0 = TS 4\n  0 = B 120000\n}\n[ExpertSingle]\n{\n" + track + "}\n");
+			"[Song]\n{\n  Resolution = 192\n}\n[SyncTrack]\n{\n  0 = TS 4\n  0 = B 120000\n}\n[Expert" + (instrument == Chart.InstrumentType.Guitar ? "Single" : instrument.ToString()) + "]\n{\n" + track + "}\n");
 		int samples = (int)(seconds * 8000);
 		using (var writer = new BinaryWriter(File.Create(Path.Combine(folder, "song.wav"))))
 		{
@@ -63,6 +63,7 @@ public class GameplayTests : IDisposable
 		StandIn.Engine.Advance(0.1f);
 		PlayerSlot seat = GlobalVariables.Instance.PlayerSlots[0];
 		seat.Peer.isBot.CurrentValue = bot;
+		seat.Peer.instrument = instrument;
 		frets = ReInput.controllers.CreateCustomController(1);
 		seat.RewiredPlayer.controllers.AddController(frets, false);
 		GlobalVariables.Instance.CurrentSong = new SongEntry { folderPath = folder };
@@ -237,5 +238,37 @@ public class GameplayTests : IDisposable
 		PlayAt(6.3);
 		Assert.InRange(Player.score - before, 54, 56);
 		Assert.False(Player.Notes[Player.Notes.Count - 1].ForcedStrum);
+	}
+
+	// Six frets: B1 (lower row), W2 (upper row), the barre chord B1+W1, an open note and a B3
+	// sustain are hit (50 a fret, the sustain 25 a second); W3 played on the lower row, and B2 with
+	// B1 held as five frets would anchor it, are overstrums and misses.
+	[Fact]
+	public void ScriptedInputPlaysASixFretSong()
+	{
+		StartSong("  384 = N 3 0\n  576 = N 1 0\n  768 = N 3 0\n  768 = N 0 0\n  960 = N 7 0\n  1152 = N 8 192\n"
+			+ "  1536 = N 2 0\n  1728 = N 4 0\n", 5f, false, Chart.InstrumentType.GHLGuitar);
+		PlayAt(1.0, "Alpha1+UpArrow");
+		Assert.IsType<GHLPlayer>(Player);
+		PlayAt(1.5, "Alpha5+UpArrow");
+		PlayAt(2.0, "Alpha1+Alpha4+UpArrow");
+		PlayAt(2.5, "UpArrow");
+		Assert.Equal(250, Player.score);
+		frets.SetAxisValue("Tom1", 1f);
+		PlayAt(3.0, "UpArrow");
+		PlayAt(3.55);
+		frets.SetAxisValue("Tom1", 0f);
+		Assert.Equal(312, Player.score);
+		Assert.Equal(5, Player.combo);
+
+		PlayAt(4.0, "Alpha3+UpArrow");
+		Assert.Equal(0, Player.combo);
+		PlayAt(4.5, "Alpha1+Alpha2+UpArrow");
+		RunToEnd();
+		Assert.Equal(312, Player.score);
+		Assert.Equal(2, Player.overhitCount);
+		Assert.Equal(5, Player.Stats.notesHit);
+		Assert.Equal(2, Player.Stats.notesMissed);
+		Assert.Equal(5, Player.Stats.bestStreak);
 	}
 }
