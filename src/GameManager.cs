@@ -17,6 +17,11 @@ public class GameManager : MonoBehaviour
 	public GameObject GuitarPlayerPrefab;
 
 	/// <summary>
+	/// The player prefab of the six-fret instruments.
+	/// </summary>
+	public GameObject GHLPlayerPrefab;
+
+	/// <summary>
 	/// The player prefab of the drums (and pro drums).
 	/// </summary>
 	public GameObject DrumsPlayerPrefab;
@@ -88,6 +93,7 @@ public class GameManager : MonoBehaviour
 		// The prefab stays out of play; its copies are set up before they wake.
 		GuitarPlayerPrefab.SetActive(false);
 		DrumsPlayerPrefab.SetActive(false);
+		GHLPlayerPrefab.SetActive(false);
 		for (int i = 0; i < Players.Length; i++)
 		{
 			PlayerSlot slot = GlobalVariables.Instance.PlayerSlots[i];
@@ -96,8 +102,20 @@ public class GameManager : MonoBehaviour
 				continue;
 			}
 			bool drums = slot.Peer.instrument == Chart.InstrumentType.Drums || slot.Peer.instrument == Chart.InstrumentType.ProDrums;
-			GameObject playerObject = Instantiate(drums ? DrumsPlayerPrefab : GuitarPlayerPrefab, transform);
-			BasePlayer player = drums ? playerObject.GetComponent<DrumsPlayer>() : playerObject.GetComponent<GuitarPlayer>();
+			BasePlayer player;
+			if (IsSixFret(slot.Peer.instrument))
+			{
+				player = Instantiate(GHLPlayerPrefab, transform).GetComponent<GHLPlayer>();
+			}
+			else if (drums)
+			{
+				player = Instantiate(DrumsPlayerPrefab, transform).GetComponent<DrumsPlayer>();
+			}
+			else
+			{
+				player = Instantiate(GuitarPlayerPrefab, transform).GetComponent<GuitarPlayer>();
+			}
+			GameObject playerObject = player.gameObject;
 			player.inputHub = slot;
 			player.profile = slot.Peer;
 			player.playerIndex = i;
@@ -111,6 +129,12 @@ public class GameManager : MonoBehaviour
 			Players[i] = player;
 			playerObject.SetActive(true);
 		}
+	}
+
+	public static bool IsSixFret(Chart.InstrumentType instrument)
+	{
+		return instrument == Chart.InstrumentType.GHLGuitar || instrument == Chart.InstrumentType.GHLBass
+			|| instrument == Chart.InstrumentType.GHLRhythm || instrument == Chart.InstrumentType.GHLGuitarCoop;
 	}
 
 	private void Update()

@@ -34,13 +34,13 @@ public class GameplayTests : IDisposable
 		}
 	}
 
-	// A song folder with the chart's guitar track and a silent backing track of the given length.
-	private void StartSong(string track, float seconds, bool bot = false)
+	// A song folder with the chart's track of the instrument and a silent backing track of the given length.
+	private void StartSong(string track, float seconds, bool bot = false, Chart.InstrumentType instrument = Chart.InstrumentType.Guitar)
 	{
 		string folder = Path.Combine(dataFolder, "song");
 		Directory.CreateDirectory(folder);
 		File.WriteAllText(Path.Combine(folder, "notes.chart"),
-			"[Song]\n{\n  Resolution = 192\n}\n[SyncTrack]\n{\n  0 = TS 4\n  0 = B 120000\n}\n[ExpertSingle]\n{\n" + track + "}\n");
+			"[Song]\n{\n  Resolution = 192\n}\n[SyncTrack]\n{\n  0 = TS 4\n  0 = B 120000\n}\n[Expert" + (instrument == Chart.InstrumentType.Guitar ? "Single" : instrument.ToString()) + "]\n{\n" + track + "}\n");
 		int samples = (int)(seconds * 8000);
 		using (var writer = new BinaryWriter(File.Create(Path.Combine(folder, "song.wav"))))
 		{
@@ -63,6 +63,7 @@ public class GameplayTests : IDisposable
 		StandIn.Engine.Advance(0.1f);
 		PlayerSlot seat = GlobalVariables.Instance.PlayerSlots[0];
 		seat.Peer.isBot.CurrentValue = bot;
+		seat.Peer.instrument = instrument;
 		frets = ReInput.controllers.CreateCustomController(1);
 		seat.RewiredPlayer.controllers.AddController(frets, false);
 		GlobalVariables.Instance.CurrentSong = new SongEntry { folderPath = folder };
@@ -137,5 +138,137 @@ public class GameplayTests : IDisposable
 		Assert.Equal(new[] { 2 }, Player.Stats.soloNotesTotal);
 		Assert.False(game.IsSongFailed);
 		Assert.True(game.CurrentTime >= 4.4);
+	}
+
+	private static string Notes(int count, int firstTick, int spacing, string extra = "")
+	{
+		var track = new StringBuilder(extra);
+		for (int i = 0; i < count; i++)
+		{
+			track.Append("  " + (firstTick + i * spacing) + " = N " + (i % 2) + " 0\n");
+		}
+		return track.ToString();
+	}
+
+	// With no input every note is missed, the rock meter falls by a miss's loss each time and the
+	// song fails when it is empty; the bot hits every note, and the song ends in a full combo.
+	[Fact]
+	public void WithoutInputTheSongFailsAndWithEveryNoteHitItEndsInAFullCombo()
+	{
+		StartSong(Notes(12, 384, 192), 8f);
+		PlayAt(1.5 + 0.1);
+		Assert.Equal(0.5f - 2 * BasePlayer.RockMeterMissLoss, Player.rockMeterValue, 3);
+		Assert.False(game.IsSongFailed);
+		RunToEnd();
+		Assert.True(game.IsSongFailed);
+		Assert.Equal(10, Player.Stats.notesMissed);
+		Assert.True(game.CurrentTime < 6.5);
+
+		StandIn.Engine.Reset();
+		StartSong(Notes(12, 384, 192, "  384 = N 2 300\n"), 8f, true);
+		RunToEnd();
+		Assert.False(game.IsSongFailed);
+		Assert.True(Player.IsFullCombo);
+		Assert.Equal(12, Player.Stats.notesHit);
+		Assert.Equal(12, Player.Stats.bestStreak);
+	}
+
+	// Two phrases fill half the meter, which can then be activated: the multiplier doubles until it
+	// has drained, half a meter lasting half of StarPowerSeconds.
+	[Fact]
+	public void StarPowerFromFullPhrasesDoublesTheMultiplierWhileItLasts()
+	{
+		StartSong("  384 = N 0 0\n  384 = S 2 1\n  576 = N 1 0\n  576 = S 2 1\n  768 = N 0 0\n  3840 = N 1 0\n", 10.5f);
+		PlayAt(1.0, "Alpha1+UpArrow");
+		PlayAt(1.5, "Alpha2+UpArrow");
+		Assert.Equal(0.5f, Player.starPowerAmount);
+		PlayAt(1.7, "Q");
+		Assert.True(Player.isStarPowerActive);
+		Assert.Equal(2, Player.Multiplier);
+		PlayAt(2.0, "Alpha1+UpArrow");
+		Assert.Equal(200, Player.score);
+
+		PlayAt(1.7 + BasePlayer.StarPowerSeconds / 2f - 0.1);
+		Assert.True(Player.isStarPowerActive);
+		PlayAt(1.7 + BasePlayer.StarPowerSeconds / 2f + 0.1);
+		Assert.False(Player.isStarPowerActive);
+		PlayAt(10.0, "Alpha2+UpArrow");
+		Assert.Equal(250, Player.score);
+	}
+
+	// The rules' branches: the hit window's edges, a chord strummed with a fret missing, a single
+	// note anchored on a lower fret, a HOPO (by frets only while the combo runs, with a strum just
+	// after it forgiven) and a sustain let go early.
+	[Fact]
+	public void HitWindowChordHopoAndSustainRules()
+	{
+		StartSong("  384 = N 0 0\n  768 = N 0 0\n  1152 = N 0 0\n  1152 = N 1 0\n  1344 = N 1 0\n  1536 = N 0 0\n  1584 = N 1 0\n"
+			+ "  1920 = N 0 0\n  1968 = N 1 0\n  2304 = N 2 192\n", 7f);
+		PlayAt(0.9, "Alpha1+UpArrow");
+		Assert.Equal(1, Player.overhitCount);
+		PlayAt(0.97, "Alpha1+UpArrow");
+		Assert.Equal(1, Player.combo);
+		PlayAt(2.1, "Alpha1+UpArrow");
+		Assert.Equal(2, Player.overhitCount);
+		Assert.Equal(1, Player.Stats.notesMissed);
+
+		PlayAt(3.0, "Alpha1+UpArrow");
+		Assert.Equal(3, Player.overhitCount);
+		PlayAt(3.5, "Alpha1+Alpha2+UpArrow");
+		Assert.Equal(2, Player.Stats.notesMissed);
+		Assert.Equal(1, Player.combo);
+
+		PlayAt(4.0, "Alpha1+UpArrow");
+		PlayAt(4.125, "Alpha2");
+		Assert.Equal(3, Player.combo);
+		PlayAt(4.18, "UpArrow");
+		Assert.Equal(3, Player.overhitCount);
+
+		PlayAt(5.125, "Alpha2");
+		Assert.Equal(0, Player.combo);
+		PlayAt(5.16, "Alpha2+UpArrow");
+		Assert.Equal(1, Player.combo);
+		Assert.Equal(3, Player.Stats.notesMissed);
+
+		int before = Player.score;
+		frets.SetAxisValue("Tom1", 1f);
+		PlayAt(6.0, "UpArrow");
+		PlayAt(6.2);
+		frets.SetAxisValue("Tom1", 0f);
+		PlayAt(6.3);
+		Assert.InRange(Player.score - before, 54, 56);
+		Assert.False(Player.Notes[Player.Notes.Count - 1].ForcedStrum);
+	}
+
+	// Six frets: B1 (lower row), W2 (upper row), the barre chord B1+W1, an open note and a B3
+	// sustain are hit (50 a fret, the sustain 25 a second); W3 played on the lower row, and B2 with
+	// B1 held as five frets would anchor it, are overstrums and misses.
+	[Fact]
+	public void ScriptedInputPlaysASixFretSong()
+	{
+		StartSong("  384 = N 3 0\n  576 = N 1 0\n  768 = N 3 0\n  768 = N 0 0\n  960 = N 7 0\n  1152 = N 8 192\n"
+			+ "  1536 = N 2 0\n  1728 = N 4 0\n", 5f, false, Chart.InstrumentType.GHLGuitar);
+		PlayAt(1.0, "Alpha1+UpArrow");
+		Assert.IsType<GHLPlayer>(Player);
+		PlayAt(1.5, "Alpha5+UpArrow");
+		PlayAt(2.0, "Alpha1+Alpha4+UpArrow");
+		PlayAt(2.5, "UpArrow");
+		Assert.Equal(250, Player.score);
+		frets.SetAxisValue("Tom1", 1f);
+		PlayAt(3.0, "UpArrow");
+		PlayAt(3.55);
+		frets.SetAxisValue("Tom1", 0f);
+		Assert.Equal(312, Player.score);
+		Assert.Equal(5, Player.combo);
+
+		PlayAt(4.0, "Alpha3+UpArrow");
+		Assert.Equal(0, Player.combo);
+		PlayAt(4.5, "Alpha1+Alpha2+UpArrow");
+		RunToEnd();
+		Assert.Equal(312, Player.score);
+		Assert.Equal(2, Player.overhitCount);
+		Assert.Equal(5, Player.Stats.notesHit);
+		Assert.Equal(2, Player.Stats.notesMissed);
+		Assert.Equal(5, Player.Stats.bestStreak);
 	}
 }
