@@ -35,12 +35,12 @@ public class GameplayTests : IDisposable
 	}
 
 	// A song folder with the chart's track of the instrument and a silent backing track of the given length.
-	private void StartSong(string track, float seconds, bool bot = false, Chart.InstrumentType instrument = Chart.InstrumentType.Guitar)
+	private void StartSong(string track, float seconds, bool bot = false, Chart.InstrumentType instrument = Chart.InstrumentType.Guitar, bool lefty = false)
 	{
 		string folder = Path.Combine(dataFolder, "song");
 		Directory.CreateDirectory(folder);
 		File.WriteAllText(Path.Combine(folder, "notes.chart"),
-			"[Song]\n{\n  Resolution = 192\n}\n[SyncTrack]\n{\n  0 = TS 4\n  0 = B 120000\n}\n[Expert" + (instrument == Chart.InstrumentType.Guitar ? "Single" : instrument.ToString()) + "]\n{\n" + track + "}\n");
+			"[Song]\n{\n  Resolution = 192\n}\n[SyncTrack]\n{\n  0 = TS 4\n  0 = B 120000\n}\n[Expert" + (instrument == Chart.InstrumentType.Guitar ? "Single" : instrument == Chart.InstrumentType.ProDrums ? "Drums" : instrument.ToString()) + "]\n{\n" + track + "}\n");
 		int samples = (int)(seconds * 8000);
 		using (var writer = new BinaryWriter(File.Create(Path.Combine(folder, "song.wav"))))
 		{
@@ -64,6 +64,7 @@ public class GameplayTests : IDisposable
 		PlayerSlot seat = GlobalVariables.Instance.PlayerSlots[0];
 		seat.Peer.isBot.CurrentValue = bot;
 		seat.Peer.instrument = instrument;
+		seat.Peer.leftyFlip.CurrentValue = lefty;
 		frets = ReInput.controllers.CreateCustomController(1);
 		seat.RewiredPlayer.controllers.AddController(frets, false);
 		GlobalVariables.Instance.CurrentSong = new SongEntry { folderPath = folder };
@@ -270,5 +271,56 @@ public class GameplayTests : IDisposable
 		Assert.Equal(5, Player.Stats.notesHit);
 		Assert.Equal(2, Player.Stats.notesMissed);
 		Assert.Equal(5, Player.Stats.bestStreak);
+	}
+
+	// A ghost snare (struck softly on the kit) with a kick and an accented blue tom, each a star power
+	// phrase; the yellow and green cymbals; a roll on the green tom; a fill that ends on the green
+	// cymbal; a snare. Each hit scores 50 a pad (65 a cymbal), twice that for a ghost hit softly or
+	// an accent hit hard; the two phrases give half a meter, which the fill's last note activates,
+	// doubling the multiplier. A stray hit is an overhit; in a roll, a missed note between hits and
+	// an extra hit are forgiven. A left-handed player strikes the mirrored pads for the same result.
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void ScriptedPadsPlayAProDrumsSong(bool lefty)
+	{
+		StartSong("  384 = N 1 0\n  384 = N 40 0\n  384 = N 0 0\n  384 = S 2 1\n  480 = N 3 0\n  480 = N 36 0\n  480 = S 2 1\n"
+			+ "  576 = N 2 0\n  576 = N 66 0\n  672 = N 4 0\n  672 = N 68 0\n  768 = S 65 289\n  768 = N 4 0\n  864 = N 4 0\n"
+			+ "  960 = N 4 0\n  1056 = N 4 0\n  1152 = S 64 192\n  1344 = N 4 0\n  1344 = N 68 0\n  1440 = N 1 0\n",
+			4.5f, false, Chart.InstrumentType.ProDrums, lefty);
+		// Keys: green, red, yellow, blue pads 1 to 4, kick 5, yellow, blue, green cymbals 7 to 9.
+		string red = lefty ? "Alpha1" : "Alpha2", green = lefty ? "Alpha2" : "Alpha1";
+		PlayAt(0.97);
+		frets.SetAxisValue(lefty ? "Tom3" : "Snare", 0.6f);
+		PlayAt(1.0, "Alpha5");
+		frets.SetAxisValue(lefty ? "Tom3" : "Snare", 0f);
+		PlayAt(1.25, lefty ? "Alpha3" : "Alpha4");
+		Assert.Equal(250, Player.score);
+		Assert.Equal(0.5f, Player.starPowerAmount);
+		Assert.Equal(1, Player.ghostHitCount);
+		Assert.Equal(1, Player.accentHitCount);
+		PlayAt(1.5, lefty ? "Alpha8" : "Alpha7");
+		PlayAt(1.75, "Alpha9");
+		Assert.Equal(380, Player.score);
+		Assert.Equal(5, Player.combo);
+
+		PlayAt(1.9, red);
+		Assert.Equal(0, Player.combo);
+		Assert.Equal(1, Player.overhitCount);
+
+		PlayAt(2.0, green);
+		PlayAt(2.5, green);
+		PlayAt(2.62, green);
+		PlayAt(3.5, "Alpha9");
+		Assert.True(Player.isStarPowerActive);
+		PlayAt(3.75, red);
+		RunToEnd();
+
+		Assert.Equal(810, Player.score);
+		Assert.Equal(6, Player.combo);
+		Assert.Equal(11, Player.Stats.notesHit);
+		Assert.Equal(0, Player.Stats.notesMissed);
+		Assert.Equal(1, Player.overhitCount);
+		Assert.Equal(2, Player.Stats.starPowerPhrasesHit);
 	}
 }
