@@ -1,5 +1,8 @@
+using System;
 using StandIn;
+using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 // The game's start on the engine stand-in: names the root components of each scene that the code loads,
 // loads the first scene and runs the frame loop until the game quits or standard input ends.
@@ -20,6 +23,15 @@ public static class GameStart
 		Engine.DefineScene("Main Menu", typeof(GlobalVariables));
 		// The audio manager keeps itself across scenes once the first scene has made it.
 		Engine.DefineRoot("Main Menu", "Audio Manager", typeof(BassAudioManager));
+		Engine.DefineRoot("Main Menu", "Discord Controller", typeof(DiscordController));
+		// The update check asks PROGRAM_VERSION_URL and the news come from PROGRAM_NEWS_URL; the
+		// update notice stays hidden until an update is found.
+		Engine.DefineRoot("Main Menu", "Build Check", gameObject =>
+		{
+			gameObject.GetComponent<BuildCheck>().VersionUrl = Environment.GetEnvironmentVariable("PROGRAM_VERSION_URL");
+			gameObject.GetComponent<Text>().enabled = false;
+		}, typeof(BuildCheck), typeof(Text), typeof(BuildHyperlink));
+		Engine.DefineRoot("Main Menu", "News", gameObject => gameObject.GetComponent<News>().NewsUrl = Environment.GetEnvironmentVariable("PROGRAM_NEWS_URL"), typeof(News));
 		Engine.DefineScene("Credits", typeof(LocalizeCredits));
 		Engine.DefineScene("Pongers");
 		Engine.DefineScene("Gameplay");

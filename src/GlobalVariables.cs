@@ -49,6 +49,7 @@ public class GlobalVariables : MonoBehaviour
 		Instance = this;
 		DontDestroyOnLoad(gameObject);
 		GameSettings.Load();
+		AnalyticsWrapper.Initialize();
 	}
 
 	/// <summary>

@@ -738,7 +738,7 @@ public class MainMenu : BaseMenu
         
         if (isViewingNews)
         {
-            if (news.currentPage < news.totalItems)
+            if (news.currentPage < news.totalItems - 1)
             {
                 news.ChangePage(news.currentPage + 1);
             }

@@ -47,6 +47,11 @@ namespace UnityEngine
 			return Values.TryGetValue(key, out int value) ? value : defaultValue;
 		}
 
+		public static bool HasKey(string key)
+		{
+			return Values.ContainsKey(key);
+		}
+
 		public static void SetInt(string key, int value)
 		{
 			Values[key] = value;

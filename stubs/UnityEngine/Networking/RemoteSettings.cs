@@ -1,9 +1,33 @@
-// Stands in for the engine's UnityEngine.RemoteSettings (values fetched from the remote-config service; there is no service here, so none has been fetched).
+// Stands in for the engine's UnityEngine.RemoteSettings (values fetched from the remote-config service). There is no
+// service here: the values are those the engine would have kept from its last fetch, a flat JSON object in the file
+// RemoteSettings.json of the persistent data folder, which a run or a test writes; without it, or without the key,
+// the default is the answer, as in the engine.
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
+
 namespace UnityEngine
 {
 	public static class RemoteSettings
 	{
-		// With no fetched value for the key, the default is the answer, as in the engine.
-		public static bool GetBool(string key, bool defaultValue) => defaultValue;
+		public static bool GetBool(string key, bool defaultValue)
+		{
+			return Fetched(key, out JsonElement value) && (value.ValueKind == JsonValueKind.True || value.ValueKind == JsonValueKind.False) ? value.GetBoolean() : defaultValue;
+		}
+
+		public static string GetString(string key, string defaultValue)
+		{
+			return Fetched(key, out JsonElement value) && value.ValueKind == JsonValueKind.String ? value.GetString() : defaultValue;
+		}
+
+		private static bool Fetched(string key, out JsonElement value)
+		{
+			value = default;
+			string path = Path.Combine(Application.persistentDataPath, "RemoteSettings.json");
+			if (!File.Exists(path))
+				return false;
+			Dictionary<string, JsonElement> values = JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(path));
+			return values != null && values.TryGetValue(key, out value);
+		}
 	}
 }

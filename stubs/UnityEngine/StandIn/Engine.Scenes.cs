@@ -14,6 +14,8 @@ namespace StandIn
 		{
 			public string objectName;
 			public Type[] componentTypes;
+			// Gives the object the values the scene file would hold.
+			public Action<GameObject> setUp;
 		}
 
 		private static readonly Dictionary<string, List<Root>> scenes = new Dictionary<string, List<Root>>();
@@ -35,9 +37,24 @@ namespace StandIn
 		// Adds to a scene a root object of the given name carrying the given components.
 		public static void DefineRoot(string scene, string objectName, params Type[] components)
 		{
+			DefineRoot(scene, objectName, null, components);
+		}
+
+		// The same, with the values that the scene file would give the object and its components (set before Awake).
+		public static void DefineRoot(string scene, string objectName, Action<GameObject> setUp, params Type[] components)
+		{
 			if (!scenes.TryGetValue(scene, out List<Root> roots))
 				scenes[scene] = roots = new List<Root>();
-			roots.Add(new Root { objectName = objectName, componentTypes = components });
+			roots.Add(new Root { objectName = objectName, componentTypes = components, setUp = setUp });
+		}
+
+		// A prefab asset that a scene's values refer to: outside the scene until it is instantiated.
+		public static GameObject DefinePrefab(string name, params Type[] components)
+		{
+			GameObject prefab = NewAsset(name);
+			foreach (Type type in components)
+				AddComponent(prefab, type);
+			return prefab;
 		}
 
 		internal static void RequestScene(string name)
@@ -67,9 +84,12 @@ namespace StandIn
 			try
 			{
 				List<Component> created = new List<Component>();
+				List<KeyValuePair<GameObject, Action<GameObject>>> setUps = new List<KeyValuePair<GameObject, Action<GameObject>>>();
 				foreach (Root root in roots)
 				{
 					GameObject gameObject = new GameObject(root.objectName);
+					if (root.setUp != null)
+						setUps.Add(new KeyValuePair<GameObject, Action<GameObject>>(gameObject, root.setUp));
 					foreach (Type type in root.componentTypes)
 					{
 						if (typeof(Transform).IsAssignableFrom(type))
@@ -82,6 +102,8 @@ namespace StandIn
 				loadingRoots.AddRange(created);
 				foreach (Component component in created)
 					AddRequired(component.gameObject, component.GetType());
+				foreach (KeyValuePair<GameObject, Action<GameObject>> setUp in setUps)
+					setUp.Value(setUp.Key);
 				foreach (Component component in created)
 					FillPlaceholders(component);
 			}
