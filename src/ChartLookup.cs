@@ -27,6 +27,18 @@ public static class ChartLookup
     }
 
     /// <summary>
+    /// The text as a file name: each character that a file name may not hold becomes '_'.
+    /// </summary>
+    public static string SanitizeFileName(string name)
+    {
+        foreach (char c in System.IO.Path.GetInvalidFileNameChars())
+        {
+            name = name.Replace(c, '_');
+        }
+        return name;
+    }
+
+    /// <summary>
     /// The game's data folder: colour themes, MIDI profiles and language files live under it.
     /// </summary>
     public static string WorkingDirectory()
@@ -73,5 +85,21 @@ public static class ChartLookup
     public static string GetPluginDirectory()
     {
         return System.IO.Path.Combine(Application.dataPath, "Plugins");
+    }
+
+    /// <summary>
+    /// The data compressed with raw deflate, as it is hidden in a screenshot's pixels: the record
+    /// takes fewer of them, and a reader inflates it back.
+    /// </summary>
+    public static byte[] Pack(byte[] data)
+    {
+        using (System.IO.MemoryStream packed = new System.IO.MemoryStream())
+        {
+            using (System.IO.Compression.DeflateStream deflate = new System.IO.Compression.DeflateStream(packed, System.IO.Compression.CompressionLevel.Optimal))
+            {
+                deflate.Write(data, 0, data.Length);
+            }
+            return packed.ToArray();
+        }
     }
 }

@@ -32,6 +32,19 @@ public class GlobalVariables : MonoBehaviour
 	public SongOptions CurrentSongOptions = new SongOptions();
 
 	/// <summary>
+	/// The four seats. A seat is joined when it holds an input player and a profile; the first is
+	/// joined from the start to input player 0, which holds the keyboard.
+	/// </summary>
+	public List<PlayerSlot> PlayerSlots = new List<PlayerSlot>();
+
+	/// <summary>
+	/// True while a song is practised (its obfuscated twin is read by the views).
+	/// </summary>
+	public bool isPracticeMode;
+
+	public bool ʽʹʷʵʿʼʿʺʾʶʴ => isPracticeMode;
+
+	/// <summary>
 	/// When on, the audio's pitch-shift effects are taken off while the song plays at another
 	/// speed, and put back at normal speed.
 	/// </summary>
@@ -49,8 +62,33 @@ public class GlobalVariables : MonoBehaviour
 		Instance = this;
 		DontDestroyOnLoad(gameObject);
 		GameSettings.Load();
+		for (int i = 0; i < 4; i++)
+		{
+			PlayerSlots.Add(new PlayerSlot { PlayerIndex = i });
+		}
+		PlayerSlots[0].Peer = new NetworkPlayer();
+		PlayerSlots[0].RewiredPlayer = Rewired.ReInput.players.GetPlayer(0);
+		scores = ScoreStore.Load(Path.Combine(ChartLookup.WorkingDirectory(), ScoreStore.FileName));
 		AnalyticsWrapper.Initialize();
 	}
+
+	/// <summary>
+	/// The calibration's state: calibrated is set when a calibration is completed and cleared when
+	/// one starts.
+	/// </summary>
+	public static GlobalVariables theCalibrator => Instance;
+
+	public bool calibrated;
+
+	public void setCalibration(bool done)
+	{
+		calibrated = done;
+	}
+
+	/// <summary>
+	/// The best scores played on this machine.
+	/// </summary>
+	public ScoreStore scores;
 
 	/// <summary>
 	/// The colour themes of the data folder, and the chosen one (GameSettings.ColorTheme) as the

@@ -1,0 +1,36 @@
+using StrikeCore;
+
+/// <summary>
+/// A player's profile: who plays a seat and with what settings. Local seats have one too; a remote
+/// seat's comes from the network.
+/// </summary>
+public class NetworkPlayer
+{
+	private static readonly SectionKey ProfileSection = new SectionKey("profile", "player");
+
+	public bool isRemotePlayer;
+
+	public StringGameSetting playerName = new StringGameSetting(ProfileSection, "name", "Player");
+
+	public ControllerTypeSetting controllerType = new ControllerTypeSetting(ProfileSection, "controller_type", ControllerType.Guitar);
+
+	/// <summary>
+	/// The input profile of the player's controller; -1 is the default mapping.
+	/// </summary>
+	public IntGameSetting InputProfile = new IntGameSetting(ProfileSection, "input_profile", -1, -1, 99);
+
+	public BoolGameSetting isBot = new BoolGameSetting(ProfileSection, "bot", false);
+
+	public Chart.InstrumentType instrument = Chart.InstrumentType.Guitar;
+
+	public Chart.Difficulty2 difficulty = Chart.Difficulty2.Expert;
+
+	/// <summary>
+	/// The MIDI input device of the player's drum kit, by its index; -1 is none.
+	/// </summary>
+	public IntGameSetting MIDIDevice = new IntGameSetting(ProfileSection, "midi_device", -1, -1, 15);
+
+	public IntGameSetting MIDIDynamicsThreshold = new IntGameSetting(ProfileSection, "midi_dynamics_threshold", 64, 1, 127);
+
+	public bool IsAnyDrumsController => controllerType.GetControllerType == ControllerType.Drums;
+}
