@@ -71,10 +71,6 @@ public static class AnalyticsConsentManager
 
     public static void SetCustomData(string eventName, Dictionary<string, object> parameters) //Sends CustomData to Services.
     {
-        if (IsOptedOut)
-        {
-            return;
-        }
         AnalyticsService.Instance.CustomData(eventName, parameters);
     }
 }

@@ -1,0 +1,55 @@
+using System;
+using System.IO;
+using Unity.Services.Analytics;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The analytics consent where the player's region requires an opt-in: asked once, the answer kept.
+public class AnalyticsConsentTests : IDisposable
+{
+	private readonly string dataFolder = Path.Combine(Path.GetTempPath(), "consent-tests-" + Guid.NewGuid().ToString("N"));
+
+	public AnalyticsConsentTests()
+	{
+		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", dataFolder);
+	}
+
+	public void Dispose()
+	{
+		StandIn.Engine.Reset();
+		AnalyticsService.Restart();
+		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", null);
+		if (Directory.Exists(dataFolder))
+		{
+			Directory.Delete(dataFolder, true);
+		}
+	}
+
+	// A run of the game up to its first frame, in a region that requires the "pipl" consent.
+	private static void StartGame()
+	{
+		StandIn.Engine.Reset();
+		AnalyticsService.Restart();
+		AnalyticsService.Instance.RequiredConsents.Add("pipl");
+		GameStart.DefineScenes();
+		SceneManager.LoadScene("Main Menu");
+		StandIn.Engine.Step(1f / 60f);
+	}
+
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void TheAnswerReachesTheServiceAndIsKeptAcrossARestart(bool consent)
+	{
+		StartGame();
+		Assert.Equal(1, AnalyticsService.Instance.ConsentChecks);
+		Assert.True(AnalyticsWrapper.NeedsConsent);
+		AnalyticsWrapper.Answer(consent);
+		Assert.Equal(consent, AnalyticsService.Instance.Consents["pipl"]);
+
+		StartGame();
+		Assert.False(AnalyticsWrapper.NeedsConsent);
+		News.OpenRemoteNews();
+		Assert.Equal(consent ? 1 : 0, AnalyticsService.Instance.Events.Count);
+	}
+}

@@ -1,0 +1,127 @@
+using System;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// The update notice and the news of the main menu, against a local web server.
+public class UpdateAndNewsTests : IDisposable
+{
+	private readonly string dataFolder = Path.Combine(Path.GetTempPath(), "update-tests-" + Guid.NewGuid().ToString("N"));
+
+	private readonly LocalWebServer server = new LocalWebServer();
+
+	private readonly StringWriter output = new StringWriter();
+
+	private readonly TextWriter console = Console.Out;
+
+	public UpdateAndNewsTests()
+	{
+		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", dataFolder);
+		Environment.SetEnvironmentVariable("PROGRAM_VERSION_URL", server.Url("/version.json"));
+		Environment.SetEnvironmentVariable("PROGRAM_NEWS_URL", server.Url("/news.json"));
+		StandIn.Engine.Reset();
+		Console.SetOut(output);
+	}
+
+	public void Dispose()
+	{
+		Console.SetOut(console);
+		StandIn.Engine.Reset();
+		server.Dispose();
+		foreach (string variable in new[] { "PROGRAM_PERSISTENT_DATA", "PROGRAM_VERSION_URL", "PROGRAM_NEWS_URL" })
+		{
+			Environment.SetEnvironmentVariable(variable, null);
+		}
+		if (Directory.Exists(dataFolder))
+		{
+			Directory.Delete(dataFolder, true);
+		}
+	}
+
+	// The main menu as the start makes it, run until the condition holds (the web answers come in
+	// the background).
+	private static void RunMainMenu(Func<bool> until)
+	{
+		if (GlobalVariables.Instance == null)
+		{
+			GameStart.DefineScenes();
+			SceneManager.LoadScene("Main Menu");
+		}
+		for (int frame = 0; frame < 600 && !until(); frame++)
+		{
+			StandIn.Engine.Step(1f / 60f);
+			Thread.Sleep(5);
+		}
+	}
+
+	// The running build is 0.22 with revision 0 (the update check's own numbers).
+	[Fact]
+	public void NewerVersionShowsTheUpdateNoticeAndF12OpensItsLink()
+	{
+		server.Pages["/version.json"] = "{\"version\":\"1.2305\",\"download\":\"http://downloads.test/v1.23.5\",\"required\":false,\"changeLog\":[\"faster\"]}";
+		RunMainMenu(() => UnityEngine.Object.FindObjectOfType<BuildCheck>()?.UpdateAvailable == true);
+		StandIn.Engine.Step(1f / 60f);
+
+		Text notice = GameObject.Find("Build Check").GetComponent<Text>();
+		Assert.True(notice.enabled);
+		Assert.Equal("Version v1.23.5 is available.\nPress F12 to download it.", notice.text);
+		StandIn.Engine.Feed("F12");
+		StandIn.Engine.Step(1f / 60f);
+		Assert.Contains("[url] http://downloads.test/v1.23.5", output.ToString());
+	}
+
+	// The same version leaves the notice hidden; a server that does not answer leaves it hidden
+	// and untouched, and F12 opens nothing.
+	[Theory]
+	[InlineData("{\"version\":\"0.22\",\"download\":\"http://downloads.test/v0.22\"}", "Version v.22. is available.\nPress F12 to download it.")]
+	[InlineData(null, "")]
+	public void SameVersionOrServerDownShowsNoNotice(string answer, string text)
+	{
+		if (answer == null)
+		{
+			server.Dispose();
+		}
+		else
+		{
+			server.Pages["/version.json"] = answer;
+		}
+		RunMainMenu(() => GameObject.Find("Build Check")?.GetComponent<Text>().text.Length > 0);
+		StandIn.Engine.Feed("F12");
+		StandIn.Engine.Advance(0.1f);
+
+		Text notice = GameObject.Find("Build Check").GetComponent<Text>();
+		Assert.False(notice.enabled);
+		Assert.Equal(text, notice.text);
+		Assert.False(UnityEngine.Object.FindObjectOfType<BuildCheck>().UpdateAvailable);
+		Assert.DoesNotContain("[url]", output.ToString());
+	}
+
+	// The news pages come from the feed; the player moves between them and opens a page's link.
+	[Fact]
+	public void NewsShowsItsPagesAndOpensTheirLinks()
+	{
+		server.Pages["/news.json"] = "{\"items\":[{\"title\":\"Tour\",\"text\":\"New songs\",\"link\":\"http://news.test/tour\"},{\"title\":\"Fix\",\"text\":\"Fewer bugs\",\"link\":\"\"}]}";
+		// The main menu refreshes the news when it is shown.
+		RunMainMenu(() => UnityEngine.Object.FindObjectOfType<News>() != null);
+		News news = UnityEngine.Object.FindObjectOfType<News>();
+		news.StartCoroutine(news.AdjustForNewsState());
+		RunMainMenu(() => !news.isScanning);
+
+		news.ShowFrame(true, news.currentPage);
+		Assert.Contains("[text] titleText: Tour", output.ToString());
+		Assert.Contains("[text] pageText: 1/2", output.ToString());
+		news.OpenLink(news.currentPage);
+		Assert.Contains("[url] http://news.test/tour", output.ToString());
+
+		news.ChangePage(news.currentPage + 1);
+		Assert.Contains("[text] bodyText: Fewer bugs", output.ToString());
+		Assert.Contains("[text] pageText: 2/2", output.ToString());
+		news.OpenLink(news.currentPage);
+		Assert.DoesNotContain("[url] http://news.test/\n", output.ToString());
+		news.ShowFrame(false, news.currentPage);
+		Assert.False(news.transform.Find("frame").gameObject.activeSelf);
+	}
+}
