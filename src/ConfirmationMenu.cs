@@ -41,11 +41,11 @@ public class ConfirmationMenu : BaseMenu
 	public override void HandleChoice()
 	{
 		string str = messageTitleText.text;
-		if (previousMenuButton == 0)
+		if (selectedIndex == 0)
 		{
 			CancelCallback();
 		}
-		else if (previousMenuButton == 1)
+		else if (selectedIndex == 1)
 		{
 			ConfirmCallback();
 		}

@@ -45,6 +45,21 @@ public class GlobalVariables : MonoBehaviour
 	public bool ʽʹʷʵʿʼʿʺʾʶʴ => isPracticeMode;
 
 	/// <summary>
+	/// True while a menu is open over the main menu, which then takes no choice.
+	/// </summary>
+	public static bool someMenuOpen;
+
+	public void SetMenuState(bool enabled)
+	{
+		someMenuOpen = enabled;
+	}
+
+	public void ʹʻʾʶʾˀʵʹʹʸʸ(bool enabled)
+	{
+		SetMenuState(enabled);
+	}
+
+	/// <summary>
 	/// When on, the audio's pitch-shift effects are taken off while the song plays at another
 	/// speed, and put back at normal speed.
 	/// </summary>

@@ -20,9 +20,9 @@ public class InGameSettingsMenu : BaseMenu
 	{
 		// Only "Volume" and "Calibration" open a sub-screen; any other entry leaves this menu
 		// active and does nothing.
-		if (!(SelectedItemName == "Volume"))
+		if (!(selectedEntry == "Volume"))
 		{
-			if (!(SelectedItemName == "Calibration"))
+			if (!(selectedEntry == "Calibration"))
 			{
 				return;
 			}

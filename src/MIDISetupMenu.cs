@@ -94,7 +94,7 @@ public class MIDISetupMenu : BaseMenu
     {
         if(_editDeviceMenu)
         {
-            if(_selectedSetting == null)
+            if(selectedOption == null)
             {
                 base.MoveLeft();
                 return;
@@ -144,7 +144,7 @@ public class MIDISetupMenu : BaseMenu
     {
         if(_editDeviceMenu)
         {
-            if(_selectedSetting == null)
+            if(selectedOption == null)
             {
                 base.MoveRight();
                 return;
@@ -192,7 +192,7 @@ public class MIDISetupMenu : BaseMenu
 
     public override void HandleConfirm()
     {
-        if(_selectedSetting != null)
+        if(selectedOption != null)
         {
             CommitSetting();
             return;
@@ -304,7 +304,7 @@ public class MIDISetupMenu : BaseMenu
                     {
                         menuStrings[1] = LanguageManager.Instance.Translate("Velocity") + ": " + curVelocity.ToString();
                         _lastTestVelocity = curVelocity;
-                        RefreshMenu();
+                        HighlightSubmenus();
                     }
                 }
                 else if(_firstDetectedHit.NoteNumber != MIDIAttack.NoteNumber)
@@ -353,7 +353,7 @@ public class MIDISetupMenu : BaseMenu
                 {
                     _velocityTestCountdown--;
                     menuStrings[2] = "(" + _velocityTestCountdown.ToString() + ")";
-                    RefreshMenu();
+                    HighlightSubmenus();
                 }
             }
             else
@@ -435,19 +435,19 @@ public class MIDISetupMenu : BaseMenu
         else
             menuStrings = new string[1] {INPUT_DEVICE_LABEL};
         
-        LoadMenuStrings();
+        UpdateItemCount();
         _editDeviceMenu = true;
         _padSelectMenu = false;
         _editMappingMenu = false;
         _mappingListMenu = false;
-        ChangeMenu(0, true);
+        SetSubMenu(0, true);
     }
 
     private void SelectMainMenuItem()
     {
-        if(_selectedSetting == null)
+        if(selectedOption == null)
         {
-            if(_currentMenuChoice == MAPPING_INDEX_LABEL)
+            if(selectedEntry == MAPPING_INDEX_LABEL)
             {
                 ShowPadSelectMenu();
                 return;
@@ -455,7 +455,7 @@ public class MIDISetupMenu : BaseMenu
 
             // The first confirm only shows a warning that mappings will be reset. Setup starts on
             // the second confirm, and HandleConfirm dismisses the warning instead.
-            if(_currentMenuChoice == QUICK_SETUP_LABEL)
+            if(selectedEntry == QUICK_SETUP_LABEL)
             {
                 if(!_quickSetupPromptShown)
                 {
@@ -477,7 +477,7 @@ public class MIDISetupMenu : BaseMenu
                 return;
             }
 
-            if(_currentMenuChoice == HIT_WINDOW_LABEL)
+            if(selectedEntry == HIT_WINDOW_LABEL)
             {
                 if(!_editingNoteValue)
                 {
@@ -485,7 +485,7 @@ public class MIDISetupMenu : BaseMenu
                     // The stored threshold is narrowed to a byte so it can share the 1 to 127
                     // note-value editor with the per-mapping velocity.
                     _currentNoteInput = (byte)((NumericGameSetting<int>)_playerSlot.Peer.MIDIDynamicsThreshold).CurrentValue;
-                    _selectedSetting = HIT_WINDOW_LABEL;
+                    selectedOption = HIT_WINDOW_LABEL;
                     _deviceSetting = _playerSlot.Peer.MIDIDynamicsThreshold;
                     OffsetNoteValue(0);
                     return;
@@ -494,7 +494,7 @@ public class MIDISetupMenu : BaseMenu
                 return;
             }
 
-            if(_currentMenuChoice == VELOCITY_TEST_LABEL)
+            if(selectedEntry == VELOCITY_TEST_LABEL)
             {
                 _testingVelocity = true;
                 StartVelocityTest();
@@ -510,7 +510,7 @@ public class MIDISetupMenu : BaseMenu
 
     private void OpenMIDIDeviceSelect()
     {
-        if(_currentMenuChoice == INPUT_DEVICE_LABEL)
+        if(selectedEntry == INPUT_DEVICE_LABEL)
         {
             _deviceSetting = _playerSlot.Peer.MIDIDevice;
             int midiDeviceCount = MIDIInputManager.Instance.GetConnectedDeviceCount();
@@ -526,14 +526,14 @@ public class MIDISetupMenu : BaseMenu
             }
         }
 
-        _selectedSetting = _currentMenuChoice;
+        selectedOption = selectedEntry;
         UpdateSettingDisplay();
     }
 
     private void UpdateSettingDisplay()
     {
         string settingText = "<";
-        if(_selectedSetting == INPUT_DEVICE_LABEL)
+        if(selectedOption == INPUT_DEVICE_LABEL)
         {
             if(((NumericGameSetting<int>)_deviceSetting).CurrentValue == -1)
             {
@@ -549,12 +549,12 @@ public class MIDISetupMenu : BaseMenu
             }
         }
         // The selected setting is drawn in the title as <value>.
-        textObjects[MENU_TITLE].text = settingText + ">";
+        textObjects[submenuNum].text = settingText + ">";
     }
 
     private void CommitSetting()
     {
-        RefreshMenu();
+        HighlightSubmenus();
         // The device is only applied when the setting being committed is the device setting
         // itself, found by comparing references. The dynamics threshold uses the same path but is
         // not assigned to a device.
@@ -563,7 +563,7 @@ public class MIDISetupMenu : BaseMenu
             MIDIInputManager.Instance.AssignPlayerDevice(_playerSlot, ((NumericGameSetting<int>)_deviceSetting).CurrentValue);
         }
         _deviceSetting = null;
-        _selectedSetting = null;
+        selectedOption = null;
         _editingNoteValue = false;
     }
 
@@ -581,8 +581,8 @@ public class MIDISetupMenu : BaseMenu
             LanguageManager.Instance.Translate("Velocity") + ": ", 
             "(10)" 
         };
-        LoadMenuStrings();
-        RefreshMenu();
+        UpdateItemCount();
+        HighlightSubmenus();
         _testingVelocity = true;
         _detectionTimer = 10f;
         _velocityTestCountdown = 10;
@@ -592,17 +592,17 @@ public class MIDISetupMenu : BaseMenu
     private void ShowPadSelectMenu()
     {
         menuStrings = _drumPadNamesSpecific;
-        LoadMenuStrings();
+        UpdateItemCount();
         _editDeviceMenu = false;
         _padSelectMenu = true;
         _mappingListMenu = false;
         _editMappingMenu = false;
-        ChangeMenu(0, true);
+        SetSubMenu(0, true);
     }
 
     private void SelectPadToMap()
     {
-        _currentPadName = _currentMenuChoice;
+        _currentPadName = selectedEntry;
         ShowMappingListMenu(false);
     }
 
@@ -629,8 +629,8 @@ public class MIDISetupMenu : BaseMenu
         else
             menuStrings = new string[1] {"Add New Mapping"};
 
-        LoadMenuStrings();
-        ChangeMenu(0, true);
+        UpdateItemCount();
+        SetSubMenu(0, true);
         _mappingListMenu = true;
         _editDeviceMenu = false;
         _editMappingMenu = false;
@@ -641,9 +641,9 @@ public class MIDISetupMenu : BaseMenu
     {
         // Every item except the last opens that mapping. The menu index matches the list index
         // because mappings come first, in list order.
-        if(_currentMenuIndex != menuStrings.Length - 1)
+        if(selectedIndex != menuStrings.Length - 1)
         {
-            _currentMappingIndex = _currentMenuIndex;
+            _currentMappingIndex = selectedIndex;
             ShowMappingEditMenu(true);
             return;
         }
@@ -665,11 +665,11 @@ public class MIDISetupMenu : BaseMenu
                 };
         }
         
-        LoadMenuStrings();
+        UpdateItemCount();
         if(refreshTo)
-            ChangeMenu(0, true);
+            SetSubMenu(0, true);
         else
-            RefreshMenu();
+            HighlightSubmenus();
 
         _editMappingMenu = true;
         _mappingListMenu = false;
@@ -679,7 +679,7 @@ public class MIDISetupMenu : BaseMenu
 
     private void SelectMappingEditItem()
     {
-        if(_currentMenuIndex == 1)
+        if(selectedIndex == 1)
         {
             if(!_editingNoteValue)
             {
@@ -692,7 +692,7 @@ public class MIDISetupMenu : BaseMenu
             return;
         }
 
-        if(_currentMenuIndex == 2)
+        if(selectedIndex == 2)
         {
             if(!_editingOverHit)
             {
@@ -705,7 +705,7 @@ public class MIDISetupMenu : BaseMenu
             return;
         }
 
-        if(_currentMenuIndex == 3)
+        if(selectedIndex == 3)
         {
             RemoveMapping();
         }
@@ -749,7 +749,7 @@ public class MIDISetupMenu : BaseMenu
             _currentNoteInput = oldValue;
         
         threshText += _currentNoteInput.ToString();
-        textObjects[MENU_TITLE].text = threshText + "></noparse>";
+        textObjects[submenuNum].text = threshText + "></noparse>";
     }
 
     private void OffsetOverHitThreshold(float offset)
@@ -765,6 +765,6 @@ public class MIDISetupMenu : BaseMenu
         // The value is stored in seconds but shown rounded to whole milliseconds. For example,
         // 0.015 shows as 15, which keeps float drift from small steps out of the display.
         threshText += Mathf.RoundToInt(_currentOverHitThreshold * 1000f).ToString();
-        textObjects[MENU_TITLE].text = threshText + "></noparse>";
+        textObjects[submenuNum].text = threshText + "></noparse>";
     }
 }

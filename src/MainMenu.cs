@@ -569,7 +569,7 @@ public class MainMenu : BaseMenu
             return;
         }
         
-        string menu = currentSelectionName;
+        string menu = selectedEntry;
         switch (menu)
         {
             case "Quickplay":

@@ -19,7 +19,7 @@ public class SongSettingsMenu : BaseMenu {
 
 	protected override void Update() {
 		// Input is skipped while the prompt is open, so back and arrow keys reach only the prompt.
-		if (confirmMenu.isShowing)
+		if (confirmMenu.menuOpened)
 			return;
 		base.Update();
 	}
@@ -41,8 +41,8 @@ public class SongSettingsMenu : BaseMenu {
 				break;
 		}
 
-		// The value text is written into the row at keyIndex.
-		textObjects[keyIndex].text = outStr;
+		// The value text is written into the selected row.
+		textObjects[submenuNum].text = outStr;
 	}
 
 	public override void OnBackPressed() {
@@ -50,14 +50,14 @@ public class SongSettingsMenu : BaseMenu {
 		// copies it into CurrentSongOptions.
 		if (selectedOption != null) {
 			selectedOption = null;
-			OnRefreshBackground();
+			HighlightSubmenus();
 			return;
 		}
 
 		if (update) {
 			try {
 				GlobalVariables.Instance.CurrentSong.SaveMetadata(true);
-				CloseMenu(true, false);
+				CleanUpMenu(true, false);
 				pauseMenu.gameObject.SetActive(true);
 			} catch {
 				pauseMenu.SettingsChanged = false;
@@ -69,7 +69,7 @@ public class SongSettingsMenu : BaseMenu {
 			return;
 		}
 
-		CloseMenu(true, false);
+		CleanUpMenu(true, false);
 		pauseMenu.gameObject.SetActive(true);
 	}
 
@@ -80,7 +80,7 @@ public class SongSettingsMenu : BaseMenu {
 			return;
 
 		if (selectedOption == null) {
-			selectedOption = highlightedOption;
+			selectedOption = selectedEntry;
 			switch (selectedOption) {
 				case "Video Start Time":
 					settingValue = gv.CurrentSongOptions.VideoStartTime;
@@ -112,7 +112,7 @@ public class SongSettingsMenu : BaseMenu {
 				break;
 		}
 		selectedOption = null;
-		OnRefreshBackground();
+		HighlightSubmenus();
 		// Set after any step since the last save, even one that was not confirmed, so the pause
 		// menu may see a change whose value was discarded.
 		pauseMenu.SettingsChanged = update;

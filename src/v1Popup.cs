@@ -13,7 +13,7 @@ public class v1Popup : ConfirmationMenu
     /// </summary>
     public override void HandleChoice()
     {
-        if (selection == 0)
+        if (selectedIndex == 0)
         {
             Application.OpenURL(postURL);
         }

@@ -5,7 +5,7 @@ namespace Rewired
 {
 	public class PlayerHelper
 	{
-		internal readonly List<Player> AllPlayers = new List<Player>();
+		public readonly List<Player> AllPlayers = new List<Player>();
 
 		internal PlayerHelper(int count)
 		{
