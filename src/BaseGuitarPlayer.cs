@@ -88,6 +88,10 @@ public abstract class BaseGuitarPlayer : BasePlayer
 		else if (pressedButtonMask != lastButtonMask && activeNoteCount > 0)
 		{
 			ChartNote note = activeNotes[0];
+			if ((pressedButtonMask & ~lastButtonMask & ~(note.IsDisjoint ? note.ChordButtons : note.Buttons)) != 0)
+			{
+				ʻʽʸˁʴˀʷʹʿʴʼ++;
+			}
 			if ((note.IsTap || (note.IsHopo && combo > 0)) && IsCompatibleState(note, pressedButtonMask))
 			{
 				ApplyInputState(note);
@@ -175,6 +179,12 @@ public abstract class BaseGuitarPlayer : BasePlayer
 				BassAudioManager.Instance.StopInstrument(profile.instrument);
 			}
 		}
+	}
+
+	public override void ResetSongState()
+	{
+		base.ResetSongState();
+		heldNotes.Clear();
 	}
 
 	public override void HandleNoteInput(ChartNote note)

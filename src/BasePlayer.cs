@@ -52,6 +52,8 @@ public abstract class BasePlayer : MonoBehaviour
 	/// </summary>
 	public NetworkPlayer profile;
 
+	public NetworkPlayer ʾʵʻʳʷʴʼʲʻʶʷ => profile;
+
 	public int playerIndex;
 
 	[System.NonSerialized]
@@ -113,6 +115,31 @@ public abstract class BasePlayer : MonoBehaviour
 	public bool isSongPlaying;
 
 	/// <summary>
+	/// Frets pressed that the note due does not hold (the practice panel's fret ghosts).
+	/// </summary>
+	public int ʻʽʸˁʴˀʷʹʿʴʼ;
+
+	public int ghostHitCount;
+
+	public int accentHitCount;
+
+	/// <summary>
+	/// The dynamics (ghost and accent) notes hit, and those of the player's chart.
+	/// </summary>
+	public int ʻʽʵʲʿʸˁʳʴʳʷ => ghostHitCount + accentHitCount;
+
+	public int ʴʻʺʺʻʷˀʺʿʹˁ => Notes.FindAll(note => note.IsDrumGhost || note.IsDrumAccent).Count;
+
+	/// <summary>
+	/// The notes hit, as the practice panel reads and zeroes them for each run of a section.
+	/// </summary>
+	public int ʳʵˁʷˁˁʺʲʵʽʷ
+	{
+		get { return Stats.notesHit; }
+		set { Stats.notesHit = value; }
+	}
+
+	/// <summary>
 	/// The whole hit window's length in seconds.
 	/// </summary>
 	public float HitWindowLength => HitWindowHalf * 2f;
@@ -150,7 +177,26 @@ public abstract class BasePlayer : MonoBehaviour
 	{
 		isBotActive = inputHub.IsBot();
 		Stats = inputHub.Stats;
+		ResetSongState();
+	}
+
+	/// <summary>
+	/// A fresh start of the song (or of the practised section): the results and counts are cleared
+	/// and every note is to be played again.
+	/// </summary>
+	public virtual void ResetSongState()
+	{
 		Stats.Reset();
+		combo = 0;
+		overhitCount = 0;
+		ʻʽʸˁʴˀʷʹʿʴʼ = 0;
+		noteIndex = 0;
+		activeNoteCount = 0;
+		foreach (ChartNote note in Notes)
+		{
+			note.ForcedHopo = false;
+			note.ForcedStrum = false;
+		}
 	}
 
 	protected virtual void Update()

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using StrikeCore;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -49,6 +50,35 @@ public class GameManager : MonoBehaviour
 
 	private bool isEnding;
 
+	/// <summary>
+	/// The player whose counters the practice panel shows: the first seat's.
+	/// </summary>
+	public BasePlayer FocusPlayer;
+
+	/// <summary>
+	/// Practice: the stats panel, the section name overlay, the section chosen from the chart's
+	/// (Chart.Sections), the speed in percent, and the song times where the practised section
+	/// starts (PlayTimeOffset) and ends.
+	/// </summary>
+	public PracticeUI practiceUI;
+
+	public PracticeSectionDisplay practiceSectionDisplay;
+
+	public int PracticeSectionIndex;
+
+	public int PracticeSpeed = 100;
+
+	public double PlayTimeOffset;
+
+	public double PracticeEndTime;
+
+	public const int PracticeSpeedStep = 5;
+
+	/// <summary>
+	/// True while the practice section and speed are being chosen.
+	/// </summary>
+	public bool IsChoosingPractice;
+
 	public BeatTimeline PlaybackInfo => Chart.BeatTimeline;
 
 	private void Start()
@@ -62,14 +92,20 @@ public class GameManager : MonoBehaviour
 		SongEntry song = GlobalVariables.Instance.CurrentSong;
 		Chart = new Chart(song.folderPath);
 		BassAudioManager audio = BassAudioManager.Instance;
-		audio.LoadSongStems(song, !GameSettings.SongSpeed.IsPresetValue);
+		bool practice = GlobalVariables.Instance.isPracticeMode;
+		// Practice plays through the tempo stream, whose tempo is the practice speed.
+		audio.LoadSongStems(song, practice || !GameSettings.SongSpeed.IsPresetValue);
 		SongLength = audio.SongLength;
 		AudioOffsetSeconds = (GlobalVariables.Instance.CurrentSongOptions.Delay + GameSettings.audioOffset.CurrentValue) / 1000f;
 		SpawnPlayers();
 		yield return null;
-		audio.SeekTo(0f);
+		if (practice)
+		{
+			yield return ChoosePracticeSection();
+		}
+		audio.SeekTo((float)PlayTimeOffset + AudioOffsetSeconds);
 		audio.Resume();
-		CurrentTime = -AudioOffsetSeconds;
+		CurrentTime = PlayTimeOffset;
 		GameplayState.Begin(CurrentTime);
 		foreach (BasePlayer player in Players)
 		{
@@ -111,8 +147,79 @@ public class GameManager : MonoBehaviour
 			player.gameManager = this;
 			player.Notes = ChartNoteBuilder.Build(Chart, GlobalVariables.Instance.CurrentSongOptions, slot.Peer.instrument, slot.Peer.difficulty);
 			Players[i] = player;
+			if (FocusPlayer == null)
+			{
+				FocusPlayer = player;
+			}
 			playerObject.SetActive(true);
 		}
+	}
+
+	/// <summary>
+	/// The focus player picks the section with up and down and the speed with left and right, and
+	/// starts with green (confirm). Only the section's notes are played then, at that speed.
+	/// </summary>
+	private IEnumerator ChoosePracticeSection()
+	{
+		IsChoosingPractice = true;
+		List<PracticeSection> sections = Chart.Sections;
+		Rewired.Player input = FocusPlayer.inputHub.RewiredPlayer;
+		practiceSectionDisplay.LoadSectionsPaused(sections);
+		ShowPracticeChoice();
+		practiceUI.SetSpeedPercent(PracticeSpeed);
+		while (!input.GetButtonDown(0))
+		{
+			int section = PracticeSectionIndex + (input.GetButtonDown(14) ? 1 : 0) - (input.GetButtonDown(5) ? 1 : 0);
+			int speed = PracticeSpeed + PracticeSpeedStep * ((input.GetButtonDown(16) ? 1 : 0) - (input.GetButtonDown(15) ? 1 : 0));
+			if (section != PracticeSectionIndex && section >= 0 && section < sections.Count)
+			{
+				PracticeSectionIndex = section;
+				ShowPracticeChoice();
+			}
+			if (speed != PracticeSpeed && speed >= PracticeSpeedStep && speed <= GameSettings.SongSpeed.MaxValue)
+			{
+				PracticeSpeed = speed;
+				practiceUI.SetSpeedPercent(PracticeSpeed);
+			}
+			yield return null;
+		}
+		IsChoosingPractice = false;
+		PracticeEndTime = PracticeSectionIndex + 1 < sections.Count ? sections[PracticeSectionIndex + 1].songTime : SongLength;
+		foreach (BasePlayer player in Players)
+		{
+			if (player != null)
+			{
+				player.Notes = player.Notes.FindAll(note => note.Time >= PlayTimeOffset && note.Time < PracticeEndTime);
+			}
+		}
+		BassAudioManager.Instance.SetMasterVolume(PracticeSpeed - 100);
+		practiceUI.LoadSongTracks(sections, FocusPlayer.TotalNoteCount, (float)(PracticeEndTime - PlayTimeOffset));
+	}
+
+	private void ShowPracticeChoice()
+	{
+		PlayTimeOffset = CurrentTime = Chart.Sections[PracticeSectionIndex].songTime;
+		practiceSectionDisplay.ShowFirstSection();
+	}
+
+	/// <summary>
+	/// The practised section is over: it starts again, its notes to be played again; the panel
+	/// keeps the best run.
+	/// </summary>
+	private void RestartPracticeSection()
+	{
+		foreach (BasePlayer player in Players)
+		{
+			if (player != null)
+			{
+				player.ResetSongState();
+			}
+		}
+		BassAudioManager.Instance.SeekTo((float)PlayTimeOffset + AudioOffsetSeconds);
+		BassAudioManager.Instance.Resume();
+		CurrentTime = GameplayState.SongTime = PlayTimeOffset;
+		practiceUI.SetProgressTotals(FocusPlayer.TotalNoteCount, (float)(PracticeEndTime - PlayTimeOffset));
+		practiceUI.ResetProgress();
 	}
 
 	public static bool IsSixFret(Chart.InstrumentType instrument)
@@ -130,6 +237,11 @@ public class GameManager : MonoBehaviour
 		BassAudioManager audio = BassAudioManager.Instance;
 		CurrentTime = audio.GetPlaybackPosition() - AudioOffsetSeconds;
 		GameplayState.SongTime = CurrentTime;
+		if (GlobalVariables.Instance.isPracticeMode && CurrentTime >= PracticeEndTime)
+		{
+			RestartPracticeSection();
+			return;
+		}
 		if (audio.GetPlaybackPosition() >= SongLength || !audio.IsPlaying)
 		{
 			EndSongAndFade();

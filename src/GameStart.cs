@@ -26,5 +26,9 @@ public static class GameStart
 		Engine.DefineScene("Pongers");
 		Engine.DefineScene("Gameplay");
 		Engine.DefineRoot("Gameplay", "Game Manager", typeof(GameManager));
+		// The practice panel, the section name and the progress bar (the first two remove themselves outside practice).
+		Engine.DefineRoot("Gameplay", "Practice UI", typeof(PracticeUI));
+		Engine.DefineRoot("Gameplay", "Practice Section Display", typeof(PracticeSectionDisplay));
+		Engine.DefineRoot("Gameplay", "Song Progress", typeof(SongProgress));
 	}
 }

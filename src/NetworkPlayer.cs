@@ -32,5 +32,10 @@ public class NetworkPlayer
 
 	public IntGameSetting MIDIDynamicsThreshold = new IntGameSetting(ProfileSection, "midi_dynamics_threshold", 64, 1, 127);
 
+	/// <summary>
+	/// The profile's options, as the views reach them.
+	/// </summary>
+	public NetworkPlayer ʲʼʽʺʿʹʽʻʵʺʶ => this;
+
 	public bool IsAnyDrumsController => controllerType.GetControllerType == ControllerType.Drums;
 }

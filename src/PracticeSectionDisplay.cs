@@ -77,7 +77,7 @@ public class PracticeSectionDisplay : MonoBehaviour
         // must have no more entries than that.
         if (practiceTimes == null)
         {
-            practiceTimes = new float[gameManager.Chart.songData.Count];
+            practiceTimes = new float[gameManager.Chart.Sections.Count];
         }
         enabled = true;
         Sections = p;
@@ -91,7 +91,7 @@ public class PracticeSectionDisplay : MonoBehaviour
     {
         if (practiceTimes == null)
         {
-            practiceTimes = new float[gameManager.Chart.songData.Count];
+            practiceTimes = new float[gameManager.Chart.Sections.Count];
         }
         enabled = true;
         Sections = p;
@@ -127,7 +127,7 @@ public class PracticeSectionDisplay : MonoBehaviour
     {
         if (practiceTimes == null)
         {
-            practiceTimes = new float[gameManager.Chart.songData.Count];
+            practiceTimes = new float[gameManager.Chart.Sections.Count];
         }
         enabled = false;
         Sections = p;
@@ -141,7 +141,7 @@ public class PracticeSectionDisplay : MonoBehaviour
     {
         if (practiceTimes == null)
         {
-            practiceTimes = new float[gameManager.Chart.songData.Count];
+            practiceTimes = new float[gameManager.Chart.Sections.Count];
         }
         enabled = false;
         Sections = p;
@@ -155,7 +155,7 @@ public class PracticeSectionDisplay : MonoBehaviour
     {
         if (practiceTimes == null)
         {
-            practiceTimes = new float[gameManager.Chart.songData.Count];
+            practiceTimes = new float[gameManager.Chart.Sections.Count];
         }
         enabled = true;
         Sections = p;
@@ -169,7 +169,7 @@ public class PracticeSectionDisplay : MonoBehaviour
     {
         if (practiceTimes == null)
         {
-            practiceTimes = new float[gameManager.Chart.songData.Count];
+            practiceTimes = new float[gameManager.Chart.Sections.Count];
         }
         enabled = true;
         Sections = p;
@@ -181,9 +181,9 @@ public class PracticeSectionDisplay : MonoBehaviour
 
     void Awake()
     {
-        // The overlay only lives when autoScreenshot is on; otherwise the whole object is removed
+        // The overlay only lives in practice mode; otherwise the whole object is removed
         // before any other setup runs.
-        if (GlobalVariables.Instance == null || !GlobalVariables.Instance.autoScreenshot)
+        if (GlobalVariables.Instance == null || !GlobalVariables.Instance.isPracticeMode)
         {
             Destroy(gameObject);
             return;

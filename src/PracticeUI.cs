@@ -121,7 +121,7 @@ public class PracticeUI : MonoBehaviour
 		}
 		songLength = length;
 		UpdateAverageNps();
-		sectionDisplay.SeekToStart();
+		sectionDisplay.ShowFirstSection();
 	}
 
 	public void SetSpeedPercent(int percent)

@@ -109,7 +109,7 @@ public class SongDetails : MonoBehaviour
 		Artist.text = GlobalVariables.currentSongData.chartSongData.Artist.Localized;
 		// Practice runs, or a disabled difficulty display, take the overlayed-logo fade in;
 		// otherwise the panel fades out.
-		if (GlobalVariables.currentSongData.isPractice || !(bool)GameSettings.difficultyDisplayer)
+		if (GlobalVariables.Instance.isPracticeMode || !(bool)GameSettings.difficultyDisplayer)
 			canvasFader.FadeIn_OverlayedLogos(false);
 		else
 			canvasFader.FadeOutLinear(3);

@@ -22,7 +22,7 @@ public class SongProgress : MonoBehaviour
             return;
 
         float progress;
-        if (!GlobalVariables.Instance.IsPracticeMode)
+        if (!GlobalVariables.Instance.isPracticeMode)
         {
             progress = (float)(gamer.CurrentTime / gamer.SongLength);
         }

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Text;
 using Rewired;
+using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -35,7 +36,7 @@ public class GameplayTests : IDisposable
 	}
 
 	// A song folder with the chart's track of the instrument and a silent backing track of the given length.
-	private void StartSong(string track, float seconds, bool bot = false, Chart.InstrumentType instrument = Chart.InstrumentType.Guitar)
+	private void StartSong(string track, float seconds, bool bot = false, Chart.InstrumentType instrument = Chart.InstrumentType.Guitar, bool practice = false)
 	{
 		string folder = Path.Combine(dataFolder, "song");
 		Directory.CreateDirectory(folder);
@@ -64,6 +65,7 @@ public class GameplayTests : IDisposable
 		PlayerSlot seat = GlobalVariables.Instance.PlayerSlots[0];
 		seat.Peer.isBot.CurrentValue = bot;
 		seat.Peer.instrument = instrument;
+		GlobalVariables.Instance.isPracticeMode = practice;
 		frets = ReInput.controllers.CreateCustomController(1);
 		seat.RewiredPlayer.controllers.AddController(frets, false);
 		GlobalVariables.Instance.CurrentSong = new SongEntry { folderPath = folder };
@@ -270,5 +272,80 @@ public class GameplayTests : IDisposable
 		Assert.Equal(5, Player.Stats.notesHit);
 		Assert.Equal(2, Player.Stats.notesMissed);
 		Assert.Equal(5, Player.Stats.bestStreak);
+	}
+
+	// Presses the keys for a frame, then lets a frame pass with them released.
+	private void Press(string keys)
+	{
+		while (!game.IsSetupDone && !game.IsChoosingPractice)
+		{
+			StandIn.Engine.Step(1f / 60f);
+		}
+		StandIn.Engine.Feed(keys);
+		StandIn.Engine.Step(1f / 60f);
+		StandIn.Engine.Step(1f / 60f);
+	}
+
+	// The value shown beside a label of the practice panel.
+	private static string PracticeStat(string label)
+	{
+		TextMeshProUGUI[] texts = GameObject.Find("Practice UI").GetComponentsInChildren<TextMeshProUGUI>();
+		return texts[Array.FindIndex(texts, text => text.text == label) + 1].text;
+	}
+
+	// The second of three sections at 75 %: only its three notes are played, the clock runs at
+	// three quarters, two notes hit and one missed show on the panel; at the section's end it
+	// starts again with the counts cleared and the best run kept.
+	[Fact]
+	public void PractisingASectionPlaysOnlyItAtItsSpeedAndLoops()
+	{
+		StartSong("  384 = N 0 0\n  960 = N 0 0\n  1152 = N 0 0\n  1344 = N 0 0\n  1728 = N 0 0\n"
+			+ "}\n[Events]\n{\n  0 = E \"section Intro\"\n  768 = E \"section Verse\"\n  1536 = E \"section Chorus\"\n", 6f, false, Chart.InstrumentType.Guitar, true);
+		Press("DownArrow");
+		for (int i = 0; i < 5; i++)
+		{
+			Press("LeftArrow");
+		}
+		Assert.Equal("Verse", GameObject.Find("Practice Section Display").GetComponentInChildren<TextMeshProUGUI>().text);
+		Assert.Equal("<b>75</b>%", PracticeStat("Speed"));
+		Press("Alpha1");
+		StandIn.Engine.Step(1f / 60f);
+		Assert.Equal(3, Player.Notes.Count);
+		double start = game.CurrentTime;
+		Assert.InRange(start, 2.0, 2.05);
+		StandIn.Engine.Advance(0.2f);
+		Assert.InRange(game.CurrentTime - start, 0.14, 0.16);
+
+		PlayAt(2.5, "Alpha1+UpArrow");
+		PlayAt(3.0, "Alpha1+UpArrow");
+		PlayAt(3.7);
+		Assert.Equal("<b>2</b>/<b>3</b>", PracticeStat("Hit Notes"));
+		Assert.Equal("<b>66</b>%", PracticeStat("Hit Percent"));
+		Assert.Equal(1, Player.Stats.notesMissed);
+
+		while (game.CurrentTime > 3.5)
+		{
+			StandIn.Engine.Step(1f / 60f);
+		}
+		Assert.InRange(game.CurrentTime, 2.0, 2.05);
+		Assert.Equal(0, Player.Stats.notesHit + Player.Stats.notesMissed);
+		Assert.Equal("<b>0</b>/<b>3</b>", PracticeStat("Hit Notes"));
+		Assert.Equal("<b>66</b>%", PracticeStat("Best Hit"));
+		PlayAt(2.5, "Alpha1+UpArrow");
+		StandIn.Engine.Step(1f / 60f);
+		Assert.Equal("<b>1</b>/<b>3</b>", PracticeStat("Hit Notes"));
+	}
+
+	// A chart with no sections is offered ten, each a tenth of it.
+	[Fact]
+	public void APractisedChartWithNoSectionsHasTenGeneratedOnes()
+	{
+		StartSong("  384 = N 0 0\n  1344 = N 0 0\n", 4f, false, Chart.InstrumentType.Guitar, true);
+		Press("DownArrow");
+		Assert.Equal(10, game.Chart.Sections.Count);
+		Assert.Equal("10% - 20%", GameObject.Find("Practice Section Display").GetComponentInChildren<TextMeshProUGUI>().text);
+		Press("Alpha1");
+		StandIn.Engine.Step(1f / 60f);
+		Assert.Equal(game.Chart.Sections[2].songTime, game.PracticeEndTime, 3);
 	}
 }

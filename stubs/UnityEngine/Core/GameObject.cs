@@ -148,8 +148,9 @@ namespace UnityEngine
 			return (T)(object)GetComponentInParent(typeof(T));
 		}
 
-		// Components of the type on this object and its subtree, depth first;
-		// a placeholder that holds none answers with one added to itself.
+		// Components of the type on this object and its subtree, depth first; a placeholder that holds none
+		// answers with a pair, one added to itself and one on a new child, since a prefab's parts are read by
+		// index (a label and its value, a body and its cap).
 		private void Collect(Type type, bool includeInactive, List<Component> found)
 		{
 			CollectFrom(this, type, includeInactive, found);
@@ -157,7 +158,10 @@ namespace UnityEngine
 			{
 				Component added = Engine.AddPlaceholderComponent(this, type);
 				if (added != null)
+				{
 					found.Add(added);
+					found.Add(Engine.AddPlaceholderComponent(Engine.PlaceholderObject(type.Name, this), type));
+				}
 			}
 		}
 

@@ -130,7 +130,7 @@ namespace StandIn
 			return asset;
 		}
 
-		private static GameObject PlaceholderObject(string name, GameObject holder)
+		internal static GameObject PlaceholderObject(string name, GameObject holder)
 		{
 			GameObject gameObject = holder.isAsset ? NewAsset(name) : new GameObject(name);
 			gameObject.isPlaceholder = true;
