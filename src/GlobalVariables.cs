@@ -84,6 +84,7 @@ public class GlobalVariables : MonoBehaviour
 		PlayerSlots[0].Peer = new NetworkPlayer();
 		PlayerSlots[0].RewiredPlayer = Rewired.ReInput.players.GetPlayer(0);
 		scores = ScoreStore.Load(Path.Combine(ChartLookup.WorkingDirectory(), ScoreStore.FileName));
+		AnalyticsWrapper.Initialize();
 	}
 
 	/// <summary>
