@@ -52,6 +52,8 @@ public abstract class BasePlayer : MonoBehaviour
 	/// </summary>
 	public NetworkPlayer profile;
 
+	public NetworkPlayer ʾʵʻʳʷʴʼʲʻʶʷ => profile;
+
 	public int playerIndex;
 
 	[System.NonSerialized]
@@ -128,6 +130,11 @@ public abstract class BasePlayer : MonoBehaviour
 	/// </summary>
 	public bool requireDynamics;
 
+	/// <summary>
+	/// Frets pressed that the note due does not hold (the practice panel's fret ghosts).
+	/// </summary>
+	public int ʻʽʸˁʴˀʷʹʿʴʼ;
+
 	public int ghostHitCount;
 
 	public int accentHitCount;
@@ -195,6 +202,22 @@ public abstract class BasePlayer : MonoBehaviour
 	protected bool noteHitAnimations => isStarPowerActive;
 
 	/// <summary>
+	/// The dynamics (ghost and accent) notes hit, and those of the player's chart.
+	/// </summary>
+	public int ʻʽʵʲʿʸˁʳʴʳʷ => ghostHitCount + accentHitCount;
+
+	public int ʴʻʺʺʻʷˀʺʿʹˁ => Notes.FindAll(note => note.IsDrumGhost || note.IsDrumAccent).Count;
+
+	/// <summary>
+	/// The notes hit, as the practice panel reads and zeroes them for each run of a section.
+	/// </summary>
+	public int ʳʵˁʷˁˁʺʲʵʽʷ
+	{
+		get { return Stats.notesHit; }
+		set { Stats.notesHit = value; }
+	}
+
+	/// <summary>
 	/// The whole hit window's length in seconds.
 	/// </summary>
 	public float HitWindowLength => HitWindowHalf * 2f;
@@ -237,13 +260,22 @@ public abstract class BasePlayer : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A fresh start of the song: the results and counts are cleared.
+	/// A fresh start of the song (or of the practised section): the results and counts are cleared
+	/// and every note is to be played again.
 	/// </summary>
 	public virtual void ResetSongState()
 	{
 		Stats.Reset();
 		combo = 0;
 		overhitCount = 0;
+		ʻʽʸˁʴˀʷʹʿʴʼ = 0;
+		noteIndex = 0;
+		activeNoteCount = 0;
+		foreach (ChartNote note in Notes)
+		{
+			note.ForcedHopo = false;
+			note.ForcedStrum = false;
+		}
 	}
 
 	protected virtual void Update()

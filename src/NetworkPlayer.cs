@@ -45,5 +45,10 @@ public class NetworkPlayer
 	/// </summary>
 	public IntGameSetting velocitySensitivity = new IntGameSetting(ProfileSection, "velocity_sensitivity", 0, -1, 0);
 
+	/// <summary>
+	/// The profile's options, as the views reach them.
+	/// </summary>
+	public NetworkPlayer ʲʼʽʺʿʹʽʻʵʺʶ => this;
+
 	public bool IsAnyDrumsController => controllerType.GetControllerType == ControllerType.Drums;
 }
