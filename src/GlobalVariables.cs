@@ -115,6 +115,14 @@ public class GlobalVariables : MonoBehaviour
 	private void Start()
 	{
 		colorManager.LoadIniColors();
+		ApplyColorTheme();
+	}
+
+	/// <summary>
+	/// Hands the chosen theme (GameSettings.ColorTheme) to the views.
+	/// </summary>
+	public void ApplyColorTheme()
+	{
 		// "Random" has no file of its own: it picks one of the themes.
 		colorProfile.ApplySettings(colorManager.FindColorSettings(GameSettings.ColorTheme.CurrentValue) ?? colorManager.ColorSettingsList[Random.Range(0, colorManager.ColorSettingsList.Count)]);
 	}

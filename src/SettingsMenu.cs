@@ -16,16 +16,16 @@ public class SettingsMenu : BaseMenu
 	private GameObject mainMenu;
 
 	[SerializeField]
-	private BaseMenu generalMenu;
+	private GeneralSettingsMenu generalMenu;
 
 	[SerializeField]
-	private BaseMenu audioMenu;
+	private AudioSettingsMenu audioMenu;
 
 	[SerializeField]
-	private BaseMenu videoMenu;
+	private VideoSettingsMenu videoMenu;
 
 	[SerializeField]
-	private BaseMenu gameplayMenu;
+	private GameplaySettingsMenu gameplayMenu;
 
 	private string lastSelection = string.Empty;
 

@@ -1,0 +1,75 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class SettingsMenuTests : IDisposable
+{
+	private readonly string dataFolder = Path.Combine(Path.GetTempPath(), "settings-menu-tests-" + Guid.NewGuid().ToString("N"));
+
+	private readonly SettingsMenu settings;
+
+	public SettingsMenuTests()
+	{
+		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", dataFolder);
+		StandIn.Engine.Reset();
+		GameStart.DefineScenes();
+		SceneManager.LoadScene("Main Menu");
+		StandIn.Engine.Advance(0.1f);
+		settings = MenuTests.Closed<SettingsMenu>("Settings");
+		settings.menuStrings = new[] { "General", "Audio", "Video", "Gameplay", "Credits", "Back" };
+		settings.gameObject.SetActive(true);
+		StandIn.Engine.Advance(0.05f);
+	}
+
+	public void Dispose()
+	{
+		StandIn.Engine.Reset();
+		GameSettings.SongSpeed.RestoreDefault();
+		GameSettings.Language.RestoreDefault();
+		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", null);
+		if (Directory.Exists(dataFolder))
+		{
+			Directory.Delete(dataFolder, true);
+		}
+	}
+
+	// Settings → Gameplay → the song speed up by ten, back twice: the settings file holds the new
+	// value, which a restart reads back, and the settings screen has handed back to the menu.
+	[Fact]
+	public void ChangedGameplaySettingIsWrittenOnLeavingAndReadAfterRestart()
+	{
+		MenuTests.Press("DownArrow", "DownArrow", "DownArrow", "Return");
+		GameplaySettingsMenu gameplay = settings.GetComponentInChildren<GameplaySettingsMenu>();
+		Assert.True(gameplay.enabled);
+		Assert.False(settings.enabled);
+		Assert.Equal("Song Speed: 100", gameplay.textObjects[0].text);
+
+		MenuTests.Press("Return", "Alpha4", "RightArrow", "Return");
+		Assert.Equal("Song Speed: 111", gameplay.textObjects[0].text);
+		Assert.DoesNotContain("song_speed = 111", File.ReadAllText(GameSettings.FilePath));
+		MenuTests.Press("Backspace");
+		Assert.Contains("song_speed = 111", File.ReadAllText(GameSettings.FilePath));
+		Assert.True(settings.enabled);
+
+		MenuTests.Press("Backspace");
+		Assert.False(settings.gameObject.activeSelf);
+		GameSettings.SongSpeed.RestoreDefault();
+		GameSettings.Load();
+		Assert.Equal(111, GameSettings.SongSpeed.CurrentValue);
+	}
+
+	// The General tab's language choice switches the menus' texts to the next language file.
+	[Fact]
+	public void LanguageChoiceSwitchesTheMenuTexts()
+	{
+		Directory.CreateDirectory(Path.Combine(dataFolder, "languages"));
+		File.WriteAllText(Path.Combine(dataFolder, "languages", "fr.yaml"), "LANGUAGE: Français\nLanguage: Langue\nColor Theme: Thème\n");
+		MenuTests.Press("Return", "Return", "RightArrow");
+		GeneralSettingsMenu general = settings.GetComponentInChildren<GeneralSettingsMenu>();
+		Assert.Equal("Français", GameSettings.Language.CurrentValue);
+		Assert.Equal("Langue: <noparse><Français></noparse>", general.textObjects[0].text);
+		Assert.Equal("Thème: DefaultColors", general.textObjects[1].text);
+	}
+}
