@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using Rewired;
 using TMPro;
@@ -35,15 +36,12 @@ public class GameplayTests : IDisposable
 		}
 	}
 
-	// A song folder with the chart's track of the instrument and a silent backing track of the given length.
-	private void StartSong(string track, float seconds, bool bot = false, Chart.InstrumentType instrument = Chart.InstrumentType.Guitar, bool practice = false, bool lefty = false)
+	// A silent audio file of the given length.
+	private static void WriteSilence(string path, float seconds)
 	{
-		string folder = Path.Combine(dataFolder, "song");
-		Directory.CreateDirectory(folder);
-		File.WriteAllText(Path.Combine(folder, "notes.chart"),
-			"[Song]\n{\n  Resolution = 192\n}\n[SyncTrack]\n{\n  0 = TS 4\n  0 = B 120000\n}\n[Expert" + (instrument == Chart.InstrumentType.Guitar ? "Single" : instrument == Chart.InstrumentType.ProDrums ? "Drums" : instrument.ToString()) + "]\n{\n" + track + "}\n");
+		Directory.CreateDirectory(Path.GetDirectoryName(path));
 		int samples = (int)(seconds * 8000);
-		using (var writer = new BinaryWriter(File.Create(Path.Combine(folder, "song.wav"))))
+		using (var writer = new BinaryWriter(File.Create(path)))
 		{
 			writer.Write(Encoding.ASCII.GetBytes("RIFF"));
 			writer.Write(36 + samples);
@@ -59,6 +57,16 @@ public class GameplayTests : IDisposable
 			writer.Write(samples);
 			writer.Write(new byte[samples]);
 		}
+	}
+
+	// A song folder with the chart's track of the instrument and a silent backing track of the given length.
+	private void StartSong(string track, float seconds, bool bot = false, Chart.InstrumentType instrument = Chart.InstrumentType.Guitar, bool practice = false, bool lefty = false)
+	{
+		string folder = Path.Combine(dataFolder, "song");
+		Directory.CreateDirectory(folder);
+		File.WriteAllText(Path.Combine(folder, "notes.chart"),
+			"[Song]\n{\n  Resolution = 192\n}\n[SyncTrack]\n{\n  0 = TS 4\n  0 = B 120000\n}\n[Expert" + (instrument == Chart.InstrumentType.Guitar ? "Single" : instrument == Chart.InstrumentType.ProDrums ? "Drums" : instrument.ToString()) + "]\n{\n" + track + "}\n");
+		WriteSilence(Path.Combine(folder, "song.wav"), seconds);
 		GameStart.DefineScenes();
 		SceneManager.LoadScene("Main Menu");
 		StandIn.Engine.Advance(0.1f);
@@ -89,6 +97,15 @@ public class GameplayTests : IDisposable
 			StandIn.Engine.Feed(keys);
 		}
 		StandIn.Engine.Step(1f / 60f);
+	}
+
+	// The kit's pad is struck just before the time, as hard as the value (0.5 softest, 1 hardest).
+	private void Strike(double time, string pad, float value)
+	{
+		PlayAt(time - 0.03);
+		frets.SetAxisValue(pad, value);
+		PlayAt(time);
+		frets.SetAxisValue(pad, 0f);
 	}
 
 	private void RunToEnd()
@@ -292,10 +309,8 @@ public class GameplayTests : IDisposable
 			4.5f, false, Chart.InstrumentType.ProDrums, lefty: lefty);
 		// Keys: green, red, yellow, blue pads 1 to 4, kick 5, yellow, blue, green cymbals 7 to 9.
 		string red = lefty ? "Alpha1" : "Alpha2", green = lefty ? "Alpha2" : "Alpha1";
-		PlayAt(0.97);
-		frets.SetAxisValue(lefty ? "Tom3" : "Snare", 0.6f);
+		Strike(1.0, lefty ? "Tom3" : "Snare", 0.6f);
 		PlayAt(1.0, "Alpha5");
-		frets.SetAxisValue(lefty ? "Tom3" : "Snare", 0f);
 		PlayAt(1.25, lefty ? "Alpha3" : "Alpha4");
 		Assert.Equal(250, Player.score);
 		Assert.Equal(0.5f, Player.starPowerAmount);
@@ -324,6 +339,96 @@ public class GameplayTests : IDisposable
 		Assert.Equal(0, Player.Stats.notesMissed);
 		Assert.Equal(1, Player.overhitCount);
 		Assert.Equal(2, Player.Stats.starPowerPhrasesHit);
+	}
+
+	// A ghost hit hard and an accent hit softly score as plain notes; with dynamics required, a ghost
+	// hit hard is not scored and is missed. The threshold's velocity (axis 0.75) is an accent.
+	[Fact]
+	public void DrumDynamicsFollowTheVelocityThreshold()
+	{
+		StartSong("  384 = N 1 0\n  384 = N 40 0\n  480 = N 3 0\n  480 = N 36 0\n  576 = N 1 0\n  576 = N 40 0\n"
+			+ "  672 = N 3 0\n  672 = N 36 0\n", 2.5f, false, Chart.InstrumentType.Drums);
+		Strike(1.0, "Snare", 1f);
+		Strike(1.25, "Tom2", 0.6f);
+		Assert.Equal(100, Player.score);
+		Assert.Equal(0, Player.ghostHitCount + Player.accentHitCount);
+		Player.requireDynamics = true;
+		Strike(1.5, "Snare", 1f);
+		Strike(1.75, "Tom2", 0.75f);
+		RunToEnd();
+		Assert.Equal(200, Player.score);
+		Assert.Equal(1, Player.accentHitCount);
+		Assert.Equal(1, Player.Stats.notesMissed);
+		Assert.Equal(0, Player.overhitCount);
+	}
+
+	// Off pro drums a cymbal is played on the tom of its colour (50 points). A pad struck before the
+	// first note gives its sound and is no overhit; a missed snare mutes the snare's stem of a song
+	// with four drum stems (kick, snare, toms, cymbals) and leaves the kick's.
+	[Fact]
+	public void DrumsSoundPadsOutsideTheSongAndMuteTheStemOfAMiss()
+	{
+		WriteSilence(Path.Combine(ChannelRegistry.SoundDirectory, "FreestyleSnare.wav"), 0.5f);
+		for (int stem = 1; stem <= 4; stem++)
+		{
+			WriteSilence(Path.Combine(dataFolder, "song", "drums_" + stem + ".wav"), 2.5f);
+		}
+		StartSong("  384 = N 2 0\n  384 = N 66 0\n  576 = N 1 0\n", 2.5f, false, Chart.InstrumentType.Drums);
+		PlayAt(0.5, "Alpha2");
+		int snare = ChannelRegistry.GetChannel(DrumSoundId.FreestyleSnare, 0).Handle;
+		Assert.Equal(PlaybackState.Playing, Bass.ChannelIsActive(Assert.Single(Bass.SampleGetChannels(snare))));
+		PlayAt(1.0, "Alpha7");
+		Assert.Equal(50, Player.score);
+		PlayAt(1.6);
+		Assert.Equal(0, Player.overhitCount);
+		Assert.Equal(1, Player.Stats.notesMissed);
+		Assert.Equal(GameSettings.MissVolume.GetFloatPercent, StemVolume(8));
+		Assert.Equal(GameSettings.StemVolumes[7].GetFloatPercent, StemVolume(7));
+	}
+
+	private static float StemVolume(int stem)
+	{
+		ArchiveEntry[] stems = (ArchiveEntry[])typeof(BassAudioManager).GetField("stemEntries", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(BassAudioManager.Instance);
+		Bass.ChannelGetAttribute(stems[stem].Handle, ChannelAttribute.Volume, out float volume);
+		return volume;
+	}
+
+	// Star power comes ready (two phrases) a quarter second before a fill starts: that fill is off
+	// and its last note only scores; the next fill's last note activates star power.
+	[Fact]
+	public void AFillTooSoonAfterStarPowerIsReadyIsOff()
+	{
+		StartSong("  384 = N 1 0\n  384 = S 2 1\n  480 = N 1 0\n  480 = S 2 1\n  528 = S 64 48\n  576 = N 4 0\n"
+			+ "  960 = S 64 96\n  1056 = N 4 0\n", 3.5f, false, Chart.InstrumentType.Drums);
+		PlayAt(1.0, "Alpha2");
+		PlayAt(1.25, "Alpha2");
+		PlayAt(1.5, "Alpha1");
+		Assert.False(Player.isStarPowerActive);
+		Assert.False(Player.drumFills[0].IsActive);
+		PlayAt(2.75, "Alpha1");
+		Assert.True(Player.isStarPowerActive);
+		Assert.Equal(4, Player.combo);
+	}
+
+	// A MIDI drum kit through its profile's default notes: a soft snare ghost, a hard blue tom
+	// accent, the yellow cymbal and the kick.
+	[Fact]
+	public void AMidiDrumKitPlaysTheSongThroughItsProfile()
+	{
+		StartSong("  384 = N 1 0\n  384 = N 40 0\n  480 = N 3 0\n  480 = N 36 0\n  576 = N 2 0\n  576 = N 66 0\n  672 = N 0 0\n",
+			2.5f, false, Chart.InstrumentType.ProDrums);
+		PlayerSlot seat = GlobalVariables.Instance.PlayerSlots[0];
+		seat.Peer.controllerType.CurrentValue = (int)StrikeCore.ControllerType.Drums;
+		MIDIInputManager.Instance.AssignPlayerDevice(seat, 0);
+		PlayAt(0.98, "midi 38 30");
+		PlayAt(1.23, "midi 45 120");
+		PlayAt(1.48, "midi 22 100");
+		PlayAt(1.73, "midi 36 100");
+		RunToEnd();
+		Assert.Equal(315, Player.score);
+		Assert.Equal(1, Player.ghostHitCount);
+		Assert.Equal(1, Player.accentHitCount);
+		Assert.Equal(4, Player.combo);
 	}
 
 	// Presses the keys for a frame, then lets a frame pass with them released.
