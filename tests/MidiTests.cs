@@ -90,4 +90,38 @@ public class MidiTests : IDisposable
 		StandIn.Engine.Step(1f / 60f);
 		Assert.True(seat.RewiredPlayer.GetButton(1));
 	}
+
+	// The setup menu picks the kit, and quick setup maps each pad to the note hit twice on it; a
+	// pad not hit before its time runs out is left with none.
+	[Fact]
+	public void QuickSetupMapsEachPadToTheNoteItReceives()
+	{
+		PlayerSlot seat = GlobalVariables.Instance.PlayerSlots[0];
+		MIDIInputManager.Instance.AssignPlayerDevice(seat, -1);
+		seat.Peer.MIDIDevice.Reset();
+		MIDISetupMenu menu = MenuTests.Closed<MIDISetupMenu>("MIDI Setup");
+		menu.gameObject.SetActive(true);
+		menu.Show(seat);
+		StandIn.Engine.Advance(0.05f);
+		MenuTests.Press("Return", "RightArrow", "Return");
+		Assert.Equal(0, seat.Peer.MIDIDevice.CurrentValue);
+		Assert.Equal(5, menu.menuStrings.Length);
+
+		MenuTests.Press("DownArrow", "Return", "Return");
+		foreach (string note in new[] { "40", "40", "47", "47" })
+		{
+			StandIn.Engine.Feed("midi " + note + " 100");
+			StandIn.Engine.Feed("wait 0.05");
+		}
+		StandIn.Engine.Advance(0.3f);
+		Assert.Equal(40, Assert.Single(MIDIInputManager.Instance.GetNoteMappings(seat, "Red Pad")).NoteNumber);
+		Assert.Equal(47, Assert.Single(MIDIInputManager.Instance.GetNoteMappings(seat, "Yellow Pad")).NoteNumber);
+		StandIn.Engine.Advance(31f);
+		Assert.Empty(MIDIInputManager.Instance.GetNoteMappings(seat, "Blue Pad"));
+		Assert.Empty(MIDIInputManager.Instance.GetNoteMappings(seat, "Green Cymbal"));
+
+		StandIn.Engine.Feed("midi 47 100");
+		StandIn.Engine.Step(1f / 60f);
+		Assert.True(seat.RewiredPlayer.GetButtonDown(2));
+	}
 }
