@@ -23,6 +23,11 @@ public class GameManager : MonoBehaviour
 	public GameObject GHLPlayerPrefab;
 
 	/// <summary>
+	/// The player prefab of the drums (and pro drums).
+	/// </summary>
+	public GameObject DrumsPlayerPrefab;
+
+	/// <summary>
 	/// One player a seat, null for a seat nobody has joined.
 	/// </summary>
 	public BasePlayer[] Players;
@@ -123,6 +128,7 @@ public class GameManager : MonoBehaviour
 		Players = new BasePlayer[GlobalVariables.Instance.PlayerSlots.Count];
 		// The prefab stays out of play; its copies are set up before they wake.
 		GuitarPlayerPrefab.SetActive(false);
+		DrumsPlayerPrefab.SetActive(false);
 		GHLPlayerPrefab.SetActive(false);
 		for (int i = 0; i < Players.Length; i++)
 		{
@@ -131,10 +137,15 @@ public class GameManager : MonoBehaviour
 			{
 				continue;
 			}
+			bool drums = slot.Peer.instrument == Chart.InstrumentType.Drums || slot.Peer.instrument == Chart.InstrumentType.ProDrums;
 			BasePlayer player;
 			if (IsSixFret(slot.Peer.instrument))
 			{
 				player = Instantiate(GHLPlayerPrefab, transform).GetComponent<GHLPlayer>();
+			}
+			else if (drums)
+			{
+				player = Instantiate(DrumsPlayerPrefab, transform).GetComponent<DrumsPlayer>();
 			}
 			else
 			{
@@ -146,6 +157,11 @@ public class GameManager : MonoBehaviour
 			player.playerIndex = i;
 			player.gameManager = this;
 			player.Notes = ChartNoteBuilder.Build(Chart, GlobalVariables.Instance.CurrentSongOptions, slot.Peer.instrument, slot.Peer.difficulty);
+			if (drums)
+			{
+				player.drumFills = ChartNoteBuilder.BuildFills(Chart, slot.Peer.difficulty, player.Notes);
+				player.neckController = playerObject.GetComponentInChildren<DrumsNeckController>();
+			}
 			Players[i] = player;
 			if (FocusPlayer == null)
 			{
