@@ -26,6 +26,8 @@ public abstract class BaseFretAnimator : MonoBehaviour, IColorCombo
 		}
 	}
 
+	ColorProfile IColorCombo.Palette { get => Config; set => Config = value; }
+
 	public abstract void PrepareFrets();
 
 	public abstract void ApplyState(bool active, bool highlighted);

@@ -55,13 +55,29 @@ public abstract class BaseGuitarPlayer : BasePlayer
 	private double hopoGraceEnd = double.MinValue;
 
 	/// <summary>
-	/// The sustains being held, and the points they have scored short of a whole one.
+	/// The sustains being held, which the note renderer draws as held, and the points they have
+	/// scored short of a whole one.
 	/// </summary>
 	protected readonly List<ChartNote> heldNotes = new List<ChartNote>();
 
 	private float sustainPoints;
 
 	public abstract ushort StrumMask { get; }
+
+	private bool glowEnabled;
+
+	protected virtual void Start()
+	{
+		BaseNoteRenderer noteRenderer = GetComponent<BaseNoteRenderer>();
+		if (noteRenderer != null)
+		{
+			noteRenderer.Notes = heldNotes;
+		}
+		if (neckController != null && profile.leftyFlip)
+		{
+			neckController.MirrorLanes();
+		}
+	}
 
 	protected override void Update()
 	{
@@ -96,6 +112,15 @@ public abstract class BaseGuitarPlayer : BasePlayer
 		}
 		lastButtonMask = pressedButtonMask;
 		UpdateSustains(time);
+		if (neckController != null)
+		{
+			neckController.ApplyLaneMask((ushort)(pressedButtonMask & ~StrumMask));
+			if (glowEnabled != isStarPowerActive)
+			{
+				glowEnabled = isStarPowerActive;
+				neckController.SetGlowEnabled(glowEnabled);
+			}
+		}
 	}
 
 	protected override void ReadPlayerInput()
@@ -161,8 +186,11 @@ public abstract class BaseGuitarPlayer : BasePlayer
 		ProcessNoteHit(note);
 		ApplyNoteOffset(note, PointsPerNote);
 		BassAudioManager.Instance.ResetInstrumentVolume(profile.instrument, true);
-		// Each note of a disjoint chord holds its own sustain; a held note shows its tail without
-		// its head.
+		if (neckController != null)
+		{
+			neckController.UpdateState(note, GameSettings.HitEffects, isStarPowerActive);
+		}
+		// Each note of a disjoint chord holds its own sustain.
 		ChartNote.ChordEnumerator chord = note.Chord.GetEnumerator();
 		while (chord.MoveNext())
 		{
@@ -170,7 +198,6 @@ public abstract class BaseGuitarPlayer : BasePlayer
 			part.ForcedHopo = true;
 			if (part.Length > 0f)
 			{
-				part.ForcedStrum = true;
 				heldNotes.Add(part);
 				BassAudioManager.Instance.StopInstrument(profile.instrument);
 			}
@@ -196,7 +223,8 @@ public abstract class BaseGuitarPlayer : BasePlayer
 	}
 
 	/// <summary>
-	/// Scores the held sustains; one whose frets are let go early, or that has ended, is dropped.
+	/// Scores the held sustains; one whose frets are let go early is dropped (ForcedStrum: its tail
+	/// stays, greyed), one that has ended is done.
 	/// </summary>
 	private void UpdateSustains(double time)
 	{
@@ -222,12 +250,16 @@ public abstract class BaseGuitarPlayer : BasePlayer
 			}
 			if (!held || time >= note.EndTime)
 			{
-				note.ForcedStrum = false;
+				note.ForcedStrum = !held && time < note.EndTime;
 				heldNotes.RemoveAt(i);
+				if (neckController != null)
+				{
+					neckController.ClearLanes(buttons);
+				}
 				BassAudioManager.Instance.SetStemPitch(profile.instrument, 0f);
 			}
 		}
-		score += (int)sustainPoints;
+		perfectBarScore += (int)sustainPoints;
 		sustainPoints -= (int)sustainPoints;
 	}
 }

@@ -64,6 +64,10 @@ public abstract class BaseNoteRenderer : MonoBehaviour, Fader, IColorCombo
 
     public Chart2 Chart2 => global::Chart2.Notes;
 
+    Chart2 Fader.FadeTarget => Chart2;
+
+    void Fader.ForceFadePosition(float near, float far, float fadeDistance, float fadeCloseDistance) => SetScrollWindow(near, far, fadeDistance, fadeCloseDistance);
+
     private ColorProfile filter;
 
     public ColorProfile Filter
@@ -71,6 +75,8 @@ public abstract class BaseNoteRenderer : MonoBehaviour, Fader, IColorCombo
         get => filter;
         set => filter = value;
     }
+
+    ColorProfile IColorCombo.Palette { get => Filter; set => Filter = value; }
 
     protected abstract int GetLaneIndex(ushort note);
 
@@ -251,7 +257,7 @@ public abstract class BaseNoteRenderer : MonoBehaviour, Fader, IColorCombo
 
 
                 float trackTimePosition =
-                    ChartLookup.ʵʹˁʻʶʳʺʾʹʵʿ(t.Time, gameManager.PlaybackTime,
+                    ChartLookup.ʵʹˁʻʶʳʺʾʹʵʿ(t.Time, gameManager.CurrentTime,
                         ScrollOffset, NoteSpeed);
                 objects[count].transform.localPosition =
                     GetNotePosition(num3, trackTimePosition);
@@ -275,9 +281,9 @@ public abstract class BaseNoteRenderer : MonoBehaviour, Fader, IColorCombo
 
     protected void UpdateVisibleRange()
     {
-        visibleStart = ChartLookup.ˁʺʷˁʻʹʹʻʼʹʸ(ScrollStart, gameManager.PlaybackTime,
+        visibleStart = ChartLookup.ˁʺʷˁʻʹʹʻʼʹʸ(ScrollStart, gameManager.CurrentTime,
             ScrollOffset, NoteSpeed);
-        visibleEnd = ChartLookup.ˁʺʷˁʻʹʹʻʼʹʸ(ScrollEnd, gameManager.PlaybackTime,
+        visibleEnd = ChartLookup.ˁʺʷˁʻʹʹʻʼʹʸ(ScrollEnd, gameManager.CurrentTime,
             ScrollOffset, NoteSpeed);
     }
 

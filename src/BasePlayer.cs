@@ -52,10 +52,17 @@ public abstract class BasePlayer : MonoBehaviour
 	/// </summary>
 	public NetworkPlayer profile;
 
+	public PlayerSlot ʾʵʻʳʷʴʼʲʻʶʷ => inputHub;
+
 	public int playerIndex;
 
 	[System.NonSerialized]
 	public GameManager gameManager;
+
+	/// <summary>
+	/// The strike line's effects, when the player's highway has them.
+	/// </summary>
+	public BaseNeckController neckController;
 
 	/// <summary>
 	/// The player's chart notes in time order; the notes of a disjoint chord after its first are
@@ -81,11 +88,27 @@ public abstract class BasePlayer : MonoBehaviour
 	/// </summary>
 	public PlayerStats Stats = new PlayerStats();
 
+	/// <summary>
+	/// The points of the notes (and solos); the seat's score adds those of the sustains.
+	/// </summary>
 	public int score
 	{
-		get { return Stats.score; }
-		set { Stats.score = value; }
+		get { return noteScore; }
+		set { noteScore = value; Stats.score = noteScore + sustainScore; }
 	}
+
+	/// <summary>
+	/// The points of the sustains held.
+	/// </summary>
+	public int perfectBarScore
+	{
+		get { return sustainScore; }
+		set { sustainScore = value; Stats.score = noteScore + sustainScore; }
+	}
+
+	private int noteScore;
+
+	private int sustainScore;
 
 	public int combo;
 

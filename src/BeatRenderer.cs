@@ -61,6 +61,10 @@ public class BeatRenderer : MonoBehaviour, Fader
 		minVisibleZ = visibleStart;
 	}
 
+	Chart2 Fader.FadeTarget => Mode;
+
+	void Fader.ForceFadePosition(float near, float far, float fadeDistance, float fadeCloseDistance) => SetVisibleRange(near, far, fadeDistance, fadeCloseDistance);
+
 	public void OnDisable()
 	{
 		if (NoteObjects == null)
@@ -176,13 +180,13 @@ public class BeatRenderer : MonoBehaviour, Fader
 	{
 		trackFadeManager = GetComponent<TrackFadeManager>();
 		basePlayer = base.gameObject.GetComponent<BasePlayer>();
-		if (basePlayer.PlayerInfo.Profile.HasModChartModifier)
+		if (basePlayer.profile.HasModChartModifier)
 		{
 			// Disabling here does not return early, so setup below still runs.
 			base.enabled = false;
 		}
 		gameManager = GameObject.Find("Game Manager").GetComponent<GameManager>();
-		noteSpeed = basePlayer.PlayerInfo.Profile.noteSpeed.CurrentValue;
+		noteSpeed = basePlayer.profile.noteSpeed.CurrentValue;
 		beatTimeline = gameManager.PlaybackInfo;
 		FindLastBeatIndex();
 		CreateBeatLines();
@@ -207,7 +211,7 @@ public class BeatRenderer : MonoBehaviour, Fader
 			{
 				break;
 			}
-			double num3 = beatTimeline.BeatTimes[num2] - gameManager.PlaybackTime;
+			double num3 = beatTimeline.BeatTimes[num2] - gameManager.CurrentTime;
 			// Z grows with time until the beat: e.g. offset 0, beat 0.5 s ahead, speed 10 and
 			// latency 0.0125 give z = 5.0125.
 			float num4 = (float)((double)HighwayOffset + num3 * (double)noteSpeed) + LatencyOffset;

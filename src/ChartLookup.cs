@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -102,4 +105,108 @@ public static class ChartLookup
             return packed.ToArray();
         }
     }
+
+	/// <summary>
+	/// The files of the folder whose extension is one of the pattern's, which lists them split by
+	/// '|' (".png|.jpg").
+	/// </summary>
+	public static IEnumerable<string> GetFilesWithExtensions(string folder, string extensions, SearchOption searchOption)
+	{
+		HashSet<string> wanted = new HashSet<string>(extensions.Split('|'), System.StringComparer.OrdinalIgnoreCase);
+		return Directory.GetFiles(folder, "*", searchOption).Where(file => wanted.Contains(Path.GetExtension(file)));
+	}
+
+	public static string[] ʻʹʳˀˁʲʹʲʷʸʲ(string folder, string extensions, SearchOption searchOption)
+	{
+		return GetFilesWithExtensions(folder, extensions, searchOption).ToArray();
+	}
+
+	/// <summary>
+	/// The position on the highway of a note at noteTime: its time ahead of the song time in
+	/// seconds, times the note speed, past the strike line's offset.
+	/// </summary>
+	public static float TimeToPosition(float noteTime, double songTime, float offset, float speed)
+	{
+		return (float)(noteTime - songTime) * speed + offset;
+	}
+
+	public static float ʵʹˁʻʶʳʺʾʹʵʿ(float noteTime, double songTime, float offset, float speed)
+	{
+		return TimeToPosition(noteTime, songTime, offset, speed);
+	}
+
+	/// <summary>
+	/// The time of a highway position: the inverse of TimeToPosition.
+	/// </summary>
+	public static float ˁʺʷˁʻʹʹʻʼʹʸ(float position, double songTime, float offset, float speed)
+	{
+		return (float)((position - offset) / speed + songTime);
+	}
+
+	/// <summary>
+	/// The lanes of a button mask: the index of each set bit, lowest first.
+	/// </summary>
+	public static LaneBits GetLanes(ushort buttons)
+	{
+		return new LaneBits(buttons);
+	}
+
+	public static LaneBits ˁʿʸʲʺʳʴʳˁʼʾ(ushort buttons)
+	{
+		return GetLanes(buttons);
+	}
+
+	public readonly struct LaneBits
+	{
+		private readonly ushort buttons;
+
+		public LaneBits(ushort buttons)
+		{
+			this.buttons = buttons;
+		}
+
+		public LaneBitEnumerator GetEnumerator()
+		{
+			return new LaneBitEnumerator(buttons);
+		}
+
+		public LaneBitEnumerator ʼˀʸʹʴʻʾʶʼʷˁ()
+		{
+			return GetEnumerator();
+		}
+	}
+
+	public struct LaneBitEnumerator
+	{
+		private int remaining;
+
+		public int Current { get; private set; }
+
+		public int ʹʺʻʴˀʴʶʲʹʳʿ => Current;
+
+		public LaneBitEnumerator(ushort buttons)
+		{
+			remaining = buttons;
+			Current = -1;
+		}
+
+		public bool MoveNext()
+		{
+			if (remaining == 0)
+			{
+				return false;
+			}
+			int bit = remaining & -remaining;
+			remaining &= remaining - 1;
+			for (Current = 0; (1 << Current) != bit; Current++)
+			{
+			}
+			return true;
+		}
+
+		public bool ʿʵʷʻʵʻʷʵʶʺʼ()
+		{
+			return MoveNext();
+		}
+	}
 }

@@ -42,6 +42,8 @@ public class ComboColor : MonoBehaviour, IColorCombo
         }
     }
 
+    ColorProfile IColorCombo.Palette { get => Settings; set => Settings = value; }
+
     private int maxMultiplier = 4;
 
     private void Start()

@@ -9,6 +9,7 @@ public class SongOptions
     public int HopoFrequency;
     public int Delay;
     public int VideoStartTime;
+    public int ʴʵʿʲʹʸˁʷʿʳʷ => VideoStartTime;
     public double PlaybackSpeed;
     public bool EndEvents;
     public bool IsLoaded;

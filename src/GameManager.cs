@@ -42,9 +42,37 @@ public class GameManager : MonoBehaviour
 
 	public double SongLength;
 
+	/// <summary>
+	/// Where in the song the audio starts playing.
+	/// </summary>
+	public float SongStartTime;
+
+	public bool IsAtStart => CurrentTime <= SongStartTime;
+
+	public bool IsPlayersSpawned;
+
+	public int SpawnCount;
+
+	/// <summary>
+	/// The whammy's bend of the sustain tails, which the note renderers share.
+	/// </summary>
+	public SustainProperties sustainProperties = new SustainProperties();
+
+	/// <summary>
+	/// Practice without limits: no star progress, and no best score to beat.
+	/// </summary>
+	public bool UNLIMITED;
+
+	public PlayMode CURRENT_PLAY_MODE = PlayMode.MATCH;
+
 	private bool isEnding;
 
 	public BeatTimeline PlaybackInfo => Chart.BeatTimeline;
+
+	private void Awake()
+	{
+		GlobalVariables.GAME_MANAGER = this;
+	}
 
 	private void Start()
 	{
@@ -54,6 +82,7 @@ public class GameManager : MonoBehaviour
 	private IEnumerator LoadSong()
 	{
 		isLoadingSong = true;
+		UNLIMITED = GlobalVariables.Instance.isPracticeMode;
 		SongEntry song = GlobalVariables.Instance.CurrentSong;
 		Chart = new Chart(song.folderPath);
 		BassAudioManager audio = BassAudioManager.Instance;
@@ -62,7 +91,7 @@ public class GameManager : MonoBehaviour
 		AudioOffsetSeconds = (GlobalVariables.Instance.CurrentSongOptions.Delay + GameSettings.audioOffset.CurrentValue) / 1000f;
 		SpawnPlayers();
 		yield return null;
-		audio.SeekTo(0f);
+		audio.SeekTo(SongStartTime);
 		audio.Resume();
 		CurrentTime = -AudioOffsetSeconds;
 		GameplayState.Begin(CurrentTime);
@@ -96,9 +125,24 @@ public class GameManager : MonoBehaviour
 			player.playerIndex = i;
 			player.gameManager = this;
 			player.Notes = ChartNoteBuilder.Build(Chart, GlobalVariables.Instance.CurrentSongOptions, slot.Peer.instrument, slot.Peer.difficulty);
+			// The player's views get the colour theme and the seat before they wake.
+			var views = new System.Collections.Generic.List<IColorCombo>();
+			playerObject.GetComponentsInChildren(true, views);
+			foreach (IColorCombo view in views)
+			{
+				view.Palette = GlobalVariables.Instance.colorProfile;
+			}
+			var fades = new System.Collections.Generic.List<TrackFadeManager>();
+			playerObject.GetComponentsInChildren(true, fades);
+			foreach (TrackFadeManager fade in fades)
+			{
+				fade.Context = slot;
+			}
 			Players[i] = player;
+			SpawnCount++;
 			playerObject.SetActive(true);
 		}
+		IsPlayersSpawned = true;
 	}
 
 	private void Update()
@@ -114,6 +158,33 @@ public class GameManager : MonoBehaviour
 		{
 			EndSongAndFade();
 		}
+	}
+
+	/// <summary>
+	/// Where the HUD goes for the players' layout: the saved HUD layout.
+	/// </summary>
+	public Vector3 GetPlayerLayoutPosition()
+	{
+		return GameSettings.HudLayout.Value;
+	}
+
+	/// <summary>
+	/// The best score of the song's chart as the first player plays it: its checksum, instrument and
+	/// difficulty.
+	/// </summary>
+	public (SongHash song, Instrument instrument, Difficulty difficulty) GetTeamMatchRulesetInfoOfCurrentGameMode()
+	{
+		BasePlayer player = System.Array.Find(Players, p => p != null);
+		System.Enum.TryParse(player.profile.instrument.ToString(), out Instrument instrument);
+		return (GlobalVariables.Instance.CurrentSong.checksum, instrument, EnumConverter.ToDifficulty(player.profile.difficulty));
+	}
+
+	/// <summary>
+	/// A score played by the bot, or in practice, is not a high score.
+	/// </summary>
+	public bool IsHighScoreDisabled()
+	{
+		return UNLIMITED || System.Array.Exists(Players, p => p != null && p.isBotActive);
 	}
 
 	public void Pause()

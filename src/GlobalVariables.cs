@@ -31,6 +31,20 @@ public class GlobalVariables : MonoBehaviour
 
 	public SongOptions CurrentSongOptions = new SongOptions();
 
+	public StrikeCore.GameMode CurrentGameMode;
+
+	/// <summary>
+	/// The controller of the song being played.
+	/// </summary>
+	public static GameManager GAME_MANAGER;
+
+	/// <summary>
+	/// The local user's extras: random score digits, and star thresholds that stay put.
+	/// </summary>
+	public static LocalUser localUser = new LocalUser();
+
+	public static LocalUser UserStatsAndSettings => localUser;
+
 	/// <summary>
 	/// The four seats. A seat is joined when it holds an input player and a profile; the first is
 	/// joined from the start to input player 0, which holds the keyboard.
@@ -43,6 +57,28 @@ public class GlobalVariables : MonoBehaviour
 	public bool isPracticeMode;
 
 	public bool ʽʹʷʵʿʼʿʺʾʶʴ => isPracticeMode;
+
+	public SongEntry ʺʹʽʺʴʴʿʽʸʳˁ => CurrentSong;
+
+	public SongOptions ʸʲʹʴʲʷʴʳʹʶʿ => CurrentSongOptions;
+
+	/// <summary>
+	/// The extensions of video files, for ChartLookup's file search.
+	/// </summary>
+	public string ʴʶˁʽʺʾˁʹʲʽʹ = ".mp4|.webm|.mov|.avi|.m4v";
+
+	/// <summary>
+	/// The background videos: the video files of Videos in the data folder.
+	/// </summary>
+	public string[] ʷʹʽʼʷʶʲʲʼʻʻ
+	{
+		get
+		{
+			string folder = Path.Combine(ChartLookup.WorkingDirectory(), "Videos");
+			Directory.CreateDirectory(folder);
+			return ChartLookup.ʻʹʳˀˁʲʹʲʷʸʲ(folder, ʴʶˁʽʺʾˁʹʲʽʹ, SearchOption.TopDirectoryOnly);
+		}
+	}
 
 	/// <summary>
 	/// When on, the audio's pitch-shift effects are taken off while the song plays at another
@@ -102,6 +138,56 @@ public class GlobalVariables : MonoBehaviour
 		colorManager.LoadIniColors();
 		// "Random" has no file of its own: it picks one of the themes.
 		colorProfile.ApplySettings(colorManager.FindColorSettings(GameSettings.ColorTheme.CurrentValue) ?? colorManager.ColorSettingsList[Random.Range(0, colorManager.ColorSettingsList.Count)]);
+	}
+
+	/// <summary>
+	/// The highway styles: the built-in one, then each folder of Highways in the data folder.
+	/// </summary>
+	public List<HighwayData> Highways
+	{
+		get
+		{
+			if (highways == null)
+			{
+				highways = new List<HighwayData> { new HighwayData("Default", "Highways/Default", true) };
+				string folder = Path.Combine(ChartLookup.WorkingDirectory(), "Highways");
+				Directory.CreateDirectory(folder);
+				foreach (string path in Directory.GetDirectories(folder))
+				{
+					highways.Add(new HighwayData(Path.GetFileName(path), path, false));
+				}
+			}
+			return highways;
+		}
+	}
+
+	private List<HighwayData> highways;
+
+	/// <summary>
+	/// The index of the highway style of that name, -1 when there is none.
+	/// </summary>
+	public int FindHighwayIndex(string name)
+	{
+		return Highways.FindIndex(highway => highway.name == name);
+	}
+
+	/// <summary>
+	/// The image of a highway style, null for a video highway or a folder without one.
+	/// </summary>
+	public Texture2D GetHighwayTexture(int index, bool markNonReadable)
+	{
+		HighwayData highway = Highways[index];
+		if (highway.isResource)
+		{
+			return Resources.Load<Texture2D>(highway.path + "/highway");
+		}
+		string file = ChartLookup.FindFileWithExtension(Path.Combine(highway.path, "highway"), new[] { ".png", ".jpg", ".jpeg" }, -1);
+		return file == null ? null : CreateTexture(File.ReadAllBytes(file), markNonReadable);
+	}
+
+	public static Texture2D LoadTexture(string file)
+	{
+		return CreateTexture(File.ReadAllBytes(file), false);
 	}
 
 	/// <summary>

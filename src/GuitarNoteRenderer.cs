@@ -53,7 +53,7 @@ public class GuitarNoteRenderer : BaseNoteRenderer
 
 	protected override void Start()
 	{
-		GamepadMode = basePlayer.profile.settings.IsGamepadMode();
+		GamepadMode = basePlayer.profile.IsGamepadMode();
 		// Half of the fourth border value of the first sustain sprite, as a share of its pixel
 		// height; for a 256-pixel sprite with a 32-pixel border this gives 0.0625.
 		SustainBorderRatio = Sustains[0].border[3] / 2f / Sustains[0].rect.height;
@@ -133,7 +133,7 @@ public class GuitarNoteRenderer : BaseNoteRenderer
 				{
 					spriteRenderer.color = Color.gray;
 				}
-				else if (basePlayer.IsP2)
+				else if (basePlayer.isStarPowerActive)
 				{
 					spriteRenderer.color = Filter.HighwayColor;
 				}
@@ -169,7 +169,7 @@ public class GuitarNoteRenderer : BaseNoteRenderer
 				}
 				else
 				{
-					if (basePlayer.IsP2)
+					if (basePlayer.isStarPowerActive)
 					{
 						spriteRenderer.color = Filter.HighwayColor;
 					}
@@ -214,7 +214,7 @@ public class GuitarNoteRenderer : BaseNoteRenderer
 				pieceXPosition.y = 0f;
 				pieceXPosition.z = ZPosition;
 			}
-			noteViews[_noteCount].ShowHoldNote(pieceXPosition, item, note, basePlayer.IsP2, false);
+			noteViews[_noteCount].ShowHoldNote(pieceXPosition, item, note, basePlayer.isStarPowerActive, false);
 			_noteCount++;
 		}
 	}
@@ -272,7 +272,7 @@ public class GuitarNoteRenderer : BaseNoteRenderer
 
 	protected override void Update()
 	{
-		if (basePlayer.noteChart == null)
+		if (basePlayer.Notes == null)
 		{
 			return;
 		}
@@ -285,7 +285,7 @@ public class GuitarNoteRenderer : BaseNoteRenderer
 		}
 		// Scroll position only advances while unpaused; it is passed to the tail shader so the
 		// tail texture keeps moving while the notes stand still.
-		scrollPosition += Time.deltaTime * ((NumericGameSetting<int>)basePlayer.profile.settings.noteSpeed).CurrentValue * (gameManager.IsPaused ? 0f : 1f);
+		scrollPosition += Time.deltaTime * ((NumericGameSetting<int>)basePlayer.profile.noteSpeed).CurrentValue * (gameManager.IsPaused ? 0f : 1f);
 		UpdateVisibleRange();
 		// Per-frame cursors restart every Update: the scan begins at the first note still active,
 		// and all three pool counters return to zero so the pools are refilled from index 0.
@@ -293,7 +293,7 @@ public class GuitarNoteRenderer : BaseNoteRenderer
 		_noteCount = 0;
 		_susNoteCount = 0;
 		_openNoteCount = 0;
-		_noteTotal = basePlayer.noteChart.Count;
+		_noteTotal = basePlayer.Notes.Count;
 		// Walks the chart in time order until a pool fills, the chart ends, or the next note lies
 		// farther ahead than scrollRatio.
 		while (true)
@@ -302,8 +302,8 @@ public class GuitarNoteRenderer : BaseNoteRenderer
 			{
 				break;
 			}
-			ChartNote chartValue = basePlayer.noteChart[_noteIndex];
-			if (chartValue.Time - gameManager.SongTime >= scrollRatio)
+			ChartNote chartValue = basePlayer.Notes[_noteIndex];
+			if (chartValue.Time - gameManager.CurrentTime >= scrollRatio)
 			{
 				break;
 			}
@@ -324,7 +324,7 @@ public class GuitarNoteRenderer : BaseNoteRenderer
 				// past them.
 				if (!chartValue.IsTrill)
 				{
-					float num2 = ChartLookup.GetNoteZ(chartValue.Time, gameManager.SongTime, ScrollOffset, NoteSpeed);
+					float num2 = ChartLookup.TimeToPosition(chartValue.Time, gameManager.CurrentTime, ScrollOffset, NoteSpeed);
 					if (!chartValue.IsForced)
 					{
 						PlaceNotes(chartValue, num2);
@@ -362,7 +362,7 @@ public class GuitarNoteRenderer : BaseNoteRenderer
 	{
 		// While paused, the tail length is the part of the note still left to play (end time minus
 		// song time) instead of the full note length.
-		float num = (gameManager.IsPaused ? note.EndTime - (float)gameManager.SongTime : note.Length) * NoteSpeed;
+		float num = (gameManager.IsPaused ? note.EndTime - (float)gameManager.CurrentTime : note.Length) * NoteSpeed;
 		ChartLookup.LaneBitEnumerator chordEnumerator = ChartLookup.GetLanes(note.Buttons).GetEnumerator();
 		while (chordEnumerator.MoveNext())
 		{
@@ -380,7 +380,7 @@ public class GuitarNoteRenderer : BaseNoteRenderer
 				pieceXPosition.x = 0f;
 				gameObject.transform.localPosition = pieceXPosition;
 				spriteRenderer.sprite = Sustains[4];
-				if (basePlayer.IsP2)
+				if (basePlayer.isStarPowerActive)
 				{
 					spriteRenderer2.color = Filter.HighwayColor;
 					spriteRenderer.color = Filter.HighwayColor;
@@ -389,7 +389,7 @@ public class GuitarNoteRenderer : BaseNoteRenderer
 				{
 					// This branch is only reached when IsP2 is false, so it always yields
 					// StarPowerColor.
-					Color highwayColor = (basePlayer.IsP2 ? Filter.StarPowerAltColor : Filter.StarPowerColor);
+					Color highwayColor = (basePlayer.isStarPowerActive ? Filter.StarPowerAltColor : Filter.StarPowerColor);
 					spriteRenderer2.color = highwayColor;
 					spriteRenderer.color = highwayColor;
 				}
@@ -410,13 +410,13 @@ public class GuitarNoteRenderer : BaseNoteRenderer
 				pieceXPosition.x = firstNoteXPos + laneSpacing * b;
 				gameObject2.transform.localPosition = pieceXPosition;
 				spriteRenderer3.sprite = Sustains[3];
-				if (basePlayer.IsP2)
+				if (basePlayer.isStarPowerActive)
 				{
 					spriteRenderer3.color = Filter.HighwayColor;
 				}
 				else if (note.HasStarPower && ((BaseGuitarPlayer)basePlayer).rockMeterValue > 0f)
 				{
-					spriteRenderer3.color = (basePlayer.IsP2 ? Filter.StarPowerAltColor : Filter.StarPowerColor);
+					spriteRenderer3.color = (basePlayer.isStarPowerActive ? Filter.StarPowerAltColor : Filter.StarPowerColor);
 				}
 				else
 				{
@@ -487,14 +487,14 @@ public class GuitarNoteRenderer : BaseNoteRenderer
 	private void UpdateAltTaps()
 	{
 		// With a GHL controller the note views keep their current head.
-		if (basePlayer.profile.settings.IsGHLController)
+		if (basePlayer.profile.IsGHLController)
 		{
 			return;
 		}
 
 		for (int i = 0; i < noteViews.Length; i++)
 		{
-			((NoteContainer)noteViews[i]).UseAltHead = (bool)basePlayer.profile.settings.altTaps;
+			((NoteContainer)noteViews[i]).UseAltHead = (bool)basePlayer.profile.altTaps;
 		}
 	}
 

@@ -14,6 +14,10 @@ public class HighwayScroll : MonoBehaviour, Fader
 		}
 	}
 
+	Chart2 Fader.FadeTarget => Kind;
+
+	void Fader.ForceFadePosition(float near, float far, float fadeDistance, float fadeCloseDistance) => ApplyLayout(near, far, fadeDistance, fadeCloseDistance);
+
 	private void LoadHighwayImage()
 	{
 		// A song's own "highway" image is used only when song lanes are on and the song is not
@@ -35,7 +39,7 @@ public class HighwayScroll : MonoBehaviour, Fader
 	private void Awake()
 	{
 		// If the profile's lane style is not found, one is picked at random.
-		this.highwayIndex = GlobalVariables.Instance.FindHighwayIndex(this.player.Context.Profile.highwayName);
+		this.highwayIndex = GlobalVariables.Instance.FindHighwayIndex(this.player.profile.highwayName);
 		if (this.highwayIndex == -1)
 		{
 			this.highwayIndex = UnityEngine.Random.Range(0, GlobalVariables.Instance.Highways.Count);
@@ -49,11 +53,11 @@ public class HighwayScroll : MonoBehaviour, Fader
 
 	private void Start()
 	{
-		if (this.player.Context.Profile.HasModChartModifier)
+		if (this.player.profile.HasModChartModifier)
 		{
 			base.gameObject.SetActive(false);
 		}
-		this.noteSpeed = (float)this.player.Context.Profile.noteSpeed.CurrentValue;
+		this.noteSpeed = (float)this.player.profile.noteSpeed.CurrentValue;
 		this.scaleOffset.x = 1f;
 		this.scaleOffset.y = this.GetTextureScale(this.spriteRenderer.sprite);
 		if (this.highwayData.isVideoHighway)
@@ -77,7 +81,7 @@ public class HighwayScroll : MonoBehaviour, Fader
 			this.videoPlaybackSpeed = Mathf.Min((float)this.highwayData.videoHighwaySettings.playbackSpeed * num, 15f);
 			this.videoPlayer.playbackSpeed = this.videoPlaybackSpeed;
 			this.scrollingEnabled = this.highwayData.videoHighwaySettings.highwayScrollingEnabled;
-			this.highwayColor = ChartLookup.ColorWithAlpha(this.highwayData.videoHighwaySettings.color.CurrentValue, (float)this.highwayData.videoHighwaySettings.highwayTransparency);
+			this.highwayColor = ChartLookup.ParseColor(this.highwayData.videoHighwaySettings.color.CurrentValue, (float)this.highwayData.videoHighwaySettings.highwayTransparency);
 			if (this.highwayData.videoHighwaySettings.scaleFullHighwayLength)
 			{
 				// With this setting one copy of the video fills the whole lane, with no tiling.
@@ -172,7 +176,7 @@ public class HighwayScroll : MonoBehaviour, Fader
 	{
 		if (this.scrollingEnabled)
 		{
-			double num = this.gameManager.PlaybackTime - this.lastTime;
+			double num = this.gameManager.CurrentTime - this.lastTime;
 			// Scroll advances by song time, not frame time, so it stops while playback is stopped
 			// and follows seeks; one second at note speed 6 moves one texture length.
 			this.scrollOffset += num * (double)this.noteSpeed / 6.0;
@@ -189,11 +193,11 @@ public class HighwayScroll : MonoBehaviour, Fader
 			this.spriteRenderer.SetPropertyBlock(this.propertyBlock);
 			// lastTime starts at zero, so the first frame's step covers all song time played
 			// before it.
-			this.lastTime = this.gameManager.PlaybackTime;
+			this.lastTime = this.gameManager.CurrentTime;
 		}
 		if (this.highwayData.isVideoHighway)
 		{
-			if (this.player.Manager.IsPaused)
+			if (this.player.gameManager.IsPaused)
 			{
 				// Pause only once; resumedVideo is cleared so the next unpause may call Play
 				// again.
@@ -208,7 +212,7 @@ public class HighwayScroll : MonoBehaviour, Fader
 			{
 				this.resumedVideo = true;
 				this.videoPlayer.Play();
-				if (this.player.Manager.SongPlayback.IsAtStart)
+				if (this.player.gameManager.IsAtStart)
 				{
 					// After a restart the video goes back to its first frame along with the song.
 					this.videoPlayer.time = 0.0;

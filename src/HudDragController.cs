@@ -61,7 +61,7 @@ public class HudDragController : MonoBehaviour
 					Vector3 delta = worldPosition - lastDragPosition;
 					syncHud = true;
 					base.transform.position += delta;
-					GameSettings.HudLayout.Position = base.transform.localPosition;
+					GameSettings.HudLayout.Value = base.transform.localPosition;
 				}
 				lastDragPosition = worldPosition;
 			}

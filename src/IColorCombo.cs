@@ -1,7 +1,7 @@
 /// <summary>
-/// A view that is coloured by a ColorProfile (a colour theme). Each implementer keeps the profile
-/// under its own name; nothing reaches it through this interface.
+/// A view that is coloured by a ColorProfile (a colour theme), which the game hands it as Palette.
 /// </summary>
 public interface IColorCombo
 {
+	ColorProfile Palette { get; set; }
 }

@@ -48,8 +48,8 @@ public class NeckController : BaseNeckController
     
     private void Start()
     {
-        openHitAnimator.openHighlightColor = GuitarColors.FlameHighlightColor;
-        openHitAnimator.openColor = GuitarColors.OpenNoteColor;
+        openHitAnimator.highlightColor = GuitarColors.FlameHighlightColor;
+        openHitAnimator.normalColor = GuitarColors.OpenNoteColor;
         Animator[] array = particleAnimators;
         for (int i = 0; i < array.Length; i++)
         {
@@ -126,10 +126,10 @@ public class NeckController : BaseNeckController
             }
             return;
         }
-        ChartLookup.LaneBitEnumerator bitEnumerator = ChartLookup.IterateBits(note.Buttons).GetEnumerator();
+        ChartLookup.LaneBitEnumerator bitEnumerator = ChartLookup.GetLanes(note.Buttons).GetEnumerator();
         while (bitEnumerator.MoveNext())
         {
-            int currentIndex = bitEnumerator.CurrentIndex;
+            int currentIndex = bitEnumerator.Current;
             this.hitAnimators[currentIndex].Restart(hasActiveSustain, false);
             if (accurateSustainParticles)
             {
@@ -184,7 +184,7 @@ public class NeckController : BaseNeckController
     private void Awake()
     {
         // With no current song the emission settings are left as they are in the scene.
-        if (GlobalVariables.CurrentSong == null)
+        if (GlobalVariables.Instance.CurrentSong == null)
         {
             return;
         }
@@ -239,10 +239,10 @@ public class NeckController : BaseNeckController
             this.openHitAnimator.StopIfPlaying();
             return;
         }
-        ChartLookup.LaneBitEnumerator bitEnumerator = ChartLookup.IterateBits(lanes).GetEnumerator();
+        ChartLookup.LaneBitEnumerator bitEnumerator = ChartLookup.GetLanes(lanes).GetEnumerator();
         while (bitEnumerator.MoveNext())
         {
-            int currentIndex = bitEnumerator.CurrentIndex;
+            int currentIndex = bitEnumerator.Current;
             this.hitAnimators[currentIndex].IsPlayingClosedHit = false;
             this.sustainParticles[currentIndex].Stop();
             this.HoldAnimators[currentIndex].StopIfPlaying();

@@ -26,6 +26,47 @@ public class NetworkPlayer
 	public Chart.Difficulty2 difficulty = Chart.Difficulty2.Expert;
 
 	/// <summary>
+	/// How fast the notes come down the highway, in highway units a second.
+	/// </summary>
+	public IntGameSetting noteSpeed = new IntGameSetting(ProfileSection, "note_speed", 7, 1, 30);
+
+	/// <summary>
+	/// The highway's length, in percent of the standard one.
+	/// </summary>
+	public IntGameSetting highwayLength = new IntGameSetting(ProfileSection, "highway_length", 100, 50, 200);
+
+	public BoolGameSetting leftyFlip = new BoolGameSetting(ProfileSection, "lefty_flip", false);
+
+	/// <summary>
+	/// The name of the player's highway style (GlobalVariables.Highways).
+	/// </summary>
+	public StringGameSetting highwayName = new StringGameSetting(ProfileSection, "highway", "Default");
+
+	/// <summary>
+	/// Taps drawn with the alternative head.
+	/// </summary>
+	public BoolGameSetting altTaps = new BoolGameSetting(ProfileSection, "alt_taps", false);
+
+	public Modifier modifiers;
+
+	public bool HasModifier(Modifier modifier)
+	{
+		return (modifiers & modifier) != 0;
+	}
+
+	/// <summary>
+	/// A modifier that changes the chart is on.
+	/// </summary>
+	public bool HasModChartModifier => (modifiers & ~Modifier.NoModChart) != 0;
+
+	public bool IsGHLController => controllerType.GetControllerType == ControllerType.SixFretGuitar;
+
+	public bool IsGamepadMode()
+	{
+		return controllerType.GetControllerType == ControllerType.Gamepad;
+	}
+
+	/// <summary>
 	/// The MIDI input device of the player's drum kit, by its index; -1 is none.
 	/// </summary>
 	public IntGameSetting MIDIDevice = new IntGameSetting(ProfileSection, "midi_device", -1, -1, 15);

@@ -93,6 +93,8 @@ public class PlayerSlot
         }
     }
 
+    public NetworkPlayer ʲʼʽʺʿʹʽʻʵʺʶ => Peer;
+
     public StrikeCore.PlayerStats Stats
     {
         get

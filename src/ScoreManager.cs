@@ -63,10 +63,10 @@ public class ScoreManager : MonoBehaviour {
         scorePerfectBarAmount = 0;
         for (int i = 0; i < players.Length; i++) {
             BasePlayer player = players[i];
-            if (player != null && player.profile.isActive) {
+            if (player != null && player.inputHub.IsActive) {
                 score += player.score;
                 scorePerfectBarAmount += player.perfectBarScore;
-                barsPerfectScore += player.barsPerfectScore;
+                barsPerfectScore += player.combo;
             }
         }
         totalScore = score + scorePerfectBarAmount;
@@ -117,7 +117,7 @@ public class ScoreManager : MonoBehaviour {
     /// a null array.
     /// </summary>
     private IEnumerator Start() {
-        if (GlobalVariables.GAME_MANAGER.CURRENT_GAME_MODE == GameMode.TRAINING && !GlobalVariables.GAME_MANAGER.UNLIMITED) {
+        if (GlobalVariables.Instance.CurrentGameMode == GameMode.TRAINING && !GlobalVariables.GAME_MANAGER.UNLIMITED) {
             enabled = false;
             yield break;
         }
@@ -130,7 +130,7 @@ public class ScoreManager : MonoBehaviour {
             yield return null;
         }
         players = manager.Players;
-        bestScore = GlobalVariables.GAME_MANAGER.LOCAL_SCORE.scores.GetScore(GlobalVariables.GAME_MANAGER.GetTeamMatchRulesetInfoOfCurrentGameMode()).score;
+        bestScore = GlobalVariables.Instance.scores.GetScore(GlobalVariables.GAME_MANAGER.GetTeamMatchRulesetInfoOfCurrentGameMode()).score;
         highScoreDisabled = GlobalVariables.GAME_MANAGER.IsHighScoreDisabled();
         enabled = true;
     }

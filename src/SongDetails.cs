@@ -16,106 +16,106 @@ public class SongDetails : MonoBehaviour
 
 	public void SetFaderActive(bool songSelectSong)
 	{
-		canvasFader.FadeIn(songSelectSong);
+		if (songSelectSong) canvasFader.SnapVisible(true); else canvasFader.StartFadeIn(0f);
 	}
 
 	public void ShowNameLong()
 	{
-		canvasFader.FadeOut(1590);
+		canvasFader.StartFadeOut(1590);
 	}
 	
 	public void ShowArtistWide()
 	{
-		canvasFader.FadeOutLinear(960);
+		canvasFader.StartFadeOut(960);
 	}
 	
 	public void ShowArtistNarrow()
 	{
-		canvasFader.FadeOutEasedQuintic(320);
+		canvasFader.StartFadeOut(320);
 	}
 
 	public void ShowNameWide()
 	{
-		canvasFader.FadeOutEasedQuintic(1135);
+		canvasFader.StartFadeOut(1135);
 	}
 
 	public void SetFaderState(bool songSelectSong)
 	{
-		canvasFader.FadeIn_OverlayedLogos(songSelectSong);
+		if (songSelectSong) canvasFader.SnapVisible(true); else canvasFader.StartFadeIn(0f);
 	}
 
 	public void ShowNameMedium()
 	{
-		canvasFader.FadeOut(371);
+		canvasFader.StartFadeOut(371);
 	}
 	public void ShowArtistMedium()
 	{
-		canvasFader.FadeOutLinear(577);
+		canvasFader.StartFadeOut(577);
 	}
 	
 	public void ToggleFader()
 	{
-		if (!canvasFader.isOpen)
-			canvasFader.OpenCloseControl();
+		if (!canvasFader.IsShown)
+			canvasFader.StartFadeIn(0f);
 		else
-			canvasFader.CancelTween();
+			canvasFader.StartFadeOut(0f);
 	}
 
 	public void ShowArtistHidden()
 	{
-		canvasFader.FadeOutLinear(0);
+		canvasFader.StartFadeOut(0);
 	}
 
 	public void ShowArtistLate()
 	{
-		canvasFader.FadeOutLinear(729);
+		canvasFader.StartFadeOut(729);
 	}
 
 	public void ShowNameHidden()
 	{
-		canvasFader.FadeOut(0);
+		canvasFader.StartFadeOut(0);
 	}
 	
 	public void ToggleFaderAlt()
 	{
-		if (!canvasFader.isOpen)
-			canvasFader.ToggleOpen();
+		if (!canvasFader.IsShown)
+			canvasFader.BeginHide();
 		else
-			canvasFader.CancelTween();
+			canvasFader.StartFadeOut(0f);
 	}
 
 	public void SetFaderVisible(bool songSelectSong)
 	{
-		canvasFader.FadeIn_OverlayedLogos(songSelectSong);
+		if (songSelectSong) canvasFader.SnapVisible(true); else canvasFader.StartFadeIn(0f);
 	}
 	public void ShowNameShort()
 	{
-		canvasFader.FadeOut(171);
+		canvasFader.StartFadeOut(171);
 	}
 	public void ShowArtistCompact()
 	{
-		canvasFader.FadeOutLinear(320);
+		canvasFader.StartFadeOut(320);
 	}
 	public void ShowNameFar()
 	{
-		canvasFader.FadeOut(1996);
+		canvasFader.StartFadeOut(1996);
 	}
 	
 	private void Start()
 	{
 		// The speed percentage is added only when SongSpeed is not its preset value, so default
 		// speed shows the bare title.
-		SongName.text = GlobalVariables.currentSongData.chartSongData.Name.Localized + (((NumericGameSetting<int>)GameSettings.SongSpeed).IsPresetValue ? "" : " (" + GameSettings.SongSpeed.GetPercentString + ")");
-		Artist.text = GlobalVariables.currentSongData.chartSongData.Artist.Localized;
+		SongName.text = GlobalVariables.Instance.CurrentSong.Name.RawText + (((NumericGameSetting<int>)GameSettings.SongSpeed).IsPresetValue ? "" : " (" + GameSettings.SongSpeed.GetPercentString + ")");
+		Artist.text = GlobalVariables.Instance.CurrentSong.Artist.RawText;
 		// Practice runs, or a disabled difficulty display, take the overlayed-logo fade in;
 		// otherwise the panel fades out.
-		if (GlobalVariables.currentSongData.isPractice || !(bool)GameSettings.difficultyDisplayer)
-			canvasFader.FadeIn_OverlayedLogos(false);
+		if (GlobalVariables.Instance.isPracticeMode || !(bool)GameSettings.difficultyDisplayer)
+			canvasFader.StartFadeIn(0f);
 		else
-			canvasFader.FadeOutLinear(3);
+			canvasFader.StartFadeOut(3);
 	}
 	public void ShowArtistFar()
 	{
-		canvasFader.FadeOutLinear(1934);
+		canvasFader.StartFadeOut(1934);
 	}
 }

@@ -202,4 +202,8 @@ public class TrackFadeMaterials : MonoBehaviour, Fader
             return Chart2.Highway;
         }
     }
+
+    Chart2 Fader.FadeTarget => MaterialKind;
+
+    void Fader.ForceFadePosition(float near, float far, float fadeDistance, float fadeCloseDistance) => SetFadeValues(near, far, fadeDistance, fadeCloseDistance);
 }

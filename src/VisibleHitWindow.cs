@@ -17,7 +17,7 @@ public class VisibleHitWindow : MonoBehaviour
 		cachedTransform = base.transform;
 		// Requires the parent to carry a BasePlayer.
 		player = cachedTransform.parent.GetComponent<BasePlayer>();
-		noteSpeed = player.PlayerInfo.Profile.noteSpeed.CurrentValue;
+		noteSpeed = player.profile.noteSpeed.CurrentValue;
 		gameManager = player.gameManager;
 		if (!(bool)GameSettings.ShowHitWindow)
 		{

@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using TMPro;
 using Newtonsoft.Json;
+using Strike.Scripts.Engine;
 
 /// <summary>
 /// These are fixed lane palettes. Their lengths differ (6, 5, 4, 4, 5 entries), so a lane index
@@ -439,4 +440,10 @@ public class NoteContainer : UnityEngine.MonoBehaviour, INoteRenderer, IColorCom
     {
         colorSet = colors;
     }
+
+    ColorProfile INoteRenderer.Filter { set => ColorSet = value; }
+
+    ColorProfile IColorCombo.Palette { get => ColorSet; set => ColorSet = value; }
+
+    UnityEngine.Vector3 INoteRenderer.ʸˀʿʾʿʹʾʳʺʿʷ { set => AnchorPosition = value; }
 }

@@ -115,7 +115,8 @@ public class GameplayTests : IDisposable
 		PlayAt(2.0, "UpArrow");
 		PlayAt(2.55);
 		frets.SetAxisValue("Tom1", 0f);
-		Assert.Equal(262, Player.score);
+		Assert.Equal(250, Player.score);
+		Assert.Equal(12, Player.perfectBarScore);
 		Assert.Equal(4, Player.combo);
 
 		PlayAt(2.7, "UpArrow");
@@ -126,7 +127,7 @@ public class GameplayTests : IDisposable
 		Assert.Equal(1, Player.combo);
 		RunToEnd();
 
-		Assert.Equal(312, Player.score);
+		Assert.Equal(312, Player.Stats.score);
 		Assert.Equal(0, Player.combo);
 		Assert.Equal(1, Player.Multiplier);
 		Assert.Equal(5, Player.Stats.notesHit);
@@ -229,13 +230,13 @@ public class GameplayTests : IDisposable
 		Assert.Equal(1, Player.combo);
 		Assert.Equal(3, Player.Stats.notesMissed);
 
-		int before = Player.score;
+		int before = Player.Stats.score;
 		frets.SetAxisValue("Tom1", 1f);
 		PlayAt(6.0, "UpArrow");
 		PlayAt(6.2);
 		frets.SetAxisValue("Tom1", 0f);
 		PlayAt(6.3);
-		Assert.InRange(Player.score - before, 54, 56);
-		Assert.False(Player.Notes[Player.Notes.Count - 1].ForcedStrum);
+		Assert.InRange(Player.Stats.score - before, 54, 56);
+		Assert.True(Player.Notes[Player.Notes.Count - 1].ForcedStrum);
 	}
 }

@@ -6,6 +6,8 @@ namespace StrikeCore
 	public enum ControllerType
 	{
 		Guitar,
-		Drums
+		Drums,
+		SixFretGuitar,
+		Gamepad
 	}
 }

@@ -5,7 +5,7 @@ namespace StrikeCore
 	/// </summary>
 	public class ControllerTypeSetting : IntGameSetting
 	{
-		public ControllerTypeSetting(SectionKey section, string keyName, ControllerType defaultValue) : base(section, keyName, (int)defaultValue, (int)ControllerType.Guitar, (int)ControllerType.Drums)
+		public ControllerTypeSetting(SectionKey section, string keyName, ControllerType defaultValue) : base(section, keyName, (int)defaultValue, (int)ControllerType.Guitar, (int)ControllerType.Gamepad)
 		{
 		}
 

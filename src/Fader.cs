@@ -1,0 +1,9 @@
+/// <summary>
+/// Something on a highway that TrackFadeManager fades: the notes, the beat lines, the highway.
+/// </summary>
+public interface Fader
+{
+	Chart2 FadeTarget { get; }
+
+	void ForceFadePosition(float near, float far, float fadeDistance, float fadeCloseDistance);
+}

@@ -1,0 +1,11 @@
+namespace StrikeCore
+{
+	/// <summary>
+	/// The rules a session is played by.
+	/// </summary>
+	public enum GameMode
+	{
+		Default,
+		TRAINING
+	}
+}
