@@ -9,8 +9,6 @@ public static class FretMath
 	/// </summary>
 	public static int GetLane(int lane, Chart.InstrumentType instrument)
 	{
-		bool sixFret = instrument == Chart.InstrumentType.GHLGuitar || instrument == Chart.InstrumentType.GHLBass
-			|| instrument == Chart.InstrumentType.GHLRhythm || instrument == Chart.InstrumentType.GHLGuitarCoop;
-		return sixFret && lane < 5 ? lane % 3 : lane;
+		return GameManager.IsSixFret(instrument) && lane < 5 ? lane % 3 : lane;
 	}
 }

@@ -1,3 +1,4 @@
+using Strike.Scripts.Engine;
 using UnityEngine;
 
 /// <summary>
@@ -103,6 +104,8 @@ public class GHLNoteContainer : MonoBehaviour, INoteRenderer, IColorCombo
 			colors = value;
 		}
 	}
+
+	ColorProfile IColorCombo.Palette { get => Colors; set => Colors = value; }
 
 	ColorProfile INoteRenderer.Filter
 	{

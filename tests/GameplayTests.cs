@@ -259,14 +259,14 @@ public class GameplayTests : IDisposable
 		PlayAt(3.0, "UpArrow");
 		PlayAt(3.55);
 		frets.SetAxisValue("Tom1", 0f);
-		Assert.Equal(312, Player.score);
+		Assert.Equal(312, Player.Stats.score);
 		Assert.Equal(5, Player.combo);
 
 		PlayAt(4.0, "Alpha3+UpArrow");
 		Assert.Equal(0, Player.combo);
 		PlayAt(4.5, "Alpha1+Alpha2+UpArrow");
 		RunToEnd();
-		Assert.Equal(312, Player.score);
+		Assert.Equal(312, Player.Stats.score);
 		Assert.Equal(2, Player.overhitCount);
 		Assert.Equal(5, Player.Stats.notesHit);
 		Assert.Equal(2, Player.Stats.notesMissed);
