@@ -93,8 +93,6 @@ public class PlayerSlot
         }
     }
 
-    public NetworkPlayer ʲʼʽʺʿʹʽʻʵʺʶ => Peer;
-
     public StrikeCore.PlayerStats Stats
     {
         get
