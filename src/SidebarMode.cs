@@ -1,5 +1,5 @@
 /// <summary>
-/// The colouring of a highway's sidebars.
+/// The look of the highway's side rails: drunk mode or precision mode.
 /// </summary>
 public enum SidebarMode
 {
