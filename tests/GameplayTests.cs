@@ -136,7 +136,8 @@ public class GameplayTests : IDisposable
 		PlayAt(2.0, "UpArrow");
 		PlayAt(2.55);
 		frets.SetAxisValue("Tom1", 0f);
-		Assert.Equal(262, Player.score);
+		Assert.Equal(250, Player.score);
+		Assert.Equal(12, Player.perfectBarScore);
 		Assert.Equal(4, Player.combo);
 
 		PlayAt(2.7, "UpArrow");
@@ -147,7 +148,7 @@ public class GameplayTests : IDisposable
 		Assert.Equal(1, Player.combo);
 		RunToEnd();
 
-		Assert.Equal(312, Player.score);
+		Assert.Equal(312, Player.Stats.score);
 		Assert.Equal(0, Player.combo);
 		Assert.Equal(1, Player.Multiplier);
 		Assert.Equal(5, Player.Stats.notesHit);
@@ -250,14 +251,14 @@ public class GameplayTests : IDisposable
 		Assert.Equal(1, Player.combo);
 		Assert.Equal(3, Player.Stats.notesMissed);
 
-		int before = Player.score;
+		int before = Player.Stats.score;
 		frets.SetAxisValue("Tom1", 1f);
 		PlayAt(6.0, "UpArrow");
 		PlayAt(6.2);
 		frets.SetAxisValue("Tom1", 0f);
 		PlayAt(6.3);
-		Assert.InRange(Player.score - before, 54, 56);
-		Assert.False(Player.Notes[Player.Notes.Count - 1].ForcedStrum);
+		Assert.InRange(Player.Stats.score - before, 54, 56);
+		Assert.True(Player.Notes[Player.Notes.Count - 1].ForcedStrum);
 	}
 
 	// Six frets: B1 (lower row), W2 (upper row), the barre chord B1+W1, an open note and a B3
@@ -278,14 +279,14 @@ public class GameplayTests : IDisposable
 		PlayAt(3.0, "UpArrow");
 		PlayAt(3.55);
 		frets.SetAxisValue("Tom1", 0f);
-		Assert.Equal(312, Player.score);
+		Assert.Equal(312, Player.Stats.score);
 		Assert.Equal(5, Player.combo);
 
 		PlayAt(4.0, "Alpha3+UpArrow");
 		Assert.Equal(0, Player.combo);
 		PlayAt(4.5, "Alpha1+Alpha2+UpArrow");
 		RunToEnd();
-		Assert.Equal(312, Player.score);
+		Assert.Equal(312, Player.Stats.score);
 		Assert.Equal(2, Player.overhitCount);
 		Assert.Equal(5, Player.Stats.notesHit);
 		Assert.Equal(2, Player.Stats.notesMissed);
