@@ -26,5 +26,8 @@ public static class GameStart
 		Engine.DefineScene("Pongers");
 		Engine.DefineScene("Gameplay");
 		Engine.DefineRoot("Gameplay", "Game Manager", typeof(GameManager));
+		// The click track and the flashes of the latency calibration, which goes back to the main menu.
+		Engine.DefineScene("Calibration");
+		Engine.DefineRoot("Calibration", "Calibrator", typeof(CalVideoRenderer), typeof(Calibrator));
 	}
 }
