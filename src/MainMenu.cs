@@ -569,7 +569,7 @@ public class MainMenu : BaseMenu
             return;
         }
         
-        string menu = currentSelectionName;
+        string menu = selectedEntry;
         switch (menu)
         {
             case "Quickplay":
@@ -738,7 +738,7 @@ public class MainMenu : BaseMenu
         
         if (isViewingNews)
         {
-            if (news.currentPage < news.totalItems)
+            if (news.currentPage < news.totalItems - 1)
             {
                 news.ChangePage(news.currentPage + 1);
             }
