@@ -238,6 +238,18 @@ public abstract class BasePlayer : MonoBehaviour
 	/// </summary>
 	public float HitWindowLength => HitWindowHalf * 2f;
 
+	/// <summary>
+	/// The player's HUD as the player's prefab holds it: the multiplier, the rock meter and the
+	/// star power glow of the neck (each null when the prefab has none).
+	/// </summary>
+	private ComboColor comboColor;
+
+	private HealthContainer rockMeter;
+
+	private SpNeckRenderer starPowerNeck;
+
+	private int shownCombo = -1;
+
 	public bool canActivateStarPower => starPowerAmount >= 0.5f && !isStarPowerActive;
 
 	public int Multiplier
@@ -273,6 +285,14 @@ public abstract class BasePlayer : MonoBehaviour
 		isLeftyFlipped = profile.leftyFlip;
 		Stats = inputHub.Stats;
 		ResetSongState();
+		var parts = new List<Component>();
+		GetComponentsInChildren(true, parts);
+		foreach (Component part in parts)
+		{
+			comboColor = comboColor ?? part as ComboColor;
+			rockMeter = rockMeter ?? part as HealthContainer;
+			starPowerNeck = starPowerNeck ?? part as SpNeckRenderer;
+		}
 	}
 
 	/// <summary>
@@ -314,8 +334,28 @@ public abstract class BasePlayer : MonoBehaviour
 			{
 				starPowerAmount = 0f;
 				isStarPowerActive = false;
-				BassAudioManager.Instance.PlayStem(DrumSoundId.StarPowerRelease);
+				if (comboColor != null)
+				{
+					comboColor.EndStarPower();
+				}
+				if (starPowerNeck != null)
+				{
+					starPowerNeck.OnStarPowerRelease();
+				}
+				else
+				{
+					BassAudioManager.Instance.PlayStem(DrumSoundId.StarPowerRelease);
+				}
 			}
+		}
+		if (comboColor != null && combo != shownCombo)
+		{
+			shownCombo = combo;
+			comboColor.UpdateCombo(combo);
+		}
+		if (rockMeter != null)
+		{
+			rockMeter.SetHealth(rockMeterValue);
 		}
 	}
 
@@ -481,7 +521,18 @@ public abstract class BasePlayer : MonoBehaviour
 			return;
 		}
 		isStarPowerActive = true;
-		BassAudioManager.Instance.PlayStem(DrumSoundId.StarPowerDeployed);
+		if (comboColor != null)
+		{
+			comboColor.ActivateStarPower();
+		}
+		if (starPowerNeck != null)
+		{
+			starPowerNeck.OnStarPowerDeployed();
+		}
+		else
+		{
+			BassAudioManager.Instance.PlayStem(DrumSoundId.StarPowerDeployed);
+		}
 	}
 
 	/// <summary>

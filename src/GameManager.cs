@@ -114,6 +114,11 @@ public class GameManager : MonoBehaviour
 
 	public BeatTimeline PlaybackInfo => Chart.BeatTimeline;
 
+	/// <summary>
+	/// Steps the shared animation frames of the notes and sustains.
+	/// </summary>
+	public NoteAnimator noteAnimator;
+
 	private void Awake()
 	{
 		GlobalVariables.GAME_MANAGER = this;
@@ -296,6 +301,15 @@ public class GameManager : MonoBehaviour
 
 	private void Update()
 	{
+		// The notes' animation frames run with the song and stand while it is paused.
+		if (IsPaused)
+		{
+			noteAnimator.AdvanceFramesStill();
+		}
+		else
+		{
+			noteAnimator.AdvanceFrames();
+		}
 		if (!IsSetupDone || IsPaused || isEnding)
 		{
 			return;
