@@ -1,3 +1,4 @@
+using CHNet.Shared.Serializable;
 using System.Collections.Generic;
 using Strike.Scripts.Engine;
 using StrikeCore;

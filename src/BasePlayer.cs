@@ -208,6 +208,17 @@ public abstract class BasePlayer : MonoBehaviour
 	public List<PlayerInfo> drumFills = new List<PlayerInfo>();
 
 	/// <summary>
+	/// The drum rolls of the chart in time order: the lane of the roll's pad, or the two lanes of a
+	/// double roll.
+	/// </summary>
+	public List<DualNote> laneEvents = new List<DualNote>();
+
+	/// <summary>
+	/// A band across the whole highway that the drums renderer shows.
+	/// </summary>
+	public NoteData pendingNote;
+
+	/// <summary>
 	/// The controller is read unless the game is paused.
 	/// </summary>
 	protected bool inputEnabled => !gameManager.IsPaused;

@@ -1,3 +1,4 @@
+using CHNet.Shared.Serializable;
 using System;
 using System.Collections.Generic;
 

@@ -7,10 +7,11 @@ using System.Collections.Generic;
 /// </summary>
 public static class ChartNoteBuilder
 {
-    /// <summary>Lane bits of each ChartNote2.NoteKind, in the order of the enum.</summary>
+    /// <summary>Lane bits of each ChartNote2.NoteKind, in the order of the enum; the double kick is
+    /// played on the kick.</summary>
     private static readonly ushort[] KindButtons =
     {
-        0, 1, 2, 4, 8, 16, 64, 8, 16, 32, 1, 2, 4, 128, 256, 1, 2, 4, 8, 512, 16, 32, 64
+        0, 1, 2, 4, 8, 16, 64, 8, 16, 32, 1, 2, 4, 128, 128, 1, 2, 4, 8, 512, 16, 32, 64
     };
 
     /// <summary>
@@ -231,6 +232,31 @@ public static class ChartNoteBuilder
             }
         }
         return sections;
+    }
+
+    /// <summary>
+    /// The drum rolls of a chart's notes (Build's): each over its pad's lane, a double roll over the
+    /// lanes of its first two pads.
+    /// </summary>
+    public static List<DualNote> BuildLanes(Chart chart, Chart.Difficulty2 difficulty, List<ChartNote> notes)
+    {
+        var lanes = new List<DualNote>();
+        foreach (StatusMessage roll in chart.GetTrack(Chart.InstrumentType.Drums, difficulty).SpecialPhrases)
+        {
+            List<ChartNote> rolled = notes.FindAll(n => n.Tick >= roll.tick && n.Tick < roll.tick + roll.Code);
+            if (rolled.Count == 0)
+            {
+                continue;
+            }
+            ChartNote secondary = roll.IsReady ? rolled.Find(n => n.Buttons != rolled[0].Buttons) : null;
+            float start = chart.GetTimeAtTick(roll.tick);
+            lanes.Add(new DualNote
+            {
+                Time = start, Length = chart.GetTimeAtTick(roll.tick + roll.Code) - start, Tick = roll.tick, Order = lanes.Count,
+                Primary = rolled[0], Secondary = secondary, HasSecondary = secondary != null
+            });
+        }
+        return lanes;
     }
 
     /// <summary>

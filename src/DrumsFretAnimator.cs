@@ -14,7 +14,7 @@ public class DrumsFretAnimator : Fret_Animator
 		// This keeps a NaN offset from reaching the transform's local position.
 		if (float.IsNaN(vector.y))
 		{
-			vector.y = 0f;
+			vector.y = TargetPosition.y;
 		}
 		CachedTransform.localPosition = vector;
 	}

@@ -1,3 +1,4 @@
+using Strike.Scripts.Engine;
 using UnityEngine;
 using UnityEngine.Rendering;
 
@@ -119,6 +120,18 @@ public class DrumsNoteContainer : MonoBehaviour, INoteRenderer, IColorCombo
 
     public void SetPaletteRef(ColorProfile value) {
         palette = value;
+    }
+
+    ColorProfile INoteRenderer.Filter {
+        set { palette = value; }
+    }
+
+    Vector3 INoteRenderer.ʸˀʿʾʿʹʾʳʺʿʷ {
+        set { noteScale = value; }
+    }
+
+    void INoteRenderer.ShowHoldNote(Vector3 position, int lane, ChartNote note, bool spActive, bool flag) {
+        ConfigureSpecialNote(position, lane, note, spActive, flag);
     }
 
     public bool IsMuted;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Strike.Scripts.Engine;
 using UnityEngine;
 
 /// <summary>
@@ -32,14 +33,14 @@ public class DrumsNoteRenderer : BaseNoteRenderer
         }
         switch (noteID)
         {
-            case 1: return Filter.Lane0;
-            case 2: return Filter.Lane1;
-            case 4: return Filter.Lane2;
-            case 8: return Filter.Lane3;
-            case 0x80: return Filter.Lane4;
-            case 0x10: return Filter.Lane1Cymbal;
-            case 0x20: return Filter.Lane2Cymbal;
-            case 0x40: return Filter.Lane3Cymbal;
+            case 1: return Filter.DrumNoteTomRed;
+            case 2: return Filter.DrumNoteTomYellow;
+            case 4: return Filter.DrumNoteTomBlue;
+            case 8: return Filter.DrumNoteTomGreen;
+            case 0x80: return Filter.DrumNoteKick;
+            case 0x10: return Filter.DrumNoteCymYellow;
+            case 0x20: return Filter.DrumNoteCymBlue;
+            case 0x40: return Filter.DrumNoteCymGreen;
             default:
                 return Color.white;
 
@@ -55,14 +56,14 @@ public class DrumsNoteRenderer : BaseNoteRenderer
     {
         switch (noteID)
         {
-            case 1: return Filter.Lane3;
-            case 2: return Filter.Lane2;
-            case 4: return Filter.Lane1;
-            case 8: return Filter.Lane0;
-            case 0x80: return Filter.Lane4;
-            case 0x10: return Filter.Lane2Cymbal;
-            case 0x20: return Filter.Lane1Cymbal;
-            case 0x40: return Filter.Lane0Cymbal;
+            case 1: return Filter.DrumNoteTomGreen;
+            case 2: return Filter.DrumNoteTomBlue;
+            case 4: return Filter.DrumNoteTomYellow;
+            case 8: return Filter.DrumNoteTomRed;
+            case 0x80: return Filter.DrumNoteKick;
+            case 0x10: return Filter.DrumNoteCymBlue;
+            case 0x20: return Filter.DrumNoteCymYellow;
+            case 0x40: return Filter.DrumNoteCymRed;
             default:
                 return Color.white;
 
@@ -127,8 +128,8 @@ public class DrumsNoteRenderer : BaseNoteRenderer
         foreach(INoteRenderer note in noteViews)
         {
             DrumsNoteContainer note2 = (DrumsNoteContainer)note;
-            note2.IsMuted = (bool)basePlayer.activeChartData.visualSettings.drumDynamicsHidden;
-            note2.IsHoldNote = (bool)basePlayer.activeChartData.visualSettings.squareTomNotes;
+            note2.IsMuted = (bool)basePlayer.profile.drumDynamicsHidden;
+            note2.IsHoldNote = (bool)basePlayer.profile.squareTomNotes;
         }
 
     }
@@ -176,7 +177,7 @@ public class DrumsNoteRenderer : BaseNoteRenderer
 
     protected override void Update()
     {
-        if (basePlayer.chartNotes == null) return;
+        if (basePlayer.Notes == null) return;
 
         // A pending note is queued only when the queue is empty, so at most one queued note is
         // drawn.
@@ -192,15 +193,15 @@ public class DrumsNoteRenderer : BaseNoteRenderer
         Vector3 noteTimingposition = Vector3.zero;
         // Walks the chart from activeNoteCount while there are free pool slots. This relies on
         // chartNotes being sorted by time.
-        while (index < poolSize && parsedSeqIndex < basePlayer.chartNotes.Count)
+        while (index < poolSize && parsedSeqIndex < basePlayer.Notes.Count)
         {
-            ChartNote pNote = basePlayer.chartNotes[parsedSeqIndex];
+            ChartNote pNote = basePlayer.Notes[parsedSeqIndex];
 
             // Stops at the first note that is scrollRatio or more ahead of the song time, since
             // later notes are further ahead still.
-            if (pNote.Time - gameManager.songTime >= scrollRatio) break;
+            if (pNote.Time - gameManager.CurrentTime >= scrollRatio) break;
 
-            div = ChartLookup.TimeToPosition(pNote.Time, gameManager.songTime, ScrollOffset, NoteSpeed);
+            div = ChartLookup.TimeToPosition(pNote.Time, gameManager.CurrentTime, ScrollOffset, NoteSpeed);
 
             // Only the front note can be retired. A note behind visibleStart that sits later in
             // the walk is still drawn.
@@ -223,7 +224,7 @@ public class DrumsNoteRenderer : BaseNoteRenderer
 
                     DrumsNoteContainer o3 = noteViews[index] as DrumsNoteContainer;
 
-                    o3.IsBoosted = basePlayer.boostActive;
+                    o3.IsBoosted = basePlayer.canActivateStarPower;
                     if (barBeatTypeIndex == 4)
                     {
                         noteTimingposition.x = 0;
@@ -235,7 +236,7 @@ public class DrumsNoteRenderer : BaseNoteRenderer
                     }
 
                     noteTimingposition.z = div;
-                    o3.ConfigureSpecialNote(noteTimingposition, barBeatTypeIndex, pNote, basePlayer.highlightNotes, false);
+                    o3.ConfigureSpecialNote(noteTimingposition, barBeatTypeIndex, pNote, basePlayer.isStarPowerActive, false);
                     index++;
                 }
                 parsedSeqIndex++;
@@ -259,9 +260,9 @@ public class DrumsNoteRenderer : BaseNoteRenderer
             laneIndex = RenderNotes<NoteData>(queuedNotes, LaneObjects, LaneRenderers, 0, 1, laneIndex);
         }
 
-        if (basePlayer.boostActive)
+        if (basePlayer.canActivateStarPower)
         {
-            var indexes3 = GetVisibleRange<PlayerInfo>(basePlayer.activationEvents, ref activationCursor);
+            var indexes3 = GetVisibleRange<PlayerInfo>(basePlayer.drumFills, ref activationCursor);
             int startIndex3 = indexes3.Item1;
             int endIndex3 = indexes3.Item2;
             if (startIndex3 != -1)
@@ -270,12 +271,12 @@ public class DrumsNoteRenderer : BaseNoteRenderer
                 // one.
                 for (int x = startIndex3; x <= endIndex3; x++)
                 {
-                    if (basePlayer.activationEvents[x].IsActive) break;
+                    if (basePlayer.drumFills[x].IsActive) break;
                     startIndex3++;
                 }
                 if (startIndex3 <= endIndex3)
                 {
-                    activationIndex = RenderNotes<PlayerInfo>(basePlayer.activationEvents, ActivationObjects, ActivationRenderers, startIndex3, endIndex3, 0);
+                    activationIndex = RenderNotes<PlayerInfo>(basePlayer.drumFills, ActivationObjects, ActivationRenderers, startIndex3, endIndex3, 0);
                 }
             }
         }

@@ -213,6 +213,7 @@ public class GameManager : MonoBehaviour
 			if (drums)
 			{
 				player.drumFills = ChartNoteBuilder.BuildFills(Chart, slot.Peer.difficulty, player.Notes);
+				player.laneEvents = ChartNoteBuilder.BuildLanes(Chart, slot.Peer.difficulty, player.Notes);
 				player.neckController = playerObject.GetComponentInChildren<DrumsNeckController>();
 			}
 			Players[i] = player;

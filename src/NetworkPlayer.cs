@@ -85,6 +85,16 @@ public class NetworkPlayer
 	public IntGameSetting velocitySensitivity = new IntGameSetting(ProfileSection, "velocity_sensitivity", 0, -1, 0);
 
 	/// <summary>
+	/// Drum notes are drawn without their ghost and accent looks.
+	/// </summary>
+	public BoolGameSetting drumDynamicsHidden = new BoolGameSetting(ProfileSection, "drum_dynamics_hidden", false);
+
+	/// <summary>
+	/// Drum toms are drawn as square notes.
+	/// </summary>
+	public BoolGameSetting squareTomNotes = new BoolGameSetting(ProfileSection, "square_tom_notes", false);
+
+	/// <summary>
 	/// The profile's options, as the views reach them.
 	/// </summary>
 	public NetworkPlayer ʲʼʽʺʿʹʽʻʵʺʶ => this;

@@ -12,7 +12,7 @@ public class NoteData : ChartElement
 
     private int sourceIndex;
 
-    public float StartTime
+    public float Time
     {
         get => startTime;
         set => startTime = value;
@@ -33,7 +33,7 @@ public class NoteData : ChartElement
     /// <summary>
     /// This always returns the flag bit and ignores the Flags field.
     /// </summary>
-    public ushort LaneMask => 32768;
+    public ushort Buttons => 32768;
 
     public int SourceIndex
     {

@@ -1,3 +1,5 @@
+using CHNet.Shared.Serializable;
+
 /// <summary>
 /// A drum fill: it starts at Time and lasts Length seconds, and ends on the note that activates
 /// star power (NetInfo). A fill that comes too soon after star power is ready is not active.

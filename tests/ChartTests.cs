@@ -66,6 +66,24 @@ public class ChartTests
         Assert.True(drums[3].IsDrumTom && !drums[3].IsDrumCymbal);
     }
 
+    // In a disco flip section (expert's mix event ending in "d") pro drums swap the snare and the
+    // yellow cymbal, and other drums keep them with the cymbal on its tom; a flam marker flags its
+    // note; the double kick is a kick.
+    [Fact]
+    public void DrumsConverterFlipsDiscoSectionsAndFlagsFlams()
+    {
+        var chart = Load("[ExpertDrums]\n{\n  0 = E mix_3_drums0d\n  0 = N 1 0\n  0 = N 2 0\n  0 = N 66 0\n  192 = E mix_3_drums0\n"
+            + "  192 = N 1 0\n  192 = N 109 0\n  384 = N 32 0\n}\n");
+        var pro = ChartNoteBuilder.Build(chart, new SongOptions(), Chart.InstrumentType.ProDrums, Chart.Difficulty2.Expert);
+        Assert.Equal(new ushort[] { 16, 1, 1, 128 }, pro.Select(n => n.Buttons));
+        Assert.True(pro[0].IsDrumCymbal && pro[1].IsDrumSnare && !pro[1].IsDrumCymbal);
+        Assert.Equal(new[] { true, true, false, false }, pro.Select(n => (n.Flags & ChartNote.NoteFlags.DRUMS_DISCO) != 0));
+        Assert.Equal(new[] { false, false, true, false }, pro.Select(n => (n.Flags & ChartNote.NoteFlags.DRUMS_FLAM) != 0));
+        var drums = ChartNoteBuilder.Build(chart, new SongOptions(), Chart.InstrumentType.Drums, Chart.Difficulty2.Expert);
+        Assert.Equal(new ushort[] { 1, 2, 1, 128 }, drums.Select(n => n.Buttons));
+        Assert.True(drums[1].IsDrumTom && !drums[1].IsDrumCymbal);
+    }
+
     [Fact]
     public void MalformedTrackLineMarksChartInvalidAndKeepsEarlierSections()
     {
