@@ -96,6 +96,11 @@ public class GameManager : MonoBehaviour
 		// Practice plays through the tempo stream, whose tempo is the practice speed.
 		audio.LoadSongStems(song, practice || !GameSettings.SongSpeed.IsPresetValue);
 		SongLength = audio.SongLength;
+		// Options an online room handed on are kept; otherwise they are the song's own (song.ini).
+		if (!GlobalVariables.Instance.CurrentSongOptions.IsLoaded)
+		{
+			GlobalVariables.Instance.CurrentSongOptions.LoadFromIni(song);
+		}
 		AudioOffsetSeconds = (GlobalVariables.Instance.CurrentSongOptions.Delay + GameSettings.audioOffset.CurrentValue) / 1000f;
 		SpawnPlayers();
 		yield return null;
