@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The strike line's effects of one player: a fret animator a lane, and the flashes of a hit and
-/// of a miss. The player hands each hit note on through UpdateNeck.
+/// of a miss. The player hands each hit note on through UpdateNeck (drums) or UpdateState
+/// (frets), and the held frets through ApplyLaneMask.
 /// </summary>
 public abstract class BaseNeckController : MonoBehaviour
 {
@@ -12,6 +13,15 @@ public abstract class BaseNeckController : MonoBehaviour
 	public Animator[] HitAnimators;
 
 	public Animator[] MuteAnimators;
+
+	/// <summary>
+	/// The fretted strike line's per-lane hit flames, particles and bounces.
+	/// </summary>
+	public HitAnimator[] hitAnimators;
+
+	public Animator[] particleAnimators;
+
+	public Animator[] bounceParticleAnimators;
 
 	/// <summary>
 	/// A note is hit: the lanes it covers light, mirrored for a left-handed player, in their star
@@ -57,5 +67,47 @@ public abstract class BaseNeckController : MonoBehaviour
 
 	public virtual void SetFretMask(ushort mask)
 	{
+	}
+
+	/// <summary>
+	/// The lanes whose frets are held.
+	/// </summary>
+	public virtual void ApplyLaneMask(ushort lanes)
+	{
+	}
+
+	public virtual void SetGlowEnabled(bool isActive)
+	{
+	}
+
+	/// <summary>
+	/// A fretted note is hit.
+	/// </summary>
+	public virtual void UpdateState(ChartNote note, bool playParticles, bool isBounce)
+	{
+	}
+
+	public virtual void ResetAll()
+	{
+	}
+
+	public virtual void ClearState()
+	{
+	}
+
+	/// <summary>
+	/// The lanes' sustains have ended.
+	/// </summary>
+	public virtual void ClearLanes(ushort lanes)
+	{
+	}
+
+	public virtual void MirrorLanes()
+	{
+	}
+
+	protected virtual IEnumerator PlayReleaseRoutine()
+	{
+		yield break;
 	}
 }
