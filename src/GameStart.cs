@@ -38,9 +38,29 @@ public static class GameStart
 		Engine.DefineScene("Pongers");
 		Engine.DefineScene("Gameplay");
 		Engine.DefineRoot("Gameplay", "Game Manager", typeof(GameManager));
+		// The pause menu and the menus it opens, which the scene holds hidden.
+		Engine.DefineRoot("Gameplay", "Pause Menu", gameObject => gameObject.GetComponent<PauseMenu>().menuStrings = new[] { "Resume", "Restart", "Options", "Song Settings", "Quit" }, typeof(PauseMenu));
+		DefineHiddenMenu<InGameSettingsMenu>("Options", "Volume", "Calibration");
+		DefineHiddenMenu<VolumeMenu>("Volume");
+		DefineHiddenMenu<CalibrationMenu>("Calibration");
+		DefineHiddenMenu<SongSettingsMenu>("Song Settings", "Video Start Time", "Song Offset", "End Events");
+		DefineHiddenMenu<ConfirmationMenu>("Prompt");
 		// The practice panel, the section name and the progress bar (the first two remove themselves outside practice).
 		Engine.DefineRoot("Gameplay", "Practice UI", typeof(PracticeUI));
 		Engine.DefineRoot("Gameplay", "Practice Section Display", typeof(PracticeSectionDisplay));
 		Engine.DefineRoot("Gameplay", "Song Progress", typeof(SongProgress));
+	}
+
+	// A menu of the gameplay scene that starts hidden, with its entries.
+	private static void DefineHiddenMenu<T>(string name, params string[] entries) where T : BaseMenu
+	{
+		Engine.DefineRoot("Gameplay", name, gameObject =>
+		{
+			if (entries.Length != 0)
+			{
+				gameObject.GetComponent<T>().menuStrings = entries;
+			}
+			gameObject.SetActive(false);
+		}, typeof(T));
 	}
 }

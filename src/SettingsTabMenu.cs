@@ -71,6 +71,14 @@ public abstract class SettingsTabMenu : BaseMenu
 			return;
 		}
 		Settings.Commit(false);
+		LeaveTab();
+	}
+
+	/// <summary>
+	/// Hands the input back to the settings screen.
+	/// </summary>
+	protected virtual void LeaveTab()
+	{
 		enabled = false;
 		GetComponentInParent<SettingsMenu>().enabled = true;
 	}

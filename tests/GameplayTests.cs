@@ -348,4 +348,33 @@ public class GameplayTests : IDisposable
 		StandIn.Engine.Step(1f / 60f);
 		Assert.Equal(game.Chart.Sections[2].songTime, game.PracticeEndTime, 3);
 	}
+
+	// Start pauses the clock and the audio; Resume goes on from the same time; Restart plays the
+	// song again; Quit (up from the first entry) leaves for the main menu.
+	[Fact]
+	public void PauseResumeRestartAndQuitFromThePauseMenu()
+	{
+		StartSong("  768 = N 0 0\n  1536 = N 1 0\n", 4f, bot: true);
+		PlayAt(1.0, "Escape");
+		double pausedAt = game.CurrentTime;
+		StandIn.Engine.Advance(0.5f);
+		Assert.True(game.IsPaused);
+		Assert.False(BassAudioManager.Instance.IsPlaying);
+		Assert.Equal(pausedAt, game.CurrentTime);
+		Assert.Equal("Resume", GameObject.Find("Pause Menu").GetComponent<PauseMenu>().textObjects[0].text);
+
+		MenuTests.Press("Return");
+		StandIn.Engine.Advance(0.1f);
+		Assert.False(game.IsPaused);
+		Assert.InRange(game.CurrentTime, pausedAt, pausedAt + 0.2);
+
+		MenuTests.Press("Escape", "DownArrow", "Return");
+		game = GameObject.Find("Game Manager").GetComponent<GameManager>();
+		StandIn.Engine.Advance(0.1f);
+		Assert.InRange(game.CurrentTime, -0.1, 0.2);
+
+		MenuTests.Press("Escape", "UpArrow", "Return");
+		Assert.Null(GameObject.Find("Game Manager"));
+		Assert.NotNull(GlobalVariables.Instance);
+	}
 }
