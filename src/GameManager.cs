@@ -47,11 +47,39 @@ public class GameManager : MonoBehaviour
 	public double CurrentTime;
 
 	/// <summary>
-	/// The song's delay and the audio offset setting, in seconds.
+	/// The audio offset setting, in seconds.
 	/// </summary>
 	public float AudioOffsetSeconds;
 
 	public double SongLength;
+
+	/// <summary>
+	/// The song's delay, in seconds: where in its audio the song's time starts.
+	/// </summary>
+	public float SongStartTime;
+
+	/// <summary>
+	/// The audio's position at a song time of 0.
+	/// </summary>
+	private float AudioLead => AudioOffsetSeconds + SongStartTime;
+
+	public bool IsAtStart => CurrentTime <= PlayTimeOffset;
+
+	public bool IsPlayersSpawned;
+
+	public int SpawnCount;
+
+	/// <summary>
+	/// The whammy's bend of the sustain tails, which the note renderers share.
+	/// </summary>
+	public SustainProperties sustainProperties = new SustainProperties();
+
+	/// <summary>
+	/// Practice without limits: no star progress, and no best score to beat.
+	/// </summary>
+	public bool UNLIMITED;
+
+	public PlayMode CURRENT_PLAY_MODE = PlayMode.MATCH;
 
 	private bool isEnding;
 
@@ -86,6 +114,11 @@ public class GameManager : MonoBehaviour
 
 	public BeatTimeline PlaybackInfo => Chart.BeatTimeline;
 
+	private void Awake()
+	{
+		GlobalVariables.GAME_MANAGER = this;
+	}
+
 	private void Start()
 	{
 		StartCoroutine(LoadSong());
@@ -94,6 +127,7 @@ public class GameManager : MonoBehaviour
 	private IEnumerator LoadSong()
 	{
 		isLoadingSong = true;
+		UNLIMITED = GlobalVariables.Instance.isPracticeMode;
 		SongEntry song = GlobalVariables.Instance.CurrentSong;
 		Chart = new Chart(song.folderPath);
 		BassAudioManager audio = BassAudioManager.Instance;
@@ -101,14 +135,15 @@ public class GameManager : MonoBehaviour
 		// Practice plays through the tempo stream, whose tempo is the practice speed.
 		audio.LoadSongStems(song, practice || !GameSettings.SongSpeed.IsPresetValue);
 		SongLength = audio.SongLength;
-		AudioOffsetSeconds = (GlobalVariables.Instance.CurrentSongOptions.Delay + GameSettings.audioOffset.CurrentValue) / 1000f;
+		AudioOffsetSeconds = GameSettings.audioOffset.CurrentValue / 1000f;
+		SongStartTime = GlobalVariables.Instance.CurrentSongOptions.Delay / 1000f;
 		SpawnPlayers();
 		yield return null;
 		if (practice)
 		{
 			yield return ChoosePracticeSection();
 		}
-		audio.SeekTo((float)PlayTimeOffset + AudioOffsetSeconds);
+		audio.SeekTo((float)PlayTimeOffset + AudioLead);
 		audio.Resume();
 		CurrentTime = PlayTimeOffset;
 		GameplayState.Begin(CurrentTime);
@@ -157,18 +192,33 @@ public class GameManager : MonoBehaviour
 			player.playerIndex = i;
 			player.gameManager = this;
 			player.Notes = ChartNoteBuilder.Build(Chart, GlobalVariables.Instance.CurrentSongOptions, slot.Peer.instrument, slot.Peer.difficulty);
+			// The player's views get the colour theme and the seat before they wake.
+			var views = new System.Collections.Generic.List<IColorCombo>();
+			playerObject.GetComponentsInChildren(true, views);
+			foreach (IColorCombo view in views)
+			{
+				view.Palette = GlobalVariables.Instance.colorProfile;
+			}
+			var fades = new System.Collections.Generic.List<TrackFadeManager>();
+			playerObject.GetComponentsInChildren(true, fades);
+			foreach (TrackFadeManager fade in fades)
+			{
+				fade.Context = slot;
+			}
 			if (drums)
 			{
 				player.drumFills = ChartNoteBuilder.BuildFills(Chart, slot.Peer.difficulty, player.Notes);
 				player.neckController = playerObject.GetComponentInChildren<DrumsNeckController>();
 			}
 			Players[i] = player;
+			SpawnCount++;
 			if (FocusPlayer == null)
 			{
 				FocusPlayer = player;
 			}
 			playerObject.SetActive(true);
 		}
+		IsPlayersSpawned = true;
 	}
 
 	/// <summary>
@@ -231,7 +281,7 @@ public class GameManager : MonoBehaviour
 				player.ResetSongState();
 			}
 		}
-		BassAudioManager.Instance.SeekTo((float)PlayTimeOffset + AudioOffsetSeconds);
+		BassAudioManager.Instance.SeekTo((float)PlayTimeOffset + AudioLead);
 		BassAudioManager.Instance.Resume();
 		CurrentTime = GameplayState.SongTime = PlayTimeOffset;
 		practiceUI.SetProgressTotals(FocusPlayer.TotalNoteCount, (float)(PracticeEndTime - PlayTimeOffset));
@@ -251,7 +301,7 @@ public class GameManager : MonoBehaviour
 			return;
 		}
 		BassAudioManager audio = BassAudioManager.Instance;
-		CurrentTime = audio.GetPlaybackPosition() - AudioOffsetSeconds;
+		CurrentTime = audio.GetPlaybackPosition() - AudioLead;
 		GameplayState.SongTime = CurrentTime;
 		if (GlobalVariables.Instance.isPracticeMode && CurrentTime >= PracticeEndTime)
 		{
@@ -262,6 +312,33 @@ public class GameManager : MonoBehaviour
 		{
 			EndSongAndFade();
 		}
+	}
+
+	/// <summary>
+	/// Where the HUD goes for the players' layout: the saved HUD layout.
+	/// </summary>
+	public Vector3 GetPlayerLayoutPosition()
+	{
+		return GameSettings.HudLayout.Value;
+	}
+
+	/// <summary>
+	/// The best score of the song's chart as the first player plays it: its checksum, instrument and
+	/// difficulty.
+	/// </summary>
+	public (SongHash song, Instrument instrument, Difficulty difficulty) GetTeamMatchRulesetInfoOfCurrentGameMode()
+	{
+		BasePlayer player = System.Array.Find(Players, p => p != null);
+		System.Enum.TryParse(player.profile.instrument.ToString(), out Instrument instrument);
+		return (GlobalVariables.Instance.CurrentSong.checksum, instrument, EnumConverter.ToDifficulty(player.profile.difficulty));
+	}
+
+	/// <summary>
+	/// A score played by the bot, or in practice, is not a high score.
+	/// </summary>
+	public bool IsHighScoreDisabled()
+	{
+		return UNLIMITED || System.Array.Exists(Players, p => p != null && p.isBotActive);
 	}
 
 	public void Pause()
