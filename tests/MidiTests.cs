@@ -124,4 +124,30 @@ public class MidiTests : IDisposable
 		StandIn.Engine.Step(1f / 60f);
 		Assert.True(seat.RewiredPlayer.GetButtonDown(2));
 	}
+
+	// A pad's mapping edited in the setup menu: its velocity floor and over-hit window go to the
+	// kit's profile; the velocity test shows a hit's velocity.
+	[Fact]
+	public void TheSetupMenuEditsAMappingAndTestsVelocity()
+	{
+		PlayerSlot seat = GlobalVariables.Instance.PlayerSlots[0];
+		MIDISetupMenu menu = MenuTests.Closed<MIDISetupMenu>("MIDI Setup");
+		menu.gameObject.SetActive(true);
+		menu.Show(seat);
+		StandIn.Engine.Advance(0.05f);
+		MenuTests.Press("DownArrow", "DownArrow", "Return", "Return", "Return");
+		Assert.Equal("Velocity Threshold: 10", menu.menuStrings[1]);
+		MenuTests.Press("DownArrow", "Return", "RightArrow", "RightArrow", "RightArrow", "RightArrow", "RightArrow", "Return");
+		MenuTests.Press("DownArrow", "Return", "RightArrow", "RightArrow", "Return");
+		Assert.Equal("OverHit Threshold: 10 ms", menu.menuStrings[2]);
+		MenuTests.Press("Backspace", "Backspace", "Backspace");
+		Assert.Equal(5, menu.menuStrings.Length);
+		MIDIInputManager.NoteMapping mapping = Assert.Single(MIDIInputManager.Instance.GetNoteMappings(seat, "Red Pad"));
+		Assert.Equal(15, mapping.Velocity);
+		Assert.Equal(0.01f, mapping.OverHitThreshold, 4);
+		MenuTests.Press("UpArrow", "Return");
+		StandIn.Engine.Feed("midi 45 100");
+		StandIn.Engine.Advance(0.1f);
+		Assert.Equal("Velocity: 100", menu.menuStrings[1]);
+	}
 }
