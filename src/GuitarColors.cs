@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The colours of the strike line's effects.
+/// The colours of the strike line's effects; the fretted strike line's flames and particles come
+/// from the chosen colour theme.
 /// </summary>
 public static class GuitarColors
 {
@@ -16,4 +17,22 @@ public static class GuitarColors
 	public static readonly Color NoteParticle = new Color(1f, 0.8f, 0.3f);
 
 	public static readonly Color SpecialParticle = new Color(0.4f, 0.85f, 1f);
+
+	private static ColorProfile Profile => GlobalVariables.Instance.colorProfile;
+
+	public static Color FlameColor => Profile.StrikerHitFlame;
+
+	public static Color FlameHighlightColor => Profile.StrikerHitFlameSpActive;
+
+	public static Color OpenNoteColor => Profile.StrikerHitFlameOpen;
+
+	public static Color HoldColor => Profile.StrikerHoldSpark;
+
+	public static Color HoldHighlightColor => Profile.StrikerHoldSparkSpActive;
+
+	public static Color TapGlowColor => Profile.StrikerHitFlame;
+
+	public static Color SustainColor => Profile.StrikerHitParticle;
+
+	public static Color SustainHighlightColor => Profile.StrikerHitParticleSpActive;
 }
