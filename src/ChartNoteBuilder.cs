@@ -113,11 +113,15 @@ public static class ChartNoteBuilder
             Mark(notes, starPower.tick, starPower.tick + starPower.Length, ChartNote.NoteFlags.STAR_POWER,
                 ChartNote.NoteFlags.NONE, ChartNote.NoteFlags.STAR_POWER_END);
         }
-        // A drum fill ends on the note that activates star power.
+        // A drum fill ends on the note that activates star power (one, so that turning the fill off
+        // turns it off).
         foreach (KeyedMessage fill in track.Sections)
         {
-            Mark(notes, fill.tick, fill.tick + fill.Key + 1, ChartNote.NoteFlags.NONE,
-                ChartNote.NoteFlags.NONE, ChartNote.NoteFlags.DRUM_ACTIVATION);
+            int end = notes.FindLastIndex(n => n.Tick >= fill.tick && n.Tick <= fill.tick + fill.Key);
+            if (end != -1)
+            {
+                notes[end].Flags |= ChartNote.NoteFlags.DRUM_ACTIVATION;
+            }
         }
         // Drum rolls: 65 one lane, 66 two lanes (IsReady).
         foreach (StatusMessage roll in track.SpecialPhrases)

@@ -395,20 +395,20 @@ public class GameplayTests : IDisposable
 	}
 
 	// Star power comes ready (two phrases) a quarter second before a fill starts: that fill is off
-	// and its last note only scores; the next fill's last note activates star power.
+	// and its last notes (a chord) only score; the next fill's last note activates star power.
 	[Fact]
 	public void AFillTooSoonAfterStarPowerIsReadyIsOff()
 	{
-		StartSong("  384 = N 1 0\n  384 = S 2 1\n  480 = N 1 0\n  480 = S 2 1\n  528 = S 64 48\n  576 = N 4 0\n"
+		StartSong("  384 = N 1 0\n  384 = S 2 1\n  480 = N 1 0\n  480 = S 2 1\n  528 = S 64 48\n  576 = N 0 0\n  576 = N 4 0\n"
 			+ "  960 = S 64 96\n  1056 = N 4 0\n", 3.5f, false, Chart.InstrumentType.Drums);
 		PlayAt(1.0, "Alpha2");
 		PlayAt(1.25, "Alpha2");
-		PlayAt(1.5, "Alpha1");
+		PlayAt(1.5, "Alpha1+Alpha5");
 		Assert.False(Player.isStarPowerActive);
 		Assert.False(Player.drumFills[0].IsActive);
 		PlayAt(2.75, "Alpha1");
 		Assert.True(Player.isStarPowerActive);
-		Assert.Equal(4, Player.combo);
+		Assert.Equal(5, Player.combo);
 	}
 
 	// A MIDI drum kit through its profile's default notes: a soft snare ghost, a hard blue tom
