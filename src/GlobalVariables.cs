@@ -81,6 +81,47 @@ public class GlobalVariables : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Where the main menu goes on its next start, and the prompts it shows then.
+	/// </summary>
+	public bool isPlayMode;
+
+	public bool isPreviouslyOnlineMenu;
+
+	public bool goToSongSelect;
+
+	public bool showSongscanPopup;
+
+	public bool needsRescan;
+
+	public bool forceUpdatePopups;
+
+	public string localVersion => Application.version;
+
+	public string[] colors;
+
+	/// <summary>
+	/// The main menu's tips: the essential ones first, mixed with the extra ones on later passes,
+	/// and the plugs after ten minutes in the menu.
+	/// </summary>
+	public string[] essentialTips = new string[]
+	{
+		"Press Space in the main menu to change your controls.",
+		"Settings > Gameplay changes the song speed and the audio offset.",
+		"Press start during a song to pause it.",
+	};
+
+	public string[] extraTips = new string[]
+	{
+		"Practice plays one section of a song over and over, at the speed you choose.",
+		"Welcome back, {0}!",
+	};
+
+	public string[] plug = new string[]
+	{
+		"Still here? Pick a song and play!",
+	};
+
+	/// <summary>
 	/// True while a menu is open over the main menu, which then takes no choice.
 	/// </summary>
 	public static bool someMenuOpen;

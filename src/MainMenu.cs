@@ -163,7 +163,7 @@ public class MainMenu : BaseMenu
                 yield return new WaitForSeconds(10f);
             }
 
-            if (index < phrases.Length - 1)
+            if (index < phrases.Length)
             {
                 string phrase = phrases[index];
                 if (phrase.Contains("{0}"))
@@ -202,6 +202,11 @@ public class MainMenu : BaseMenu
                 }
 
                 index = 0;
+                // With no tips at all a frame passes, so the rotation never holds the frame loop.
+                if (phrases.Length == 0)
+                {
+                    yield return null;
+                }
             }
         }
     }
@@ -310,7 +315,7 @@ public class MainMenu : BaseMenu
         {
             // Each joined player's profile menu is confirmed first, so pending profile selections
             // are committed before remapping.
-            foreach (PlayerSlot player in GlobalVariables.Instance.players)
+            foreach (PlayerSlot player in GlobalVariables.Instance.PlayerSlots)
             {
                 if (player.HasPlayer)
                 {
@@ -328,11 +333,11 @@ public class MainMenu : BaseMenu
             // never appears again.
             if (PlayerPrefs.GetInt("isEOL", 0) == 0)
             {
-                for (int i = 0; i < GlobalVariables.Instance.players.Count; i++)
+                for (int i = 0; i < GlobalVariables.Instance.PlayerSlots.Count; i++)
                 {
                     // The prompt is shown once for the first player slot that has a Peer, and only
                     // while the prompt is not already open.
-                    if (GlobalVariables.Instance.players[i].Peer == null)
+                    if (GlobalVariables.Instance.PlayerSlots[i].Peer == null)
                     {
                         continue;
                     }
@@ -351,9 +356,9 @@ public class MainMenu : BaseMenu
         
         if (needsUpdating && GlobalVariables.Instance.forceUpdatePopups)
         {
-            for (int i = 0; i < GlobalVariables.Instance.players.Count; i++)
+            for (int i = 0; i < GlobalVariables.Instance.PlayerSlots.Count; i++)
             {
-                if (GlobalVariables.Instance.players[i].Peer == null)
+                if (GlobalVariables.Instance.PlayerSlots[i].Peer == null)
                 {
                     continue;
                 }
@@ -476,9 +481,9 @@ public class MainMenu : BaseMenu
         // again after it has been pushed once.
         if (!pushedV1Popup && PlayerPrefs.GetInt("v1shownpopup", 0) == 0)
         {
-            for (int i = 0; i < GlobalVariables.Instance.players.Count; i++)
+            for (int i = 0; i < GlobalVariables.Instance.PlayerSlots.Count; i++)
             {
-                if (GlobalVariables.Instance.players[i].Peer == null)
+                if (GlobalVariables.Instance.PlayerSlots[i].Peer == null)
                 {
                     continue;
                 }
@@ -592,7 +597,7 @@ public class MainMenu : BaseMenu
                     songSelect.SetActive(true);
                     GlobalVariables.Instance.isPlayMode = true;
                     GlobalVariables.Instance.isPracticeMode = false;
-                    GlobalVariables.Instance.songMode = GameMode.Challenge;
+                    GlobalVariables.Instance.CurrentGameMode = GameMode.Challenge;
                     menuMusic.MusicEventSet(false);
                     DetectPlayersInMenu(false, false);
                     break;
@@ -615,7 +620,7 @@ public class MainMenu : BaseMenu
                     songSelect.SetActive(true);
                     GlobalVariables.Instance.isPlayMode = true;
                     GlobalVariables.Instance.isPracticeMode = false;
-                    GlobalVariables.Instance.songMode = GameMode.QuickPlayOnline;
+                    GlobalVariables.Instance.CurrentGameMode = GameMode.QuickPlayOnline;
                     menuMusic.MusicEventSet(false);
                     DetectPlayersInMenu(false, false);
                     break;
@@ -673,7 +678,7 @@ public class MainMenu : BaseMenu
                 // entries. Online play allows only one joined player.
                 for (int i = 0; i < 4; i++)
                 {
-                    if (GlobalVariables.Instance.players[i].HasPlayer)
+                    if (GlobalVariables.Instance.PlayerSlots[i].HasPlayer)
                     {
                         pcc++;
                     }
@@ -817,10 +822,10 @@ public class MainMenu : BaseMenu
         {
             GlobalVariables.Instance.isPlayMode = true;
             GlobalVariables.Instance.isPracticeMode = false;
-            GlobalVariables.Instance.startSong = BassAudioManager.Instance.CurrentSong;
-            GlobalVariables.Instance.songMode = GameMode.Challenge;
+            GlobalVariables.Instance.CurrentSong = BassAudioManager.Instance.CurrentSong;
+            GlobalVariables.Instance.CurrentGameMode = GameMode.Challenge;
             songSelect.SetActive(true);
-            songSelect.GetComponent<SongSelect>().SetSelectedSong(GlobalVariables.Instance.startSong);
+            songSelect.GetComponent<SongSelect>().SetSelectedSong(GlobalVariables.Instance.CurrentSong);
             songSelect.GetComponent<SongSelect>().HandleChoice();
             menuMusic.MusicEventSet(false);
             gameObject.SetActive(false);

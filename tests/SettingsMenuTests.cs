@@ -72,4 +72,16 @@ public class SettingsMenuTests : IDisposable
 		Assert.Equal("Langue: <noparse><Français></noparse>", general.textObjects[0].text);
 		Assert.Equal("Thème: DefaultColors", general.textObjects[1].text);
 	}
+
+	// Settings → Credits loads the credits scene, its text translated from the language file.
+	[Fact]
+	public void CreditsEntryShowsTheTranslatedCredits()
+	{
+		MenuTests.Press("UpArrow", "UpArrow", "Return");
+		StandIn.Engine.Advance(0.1f);
+		Assert.Null(GameObject.Find("Settings"));
+		string credits = GameObject.Find("creditsText").GetComponent<TMPro.TextMeshProUGUI>().text;
+		Assert.StartsWith("Credits", credits);
+		Assert.Contains("The development team", credits);
+	}
 }

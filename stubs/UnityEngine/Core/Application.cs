@@ -8,6 +8,9 @@ namespace UnityEngine
 {
 	public static class Application
 	{
+		// The build's version: the running program's.
+		public static string version => System.Reflection.Assembly.GetEntryAssembly()?.GetName().Version?.ToString() ?? "";
+
 		public static string persistentDataPath => Folder("PROGRAM_PERSISTENT_DATA", "persistent");
 
 		// The game's own data (Resources) ships beside the program, in its Data folder.
