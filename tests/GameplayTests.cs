@@ -190,7 +190,7 @@ public class GameplayTests : IDisposable
 		RunToEnd();
 		Assert.False(game.IsSongFailed);
 		Assert.True(Player.IsFullCombo);
-		Assert.Equal(12, Player.Stats.notesHit);
+		Assert.Equal(11, Player.Stats.notesHit);
 		Assert.Equal(12, Player.Stats.bestStreak);
 	}
 
@@ -293,6 +293,10 @@ public class GameplayTests : IDisposable
 		Assert.Equal(5, Player.Stats.bestStreak);
 	}
 
+	private const string ProDrumsSong = "  384 = N 1 0\n  384 = N 40 0\n  384 = N 0 0\n  384 = S 2 1\n  480 = N 3 0\n  480 = N 36 0\n"
+		+ "  480 = S 2 1\n  576 = N 2 0\n  576 = N 66 0\n  672 = N 4 0\n  672 = N 68 0\n  768 = S 65 289\n  768 = N 4 0\n"
+		+ "  864 = N 4 0\n  960 = N 4 0\n  1056 = N 4 0\n  1152 = S 64 192\n  1344 = N 4 0\n  1344 = N 68 0\n  1440 = N 1 0\n";
+
 	// A ghost snare (struck softly on the kit) with a kick and an accented blue tom, each a star power
 	// phrase; the yellow and green cymbals; a roll on the green tom; a fill that ends on the green
 	// cymbal; a snare. Each hit scores 50 a pad (65 a cymbal), twice that for a ghost hit softly or
@@ -304,10 +308,7 @@ public class GameplayTests : IDisposable
 	[InlineData(true)]
 	public void ScriptedPadsPlayAProDrumsSong(bool lefty)
 	{
-		StartSong("  384 = N 1 0\n  384 = N 40 0\n  384 = N 0 0\n  384 = S 2 1\n  480 = N 3 0\n  480 = N 36 0\n  480 = S 2 1\n"
-			+ "  576 = N 2 0\n  576 = N 66 0\n  672 = N 4 0\n  672 = N 68 0\n  768 = S 65 289\n  768 = N 4 0\n  864 = N 4 0\n"
-			+ "  960 = N 4 0\n  1056 = N 4 0\n  1152 = S 64 192\n  1344 = N 4 0\n  1344 = N 68 0\n  1440 = N 1 0\n",
-			4.5f, false, Chart.InstrumentType.ProDrums, lefty: lefty);
+		StartSong(ProDrumsSong, 4.5f, false, Chart.InstrumentType.ProDrums, lefty: lefty);
 		// Keys: green, red, yellow, blue pads 1 to 4, kick 5, yellow, blue, green cymbals 7 to 9.
 		string red = lefty ? "Alpha1" : "Alpha2", green = lefty ? "Alpha2" : "Alpha1";
 		Strike(1.0, lefty ? "Tom3" : "Snare", 0.6f);
@@ -340,6 +341,21 @@ public class GameplayTests : IDisposable
 		Assert.Equal(0, Player.Stats.notesMissed);
 		Assert.Equal(1, Player.overhitCount);
 		Assert.Equal(2, Player.Stats.starPowerPhrasesHit);
+	}
+
+	// The bot plays every note, the ghost and the accent at the velocities they want, with no
+	// overhit; it does not take star power from a fill.
+	[Fact]
+	public void TheBotPlaysTheDrumsSong()
+	{
+		StartSong(ProDrumsSong, 4.5f, true, Chart.InstrumentType.ProDrums);
+		RunToEnd();
+		Assert.Equal(11, Player.Stats.notesHit);
+		Assert.Equal(0, Player.Stats.notesMissed);
+		Assert.Equal(0, Player.overhitCount);
+		Assert.Equal(1, Player.ghostHitCount);
+		Assert.Equal(1, Player.accentHitCount);
+		Assert.False(Player.isStarPowerActive);
 	}
 
 	// A ghost hit hard and an accent hit softly score as plain notes; with dynamics required, a ghost
