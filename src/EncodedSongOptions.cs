@@ -1,8 +1,10 @@
 /// <summary>
 /// A room's song options as they travel between the players (the network form of SongOptions).
 /// </summary>
-public class EncodedSongOptions
+public class EncodedSongOptions : NetChannel
 {
+	public override HandlerId Id => HandlerId.RoomInfo;
+
 	public bool EighthNoteHopo;
 
 	public int MultiplierNote;

@@ -1,0 +1,9 @@
+namespace CHNet
+{
+	public enum ConnectionState
+	{
+		IDLE,
+		CONNECTING,
+		CONNECTED
+	}
+}

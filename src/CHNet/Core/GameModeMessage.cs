@@ -1,0 +1,14 @@
+using StrikeCore;
+
+namespace CHNet.Core
+{
+	/// <summary>
+	/// The room's game mode.
+	/// </summary>
+	public class GameModeMessage : NetChannel
+	{
+		public override HandlerId Id => HandlerId.GameMode;
+
+		public GameMode GameMode;
+	}
+}

@@ -1,0 +1,12 @@
+namespace CHNet.Core
+{
+	/// <summary>
+	/// The room's host moved to another slot.
+	/// </summary>
+	public class HostMessage : NetChannel
+	{
+		public override HandlerId Id => HandlerId.HostChange;
+
+		public int HostIndex;
+	}
+}

@@ -1,0 +1,11 @@
+namespace CHNet.Core
+{
+	/// <summary>
+	/// Asks the server for the room's song options.
+	/// </summary>
+	public class RoomInfoRequest : NetChannel
+	{
+		public override HandlerId Id => HandlerId.RoomInfoRequest;
+
+	}
+}

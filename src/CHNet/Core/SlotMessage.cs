@@ -1,0 +1,12 @@
+namespace CHNet.Core
+{
+	/// <summary>
+	/// The slot the server gave the player who asked for one.
+	/// </summary>
+	public class SlotMessage : NetChannel
+	{
+		public override HandlerId Id => HandlerId.SlotSelection;
+
+		public int SelectedSlot;
+	}
+}

@@ -1,0 +1,11 @@
+namespace CHNet.Core
+{
+	/// <summary>
+	/// Asks the server to sync the song libraries again.
+	/// </summary>
+	public class SyncRequest : NetChannel
+	{
+		public override HandlerId Id => HandlerId.SongSync;
+
+	}
+}

@@ -1,0 +1,10 @@
+namespace CHNet
+{
+	public static class RequestFactory
+	{
+		public static RequestBuilder Create()
+		{
+			return new RequestBuilder();
+		}
+	}
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Whether the setlist may start, as a player's ready toggle in song select.
+/// </summary>
+public class SetlistRequest : NetChannel
+{
+	public override HandlerId Id => HandlerId.SetlistRequest;
+
+	public bool canStartSong;
+}

@@ -1,0 +1,13 @@
+using StrikeCore;
+
+/// <summary>
+/// The local library's hash and size, sent when a session is joined.
+/// </summary>
+public class SongHashPacket : NetChannel
+{
+	public override HandlerId Id => HandlerId.SongHash;
+
+	public SongHash Hash;
+
+	public int SongCount;
+}
