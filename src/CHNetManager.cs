@@ -1,4 +1,5 @@
 using CHNet;
+using CHNet.Core;
 using UnityEngine;
 
 public class CHNetManager : MonoBehaviour

@@ -20,6 +20,9 @@ public static class GameStart
 		Engine.DefineScene("Main Menu", typeof(GlobalVariables));
 		// The audio manager keeps itself across scenes once the first scene has made it.
 		Engine.DefineRoot("Main Menu", "Audio Manager", typeof(BassAudioManager));
+		// So do the scene fader and the network manager.
+		Engine.DefineRoot("Main Menu", "Fader", typeof(FadeBehaviour));
+		Engine.DefineRoot("Main Menu", "Network Manager", typeof(CHNetManager));
 		Engine.DefineScene("Credits", typeof(LocalizeCredits));
 		Engine.DefineScene("Pongers");
 		Engine.DefineScene("Gameplay");

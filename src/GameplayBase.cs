@@ -46,4 +46,12 @@ public abstract class GameplayBase
 	{
 		return false;
 	}
+
+	public virtual void PauseGame()
+	{
+	}
+
+	public virtual void OnPlayerDisconnected(PeerInfo peer)
+	{
+	}
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using StrikeCore;
 using UnityEngine;
 
 /// <summary>
@@ -76,6 +77,85 @@ public class GlobalVariables : MonoBehaviour
 	public ColorManager colorManager;
 
 	public ColorProfile colorProfile = new ColorProfile();
+
+	/// <summary>
+	/// The master server list ("host:port") that the server list asks, and that a join names to the
+	/// room's server. PROGRAM_SERVER_URL sets it, so that runs and tests point it at this machine.
+	/// </summary>
+	public string ServerUrl = System.Environment.GetEnvironmentVariable("PROGRAM_SERVER_URL") ?? "localhost:9050";
+
+	/// <summary>
+	/// The built-in rooms' addresses ("host:port") that the server list asks besides the master
+	/// list; PROGRAM_SERVERS sets them, separated by ';'.
+	/// </summary>
+	public string[] ʶʸʹˁʻʾʲʿʽʴʻ = (System.Environment.GetEnvironmentVariable("PROGRAM_SERVERS") ?? "").Split(';');
+
+	/// <summary>
+	/// Online state: connected to a room, in its lobby, whether local seats may join, the number
+	/// of seats taken, and a spectator's own seat, kept aside while it watches.
+	/// </summary>
+	public bool IsOnline;
+
+	public bool IsInLobby;
+
+	public bool AllowLocalPlayers = true;
+
+	public int PlayerCount = 1;
+
+	public PlayerSlot StoredLocalSlot;
+
+	public GameMode CurrentGameMode;
+
+	public ProfileManager ProfileManager = new ProfileManager();
+
+	/// <summary>
+	/// The setlist being played and the index of its song in hand.
+	/// </summary>
+	public bool IsPlayingSetlist;
+
+	public int SetlistIndex;
+
+	/// <summary>
+	/// Song transitions: leaving a song for the menu, and a restart that waits for the room.
+	/// </summary>
+	public bool ReturningToMenu;
+
+	public bool onSongTransition;
+
+	public bool transitApproved;
+
+	/// <summary>
+	/// The state of the song being played (such as a pause).
+	/// </summary>
+	public SessionFlags SessionFlags = new SessionFlags();
+
+	/// <summary>
+	/// A new song session; a full reset also clears each seat's results.
+	/// </summary>
+	public void ResetSession(bool full)
+	{
+		SessionFlags = new SessionFlags();
+		if (full)
+		{
+			foreach (PlayerStats stats in PlayerStatsRegistry.AllStats)
+			{
+				stats.Reset();
+			}
+		}
+	}
+
+	/// <summary>
+	/// Counts the seats taken again; with keepLocal the first seat keeps a profile (a fresh one if
+	/// it had none).
+	/// </summary>
+	public void ResetProfiles(bool keepLocal)
+	{
+		if (keepLocal && PlayerSlots[0].Peer == null)
+		{
+			PlayerSlots[0].Peer = ProfileManager.CreateProfile(true, false);
+		}
+		PlayerCount = PlayerSlots.FindAll(s => s.HasPlayer).Count;
+	}
 
 	private void Start()
 	{

@@ -1,5 +1,4 @@
 using System;
-using Unity.Services.Analytics;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
@@ -22,7 +21,7 @@ internal class PlayerSelectionHandler : GameplayControllerBase
 
 	protected override void RegisterHandlers()
 	{
-		MessageRouter.RegisterHandler(HandlerId.PlayerReadyState, new MessageHandler(OnPlayerReadyState));
+		MessageRouter.Register(HandlerId.PlayerReadyState, OnPlayerReadyState);
 	}
 
 	public override void Cleanup() { }
@@ -33,7 +32,7 @@ internal class PlayerSelectionHandler : GameplayControllerBase
 	/// </summary>
 	private void OnPlayerReadyState()
 	{
-		GetIncomingMessage().ReadInto(roleData);
+		Client.ReadMessage(roleData);
 
 		foreach (PlayerSelectionMenu playerSelection in playerSelectionMenus)
 		{
@@ -91,7 +90,7 @@ public class OnlineMenuHandler : GameplayControllerBase
 
 	public override void Enter()
 	{
-		NetworkLobbyController.Instance.Room.Enter();
+		NetworkLobbyController.Instance.Room.Tick();
 	}
 
 	public override void Cleanup()
@@ -125,7 +124,7 @@ public class SongSelectHandler : GameplayControllerBase
 	{
 		// The same SetlistRequest instance is reused for reading and for SetReadyState, so an
 		// incoming message overwrites the local canStartSong value.
-		GetIncomingMessage().ReadInto(setlistRequest);
+		Client.ReadMessage(setlistRequest);
 		SetlistMenu setlistMenu = UnityEngine.Object.FindObjectOfType<SetlistMenu>();
 		if (setlistRequest.canStartSong)
 		{
@@ -137,18 +136,18 @@ public class SongSelectHandler : GameplayControllerBase
 
 	private void OnSongRequest()
 	{
-		GetIncomingMessage().ReadInto(songRequest);
+		Client.ReadMessage(songRequest);
 		// Matches on checksum only; if no library entry has the requested checksum the request is
 		// logged and dropped without touching the setlist.
 		SongEntry song1 = SongLibrary.AllSongs.Find(SongExists);
 		string text = "";
 		// A playerID at or past the profile count is shown as "Host", so the host's requests need
 		// no profile entry.
-		if (songRequest.playerID < GlobalVariables.Instance.playerProfiles.Count)
+		if (songRequest.playerID < GlobalVariables.Instance.PlayerSlots.Count)
 		{
 			// The cast to int follows the bounds check; a negative id would still fail here if
 			// playerID is a signed type.
-			text = GlobalVariables.Instance.playerProfiles[(int)songRequest.playerID].profile.playerName.CurrentValueDisplay;
+			text = GlobalVariables.Instance.PlayerSlots[(int)songRequest.playerID].Peer.playerName.CurrentValueDisplay;
 		}
 		else
 		{
@@ -166,7 +165,7 @@ public class SongSelectHandler : GameplayControllerBase
 
 	public override void Enter()
 	{
-		NetworkLobbyController.Instance.Room.Enter();
+		NetworkLobbyController.Instance.Room.Tick();
 	}
 
 	public override void ShowPlayerProfile(int playerID)
@@ -178,7 +177,7 @@ public class SongSelectHandler : GameplayControllerBase
 	{
 		// Broadcast reliable and ordered so peers see ready toggles in the order they were made.
 		setlistRequest.canStartSong = on;
-		NetworkLobbyController.Instance.BroadcastPacket(setlistRequest, DeliveryMode.ReliableOrdered, 0);
+		NetworkLobbyController.Instance.Send(setlistRequest, DeliveryMode.ReliableOrdered, 0);
 	}
 
 	public override void Initialize() { }
@@ -204,7 +203,7 @@ public class SongSelectHandler : GameplayControllerBase
 
 	private SongRequest songRequest = new SongRequest();
 
-	private SongMessage songMessage = new SongMessage();
+	private SongRequest songMessage = new SongRequest();
 
 	public SongSelectHandler() { }
 
@@ -212,11 +211,11 @@ public class SongSelectHandler : GameplayControllerBase
 	{
 		// The song is identified to peers by checksum, which OnSongRequest resolves back through
 		// SongLibrary on the receiving side.
-		songMessage.songChecksum = SongLibrary.GetChecksum(updatedSong);
+		songMessage.checksum = SongLibrary.GetChecksum(updatedSong);
 		// The difficulty setting is narrowed to ushort for the packet; values above 65535 would
 		// wrap.
 		songMessage.difficulty = (ushort)GameSettings.difficulty.CurrentValue;
-		NetworkLobbyController.Instance.BroadcastPacket(songMessage, DeliveryMode.ReliableOrdered, 0);
+		NetworkLobbyController.Instance.Send(songMessage, DeliveryMode.ReliableOrdered, 0);
 	}
 
 	private bool SongExists(SongEntry se)
@@ -228,8 +227,8 @@ public class SongSelectHandler : GameplayControllerBase
 
 	protected override void RegisterHandlers()
 	{
-		MessageRouter.RegisterHandler(HandlerId.SongRequest, new MessageHandler(OnSongRequest));
-		MessageRouter.RegisterHandler(HandlerId.SetlistRequest, new MessageHandler(OnSetlistRequest));
+		MessageRouter.Register(HandlerId.SongRequest, OnSongRequest);
+		MessageRouter.Register(HandlerId.SetlistRequest, OnSetlistRequest);
 	}
 }
 
@@ -290,7 +289,7 @@ internal class EndOfSongHandler : GameplayControllerBase
 	/// panel must have been filled by Enter; after Action or Start nulls it, a quit, ready-state or
 	/// peer update arriving before the next Enter throws on the null array.
 	/// </summary>
-	public override void NotifyPlayerQuit(int playerID)
+	public override void ShowPlayerProfile(int playerID)
 	{
 		foreach (PlayerStatsBox playerStatsBox in panel)
 		{
@@ -303,7 +302,7 @@ internal class EndOfSongHandler : GameplayControllerBase
 
 	protected override void RegisterHandlers()
 	{
-		MessageRouter.RegisterHandler(HandlerId.PlayerReadyState, new MessageHandler(OnPlayerReadyState));
+		MessageRouter.Register(HandlerId.PlayerReadyState, OnPlayerReadyState);
 	}
 
 	/// <summary>
@@ -328,7 +327,7 @@ internal class EndOfSongHandler : GameplayControllerBase
 
 	private void OnPlayerReadyState()
 	{
-		GetIncomingMessage().ReadInto(roleData);
+		Client.ReadMessage(roleData);
 
 		foreach (PlayerStatsBox playerStatsBox in panel)
 		{
@@ -439,4 +438,10 @@ public class PlayerInfo : ChartElement
 	}
 
 	public PlayerInfo() { }
+
+	float ChartElement.Time => PositionX;
+
+	float ChartElement.Length => PositionY;
+
+	ushort ChartElement.Buttons => NetId;
 }

@@ -30,7 +30,7 @@ public class NetworkGameplayController : GameplayControllerBase
     private SongEndPacket songEndPacket = new SongEndPacket();
 
     /// <summary>
-    /// UpdateGameplay and ResetState use the literal 2.0 instead of this constant.
+    /// Enter and Initialize use the literal 2.0 instead of this constant.
     /// </summary>
     private const double UpdateInterval = 2.0;
 
@@ -46,7 +46,7 @@ public class NetworkGameplayController : GameplayControllerBase
         updatePacket.Value = value;
         updatePacket.SecondaryValue = secondaryValue;
         updatePacket.FloatValue = floatValue;
-        NetworkLobbyController.Instance.SendPacket(
+        NetworkLobbyController.Instance.Send(
             (NetChannel)updatePacket,
             DeliveryMode.ReliableOrdered,
             0);
@@ -60,7 +60,7 @@ public class NetworkGameplayController : GameplayControllerBase
         updatePacket.Value = value;
         updatePacket.SecondaryValue = secondaryValue;
         updatePacket.FloatValue = floatValue;
-        NetworkLobbyController.Instance.SendPacket(
+        NetworkLobbyController.Instance.Send(
             (NetChannel)updatePacket,
             DeliveryMode.Sequenced,
             0);
@@ -71,7 +71,7 @@ public class NetworkGameplayController : GameplayControllerBase
     /// </summary>
     public void SendReady()
     {
-        NetworkLobbyController.Instance.SendPacket(
+        NetworkLobbyController.Instance.Send(
             (NetChannel)songEndPacket,
             DeliveryMode.ReliableOrdered,
             0);
@@ -85,7 +85,7 @@ public class NetworkGameplayController : GameplayControllerBase
         updatePacket.Value = value;
         updatePacket.SecondaryValue = secondaryValue;
         updatePacket.FloatValue = floatValue;
-        NetworkLobbyController.Instance.SendPacket(
+        NetworkLobbyController.Instance.Send(
             (NetChannel)updatePacket,
             DeliveryMode.ReliableUnordered,
             0);
@@ -93,7 +93,7 @@ public class NetworkGameplayController : GameplayControllerBase
 
     private void OnSongStart()
     {
-        GetSessionClient().ReadMessage<SongStartPacket>(songStartPacket);
+        Client.ReadMessage<SongStartPacket>(songStartPacket);
         // Player index 5 marks the shared start signal; any other index carries one player's live
         // state.
         if (songStartPacket.PlayerIndex == 5)
@@ -135,13 +135,13 @@ public class NetworkGameplayController : GameplayControllerBase
 
     private void OnSongData()
     {
-        GetSessionClient().ReadMessage<SongDataPacket>(songDataPacket);
+        Client.ReadMessage<SongDataPacket>(songDataPacket);
         PlayerStatsRegistry.ApplyRemoteStats(songDataPacket);
     }
 
     private void OnGameplayUpdate()
     {
-        GetSessionClient().ReadMessage<GameplayUpdatePacket>(updatePacket);
+        Client.ReadMessage<GameplayUpdatePacket>(updatePacket);
         if (!IsPlayerIndexInRange(updatePacket.PlayerIndex))
         {
             return;
@@ -151,7 +151,7 @@ public class NetworkGameplayController : GameplayControllerBase
 
     private void OnSongEnd()
     {
-        GetSessionClient().ReadMessage<SongEndPacket>(songEndPacket);
+        Client.ReadMessage<SongEndPacket>(songEndPacket);
         if (!IsPlayerIndexInRange(songEndPacket.PlayerIndex))
         {
             return;
@@ -168,7 +168,7 @@ public class NetworkGameplayController : GameplayControllerBase
         }
     }
 
-    public override void ResetState()
+    public override void Initialize()
     {
         songStarted = false;
         readySent = false;
@@ -192,7 +192,7 @@ public class NetworkGameplayController : GameplayControllerBase
     {
     }
 
-    public override void HideScoreEntry(int playerIndex)
+    public override void ShowPlayerProfile(int playerIndex)
     {
         if (!gameManager)
         {
@@ -217,7 +217,7 @@ public class NetworkGameplayController : GameplayControllerBase
     /// Updates are suppressed before acting, because each command tears down or replaces the scene;
     /// an unhandled kind lets them resume.
     /// </summary>
-    public override bool TryHandleCommand(ComponentKind kind)
+    public override bool HandleMenuAction(ComponentKind kind)
     {
         suppressUpdates = true;
         if (kind == ComponentKind.EndSong)
@@ -262,7 +262,7 @@ public class NetworkGameplayController : GameplayControllerBase
         return false;
     }
 
-    public override void UpdateGameplay()
+    public override void Enter()
     {
         if (!songStarted)
         {
@@ -311,7 +311,7 @@ public class NetworkGameplayController : GameplayControllerBase
                 }
                 songDataPacket.PlayerStats =
                     PlayerStatsRegistry.AllStats[NetworkLobbyController.Instance.OwnSlotIndex];
-                NetworkLobbyController.Instance.SendPacket(
+                NetworkLobbyController.Instance.Send(
                     (NetChannel)songDataPacket, DeliveryMode.ReliableOrdered,
                     0);
             }
@@ -324,7 +324,7 @@ public class NetworkGameplayController : GameplayControllerBase
             if (gameManager.CurrentTime >= nextUpdateTime || songStartPacket.HasChanged())
             {
                 nextUpdateTime = gameManager.CurrentTime + 2.0;
-                NetworkLobbyController.Instance.SendPacket(
+                NetworkLobbyController.Instance.Send(
                     (NetChannel)songStartPacket, DeliveryMode.Sequenced,
                     0);
             }

@@ -1,4 +1,6 @@
 using CHNet.Core;
+using LiteNetLib;
+using LiteNetLib.Utils;
 using StrikeCore;
 using System.Net;
 using UnityEngine;
@@ -39,7 +41,7 @@ public class NetworkLobbyController : ISession
         if (!NetworkHub.Initialize()) return false;
         SelectedSlot = 0;
         //networkvars
-        Room = new SongSyncManager(GetReader());
+        Room = new SongSyncManager(GetClient());
 
         SongLibrary.SetOfflineMode(false);
         ConnectToServer();
@@ -55,7 +57,7 @@ public class NetworkLobbyController : ISession
     void OnServerInfo()
     {
         var main = GameObject.Find("Main Canvas");
-        GetReader().Read(serverInfo);
+        GetClient().ReadMessage(serverInfo);
         if (!main) return;
         var canvas = main.transform.Find("OnlineMenu");
         if (!canvas) return;
@@ -169,7 +171,7 @@ public class NetworkLobbyController : ISession
     public void HandleProfileUpdate()
     {
         // The slot index is checked before it is used, because it comes from the network.
-        GetReader().Read(profileMessage);
+        GetClient().ReadMessage(profileMessage);
         if (!IsValidSlotIndex(profileMessage.PlayerIndex))
         {
             return;
@@ -253,7 +255,7 @@ public class NetworkLobbyController : ISession
     }
     void OnRoomInfo()
     {
-        GetReader().Read(roomInfo);
+        GetClient().ReadMessage(roomInfo);
         GlobalVariables.Instance.CurrentSongOptions.CopyFrom(roomInfo);
     }
     /// <summary>
@@ -262,7 +264,7 @@ public class NetworkLobbyController : ISession
     /// </summary>
     void OnPeerDisconnected()
     {
-        GetReader().Read(disconnectMessage);
+        GetClient().ReadMessage(disconnectMessage);
         if (!IsValidSlotIndex(disconnectMessage.PlayerIndex))
         {
             return;
@@ -281,7 +283,7 @@ public class NetworkLobbyController : ISession
     /// </summary>
     void OnWelcome()
     {
-        GetReader().Read(sessionInfo);
+        GetClient().ReadMessage(sessionInfo);
         if (!IsValidSlotIndex(sessionInfo.PlayerIndex))
         {
             return;
@@ -291,16 +293,16 @@ public class NetworkLobbyController : ISession
         var zxc = OwnSlotIndex;
         OwnSlotIndex = sessionInfo.PlayerIndex;
         HostIndex = sessionInfo.HostIndex;
-        GlobalVariables.Instance.GameMode = sessionInfo.GameMode;
+        GlobalVariables.Instance.CurrentGameMode = sessionInfo.GameMode;
 
         //Update chatbox names
         CHNetChatBox.Refresh();
         CHNetManager.Instance.OnSessionEstablished(sessionInfo);
         // SendRate is in messages per second and gives the interval in ms, for example 20 -> 50. A
         // rate of 0 keeps the current interval and avoids dividing by zero.
-        if (sessionInfo.SendRate > 0)
+        if (sessionInfo.PacketsPerSecond > 0)
         {
-            NetworkHub.SendInterval = 1000 / sessionInfo.SendRate;
+            NetworkHub.SendInterval = 1000 / sessionInfo.PacketsPerSecond;
         }
         Room.SendSongHash();
 
@@ -346,7 +348,7 @@ public class NetworkLobbyController : ISession
     }
     void OnSlotSelected()
     {
-        GetReader().Read(slotMessage);
+        GetClient().ReadMessage(slotMessage);
         SelectedSlot = slotMessage.SelectedSlot;
     }
     public int SelectedSlot { get; private set; }
@@ -426,7 +428,7 @@ public class NetworkLobbyController : ISession
     }
     void OnHostChanged()
     {
-        GetReader().Read(hostMessage);
+        GetClient().ReadMessage(hostMessage);
         HostIndex = hostMessage.HostIndex;
         // Cleanup runs only when we become host, not on every host change.
         if (IsHost)
@@ -437,8 +439,8 @@ public class NetworkLobbyController : ISession
     }
     void OnGameModeChanged()
     {
-        GetReader().Read(gameModeMessage);
-        GlobalVariables.Instance.GameMode = gameModeMessage.GameMode;
+        GetClient().ReadMessage(gameModeMessage);
+        GlobalVariables.Instance.CurrentGameMode = gameModeMessage.GameMode;
         GameObject.Find("OnlineMenu").GetComponent<OnlineMenu>().RefreshGameMode();
     }
     PlayerReadyState readyState = new PlayerReadyState();
@@ -477,7 +479,7 @@ public class NetworkLobbyController : ISession
     //Chatbox
     void OnChatReceived()
     {
-        GetReader().Read(chatMessage);
+        GetClient().ReadMessage(chatMessage);
         CHNetChatBox.ReceiveChat(chatMessage.PlayerIndex, chatMessage.Text);
     }
     /// <summary>
@@ -494,7 +496,7 @@ public class NetworkLobbyController : ISession
     }
     void OnPeerUpdate()
     {
-        GetReader().Read(peerInfo);
+        GetClient().ReadMessage(peerInfo);
         base.GetActiveComponent().HandlePeerUpdate(peerInfo);
     }
     /// <summary>

@@ -10,6 +10,8 @@ public class NetworkPlayer
 
 	public bool isRemotePlayer;
 
+	public StringGameSetting playerName = new StringGameSetting(ProfileSection, "name", "Player");
+
 	public ControllerTypeSetting controllerType = new ControllerTypeSetting(ProfileSection, "controller_type", ControllerType.Guitar);
 
 	/// <summary>

@@ -29,7 +29,7 @@ public class SongSyncManager
     public void BeginSync()
     {
         isSyncing = true;
-        CHNetChatBox.AddMessage("beginsongsync", "8EDC4F", true);
+        CHNetChatBox.PostMessage("beginsongsync", "8EDC4F", true);
     }
 
     /// <summary>
@@ -72,7 +72,7 @@ public class SongSyncManager
         SongHashPacket hashPacket = new SongHashPacket();
         hashPacket.Hash = CurrentSongHash;
         hashPacket.SongCount = SongLibrary.SongCount;
-        NetworkLobbyController.Instance.SendPacket((NetChannel)hashPacket, DeliveryMode.ReliableOrdered,
+        NetworkLobbyController.Instance.Send((NetChannel)hashPacket, DeliveryMode.ReliableOrdered,
             0);
     }
 
@@ -91,7 +91,7 @@ public class SongSyncManager
             batchPacket.Songs =
                 SongLibrary.GetSongRange(sentSongCount, num);
             sentSongCount += num;
-            NetworkLobbyController.Instance.SendPacket(
+            NetworkLobbyController.Instance.Send(
                 (NetChannel)batchPacket, DeliveryMode.ReliableOrdered,
                 1);
         }

@@ -1,0 +1,7 @@
+/// <summary>
+/// The state of the song session in hand.
+/// </summary>
+public class SessionFlags
+{
+	public bool IsPaused;
+}

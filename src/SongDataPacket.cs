@@ -1,0 +1,13 @@
+using StrikeCore;
+
+/// <summary>
+/// A player's final results of the song; the server stamps the player's slot.
+/// </summary>
+public class SongDataPacket : NetChannel
+{
+	public override HandlerId Id => HandlerId.SongData;
+
+	public int PlayerIndex;
+
+	public PlayerStats PlayerStats;
+}
