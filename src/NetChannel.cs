@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using LiteNetLib.Utils;
@@ -6,8 +8,8 @@ using StrikeCore;
 
 /// <summary>
 /// Base of every message and packet: its id, and its public fields written and read in the order
-/// they are declared (numbers, flags, text, enums, song hashes, arrays and nested objects of
-/// these), so both ends of a connection that share these classes agree on the layout.
+/// they are declared (numbers, flags, text, enums, song hashes, arrays, lists and nested objects
+/// of these), so both ends of a connection that share these classes agree on the layout.
 /// </summary>
 public abstract class NetChannel
 {
@@ -67,6 +69,15 @@ public abstract class NetChannel
 				WriteValue(writer, type.GetElementType(), item);
 			}
 		}
+		else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+		{
+			IList list = (IList)value;
+			writer.Put(list?.Count ?? 0);
+			foreach (object item in list ?? new object[0])
+			{
+				WriteValue(writer, type.GetGenericArguments()[0], item);
+			}
+		}
 		else if (type.IsPrimitive)
 		{
 			WritePrimitive(writer, value);
@@ -122,6 +133,15 @@ public abstract class NetChannel
 				array.SetValue(ReadValue(reader, type.GetElementType()), i);
 			}
 			return array;
+		}
+		if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+		{
+			IList list = (IList)Activator.CreateInstance(type);
+			for (int i = reader.GetInt(); i > 0; i--)
+			{
+				list.Add(ReadValue(reader, type.GetGenericArguments()[0]));
+			}
+			return list;
 		}
 		switch (Type.GetTypeCode(type))
 		{

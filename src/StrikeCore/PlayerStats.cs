@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace StrikeCore
@@ -40,6 +41,16 @@ namespace StrikeCore
 				int total = notesHit + notesMissed;
 				return total == 0 ? 0 : notesHit * 100 / total;
 			}
+		}
+
+		/// <summary>
+		/// A remote player's gameplay events (a solo's progress), as the room passes them on.
+		/// </summary>
+		public event Action<GameplayUpdatePacket> Updated;
+
+		public void ApplyUpdate(GameplayUpdatePacket packet)
+		{
+			Updated?.Invoke(packet);
 		}
 
 		public void Reset()

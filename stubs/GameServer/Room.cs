@@ -247,11 +247,11 @@ namespace GameServer
 					member.SongCount = hash.SongCount;
 					member.Songs.Clear();
 					Send(member, new SyncRequest());
-					OnLibraryRead(member);
+					SendAvailability();
 					break;
 				case HandlerId.SongBatch:
 					member.Songs.AddRange(Read(reader, new SongBatchPacket()).Songs);
-					OnLibraryRead(member);
+					SendAvailability();
 					break;
 				case HandlerId.SongRequest:
 					SongRequest song = Read(reader, new SongRequest());
@@ -309,20 +309,17 @@ namespace GameServer
 			}
 		}
 
-		private void OnLibraryRead(Member member)
-		{
-			if (member.HasLibrary)
-			{
-				SendAvailability();
-			}
-		}
-
 		/// <summary>
-		/// Each player whose library is in gets one flag per song: whether every other player has it.
+		/// Once every player's library is in, each gets one flag per song, in the order it sent
+		/// them: whether every other player has it.
 		/// </summary>
 		private void SendAvailability()
 		{
-			List<Member> players = Players.Where(m => m.HasLibrary).ToList();
+			List<Member> players = Players.ToList();
+			if (!players.All(m => m.HasLibrary))
+			{
+				return;
+			}
 			foreach (Member player in players)
 			{
 				bool[] flags = player.Songs.Select(song => players.All(other => other == player || other.Songs.Contains(song))).ToArray();

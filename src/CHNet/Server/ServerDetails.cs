@@ -19,6 +19,8 @@ namespace CHNet.Server
 
 		private string typed = string.Empty;
 
+		private int openedFrame;
+
 		public void StartJoin(ServerEntry server)
 		{
 			entry = server;
@@ -34,6 +36,7 @@ namespace CHNet.Server
 		private void Open(string prompt)
 		{
 			typed = string.Empty;
+			openedFrame = Time.frameCount;
 			gameObject.SetActive(true);
 			promptText.text = LanguageManager.Instance.Translate(prompt);
 		}
@@ -51,7 +54,8 @@ namespace CHNet.Server
 					typed += c;
 				}
 			}
-			if (Input.GetKeyDown(KeyCode.Return))
+			// The press that opened the prompt does not also answer it.
+			if (Input.GetKeyDown(KeyCode.Return) && Time.frameCount != openedFrame)
 			{
 				Join();
 			}
