@@ -39,6 +39,13 @@ public class GlobalVariables : MonoBehaviour
 	public List<PlayerSlot> PlayerSlots = new List<PlayerSlot>();
 
 	/// <summary>
+	/// True while a song is practised (its obfuscated twin is read by the views).
+	/// </summary>
+	public bool isPracticeMode;
+
+	public bool ʽʹʷʵʿʼʿʺʾʶʴ => isPracticeMode;
+
+	/// <summary>
 	/// When on, the audio's pitch-shift effects are taken off while the song plays at another
 	/// speed, and put back at normal speed.
 	/// </summary>
@@ -63,6 +70,19 @@ public class GlobalVariables : MonoBehaviour
 		PlayerSlots[0].Peer = new NetworkPlayer();
 		PlayerSlots[0].RewiredPlayer = Rewired.ReInput.players.GetPlayer(0);
 		scores = ScoreStore.Load(Path.Combine(ChartLookup.WorkingDirectory(), ScoreStore.FileName));
+	}
+
+	/// <summary>
+	/// The calibration's state: calibrated is set when a calibration is completed and cleared when
+	/// one starts.
+	/// </summary>
+	public static GlobalVariables theCalibrator => Instance;
+
+	public bool calibrated;
+
+	public void setCalibration(bool done)
+	{
+		calibrated = done;
 	}
 
 	/// <summary>

@@ -20,4 +20,17 @@ public class NetworkPlayer
 	public IntGameSetting InputProfile = new IntGameSetting(ProfileSection, "input_profile", -1, -1, 99);
 
 	public BoolGameSetting isBot = new BoolGameSetting(ProfileSection, "bot", false);
+
+	public Chart.InstrumentType instrument = Chart.InstrumentType.Guitar;
+
+	public Chart.Difficulty2 difficulty = Chart.Difficulty2.Expert;
+
+	/// <summary>
+	/// The MIDI input device of the player's drum kit, by its index; -1 is none.
+	/// </summary>
+	public IntGameSetting MIDIDevice = new IntGameSetting(ProfileSection, "midi_device", -1, -1, 15);
+
+	public IntGameSetting MIDIDynamicsThreshold = new IntGameSetting(ProfileSection, "midi_dynamics_threshold", 64, 1, 127);
+
+	public bool IsAnyDrumsController => controllerType.GetControllerType == ControllerType.Drums;
 }
