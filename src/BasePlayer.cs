@@ -155,7 +155,8 @@ public abstract class BasePlayer : MonoBehaviour
 
 	protected virtual void Update()
 	{
-		if (!isSongPlaying)
+		// A remote player plays in its own game; its state comes from there (ApplyRemoteState).
+		if (!isSongPlaying || profile.isRemotePlayer)
 		{
 			return;
 		}
@@ -332,5 +333,27 @@ public abstract class BasePlayer : MonoBehaviour
 	public virtual void FinishSong()
 	{
 		isSongPlaying = false;
+	}
+
+	/// <summary>
+	/// The live state that the other members of an online room see of this player.
+	/// </summary>
+	public void WriteState(SongStartPacket state)
+	{
+		state.Score = score;
+		state.Streak = combo;
+		state.StarPower = starPowerAmount;
+		state.StarPowerActive = isStarPowerActive;
+	}
+
+	/// <summary>
+	/// A remote player takes the live state its own game sent.
+	/// </summary>
+	public void ApplyRemoteState(SongStartPacket state)
+	{
+		score = state.Score;
+		combo = state.Streak;
+		starPowerAmount = state.StarPower;
+		isStarPowerActive = state.StarPowerActive;
 	}
 }

@@ -58,12 +58,17 @@ public class GameManager : MonoBehaviour
 		Chart = new Chart(song.folderPath);
 		BassAudioManager audio = BassAudioManager.Instance;
 		audio.LoadSongStems(song, !GameSettings.SongSpeed.IsPresetValue);
+		// Online, the song waits paused for the room's start signal (NetworkGameplayController).
+		IsPaused = GlobalVariables.Instance.IsOnline;
 		SongLength = audio.SongLength;
 		AudioOffsetSeconds = (GlobalVariables.Instance.CurrentSongOptions.Delay + GameSettings.audioOffset.CurrentValue) / 1000f;
 		SpawnPlayers();
 		yield return null;
 		audio.SeekTo(0f);
-		audio.Resume();
+		if (!IsPaused)
+		{
+			audio.Resume();
+		}
 		CurrentTime = -AudioOffsetSeconds;
 		GameplayState.Begin(CurrentTime);
 		foreach (BasePlayer player in Players)

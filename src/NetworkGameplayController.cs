@@ -296,10 +296,10 @@ public class NetworkGameplayController : GameplayControllerBase
                 NetworkLobbyController.Instance.SendRoomReady();
             }
         }
-        else if (gameManager.IsSetupDone)
+        else if (gameManager.IsSongEnded)
         {
-            // Runs once after setup is done: hosts send room ready, clients send their own final
-            // stats.
+            // Runs once after the song has ended: hosts send room ready, clients send their own
+            // final stats.
             if (!songEndHandled)
             {
                 songEndHandled = true;

@@ -12,8 +12,6 @@ public class SongStartPacket : NetChannel
 
 	public int Streak;
 
-	public int Multiplier;
-
 	public float StarPower;
 
 	public bool StarPowerActive;

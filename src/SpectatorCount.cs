@@ -8,8 +8,8 @@ public class SpectatorCount : MonoBehaviour
 
     void Start()
     {
-        // Offline, or with a slot of 0, the label disables itself and FixedUpdate never runs.
-        if (!CHNetManager.Instance.IsConnected || NetworkLobbyController.Instance.SelectedSlot == 0)
+        // Offline, or with nobody watching, the label disables itself and FixedUpdate never runs.
+        if (!CHNetManager.Instance.IsConnected || NetworkLobbyController.Instance.Spectators == 0)
         {
             gameObject.SetActive(false);
             return;
@@ -21,10 +21,10 @@ public class SpectatorCount : MonoBehaviour
     void FixedUpdate()
     {
         // The text is rewritten only when the count changes.
-        if (NetworkLobbyController.Instance.SelectedSlot == lastCount)
+        if (NetworkLobbyController.Instance.Spectators == lastCount)
             return;
 
-        lastCount = NetworkLobbyController.Instance.SelectedSlot;
+        lastCount = NetworkLobbyController.Instance.Spectators;
         countText.text = lastCount + "";
     }
 

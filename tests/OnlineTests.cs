@@ -261,4 +261,113 @@ public class OnlineTests : IDisposable
 		Assert.True(CHNetManager.Instance.IsDisconnected);
 		Assert.True(Until(() => GameObject.Find("OnlineMenu") == null));
 	}
+
+	// Job 3: the game joins a room as a spectator: it gives up its seat while it watches, is
+	// counted, and sees a player's part and readiness; leaving gives its seat back.
+	[Fact]
+	public void SpectatorIsCountedAndSeesThePlayers()
+	{
+		int port = ScriptedPeer.FreePort();
+		server.AddRoom("Room", port);
+		server.Start();
+		ScriptedPeer peer = new ScriptedPeer();
+		peer.Join(url, port, "Bob");
+		Until(() => peer.Received.Count > 0, peer);
+		PlayerSlot ownSeat = GlobalVariables.Instance.PlayerSlots[0];
+		PlayerSelectionMenu seat = new GameObject("Seat").AddComponent<PlayerSelectionMenu>();
+		TextMeshProUGUI count = new GameObject("Spectators").AddComponent<TextMeshProUGUI>();
+
+		ConnectRequest request = new ConnectRequest();
+		request.SetAddress("localhost");
+		request.SetPort((ushort)port);
+		request.SetSettings(true);
+		new GameObject("OnlineMenu").AddComponent<OnlineMenu>().ʳʵʹʿʸʷʻʼʿʸʻ(request);
+		Assert.True(Until(() => CHNetManager.Instance.IsConnected && NetworkLobbyController.Instance.Spectators == 1, peer));
+		Assert.Equal("Bob", GlobalVariables.Instance.PlayerSlots[0].Peer.playerName.CurrentValue);
+		Assert.Same(ownSeat, GlobalVariables.Instance.StoredLocalSlot);
+		Assert.Equal(-1, PlayerProfileMenu.LocalIndex);
+		count.gameObject.AddComponent<SpectatorCount>();
+		Assert.True(Until(() => count.text == "1", peer));
+
+		peer.Send(new ComponentMessage { Component = ComponentKind.PlayerSelection });
+		Until(() => peer.All<ComponentMessage>().Count > 1, peer);
+		peer.Send(new PlayerReadyState { Slot = 2 });
+		peer.Send(new PeerInfo());
+		Assert.True(Until(() => seat.statusText.text == LanguageManager.Instance.Translate("Ready"), peer));
+		Assert.Equal(((StrikeCore.Instrument)2).ToString(), seat.roleText.text);
+
+		NetworkLobbyController.Instance.ResetToHostMode();
+		Assert.Same(ownSeat, GlobalVariables.Instance.PlayerSlots[0]);
+		peer.Stop();
+	}
+
+	// A song folder with a one-note guitar chart and a second of silent audio.
+	private SongEntry WriteSong()
+	{
+		string folder = Path.Combine(dataFolder, "song");
+		Directory.CreateDirectory(folder);
+		File.WriteAllText(Path.Combine(folder, "notes.chart"),
+			"[Song]\n{\n  Resolution = 192\n}\n[SyncTrack]\n{\n  0 = B 120000\n}\n[ExpertSingle]\n{\n  384 = N 0 0\n}\n");
+		using (BinaryWriter writer = new BinaryWriter(File.Create(Path.Combine(folder, "song.wav"))))
+		{
+			writer.Write(System.Text.Encoding.ASCII.GetBytes("RIFF"));
+			writer.Write(36 + 8000);
+			writer.Write(System.Text.Encoding.ASCII.GetBytes("WAVEfmt "));
+			writer.Write(16);
+			writer.Write((short)1);
+			writer.Write((short)1);
+			writer.Write(8000);
+			writer.Write(8000);
+			writer.Write((short)1);
+			writer.Write((short)8);
+			writer.Write(System.Text.Encoding.ASCII.GetBytes("data"));
+			writer.Write(8000);
+			writer.Write(new byte[8000]);
+		}
+		SongEntry song = Song(1);
+		song.folderPath = folder;
+		return song;
+	}
+
+	// Job 2, the song: the host's start sends both players into the song, which starts once both
+	// are ready; each sees the other's live score and solo results, and the final results reach
+	// the other; leaving returns to the main menu.
+	[Fact]
+	public void TwoPlayersPlayTheSetlistTogether()
+	{
+		int port = ScriptedPeer.FreePort();
+		server.AddRoom("Room", port);
+		server.Start();
+		SongEntry song = WriteSong();
+		SongLibrary.SetSongs(new List<SongEntry> { song }, new List<string>());
+		SongLibrary.Setlist.Add(song);
+		UnityEngine.Object.DontDestroyOnLoad(new GameObject("Player Selection").AddComponent<PlayerSelectionCanvas>().gameObject);
+		Join(port);
+		Assert.True(Until(() => CHNetManager.Instance.IsConnected));
+		ScriptedPeer peer = new ScriptedPeer();
+		peer.Join(url, port, "Bob");
+		Assert.True(Until(() => GlobalVariables.Instance.PlayerSlots[1].HasPlayer, peer));
+
+		NetworkLobbyController.Instance.SendStatusUpdate(ComponentKind.PlayerSelection);
+		Until(() => peer.All<ComponentMessage>().Count > 1, peer);
+		NetworkLobbyController.Instance.SendStatusUpdate(ComponentKind.Start);
+		Assert.True(Until(() => GameObject.Find("Game Manager") != null && peer.All<PeerInfo>().Count > 0, peer));
+		GameManager game = GameObject.Find("Game Manager").GetComponent<GameManager>();
+		Assert.True(game.IsPaused);
+
+		peer.Send(new PeerInfo());
+		Assert.True(Until(() => !game.IsPaused && peer.All<SongStartPacket>().Exists(p => p.PlayerIndex == 0), peer));
+		peer.Send(new SongStartPacket { Score = 500, Streak = 5 });
+		peer.Send(new GameplayUpdatePacket { EventType = 75, IsActive = true, Value = 3, SecondaryValue = 4 });
+		Assert.True(Until(() => game.Players[1].score == 500 && game.Players[1].Stats.soloNotesHit.Count == 1, peer));
+		Assert.Equal(4, game.Players[1].Stats.soloNotesTotal[0]);
+
+		peer.Send(new SongDataPacket { PlayerStats = new StrikeCore.PlayerStats { score = 777 } });
+		Assert.True(Until(() => peer.All<SongDataPacket>().Exists(p => p.PlayerIndex == 0) && PlayerStatsRegistry.AllStats[1].score == 777, peer));
+
+		NetworkLobbyController.Instance.ResetToHostMode();
+		Assert.True(Until(() => GameObject.Find("Game Manager") == null, peer));
+		Assert.False(GlobalVariables.Instance.PlayerSlots[1].HasPlayer);
+		peer.Stop();
+	}
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 
 namespace StrikeCore
@@ -44,13 +43,16 @@ namespace StrikeCore
 		}
 
 		/// <summary>
-		/// A remote player's gameplay events (a solo's progress), as the room passes them on.
+		/// A remote player's solo update as the room passes it on; a finished solo (IsActive)
+		/// carries its notes hit (Value) and notes in it (SecondaryValue).
 		/// </summary>
-		public event Action<GameplayUpdatePacket> Updated;
-
 		public void ApplyUpdate(GameplayUpdatePacket packet)
 		{
-			Updated?.Invoke(packet);
+			if (packet.IsActive)
+			{
+				soloNotesHit.Add(packet.Value);
+				soloNotesTotal.Add(packet.SecondaryValue);
+			}
 		}
 
 		public void Reset()

@@ -271,6 +271,11 @@ namespace GameServer
 					update.PlayerIndex = member.Slot;
 					SendToOthers(member, update, method);
 					break;
+				case HandlerId.SongData:
+					SongDataPacket stats = Read(reader, new SongDataPacket());
+					stats.PlayerIndex = member.Slot;
+					SendToOthers(member, stats);
+					break;
 				case HandlerId.SongEnd:
 					SongEndPacket end = Read(reader, new SongEndPacket());
 					end.PlayerIndex = member.Slot;
@@ -281,14 +286,15 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// A screen becomes the room's screen and clears everyone's readiness; a command only
-		/// passes on.
+		/// A screen becomes the room's screen and clears everyone's readiness; any other command
+		/// only passes on.
 		/// </summary>
 		private void OnStatus(ComponentMessage status)
 		{
-			if (status.Component <= ComponentKind.EndOfSong)
+			// Start begins the setlist: the room goes on to the song.
+			if (status.Component <= ComponentKind.EndOfSong || status.Component == ComponentKind.Start)
 			{
-				screen = status.Component;
+				screen = status.Component == ComponentKind.Start ? ComponentKind.Gameplay : status.Component;
 				members.ForEach(m => m.Ready = false);
 			}
 			SendToAll(status);

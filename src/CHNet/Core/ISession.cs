@@ -96,6 +96,11 @@ namespace CHNet.Core
 			NetworkHub.Send(data, (byte)channel, (DeliveryMethod)mode);
 		}
 
+		/// <summary>
+		/// How many members of the room watch, as the server last told.
+		/// </summary>
+		public int Spectators => serverInfo.Spectators;
+
 		public GameplayBase GetController(ComponentKind kind)
 		{
 			return serializers[kind];
