@@ -39,6 +39,9 @@ public class OnlineTests : IDisposable
 	{
 		CHNetManager.Instance.Shutdown();
 		server.Stop();
+		// The library is static: back to offline, with no setlist, for the next tests.
+		SongLibrary.SetOfflineMode(true);
+		SongLibrary.ClearSetlist();
 		StandIn.Engine.Reset();
 		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", null);
 		Environment.SetEnvironmentVariable("PROGRAM_SERVER_URL", null);
