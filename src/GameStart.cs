@@ -1,5 +1,8 @@
+using System;
 using StandIn;
+using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 // The game's start on the engine stand-in: names the root components of each scene that the code loads,
 // loads the first scene and runs the frame loop until the game quits or standard input ends.
@@ -25,9 +28,22 @@ public static class GameStart
 		// So do the scene fader and the network manager.
 		Engine.DefineRoot("Main Menu", "Fader", typeof(FadeBehaviour));
 		Engine.DefineRoot("Main Menu", "Network Manager", typeof(CHNetManager));
+		Engine.DefineRoot("Main Menu", "Discord Controller", typeof(DiscordController));
+		// The update check asks PROGRAM_VERSION_URL and the news come from PROGRAM_NEWS_URL; the
+		// update notice stays hidden until an update is found.
+		Engine.DefineRoot("Main Menu", "Build Check", gameObject =>
+		{
+			gameObject.GetComponent<BuildCheck>().VersionUrl = Environment.GetEnvironmentVariable("PROGRAM_VERSION_URL");
+			gameObject.GetComponent<Text>().enabled = false;
+		}, typeof(BuildCheck), typeof(Text), typeof(BuildHyperlink));
+		Engine.DefineRoot("Main Menu", "News", gameObject => gameObject.GetComponent<News>().NewsUrl = Environment.GetEnvironmentVariable("PROGRAM_NEWS_URL"), typeof(News));
 		Engine.DefineScene("Credits", typeof(LocalizeCredits));
 		Engine.DefineScene("Pongers");
 		Engine.DefineScene("Gameplay");
 		Engine.DefineRoot("Gameplay", "Game Manager", typeof(GameManager));
+		// The practice panel, the section name and the progress bar (the first two remove themselves outside practice).
+		Engine.DefineRoot("Gameplay", "Practice UI", typeof(PracticeUI));
+		Engine.DefineRoot("Gameplay", "Practice Section Display", typeof(PracticeSectionDisplay));
+		Engine.DefineRoot("Gameplay", "Song Progress", typeof(SongProgress));
 	}
 }

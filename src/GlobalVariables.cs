@@ -46,6 +46,21 @@ public class GlobalVariables : MonoBehaviour
 	public bool ʽʹʷʵʿʼʿʺʾʶʴ => isPracticeMode;
 
 	/// <summary>
+	/// True while a menu is open over the main menu, which then takes no choice.
+	/// </summary>
+	public static bool someMenuOpen;
+
+	public void SetMenuState(bool enabled)
+	{
+		someMenuOpen = enabled;
+	}
+
+	public void ʹʻʾʶʾˀʵʹʹʸʸ(bool enabled)
+	{
+		SetMenuState(enabled);
+	}
+
+	/// <summary>
 	/// When on, the audio's pitch-shift effects are taken off while the song plays at another
 	/// speed, and put back at normal speed.
 	/// </summary>
@@ -70,6 +85,7 @@ public class GlobalVariables : MonoBehaviour
 		PlayerSlots[0].Peer = new NetworkPlayer();
 		PlayerSlots[0].RewiredPlayer = Rewired.ReInput.players.GetPlayer(0);
 		scores = ScoreStore.Load(Path.Combine(ChartLookup.WorkingDirectory(), ScoreStore.FileName));
+		AnalyticsWrapper.Initialize();
 	}
 
 	/// <summary>

@@ -1,4 +1,5 @@
 using System;
+using Unity.Services.Analytics;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;

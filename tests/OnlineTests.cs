@@ -101,7 +101,11 @@ public class OnlineTests : IDisposable
 		OnlineMenu online = new GameObject("OnlineMenu").AddComponent<OnlineMenu>();
 		online.transform.SetParent(canvas.transform);
 		ServerDetails details = new GameObject("Server Details").AddComponent<ServerDetails>();
+		details.gameObject.SetActive(false);
 		typeof(ServerDetails).GetField("onlineMenu", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(details, online);
+		// The scene's own menus take the place of the placeholders.
+		UnityEngine.Object.Destroy(((Component)Field("onlineMenu").GetValue(list)).gameObject);
+		UnityEngine.Object.Destroy(((Component)Field("serverDetails").GetValue(list)).gameObject);
 		Field("onlineMenu").SetValue(list, online);
 		Field("serverDetails").SetValue(list, details);
 		menu.SetActive(true);
