@@ -308,29 +308,14 @@ public class OnlineTests : IDisposable
 		peer.Stop();
 	}
 
-	// A song folder with a one-note guitar chart and a second of silent audio.
+	// A song folder with a one-note guitar chart and the test data's silent audio.
 	private SongEntry WriteSong()
 	{
 		string folder = Path.Combine(dataFolder, "song");
 		Directory.CreateDirectory(folder);
 		File.WriteAllText(Path.Combine(folder, "notes.chart"),
 			"[Song]\n{\n  Resolution = 192\n}\n[SyncTrack]\n{\n  0 = B 120000\n}\n[ExpertSingle]\n{\n  384 = N 0 0\n}\n");
-		using (BinaryWriter writer = new BinaryWriter(File.Create(Path.Combine(folder, "song.wav"))))
-		{
-			writer.Write(System.Text.Encoding.ASCII.GetBytes("RIFF"));
-			writer.Write(36 + 8000);
-			writer.Write(System.Text.Encoding.ASCII.GetBytes("WAVEfmt "));
-			writer.Write(16);
-			writer.Write((short)1);
-			writer.Write((short)1);
-			writer.Write(8000);
-			writer.Write(8000);
-			writer.Write((short)1);
-			writer.Write((short)8);
-			writer.Write(System.Text.Encoding.ASCII.GetBytes("data"));
-			writer.Write(8000);
-			writer.Write(new byte[8000]);
-		}
+		File.Copy(Path.Combine(AppContext.BaseDirectory, "data", "audio", "song", "song.wav"), Path.Combine(folder, "song.wav"));
 		SongEntry song = Song(1);
 		song.folderPath = folder;
 		return song;
