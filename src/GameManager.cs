@@ -142,6 +142,11 @@ public class GameManager : MonoBehaviour
 		// Online, the song waits paused for the room's start signal (NetworkGameplayController).
 		IsPaused = GlobalVariables.Instance.IsOnline;
 		SongLength = audio.SongLength;
+		// Options an online room handed on are kept; otherwise they are the song's own (song.ini).
+		if (!GlobalVariables.Instance.CurrentSongOptions.IsLoaded)
+		{
+			GlobalVariables.Instance.CurrentSongOptions.LoadFromIni(song);
+		}
 		AudioOffsetSeconds = GameSettings.audioOffset.CurrentValue / 1000f;
 		SongStartTime = GlobalVariables.Instance.CurrentSongOptions.Delay / 1000f;
 		SpawnPlayers();
@@ -218,6 +223,7 @@ public class GameManager : MonoBehaviour
 			if (drums)
 			{
 				player.drumFills = ChartNoteBuilder.BuildFills(Chart, slot.Peer.difficulty, player.Notes);
+				player.laneEvents = ChartNoteBuilder.BuildLanes(Chart, slot.Peer.difficulty, player.Notes);
 				player.neckController = playerObject.GetComponentInChildren<DrumsNeckController>();
 			}
 			Players[i] = player;
