@@ -139,6 +139,8 @@ public class GameManager : MonoBehaviour
 		bool practice = GlobalVariables.Instance.isPracticeMode;
 		// Practice plays through the tempo stream, whose tempo is the practice speed.
 		audio.LoadSongStems(song, practice || !GameSettings.SongSpeed.IsPresetValue);
+		// Online, the song waits paused for the room's start signal (NetworkGameplayController).
+		IsPaused = GlobalVariables.Instance.IsOnline;
 		SongLength = audio.SongLength;
 		// Options an online room handed on are kept; otherwise they are the song's own (song.ini).
 		if (!GlobalVariables.Instance.CurrentSongOptions.IsLoaded)
@@ -154,7 +156,10 @@ public class GameManager : MonoBehaviour
 			yield return ChoosePracticeSection();
 		}
 		audio.SeekTo((float)PlayTimeOffset + AudioLead);
-		audio.Resume();
+		if (!IsPaused)
+		{
+			audio.Resume();
+		}
 		CurrentTime = PlayTimeOffset;
 		GameplayState.Begin(CurrentTime);
 		foreach (BasePlayer player in Players)
