@@ -220,24 +220,25 @@ public class NetworkGameplayController : GameplayControllerBase
     public override bool HandleMenuAction(ComponentKind kind)
     {
         suppressUpdates = true;
+        // Each command leaves the song in hand, so the song is no longer started; a song played
+        // anew starts from a fresh state and sends its ready again.
         if (kind == ComponentKind.EndSong)
         {
             gameManager = null;
             localPlayer = null;
+            songStarted = false;
             Object.FindObjectOfType<GameManager>().EndSongAndFade();
             return true;
         }
         if (kind == ComponentKind.RestartSong)
         {
-            gameManager = null;
-            localPlayer = null;
+            Initialize();
             FadeBehaviour.Instance.FadeToScene("Gameplay", 0f);
             return true;
         }
         if (kind == ComponentKind.NextSong)
         {
-            gameManager = null;
-            localPlayer = null;
+            Initialize();
             // Advances the setlist index before reading it; past the last entry this indexes out
             // of range.
             GlobalVariables.Instance.CurrentSong = SongLibrary.Setlist[++GlobalVariables.Instance
@@ -249,6 +250,7 @@ public class NetworkGameplayController : GameplayControllerBase
         {
             gameManager = null;
             localPlayer = null;
+            songStarted = false;
             GlobalVariables.Instance.ReturningToMenu = true;
             GlobalVariables.Instance.ResetSession(true);
             GlobalVariables.Instance.IsPlayingSetlist = false;

@@ -172,15 +172,15 @@ public class SoloCounter : MonoBehaviour
 		{
 			ResetAndStart();
 		}
-		this.DisplayValue = packet.multNumber;
+		this.DisplayValue = packet.EventType;
 		ApplyPercentStep();
-		if (!packet.updateSoloValues)
+		if (!packet.IsActive)
 		{
 			return;
 		}
-		this.soloHitNotes = packet.soloHitNotes;
-		this.soloNotesNeeded = packet.soloNotesNeeded;
-		this.overlayTracker = packet.overlayTracker;
+		this.soloHitNotes = packet.Value;
+		this.soloNotesNeeded = packet.SecondaryValue;
+		this.overlayTracker = packet.FloatValue;
 		RegisterHit();
 	}
 

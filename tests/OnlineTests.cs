@@ -322,8 +322,8 @@ public class OnlineTests : IDisposable
 	}
 
 	// Job 2, the song: the host's start sends both players into the song, which starts once both
-	// are ready; each sees the other's live score and solo results, and the final results reach
-	// the other; leaving returns to the main menu.
+	// are ready; each sees the other's live score and solo results, the final results reach the
+	// other, a restart starts it again for both; leaving returns to the main menu.
 	[Fact]
 	public void TwoPlayersPlayTheSetlistTogether()
 	{
@@ -356,6 +356,12 @@ public class OnlineTests : IDisposable
 
 		peer.Send(new SongDataPacket { PlayerStats = new StrikeCore.PlayerStats { score = 777 } });
 		Assert.True(Until(() => peer.All<SongDataPacket>().Exists(p => p.PlayerIndex == 0) && PlayerStatsRegistry.AllStats[1].score == 777, peer));
+
+		// The host's restart plays the song again, once both are ready again.
+		peer.Send(new ComponentMessage { Component = ComponentKind.RestartSong });
+		Assert.True(Until(() => peer.All<PeerInfo>().Count > 1, peer));
+		peer.Send(new PeerInfo());
+		Assert.True(Until(() => GameObject.Find("Game Manager")?.GetComponent<GameManager>() is GameManager again && again != game && !again.IsPaused, peer));
 
 		NetworkLobbyController.Instance.ResetToHostMode();
 		Assert.True(Until(() => GameObject.Find("Game Manager") == null, peer));
