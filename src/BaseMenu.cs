@@ -201,9 +201,9 @@ public abstract class BaseMenu : MonoBehaviour
 		{
 			JoinFreeSeat();
 		}
-		foreach (Player player in menuPlayers)
+		foreach (Player player in menuPlayers.ToArray())
 		{
-			// A handler may close this menu; the rest of this frame's input is then not its.
+			// A handler may close this menu, or change its players; the rest of this frame's input is then not its.
 			if (!isActiveAndEnabled)
 			{
 				return;

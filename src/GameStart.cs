@@ -37,6 +37,9 @@ public static class GameStart
 			gameObject.GetComponent<Text>().enabled = false;
 		}, typeof(BuildCheck), typeof(Text), typeof(BuildHyperlink));
 		Engine.DefineRoot("Main Menu", "News", gameObject => gameObject.GetComponent<News>().NewsUrl = Environment.GetEnvironmentVariable("PROGRAM_NEWS_URL"), typeof(News));
+		// Song select and its sort, filter and folder lists, hidden until a menu entry opens them.
+		Engine.DefineRoot("Main Menu", "Song Select", gameObject => gameObject.SetActive(false), typeof(SongSelect));
+		Engine.DefineRoot("Main Menu", "Section Browser", gameObject => gameObject.SetActive(false), typeof(SectionBrowser));
 		Engine.DefineScene("Credits", typeof(LocalizeCredits));
 		Engine.DefineScene("Pongers");
 		Engine.DefineScene("Gameplay");

@@ -31,7 +31,7 @@ public class ScrollBar : MonoBehaviour
         Vector3 position = rectTransform.anchoredPosition;
         // Index 0 puts the handle's center half its height below topY; each index moves it
         // stepSize further down.
-        position.y = topY - (halfHeight - stepSize * index);
+        position.y = topY - halfHeight - stepSize * index;
         rectTransform.anchoredPosition = position;
     }
 

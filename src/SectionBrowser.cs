@@ -412,6 +412,12 @@ public class SectionBrowser : BaseMenu
 		gameObject.SetActive(value: true);
 	}
 
+	// Back closes the list.
+	public override void CloseMenu()
+	{
+		HandleHide();
+	}
+
 	public override void HideMenu()
 	{
 		gameObject.SetActive(value: false);
@@ -461,7 +467,7 @@ public class SectionBrowser : BaseMenu
 	{
 		if (SongLibrary.IsSelectionEnabled)
 		{
-			// selectedIndex is used directly as an index into Sections, ignoring firstMenuIndex.
+			// selectedIndex counts the sections scrolled past too, as the shown rows do.
 			SongFolder songFolder = SongLibrary.Sections[selectedIndex];
 			// Descending folders jump to BaseOffset itself, others to the entry after it.
 			songSelect.SetSubMenu(songFolder.IsDescending ? songFolder.BaseOffset : songFolder.BaseOffset + 1, true);

@@ -24,6 +24,40 @@ public static class SongLibrary
 
 	public static List<SongEntry> Setlist = new List<SongEntry>();
 
+	/// <summary>
+	/// The orders the song list sorts by (the section browser's sort list).
+	/// </summary>
+	public static string[] MainMenuStrings = { "Name", "Artist", "Album", "Genre", "Year", "Charter", "Artist - Album" };
+
+	public static string SortOrder = "Name";
+
+	/// <summary>
+	/// The song list's filter entries: select all and clear all, then the instruments a shown song
+	/// has a chart of.
+	/// </summary>
+	public static List<string> BaseMenuItems = new List<string> { "Select All", "Clear All", "Guitar", "Bass", "Rhythm", "Keys", "Drums", "GHLGuitar", "GHLBass" };
+
+	/// <summary>
+	/// Filter entries beside the instruments: only the favourite songs.
+	/// </summary>
+	public static List<string> ExtraMenuItems = new List<string> { "Favorites" };
+
+	public static List<string> LocalizableLabels = new List<string> { "Select All", "Clear All", "Favorites" };
+
+	/// <summary>
+	/// The filter entries that are on; at first every instrument.
+	/// </summary>
+	public static HashSet<string> ActiveEntries = new HashSet<string>(BaseMenuItems.GetRange(2, BaseMenuItems.Count - 2));
+
+	public static int DefaultSectionIndex => Array.IndexOf(MainMenuStrings, SortOrder);
+
+	public static bool IsSelectionEnabled => Sections.Count > 0;
+
+	public static bool IsEntryActive(string entry)
+	{
+		return ActiveEntries.Contains(entry);
+	}
+
 	public static int SongCount
 	{
 		get
@@ -111,6 +145,44 @@ public static class SongLibrary
 	public static void ClearSetlist()
 	{
 		Setlist.Clear();
+	}
+
+	/// <summary>
+	/// Sorts the songs by the order (one of MainMenuStrings), then as the scan sorts them.
+	/// </summary>
+	public static void Sort(string order)
+	{
+		SortOrder = order;
+		lock (SyncRoot)
+		{
+			AllSongs.Sort((a, b) =>
+			{
+				int result = string.Compare(SortKey(a), SortKey(b), StringComparison.InvariantCultureIgnoreCase);
+				return result != 0 ? result : CompareSongs(a, b);
+			});
+			Sections = BuildSections(AllSongs);
+		}
+	}
+
+	private static string SortKey(SongEntry song)
+	{
+		switch (SortOrder)
+		{
+			case "Artist":
+				return song.Artist.GetCleanText();
+			case "Album":
+				return song.Album.GetCleanText();
+			case "Genre":
+				return song.Genre.GetCleanText();
+			case "Year":
+				return song.year;
+			case "Charter":
+				return song.Charter.GetCleanText();
+			case "Artist - Album":
+				return song.Artist.GetCleanText() + " - " + song.Album.GetCleanText();
+			default:
+				return song.GetDisplayName().GetCleanText();
+		}
 	}
 
 	private static int CompareSongs(SongEntry a, SongEntry b)
