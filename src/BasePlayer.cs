@@ -93,6 +93,12 @@ public abstract class BasePlayer : MonoBehaviour
 	}
 
 	/// <summary>
+	/// How far the seat has come in versus: its score, which the versus needle weighs against the
+	/// other player's.
+	/// </summary>
+	public int Distance => Stats.score;
+
+	/// <summary>
 	/// The points of the sustains held.
 	/// </summary>
 	public int perfectBarScore

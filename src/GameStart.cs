@@ -49,6 +49,8 @@ public static class GameStart
 		Engine.DefineRoot("Gameplay", "Practice UI", typeof(PracticeUI));
 		Engine.DefineRoot("Gameplay", "Practice Section Display", typeof(PracticeSectionDisplay));
 		Engine.DefineRoot("Gameplay", "Song Progress", typeof(SongProgress));
+		// The versus needle, which leans up to 90 degrees to the player ahead (it hides itself outside versus).
+		Engine.DefineRoot("Gameplay", "Versus HUD", gameObject => gameObject.GetComponent<VersusHUD>().RotationScale = 90f, typeof(VersusHUD));
 		// The click track and the flashes of the latency calibration, which goes back to the main menu.
 		Engine.DefineScene("Calibration");
 		Engine.DefineRoot("Calibration", "Calibrator", typeof(CalVideoRenderer), typeof(Calibrator));

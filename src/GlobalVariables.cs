@@ -34,6 +34,13 @@ public class GlobalVariables : MonoBehaviour
 	public StrikeCore.GameMode CurrentGameMode;
 
 	/// <summary>
+	/// The versus HUD's look: the needle shows with popup type 2 and no transceiver popup over it.
+	/// </summary>
+	public int PopupType = 2;
+
+	public bool transceiverForPopup;
+
+	/// <summary>
 	/// The controller of the song being played.
 	/// </summary>
 	public static GameManager GAME_MANAGER;

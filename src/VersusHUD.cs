@@ -23,7 +23,7 @@ public class VersusHUD : MonoBehaviour { //Main class of HUD for Versus
         
         for (int i = 0; i < gameManager.Players.Length; i++)
         {
-            if (gameManager.Players[i] != null) { //we found players
+            if (gameManager.Players[i] != null && count < players.Length) { //we found players; the HUD weighs the first two
                 players[count++] = gameManager.Players[i];
             }
         }

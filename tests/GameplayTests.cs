@@ -37,7 +37,7 @@ public class GameplayTests : IDisposable
 	}
 
 	// A silent audio file of the given length.
-	private static void WriteSilence(string path, float seconds)
+	internal static void WriteSilence(string path, float seconds)
 	{
 		Directory.CreateDirectory(Path.GetDirectoryName(path));
 		int samples = (int)(seconds * 8000);
