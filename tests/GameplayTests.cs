@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-public class GameplayTests : IDisposable
+public partial class GameplayTests : IDisposable
 {
 	private readonly string dataFolder = Path.Combine(Path.GetTempPath(), "gameplay-tests-" + Guid.NewGuid().ToString("N"));
 
@@ -37,7 +37,7 @@ public class GameplayTests : IDisposable
 	}
 
 	// A silent audio file of the given length.
-	internal static void WriteSilence(string path, float seconds)
+	private static void WriteSilence(string path, float seconds)
 	{
 		Directory.CreateDirectory(Path.GetDirectoryName(path));
 		int samples = (int)(seconds * 8000);

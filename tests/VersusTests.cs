@@ -6,35 +6,11 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-public class VersusTests : IDisposable
+// Local versus, played as the gameplay tests play a song (their data folder, clock and keys).
+public partial class GameplayTests
 {
-	private readonly string dataFolder = Path.Combine(Path.GetTempPath(), "versus-tests-" + Guid.NewGuid().ToString("N"));
-
-	private GameManager game;
-
-	// The second seat's drum kit, on input player 1.
-	private CustomController kit;
-
-	public VersusTests()
-	{
-		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", Path.Combine(dataFolder, "persistent"));
-		Environment.SetEnvironmentVariable("PROGRAM_STREAMING_ASSETS", Path.Combine(dataFolder, "streaming"));
-		StandIn.Engine.Reset();
-	}
-
-	public void Dispose()
-	{
-		StandIn.Engine.Reset();
-		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", null);
-		Environment.SetEnvironmentVariable("PROGRAM_STREAMING_ASSETS", null);
-		if (Directory.Exists(dataFolder))
-		{
-			Directory.Delete(dataFolder, true);
-		}
-	}
-
 	// A versus song of three notes (at 1, 1.5 and 2 seconds) on guitar and drums: the first seat
-	// plays guitar on the keyboard, the others join with a drum kit each.
+	// plays guitar on the keyboard, the others join with a drum kit each (the second one's is frets).
 	private void StartVersus(int seats)
 	{
 		string folder = Path.Combine(dataFolder, "song");
@@ -42,7 +18,7 @@ public class VersusTests : IDisposable
 		File.WriteAllText(Path.Combine(folder, "notes.chart"),
 			"[Song]\n{\n  Resolution = 192\n}\n[SyncTrack]\n{\n  0 = TS 4\n  0 = B 120000\n}\n"
 			+ "[ExpertSingle]\n{\n  384 = N 0 0\n  576 = N 0 0\n  768 = N 0 0\n}\n[ExpertDrums]\n{\n  384 = N 1 0\n  576 = N 1 0\n  768 = N 1 0\n}\n");
-		GameplayTests.WriteSilence(Path.Combine(folder, "song.wav"), 3f);
+		WriteSilence(Path.Combine(folder, "song.wav"), 3f);
 		GameStart.DefineScenes();
 		SceneManager.LoadScene("Main Menu");
 		StandIn.Engine.Advance(0.1f);
@@ -55,35 +31,13 @@ public class VersusTests : IDisposable
 			seat.Peer.playerName.CurrentValue = "Drummer " + i;
 			CustomController pads = ReInput.controllers.CreateCustomController(1);
 			seat.RewiredPlayer.controllers.AddController(pads, false);
-			kit = kit ?? pads;
+			frets = frets ?? pads;
 		}
 		GlobalVariables.Instance.PlayerSlots[0].Peer.playerName.CurrentValue = "Guitarist";
 		GlobalVariables.Instance.CurrentSong = new SongEntry { folderPath = folder };
 		SceneManager.LoadScene("Gameplay");
 		StandIn.Engine.Step(1f / 60f);
 		game = GameObject.Find("Game Manager").GetComponent<GameManager>();
-	}
-
-	private void PlayAt(double time, string keys = null)
-	{
-		while (game.CurrentTime < time - 1.0 / 60.0)
-		{
-			StandIn.Engine.Step(1f / 60f);
-		}
-		if (keys != null)
-		{
-			StandIn.Engine.Feed(keys);
-		}
-		StandIn.Engine.Step(1f / 60f);
-	}
-
-	// The kit's snare is struck just before the time.
-	private void Snare(double time)
-	{
-		PlayAt(time - 0.03);
-		kit.SetAxisValue("Snare", 1f);
-		PlayAt(time);
-		kit.SetAxisValue("Snare", 0f);
 	}
 
 	// The needle's angle, from -180 to 180 degrees: positive leans to the first player.
@@ -96,7 +50,7 @@ public class VersusTests : IDisposable
 	{
 		StartVersus(2);
 		PlayAt(1.0, "Alpha1+UpArrow");
-		Snare(1.0);
+		Strike(1.0, "Snare", 1f);
 		PlayAt(1.1);
 		Assert.Equal(game.Players[0].Distance, game.Players[1].Distance);
 		Assert.Equal(0f, Needle, 3);
@@ -116,7 +70,7 @@ public class VersusTests : IDisposable
 	public void WithMorePlayersThanItShowsTheNeedleWeighsTheFirstTwo()
 	{
 		StartVersus(3);
-		Snare(1.0);
+		Strike(1.0, "Snare", 1f);
 		PlayAt(1.2);
 		Assert.Equal(3, game.SpawnCount);
 		Assert.True(Needle < 0f);
