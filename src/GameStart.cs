@@ -25,6 +25,9 @@ public static class GameStart
 		Engine.DefineRoot("Main Menu", "GlobalVariables", typeof(GlobalVariables), typeof(MIDIInputManager));
 		// The audio manager keeps itself across scenes once the first scene has made it.
 		Engine.DefineRoot("Main Menu", "Audio Manager", typeof(BassAudioManager));
+		// So do the scene fader and the network manager.
+		Engine.DefineRoot("Main Menu", "Fader", typeof(FadeBehaviour));
+		Engine.DefineRoot("Main Menu", "Network Manager", typeof(CHNetManager));
 		Engine.DefineRoot("Main Menu", "Discord Controller", typeof(DiscordController));
 		// The update check asks PROGRAM_VERSION_URL and the news come from PROGRAM_NEWS_URL; the
 		// update notice stays hidden until an update is found.

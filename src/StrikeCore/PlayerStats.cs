@@ -42,6 +42,19 @@ namespace StrikeCore
 			}
 		}
 
+		/// <summary>
+		/// A remote player's solo update as the room passes it on; a finished solo (IsActive)
+		/// carries its notes hit (Value) and notes in it (SecondaryValue).
+		/// </summary>
+		public void ApplyUpdate(GameplayUpdatePacket packet)
+		{
+			if (packet.IsActive)
+			{
+				soloNotesHit.Add(packet.Value);
+				soloNotesTotal.Add(packet.SecondaryValue);
+			}
+		}
+
 		public void Reset()
 		{
 			score = stars = notesHit = notesMissed = bestStreak = starPowerPhrasesHit = starPowerPhrasesTotal = 0;
