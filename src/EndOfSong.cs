@@ -20,6 +20,10 @@ public class EndOfSong : MonoBehaviour
 			FadeBehaviour.Instance.FadeToScene("Gameplay", 0f);
 			return;
 		}
+		// The setlist is over (or was never played): the menu starts with none.
+		variables.IsPlayingSetlist = false;
+		variables.SetlistIndex = 0;
+		SongLibrary.ClearSetlist();
 		FadeBehaviour.Instance.FadeToScene("Main Menu", 0f);
 	}
 }

@@ -28,6 +28,8 @@ public static class GameStart
 		// So do the scene fader and the network manager.
 		Engine.DefineRoot("Main Menu", "Fader", typeof(FadeBehaviour));
 		Engine.DefineRoot("Main Menu", "Network Manager", typeof(CHNetManager));
+		// The setlist beside song select.
+		Engine.DefineRoot("Main Menu", "Setlist", typeof(SetlistMenu));
 		Engine.DefineRoot("Main Menu", "Discord Controller", typeof(DiscordController));
 		// The update check asks PROGRAM_VERSION_URL and the news come from PROGRAM_NEWS_URL; the
 		// update notice stays hidden until an update is found.
@@ -52,6 +54,8 @@ public static class GameStart
 		Engine.DefineRoot("Gameplay", "Practice UI", typeof(PracticeUI));
 		Engine.DefineRoot("Gameplay", "Practice Section Display", typeof(PracticeSectionDisplay));
 		Engine.DefineRoot("Gameplay", "Song Progress", typeof(SongProgress));
+		// The results, shown when the song has ended.
+		Engine.DefineRoot("Gameplay", "End Of Song", typeof(EndOfSong));
 		// The versus needle, which leans up to 90 degrees to the player ahead (it hides itself outside versus).
 		Engine.DefineRoot("Gameplay", "Versus HUD", gameObject => gameObject.GetComponent<VersusHUD>().RotationScale = 90f, typeof(VersusHUD));
 		// The click track and the flashes of the latency calibration, which goes back to the main menu.

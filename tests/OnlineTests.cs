@@ -192,7 +192,7 @@ public class OnlineTests : IDisposable
 		SongEntry shared = Song(1);
 		SongEntry own = Song(2);
 		SongLibrary.SetSongs(new List<SongEntry> { shared, own }, new List<string>());
-		SetlistMenu setlist = new GameObject("Setlist").AddComponent<SetlistMenu>();
+		SetlistMenu setlist = UnityEngine.Object.FindObjectOfType<SetlistMenu>();
 		Join(port);
 		Assert.True(Until(() => CHNetManager.Instance.IsConnected));
 

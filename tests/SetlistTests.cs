@@ -1,0 +1,56 @@
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// Setlists, played as the gameplay tests play a song (their data folder, clock and song end).
+public partial class GameplayTests
+{
+	// A song of one note that lasts a second and a half.
+	private SongEntry SetlistSong(string name)
+	{
+		string folder = Path.Combine(dataFolder, name);
+		Directory.CreateDirectory(folder);
+		File.WriteAllText(Path.Combine(folder, "notes.chart"), "[Song]\n{\n  Resolution = 192\n}\n[SyncTrack]\n{\n  0 = TS 4\n  0 = B 120000\n}\n[ExpertSingle]\n{\n  192 = N 0 0\n}\n");
+		WriteSilence(Path.Combine(folder, "song.wav"), 1.5f);
+		return new SongEntry { folderPath = folder, Name = new SongText(name) };
+	}
+
+	// Four songs added, one moved up and one taken out: the three left play in the setlist's order,
+	// each followed by its results, whose next goes on to the next song; after the last the menu
+	// comes back with no setlist, the index never having passed its end.
+	[Fact]
+	public void ThreeSongsOfASetlistPlayOneAfterAnotherThenTheMenuComesBack()
+	{
+		GameStart.DefineScenes();
+		SceneManager.LoadScene("Main Menu");
+		StandIn.Engine.Advance(0.1f);
+		SetlistMenu menu = Object.FindObjectOfType<SetlistMenu>();
+		SongEntry[] songs = { SetlistSong("One"), SetlistSong("Two"), SetlistSong("Three"), SetlistSong("Four") };
+		foreach (SongEntry song in songs)
+		{
+			menu.AddSongToSetlist(song, (ushort)Difficulty.Expert, "Guitarist");
+		}
+		menu.MoveSong(2, -1);
+		menu.RemoveSong(3);
+		Assert.Equal("One (Expert) - Guitarist\nThree (Expert) - Guitarist\nTwo (Expert) - Guitarist", menu.setlistText.text);
+		menu.StartSetlist();
+		foreach (SongEntry song in new[] { songs[0], songs[2], songs[1] })
+		{
+			StandIn.Engine.Step(1f / 60f);
+			StandIn.Engine.Step(1f / 60f);
+			game = GameObject.Find("Game Manager").GetComponent<GameManager>();
+			Assert.Same(song, GlobalVariables.Instance.CurrentSong);
+			Assert.True(GlobalVariables.Instance.SetlistIndex < SongLibrary.Setlist.Count);
+			RunToEnd();
+			Object.FindObjectOfType<EndOfSong>().GoToNextSong();
+			StandIn.Engine.Step(1f / 60f);
+		}
+		StandIn.Engine.Step(1f / 60f);
+		Assert.Null(GameObject.Find("Game Manager"));
+		Assert.NotNull(Object.FindObjectOfType<SetlistMenu>());
+		Assert.False(GlobalVariables.Instance.IsPlayingSetlist);
+		Assert.Equal(0, GlobalVariables.Instance.SetlistIndex);
+		Assert.Empty(SongLibrary.Setlist);
+	}
+}
