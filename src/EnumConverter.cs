@@ -1,3 +1,6 @@
+using System;
+using StrikeCore;
+
 public static class EnumConverter
 {
     /// <summary>
@@ -11,5 +14,14 @@ public static class EnumConverter
     public static Difficulty ToDifficulty(Chart.Difficulty2 difficulty)
     {
         return (Difficulty)difficulty;
+    }
+
+    /// <summary>
+    /// The instrument of a chart's instrument type, which has the same name; Skip for a type with
+    /// none (vocals, crowd).
+    /// </summary>
+    public static Instrument ToInstrument(Chart.InstrumentType type)
+    {
+        return Enum.TryParse(type.ToString(), out Instrument instrument) ? instrument : Instrument.Skip;
     }
 }

@@ -329,8 +329,7 @@ public class GameManager : MonoBehaviour
 	public (SongHash song, Instrument instrument, Difficulty difficulty) GetTeamMatchRulesetInfoOfCurrentGameMode()
 	{
 		BasePlayer player = System.Array.Find(Players, p => p != null);
-		System.Enum.TryParse(player.profile.instrument.ToString(), out Instrument instrument);
-		return (GlobalVariables.Instance.CurrentSong.checksum, instrument, EnumConverter.ToDifficulty(player.profile.difficulty));
+		return (GlobalVariables.Instance.CurrentSong.checksum, EnumConverter.ToInstrument(player.profile.instrument), EnumConverter.ToDifficulty(player.profile.difficulty));
 	}
 
 	/// <summary>

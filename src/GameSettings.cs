@@ -107,6 +107,11 @@ public static class GameSettings
 
 	public static readonly ArrayGameSetting<string> ʴʳʳʷˁʾʼʹʴʼʻ = new ArrayGameSetting<string>(Game, "server", new string[0]);
 
+	/// <summary>
+	/// Saves a screenshot of the results screen, with its score record, at the end of each song.
+	/// </summary>
+	public static readonly BoolGameSetting ScoreScreenshots = new BoolGameSetting(Game, "score_screenshots", false);
+
 	public static readonly BoolGameSetting showFullFolderPath = new BoolGameSetting(Game, "show_full_folder_path", false);
 
 	public static readonly BoolGameSetting difficultyDisplayer = new BoolGameSetting(Game, "difficulty_displayer", true);

@@ -42,6 +42,8 @@ public static class GameStart
 		Engine.DefineRoot("Gameplay", "Practice UI", typeof(PracticeUI));
 		Engine.DefineRoot("Gameplay", "Practice Section Display", typeof(PracticeSectionDisplay));
 		Engine.DefineRoot("Gameplay", "Song Progress", typeof(SongProgress));
+		// The results, shown when the song has ended.
+		Engine.DefineRoot("Gameplay", "End Of Song", typeof(EndOfSong));
 		// The click track and the flashes of the latency calibration, which goes back to the main menu.
 		Engine.DefineScene("Calibration");
 		Engine.DefineRoot("Calibration", "Calibrator", typeof(CalVideoRenderer), typeof(Calibrator));

@@ -124,6 +124,23 @@ public class GlobalVariables : MonoBehaviour
 	}
 
 	/// <summary>
+	/// The setlist's song being played (SongLibrary.Setlist).
+	/// </summary>
+	public int SetlistIndex;
+
+	/// <summary>
+	/// Where the results screenshots go.
+	/// </summary>
+	public string ScreenshotsPath => Path.Combine(ChartLookup.WorkingDirectory(), "Screenshots");
+
+	public string GameVersion => typeof(GlobalVariables).Assembly.GetName().Version.ToString();
+
+	/// <summary>
+	/// The difficulty chosen for songs (GameSettings.difficulty, 0 Easy to 3 Expert).
+	/// </summary>
+	public Difficulty CurrentDifficulty => EnumConverter.ToDifficulty(EnumConverter.Convert(GameSettings.difficulty.CurrentValue));
+
+	/// <summary>
 	/// The calibration's state: calibrated is set when a calibration is completed and cleared when
 	/// one starts.
 	/// </summary>

@@ -174,8 +174,8 @@ public class SongEntry
 	{
 		foreach (Chart.InstrumentType type in Enum.GetValues(typeof(Chart.InstrumentType)))
 		{
-			Instrument instrument;
-			if (type == Chart.InstrumentType.None || !Enum.TryParse(type.ToString(), out instrument))
+			Instrument instrument = EnumConverter.ToInstrument(type);
+			if (instrument == Instrument.Skip)
 			{
 				continue;
 			}

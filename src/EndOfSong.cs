@@ -1,0 +1,132 @@
+using System;
+using System.Collections;
+using System.IO;
+using StrikeCore;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// The results screen, shown when the song has ended: a box of each player's results, whose new
+/// best scores are kept unless high scores are off (bot or practice); with ScoreScreenshots on,
+/// the screen is saved as a PNG with the score record hidden in it. Then green plays the song
+/// again, start goes on to the next song of the setlist (back to the menu after the last one) and
+/// red goes back to the menu.
+/// </summary>
+public class EndOfSong : MonoBehaviour
+{
+	[SerializeField]
+	private PlayerStatsBox statsBoxPrefab;
+
+	private IEnumerator Start()
+	{
+		enabled = false;
+		GameManager manager = GameObject.Find("Game Manager").GetComponent<GameManager>();
+		yield return new WaitUntil(() => manager.IsSongEnded);
+		GlobalVariables globals = GlobalVariables.Instance;
+		SongEntry song = globals.CurrentSong;
+		BasePlayer[] players = Array.FindAll(manager.Players, player => player != null);
+		ScoreRecord record = new ScoreRecord(players.Length);
+		int score = 0;
+		int stars = 0;
+		foreach (BasePlayer player in players)
+		{
+			PlayerStats stats = player.Stats;
+			stats.stars = Stars(player);
+			// The song list shows a chart's best percentage and, as its solo flag, a full combo.
+			InstrumentChart result = new InstrumentChart(EnumConverter.ToInstrument(player.profile.instrument), EnumConverter.ToDifficulty(player.profile.difficulty), (byte)stats.Accuracy, player.IsFullCombo, (byte)stats.stars, (Modifier)0, stats.score, 0);
+			PlayerStatsBox box = Instantiate(statsBoxPrefab, transform);
+			box.playerID = player.playerIndex;
+			box.Show(stats, !manager.IsHighScoreDisabled() && globals.scores.Submit(song.checksum, result));
+			record.AddPlayer(player.inputHub, stats);
+			score += stats.score;
+			stars = Math.Max(stars, stats.stars);
+		}
+		if (GameSettings.ScoreScreenshots)
+		{
+			record.LoadFromSong(song, score, stars, GameSettings.SongSpeed.CurrentValue);
+			try
+			{
+				Directory.CreateDirectory(globals.ScreenshotsPath);
+				record.CaptureScreenshot();
+				Debug.Log("Screenshot saved: " + record.SavedFilePath);
+			}
+			catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
+			{
+				Debug.LogWarning("The screenshot could not be saved: " + e.Message);
+			}
+		}
+		enabled = true;
+	}
+
+	/// <summary>
+	/// The stars of a player's score as the star meter counts them (StarProgress): one for each of
+	/// its thresholds reached, up to seven, over the points the player's notes are worth.
+	/// </summary>
+	private static int Stars(BasePlayer player)
+	{
+		int points = 0;
+		foreach (ChartNote note in player.Notes)
+		{
+			points += BasePlayer.PointsPerNote * System.Numerics.BitOperations.PopCount(note.Buttons);
+		}
+		int stars = 0;
+		while (stars < 7 && player.Stats.score >= Mathf.CeilToInt(points * StarProgress.stageMultipliers[stars]))
+		{
+			stars++;
+		}
+		return stars;
+	}
+
+	private void Update()
+	{
+		foreach (PlayerSlot slot in GlobalVariables.Instance.PlayerSlots)
+		{
+			if (slot.RewiredPlayer == null)
+			{
+				continue;
+			}
+			if (slot.RewiredPlayer.GetButtonDown(0))
+			{
+				RestartSong();
+			}
+			else if (slot.RewiredPlayer.GetButtonDown(6))
+			{
+				GoToNextSong();
+			}
+			else if (slot.RewiredPlayer.GetButtonDown(1))
+			{
+				BackToMenu();
+			}
+			else
+			{
+				continue;
+			}
+			enabled = false;
+			return;
+		}
+	}
+
+	public void RestartSong()
+	{
+		SceneManager.LoadScene("Gameplay");
+	}
+
+	public void GoToNextSong()
+	{
+		GlobalVariables globals = GlobalVariables.Instance;
+		if (globals.SetlistIndex + 1 >= SongLibrary.Setlist.Count)
+		{
+			BackToMenu();
+			return;
+		}
+		globals.CurrentSong = SongLibrary.Setlist[++globals.SetlistIndex];
+		SceneManager.LoadScene("Gameplay");
+	}
+
+	private void BackToMenu()
+	{
+		GlobalVariables.Instance.SetlistIndex = 0;
+		SongLibrary.ClearSetlist();
+		SceneManager.LoadScene("Main Menu");
+	}
+}

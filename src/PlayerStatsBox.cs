@@ -1,0 +1,57 @@
+using StrikeCore;
+using TMPro;
+using UnityEngine;
+
+/// <summary>
+/// One player's box on the results screen.
+/// </summary>
+public class PlayerStatsBox : MonoBehaviour
+{
+	/// <summary>
+	/// The seat whose results the box shows.
+	/// </summary>
+	public int playerID;
+
+	[SerializeField]
+	private TextMeshProUGUI scoreText;
+
+	[SerializeField]
+	private TextMeshProUGUI starsText;
+
+	[SerializeField]
+	private TextMeshProUGUI accuracyText;
+
+	[SerializeField]
+	private TextMeshProUGUI notesText;
+
+	[SerializeField]
+	private TextMeshProUGUI streakText;
+
+	[SerializeField]
+	private TextMeshProUGUI starPowerText;
+
+	[SerializeField]
+	private TextMeshProUGUI solosText;
+
+	[SerializeField]
+	private TextMeshProUGUI personalBestText;
+
+	public void Show(PlayerStats stats, bool personalBest)
+	{
+		LanguageManager language = LanguageManager.Instance;
+		scoreText.text = stats.score.ToString();
+		starsText.text = language.Translate("Stars") + ": " + stats.stars;
+		accuracyText.text = stats.Accuracy + "%";
+		notesText.text = language.Translate("Notes Hit") + ": " + stats.notesHit + "  " + language.Translate("Notes Missed") + ": " + stats.notesMissed;
+		streakText.text = language.Translate("Best Streak") + ": " + stats.bestStreak;
+		starPowerText.text = language.Translate("Star Power Phrases") + ": " + stats.starPowerPhrasesHit + " / " + stats.starPowerPhrasesTotal;
+		string solos = "";
+		for (int i = 0; i < stats.soloNotesHit.Count; i++)
+		{
+			solos += (i > 0 ? "  " : "") + language.Translate("Solo") + " " + (i + 1) + ": " + stats.soloNotesHit[i] + " / " + stats.soloNotesTotal[i];
+		}
+		solosText.text = solos;
+		personalBestText.gameObject.SetActive(personalBest);
+		personalBestText.text = language.Translate("New Personal Best!");
+	}
+}
