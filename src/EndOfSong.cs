@@ -3,7 +3,6 @@ using System.Collections;
 using System.IO;
 using StrikeCore;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 /// <summary>
 /// The results screen, shown when the song has ended: a box of each player's results, whose new
@@ -108,25 +107,26 @@ public class EndOfSong : MonoBehaviour
 
 	public void RestartSong()
 	{
-		SceneManager.LoadScene("Gameplay");
+		FadeBehaviour.Instance.FadeToScene("Gameplay", 0f);
 	}
 
 	public void GoToNextSong()
 	{
-		GlobalVariables globals = GlobalVariables.Instance;
-		if (globals.SetlistIndex + 1 >= SongLibrary.Setlist.Count)
+		GlobalVariables variables = GlobalVariables.Instance;
+		if (variables.IsPlayingSetlist && variables.SetlistIndex + 1 < SongLibrary.Setlist.Count)
 		{
-			BackToMenu();
+			variables.CurrentSong = SongLibrary.Setlist[++variables.SetlistIndex];
+			FadeBehaviour.Instance.FadeToScene("Gameplay", 0f);
 			return;
 		}
-		globals.CurrentSong = SongLibrary.Setlist[++globals.SetlistIndex];
-		SceneManager.LoadScene("Gameplay");
+		BackToMenu();
 	}
 
 	private void BackToMenu()
 	{
+		GlobalVariables.Instance.IsPlayingSetlist = false;
 		GlobalVariables.Instance.SetlistIndex = 0;
 		SongLibrary.ClearSetlist();
-		SceneManager.LoadScene("Main Menu");
+		FadeBehaviour.Instance.FadeToScene("Main Menu", 0f);
 	}
 }

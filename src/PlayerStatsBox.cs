@@ -3,7 +3,8 @@ using TMPro;
 using UnityEngine;
 
 /// <summary>
-/// One player's box on the results screen.
+/// One seat's box on the results screen; online it also shows the player's part and state (ready,
+/// or gone from the room).
 /// </summary>
 public class PlayerStatsBox : MonoBehaviour
 {
@@ -11,6 +12,10 @@ public class PlayerStatsBox : MonoBehaviour
 	/// The seat whose results the box shows.
 	/// </summary>
 	public int playerID;
+
+	public TextMeshProUGUI roleText;
+
+	public TextMeshProUGUI stateText;
 
 	[SerializeField]
 	private TextMeshProUGUI scoreText;
@@ -53,5 +58,15 @@ public class PlayerStatsBox : MonoBehaviour
 		solosText.text = solos;
 		personalBestText.gameObject.SetActive(personalBest);
 		personalBestText.text = language.Translate("New Personal Best!");
+	}
+
+	public void SetState(string state)
+	{
+		stateText.text = LanguageManager.Instance.Translate(state);
+	}
+
+	public void UpdateRole(byte role)
+	{
+		roleText.text = ((Instrument)role).ToString();
 	}
 }

@@ -146,6 +146,7 @@ public class ResultsTests : IDisposable
 
 		// Start: the setlist's next song; after the last one, the menu.
 		SongLibrary.Setlist.AddRange(new[] { first, second });
+		GlobalVariables.Instance.IsPlayingSetlist = true;
 		Press("Escape");
 		Assert.Same(second, GlobalVariables.Instance.CurrentSong);
 		PlayToEnd(false);
