@@ -40,7 +40,7 @@ public static class GameStart
 		Engine.DefineScene("Credits", typeof(LocalizeCredits));
 		Engine.DefineScene("Pongers");
 		Engine.DefineScene("Gameplay");
-		Engine.DefineRoot("Gameplay", "Game Manager", typeof(GameManager));
+		Engine.DefineRoot("Gameplay", "Game Manager", typeof(GameManager), typeof(ScoreManager));
 		// The pause menu and the menus it opens, which the scene holds hidden.
 		Engine.DefineRoot("Gameplay", "Pause Menu", gameObject => gameObject.GetComponent<PauseMenu>().menuStrings = new[] { "Resume", "Restart", "Options", "Song Settings", "Quit" }, typeof(PauseMenu));
 		DefineHiddenMenu<InGameSettingsMenu>("Options", "Volume", "Calibration");
