@@ -190,7 +190,7 @@ public class GameplayTests : IDisposable
 		RunToEnd();
 		Assert.False(game.IsSongFailed);
 		Assert.True(Player.IsFullCombo);
-		Assert.Equal(11, Player.Stats.notesHit);
+		Assert.Equal(12, Player.Stats.notesHit);
 		Assert.Equal(12, Player.Stats.bestStreak);
 	}
 
