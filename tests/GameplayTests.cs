@@ -77,7 +77,7 @@ public class GameplayTests : IDisposable
 		GlobalVariables.Instance.isPracticeMode = practice;
 		frets = ReInput.controllers.CreateCustomController(1);
 		seat.RewiredPlayer.controllers.AddController(frets, false);
-		GlobalVariables.Instance.CurrentSong = new SongEntry { folderPath = folder };
+		GlobalVariables.Instance.CurrentSong = new SongEntry { folderPath = folder, iniPath = Path.Combine(folder, "song.ini") };
 		SceneManager.LoadScene("Gameplay");
 		StandIn.Engine.Step(1f / 60f);
 		game = GameObject.Find("Game Manager").GetComponent<GameManager>();
@@ -534,5 +534,62 @@ public class GameplayTests : IDisposable
 		MenuTests.Press("Escape", "UpArrow", "Return");
 		Assert.Null(GameObject.Find("Game Manager"));
 		Assert.NotNull(GlobalVariables.Instance);
+	}
+
+	// Pauses the song and opens the pause menu's song settings on the song offset, in edit.
+	private void EditSongOffset()
+	{
+		Press("Escape");
+		for (int i = 0; i < 3; i++)
+		{
+			Press("DownArrow");
+		}
+		Press("Alpha1");
+		Press("DownArrow");
+		Press("Alpha1");
+	}
+
+	// The song offset goes up 100 ms (blue), is kept (green), and leaving (red) writes it to
+	// song.ini; resuming starts the song again with its note, at 1 s, 100 ms later: a strum when
+	// the audio is at 1 s is too early, and the note is hit when it is at 1.1 s.
+	[Fact]
+	public void ASongOffsetSavedInTheSongSettingsMovesTheNotesInTheNextPlay()
+	{
+		StartSong("  384 = N 0 0\n", 3f);
+		PlayAt(0.2);
+		EditSongOffset();
+		Press("Alpha4");
+		Press("Alpha1");
+		Press("Alpha2");
+		Assert.Contains("delay = 100", File.ReadAllText(GlobalVariables.Instance.CurrentSong.iniPath));
+		Assert.True(GameObject.Find("Pause Menu").activeSelf);
+		Press("Escape");
+		StandIn.Engine.Step(1f / 60f);
+		game = GameObject.Find("Game Manager").GetComponent<GameManager>();
+		for (int frames = 0; frames < 300 && BassAudioManager.Instance.GetPlaybackPosition() < 1.0; frames++)
+		{
+			StandIn.Engine.Step(1f / 60f);
+		}
+		PlayAt(0.0, "Alpha1+UpArrow");
+		Assert.Equal(1, Player.overhitCount);
+		PlayAt(1.0, "Alpha1+UpArrow");
+		Assert.Equal(1, Player.Stats.notesHit);
+		Assert.InRange(BassAudioManager.Instance.GetPlaybackPosition(), 1.08, 1.12);
+	}
+
+	// An encrypted song's settings can't be changed: nothing is edited or written.
+	[Fact]
+	public void AnEncryptedSongsSettingsAreRefused()
+	{
+		StartSong("  384 = N 0 0\n", 3f);
+		PlayAt(0.2);
+		GlobalVariables.Instance.CurrentSong.isEnc = true;
+		EditSongOffset();
+		Press("Alpha4");
+		Press("Alpha1");
+		Press("Alpha2");
+		Assert.Equal(0, GlobalVariables.Instance.CurrentSongOptions.Delay);
+		Assert.False(File.Exists(GlobalVariables.Instance.CurrentSong.iniPath));
+		Assert.True(GameObject.Find("Pause Menu").activeSelf);
 	}
 }

@@ -127,6 +127,8 @@ namespace StandIn
 			StepCoroutines(true);
 			ProcessDestroys();
 			LoadPendingScene();
+			// What the new scene's Awake destroyed is gone before its first frame.
+			ProcessDestroys();
 			Compact();
 			if (quitRequested && !hasQuit)
 				Quit();
