@@ -73,6 +73,15 @@ public class ScoreManager : MonoBehaviour {
         scoreLabel.SetDisplayValueC(totalScore);
     }
 
+    /// <summary>
+    /// A player who left an online quickplay takes the points played so far out of the total.
+    /// </summary>
+    public void ApplyPlayerPenalty(int playerIndex) {
+        if (players != null && players[playerIndex] != null) {
+            players[playerIndex].inputHub.IsActive = false;
+        }
+    }
+
     #region Bars move stuff
 
     /// <summary>
