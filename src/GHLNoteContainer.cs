@@ -118,11 +118,12 @@ public class GHLNoteContainer : MonoBehaviour, INoteRenderer, IColorCombo
 	}
 
 	/// <summary>
-	/// The lane is the column (0 to 2); the flag picks the primary bar overlay.
+	/// The lane is a fret's bit (B1-B3 are 0 to 2, W1-W3 3 to 5), shown in its column; the flag
+	/// picks the primary bar overlay.
 	/// </summary>
 	void INoteRenderer.ShowHoldNote(Vector3 position, int lane, ChartNote note, bool spActive, bool flag)
 	{
-		ApplyNoteLayersWide(position, lane, note, spActive, flag);
+		ApplyNoteLayersWide(position, lane % 3, note, spActive, flag);
 	}
 
 	public void FlipBody()
