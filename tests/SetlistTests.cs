@@ -17,7 +17,7 @@ public partial class GameplayTests
 	}
 
 	// Four songs added, one moved up and one taken out: the three left play in the setlist's order,
-	// each followed by its results, whose next goes on to the next song; after the last the menu
+	// each followed by its results, whose start goes on to the next song; after the last the menu
 	// comes back with no setlist, the index never having passed its end.
 	[Fact]
 	public void ThreeSongsOfASetlistPlayOneAfterAnotherThenTheMenuComesBack()
@@ -38,15 +38,16 @@ public partial class GameplayTests
 		foreach (SongEntry song in new[] { songs[0], songs[2], songs[1] })
 		{
 			StandIn.Engine.Step(1f / 60f);
-			StandIn.Engine.Step(1f / 60f);
 			game = GameObject.Find("Game Manager").GetComponent<GameManager>();
 			Assert.Same(song, GlobalVariables.Instance.CurrentSong);
 			Assert.True(GlobalVariables.Instance.SetlistIndex < SongLibrary.Setlist.Count);
 			RunToEnd();
-			Object.FindObjectOfType<EndOfSong>().GoToNextSong();
 			StandIn.Engine.Step(1f / 60f);
+			Assert.True(Object.FindObjectOfType<EndOfSong>().enabled);
+			// Start: the next song.
+			StandIn.Engine.Feed("Escape");
+			StandIn.Engine.Advance(0.1f);
 		}
-		StandIn.Engine.Step(1f / 60f);
 		Assert.Null(GameObject.Find("Game Manager"));
 		Assert.NotNull(Object.FindObjectOfType<SetlistMenu>());
 		Assert.False(GlobalVariables.Instance.IsPlayingSetlist);
