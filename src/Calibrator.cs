@@ -304,6 +304,8 @@ public class Calibrator : MonoBehaviour
                     // Marks calibration as done. Start clears this flag, so leaving any other way
                     // leaves it false.
                     GlobalVariables.theCalibrator.setCalibration(true);
+                    // The offsets are kept in the settings file, as the settings menus keep theirs.
+                    Settings.Commit(false);
                     SceneManager.LoadScene("Main Menu");
                 }
                 break;

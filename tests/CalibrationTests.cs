@@ -93,6 +93,9 @@ public class CalibrationTests : IDisposable
 		Engine.Advance(0.1f);
 		Assert.Null(Calibrator);
 		Assert.True(GlobalVariables.Instance.calibrated);
+		string settings = File.ReadAllText(Path.Combine(dataFolder, "settings.ini"));
+		Assert.Contains("audio_offset = " + audioOffset, settings);
+		Assert.Contains("video_offset = " + GameSettings.videoOffset.CurrentValue, settings);
 	}
 
 	// The spread that filters the taps needs two: one tap or none keeps the old offset.
