@@ -468,7 +468,8 @@ public class GameplayTests : IDisposable
 	}
 
 	// The second of three sections at 75 %: only its three notes are played, the clock runs at
-	// three quarters, two notes hit and one missed show on the panel; at the section's end it
+	// three quarters, two notes hit, a wrong fret pressed and one note missed show on the panel
+	// (2 notes over 2 s at 75 % are 0.75 a second); at the section's end it
 	// starts again with the counts cleared and the best run kept.
 	[Fact]
 	public void PractisingASectionPlaysOnlyItAtItsSpeedAndLoops()
@@ -491,10 +492,13 @@ public class GameplayTests : IDisposable
 		Assert.InRange(game.CurrentTime - start, 0.14, 0.16);
 
 		PlayAt(2.5, "Alpha1+UpArrow");
+		PlayAt(2.95, "Alpha2");
 		PlayAt(3.0, "Alpha1+UpArrow");
 		PlayAt(3.7);
 		Assert.Equal("<b>2</b>/<b>3</b>", PracticeStat("Hit Notes"));
 		Assert.Equal("<b>66</b>%", PracticeStat("Hit Percent"));
+		Assert.Equal("<b>1</b>", PracticeStat("Fret Ghosts"));
+		Assert.Equal("<b>0.75</b> nps", PracticeStat("Avg. NPS"));
 		Assert.Equal(1, Player.Stats.notesMissed);
 
 		while (game.CurrentTime > 3.5)
