@@ -35,6 +35,13 @@ public class GlobalVariables : MonoBehaviour
 	public StrikeCore.GameMode CurrentGameMode;
 
 	/// <summary>
+	/// The versus HUD's look: the needle shows with popup type 2 and no transceiver popup over it.
+	/// </summary>
+	public int PopupType = 2;
+
+	public bool transceiverForPopup;
+
+	/// <summary>
 	/// The controller of the song being played.
 	/// </summary>
 	public static GameManager GAME_MANAGER;
@@ -164,6 +171,18 @@ public class GlobalVariables : MonoBehaviour
 		scores = ScoreStore.Load(Path.Combine(ChartLookup.WorkingDirectory(), ScoreStore.FileName));
 		AnalyticsWrapper.Initialize();
 	}
+
+	/// <summary>
+	/// Where the results screenshots go.
+	/// </summary>
+	public string ScreenshotsPath => Path.Combine(ChartLookup.WorkingDirectory(), "Screenshots");
+
+	public string GameVersion => typeof(GlobalVariables).Assembly.GetName().Version.ToString();
+
+	/// <summary>
+	/// The difficulty chosen for songs (GameSettings.difficulty, 0 Easy to 3 Expert).
+	/// </summary>
+	public Difficulty CurrentDifficulty => EnumConverter.ToDifficulty(EnumConverter.Convert(GameSettings.difficulty.CurrentValue));
 
 	/// <summary>
 	/// The calibration's state: calibrated is set when a calibration is completed and cleared when

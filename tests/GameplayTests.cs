@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-public class GameplayTests : IDisposable
+public partial class GameplayTests : IDisposable
 {
 	private readonly string dataFolder = Path.Combine(Path.GetTempPath(), "gameplay-tests-" + Guid.NewGuid().ToString("N"));
 
@@ -77,7 +77,7 @@ public class GameplayTests : IDisposable
 		GlobalVariables.Instance.isPracticeMode = practice;
 		frets = ReInput.controllers.CreateCustomController(1);
 		seat.RewiredPlayer.controllers.AddController(frets, false);
-		GlobalVariables.Instance.CurrentSong = new SongEntry { folderPath = folder };
+		GlobalVariables.Instance.CurrentSong = new SongEntry { folderPath = folder, iniPath = Path.Combine(folder, "song.ini") };
 		SceneManager.LoadScene("Gameplay");
 		StandIn.Engine.Step(1f / 60f);
 		game = GameObject.Find("Game Manager").GetComponent<GameManager>();
@@ -468,7 +468,8 @@ public class GameplayTests : IDisposable
 	}
 
 	// The second of three sections at 75 %: only its three notes are played, the clock runs at
-	// three quarters, two notes hit and one missed show on the panel; at the section's end it
+	// three quarters, two notes hit, a wrong fret pressed and one note missed show on the panel
+	// (2 notes over 2 s at 75 % are 0.75 a second); at the section's end it
 	// starts again with the counts cleared and the best run kept.
 	[Fact]
 	public void PractisingASectionPlaysOnlyItAtItsSpeedAndLoops()
@@ -491,10 +492,13 @@ public class GameplayTests : IDisposable
 		Assert.InRange(game.CurrentTime - start, 0.14, 0.16);
 
 		PlayAt(2.5, "Alpha1+UpArrow");
+		PlayAt(2.95, "Alpha2");
 		PlayAt(3.0, "Alpha1+UpArrow");
 		PlayAt(3.7);
 		Assert.Equal("<b>2</b>/<b>3</b>", PracticeStat("Hit Notes"));
 		Assert.Equal("<b>66</b>%", PracticeStat("Hit Percent"));
+		Assert.Equal("<b>1</b>", PracticeStat("Fret Ghosts"));
+		Assert.Equal("<b>0.75</b> nps", PracticeStat("Avg. NPS"));
 		Assert.Equal(1, Player.Stats.notesMissed);
 
 		while (game.CurrentTime > 3.5)
@@ -550,5 +554,62 @@ public class GameplayTests : IDisposable
 		MenuTests.Press("Escape", "UpArrow", "Return");
 		Assert.Null(GameObject.Find("Game Manager"));
 		Assert.NotNull(GlobalVariables.Instance);
+	}
+
+	// Pauses the song and opens the pause menu's song settings on the song offset, in edit.
+	private void EditSongOffset()
+	{
+		Press("Escape");
+		for (int i = 0; i < 3; i++)
+		{
+			Press("DownArrow");
+		}
+		Press("Alpha1");
+		Press("DownArrow");
+		Press("Alpha1");
+	}
+
+	// The song offset goes up 100 ms (blue), is kept (green), and leaving (red) writes it to
+	// song.ini; resuming starts the song again with its note, at 1 s, 100 ms later: a strum when
+	// the audio is at 1 s is too early, and the note is hit when it is at 1.1 s.
+	[Fact]
+	public void ASongOffsetSavedInTheSongSettingsMovesTheNotesInTheNextPlay()
+	{
+		StartSong("  384 = N 0 0\n", 3f);
+		PlayAt(0.2);
+		EditSongOffset();
+		Press("Alpha4");
+		Press("Alpha1");
+		Press("Alpha2");
+		Assert.Contains("delay = 100", File.ReadAllText(GlobalVariables.Instance.CurrentSong.iniPath));
+		Assert.True(GameObject.Find("Pause Menu").activeSelf);
+		Press("Escape");
+		StandIn.Engine.Step(1f / 60f);
+		game = GameObject.Find("Game Manager").GetComponent<GameManager>();
+		for (int frames = 0; frames < 300 && BassAudioManager.Instance.GetPlaybackPosition() < 1.0; frames++)
+		{
+			StandIn.Engine.Step(1f / 60f);
+		}
+		PlayAt(0.0, "Alpha1+UpArrow");
+		Assert.Equal(1, Player.overhitCount);
+		PlayAt(1.0, "Alpha1+UpArrow");
+		Assert.Equal(1, Player.Stats.notesHit);
+		Assert.InRange(BassAudioManager.Instance.GetPlaybackPosition(), 1.08, 1.12);
+	}
+
+	// An encrypted song's settings can't be changed: nothing is edited or written.
+	[Fact]
+	public void AnEncryptedSongsSettingsAreRefused()
+	{
+		StartSong("  384 = N 0 0\n", 3f);
+		PlayAt(0.2);
+		GlobalVariables.Instance.CurrentSong.isEnc = true;
+		EditSongOffset();
+		Press("Alpha4");
+		Press("Alpha1");
+		Press("Alpha2");
+		Assert.Equal(0, GlobalVariables.Instance.CurrentSongOptions.Delay);
+		Assert.False(File.Exists(GlobalVariables.Instance.CurrentSong.iniPath));
+		Assert.True(GameObject.Find("Pause Menu").activeSelf);
 	}
 }
