@@ -5,11 +5,11 @@ using StrikeCore;
 using UnityEngine;
 
 /// <summary>
-/// The results screen, shown when the song has ended: a box of each player's results, whose new
-/// best scores are kept unless high scores are off (bot or practice); with ScoreScreenshots on,
-/// the screen is saved as a PNG with the score record hidden in it. Then green plays the song
-/// again, start goes on to the next song of the setlist (back to the menu after the last one) and
-/// red goes back to the menu.
+/// The results screen, shown when the song has ended: a box of each player's results. The new best
+/// scores of this machine's players are kept unless high scores are off (bot or practice); with
+/// ScoreScreenshots on, the screen is saved as a PNG with the score record hidden in it. Then green
+/// plays the song again, start goes on to the next song of the setlist (back to the menu after the
+/// last one) and red goes back to the menu.
 /// </summary>
 public class EndOfSong : MonoBehaviour
 {
@@ -35,7 +35,7 @@ public class EndOfSong : MonoBehaviour
 			InstrumentChart result = new InstrumentChart(EnumConverter.ToInstrument(player.profile.instrument), EnumConverter.ToDifficulty(player.profile.difficulty), (byte)stats.Accuracy, player.IsFullCombo, (byte)stats.stars, (Modifier)0, stats.score, 0);
 			PlayerStatsBox box = Instantiate(statsBoxPrefab, transform);
 			box.playerID = player.playerIndex;
-			box.Show(stats, !manager.IsHighScoreDisabled() && globals.scores.Submit(song.checksum, result));
+			box.Show(stats, !manager.IsHighScoreDisabled() && !player.profile.isRemotePlayer && globals.scores.Submit(song.checksum, result));
 			record.AddPlayer(player.inputHub, stats);
 			score += stats.score;
 			stars = Math.Max(stars, stats.stars);
@@ -78,6 +78,11 @@ public class EndOfSong : MonoBehaviour
 
 	private void Update()
 	{
+		// Online, the room's commands lead on (MenuManager's EndOfSongHandler).
+		if (GlobalVariables.Instance.IsOnline)
+		{
+			return;
+		}
 		foreach (PlayerSlot slot in GlobalVariables.Instance.PlayerSlots)
 		{
 			if (slot.RewiredPlayer == null)
