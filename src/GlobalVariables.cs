@@ -177,7 +177,10 @@ public class GlobalVariables : MonoBehaviour
 	/// </summary>
 	public string ScreenshotsPath => Path.Combine(ChartLookup.WorkingDirectory(), "Screenshots");
 
-	public string GameVersion => typeof(GlobalVariables).Assembly.GetName().Version.ToString();
+	/// <summary>
+	/// The build's version, as the score record names it.
+	/// </summary>
+	public string GameVersion => localVersion;
 
 	/// <summary>
 	/// The difficulty chosen for songs (GameSettings.difficulty, 0 Easy to 3 Expert).
