@@ -330,8 +330,9 @@ public class NetworkLobbyController : ISession
                 p.nameText.text = "";
                 p.nameText.color = Color.white;
             }
-            // ppm and ppm2 are assumed to be found. If the menu for either index is missing, this
-            // throws.
+            // The two seats' menus trade places; without a menu for either seat there is nothing to
+            // move.
+            if (ppm == null || ppm2 == null) return;
             var znz = ppm.GetComponent<RectTransform>().anchoredPosition;
             ppm.GetComponent<RectTransform>().anchoredPosition = ppm2.GetComponent<RectTransform>().anchoredPosition;
             ppm2.GetComponent<RectTransform>().anchoredPosition = znz;

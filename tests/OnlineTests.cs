@@ -228,6 +228,29 @@ public class OnlineTests : IDisposable
 		Assert.True(ChatShows("peerdisconnect"));
 	}
 
+	// The game joins a room whose first seat is taken: it moves its own player to the seat the
+	// server gives it, and the other player takes the first.
+	[Fact]
+	public void JoiningSecondMovesTheLocalPlayerToItsSeat()
+	{
+		int port = ScriptedPeer.FreePort();
+		server.AddRoom("Room", port);
+		server.Start();
+		ScriptedPeer peer = new ScriptedPeer();
+		peer.Join(url, port, "Bob");
+		Until(() => peer.Received.Count > 0, peer);
+		PlayerSlot ownSeat = GlobalVariables.Instance.PlayerSlots[0];
+
+		Join(port);
+		Assert.True(Until(() => CHNetManager.Instance.IsConnected && GlobalVariables.Instance.PlayerSlots[0].HasPlayer, peer));
+		Assert.Equal(1, NetworkLobbyController.Instance.OwnSlotIndex);
+		Assert.False(NetworkLobbyController.Instance.IsHost);
+		Assert.Same(ownSeat, GlobalVariables.Instance.PlayerSlots[1]);
+		Assert.Equal(1, ownSeat.PlayerIndex);
+		Assert.Equal("Bob", GlobalVariables.Instance.PlayerSlots[0].Peer.playerName.CurrentValue);
+		peer.Stop();
+	}
+
 	// A join refused by the server: a full room, and a game that names another server URL (an
 	// older version); each refusal tells why and leaves the game offline.
 	[Fact]
