@@ -40,7 +40,7 @@ public static class GameStart
 		Engine.DefineScene("Credits", typeof(LocalizeCredits));
 		Engine.DefineScene("Pongers");
 		Engine.DefineScene("Gameplay");
-		Engine.DefineRoot("Gameplay", "Game Manager", typeof(GameManager));
+		Engine.DefineRoot("Gameplay", "Game Manager", typeof(GameManager), typeof(ScoreManager));
 		// The pause menu and the menus it opens, which the scene holds hidden.
 		Engine.DefineRoot("Gameplay", "Pause Menu", gameObject => gameObject.GetComponent<PauseMenu>().menuStrings = new[] { "Resume", "Restart", "Options", "Song Settings", "Quit" }, typeof(PauseMenu));
 		DefineHiddenMenu<InGameSettingsMenu>("Options", "Volume", "Calibration");
@@ -52,6 +52,8 @@ public static class GameStart
 		Engine.DefineRoot("Gameplay", "Practice UI", typeof(PracticeUI));
 		Engine.DefineRoot("Gameplay", "Practice Section Display", typeof(PracticeSectionDisplay));
 		Engine.DefineRoot("Gameplay", "Song Progress", typeof(SongProgress));
+		// The results, shown when the song has ended.
+		Engine.DefineRoot("Gameplay", "End Of Song", typeof(EndOfSong));
 		// The click track and the flashes of the latency calibration, which goes back to the main menu.
 		Engine.DefineScene("Calibration");
 		Engine.DefineRoot("Calibration", "Calibrator", typeof(CalVideoRenderer), typeof(Calibrator));
