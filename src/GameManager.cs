@@ -328,12 +328,14 @@ public class GameManager : MonoBehaviour
 		BassAudioManager audio = BassAudioManager.Instance;
 		CurrentTime = audio.GetPlaybackPosition() - AudioLead;
 		GameplayState.SongTime = CurrentTime;
-		if (GlobalVariables.Instance.isPracticeMode && CurrentTime >= PracticeEndTime)
+		bool audioEnded = audio.GetPlaybackPosition() >= SongLength || !audio.IsPlaying;
+		// In practice the section starts again at its end, the last one at the song's.
+		if (GlobalVariables.Instance.isPracticeMode && (CurrentTime >= PracticeEndTime || audioEnded))
 		{
 			RestartPracticeSection();
 			return;
 		}
-		if (audio.GetPlaybackPosition() >= SongLength || !audio.IsPlaying)
+		if (audioEnded)
 		{
 			EndSongAndFade();
 		}

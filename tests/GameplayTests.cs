@@ -514,17 +514,29 @@ public class GameplayTests : IDisposable
 		Assert.Equal("<b>1</b>/<b>3</b>", PracticeStat("Hit Notes"));
 	}
 
-	// A chart with no sections is offered ten, each a tenth of it.
+	// A chart with no sections is offered ten, each a tenth of it; the last, practised, starts
+	// again when the song's audio ends, which with the song's delay is before the clock reaches it.
 	[Fact]
 	public void APractisedChartWithNoSectionsHasTenGeneratedOnes()
 	{
 		StartSong("  384 = N 0 0\n  1344 = N 0 0\n", 4f, false, Chart.InstrumentType.Guitar, true);
+		File.WriteAllText(GlobalVariables.Instance.CurrentSong.iniPath, "[song]\ndelay = 100\n");
 		Press("DownArrow");
 		Assert.Equal(10, game.Chart.Sections.Count);
 		Assert.Equal("10% - 20%", GameObject.Find("Practice Section Display").GetComponentInChildren<TextMeshProUGUI>().text);
+		for (int i = 1; i < 9; i++)
+		{
+			Press("DownArrow");
+		}
+		Assert.Equal("90% - 100%", GameObject.Find("Practice Section Display").GetComponentInChildren<TextMeshProUGUI>().text);
 		Press("Alpha1");
-		StandIn.Engine.Step(1f / 60f);
-		Assert.Equal(game.Chart.Sections[2].songTime, game.PracticeEndTime, 3);
+		PlayAt(3.85);
+		for (int frames = 0; frames < 60 && game.CurrentTime > 3.7; frames++)
+		{
+			StandIn.Engine.Step(1f / 60f);
+		}
+		Assert.InRange(game.CurrentTime, game.PlayTimeOffset, game.PlayTimeOffset + 0.05);
+		Assert.False(game.IsSongEnded);
 	}
 
 	// Start pauses the clock and the audio; Resume goes on from the same time; Restart plays the
