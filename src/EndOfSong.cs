@@ -1,7 +1,9 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Linq;
 using StrikeCore;
+using TMPro;
 using UnityEngine;
 
 /// <summary>
@@ -15,6 +17,12 @@ public class EndOfSong : MonoBehaviour
 {
 	[SerializeField]
 	private PlayerStatsBox statsBoxPrefab;
+
+	/// <summary>
+	/// In versus: the player furthest ahead wins, or it is a draw.
+	/// </summary>
+	[SerializeField]
+	private TextMeshProUGUI winnerText;
 
 	private IEnumerator Start()
 	{
@@ -39,6 +47,11 @@ public class EndOfSong : MonoBehaviour
 			record.AddPlayer(player.inputHub, stats);
 			score += stats.score;
 			stars = Math.Max(stars, stats.stars);
+		}
+		if (globals.CurrentGameMode == GameMode.VS)
+		{
+			BasePlayer[] ranked = players.OrderByDescending(player => player.Distance).ToArray();
+			winnerText.text = ranked.Length > 1 && ranked[0].Distance == ranked[1].Distance ? LanguageManager.Instance.Translate("Draw!") : ranked[0].profile.playerName.CurrentValue + " " + LanguageManager.Instance.Translate("Wins!");
 		}
 		if (GameSettings.ScoreScreenshots)
 		{

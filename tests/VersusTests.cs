@@ -62,6 +62,9 @@ public partial class GameplayTests
 		PlayAt(2.3);
 		Assert.True(Needle > lead);
 		Assert.Equal(90f * (game.Players[0].Distance - game.Players[1].Distance) / 20000f, Needle, 3);
+		RunToEnd();
+		StandIn.Engine.Step(1f / 60f);
+		Assert.Equal("Guitarist Wins!", UnityEngine.Object.FindObjectOfType<EndOfSong>().transform.Find("winnerText").GetComponent<TMPro.TextMeshProUGUI>().text);
 	}
 
 	// A third seat joined: the needle weighs the first two seats and the HUD does not fail; the
