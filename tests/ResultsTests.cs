@@ -102,7 +102,7 @@ public class ResultsTests : IDisposable
 		{
 			Engine.Feed("Alpha1+UpArrow");
 		}
-		for (int frames = 0; !game.IsSongEnded || Results.transform.childCount == 1; frames++)
+		for (int frames = 0; !game.IsSongEnded || !Results.enabled; frames++)
 		{
 			Assert.True(frames < 600, "the song does not end");
 			Engine.Step(1f / 60f);
