@@ -238,9 +238,12 @@ public class NetworkGameplayController : GameplayControllerBase
         }
         if (kind == ComponentKind.NextSong)
         {
+            // After the setlist's last song the room goes back to the menu, as the results do.
+            if (GlobalVariables.Instance.SetlistIndex + 1 >= SongLibrary.Setlist.Count)
+            {
+                return HandleMenuAction(ComponentKind.ExitToMenu);
+            }
             Initialize();
-            // Advances the setlist index before reading it; past the last entry this indexes out
-            // of range.
             GlobalVariables.Instance.CurrentSong = SongLibrary.Setlist[++GlobalVariables.Instance
                 .SetlistIndex];
             FadeBehaviour.Instance.FadeToScene("Gameplay", 0f);

@@ -54,4 +54,19 @@ public partial class GameplayTests
 		Assert.Equal(0, GlobalVariables.Instance.SetlistIndex);
 		Assert.Empty(SongLibrary.Setlist);
 	}
+
+	// The room's next song after the setlist's last one: back to the menu, the index kept in the list.
+	[Fact]
+	public void TheRoomsNextSongAfterTheLastGoesBackToTheMenu()
+	{
+		GameStart.DefineScenes();
+		SceneManager.LoadScene("Main Menu");
+		StandIn.Engine.Advance(0.1f);
+		SongLibrary.Setlist.Add(SetlistSong("One"));
+		GlobalVariables.Instance.IsPlayingSetlist = true;
+		Assert.True(new NetworkGameplayController().HandleMenuAction(ComponentKind.NextSong));
+		Assert.Equal(0, GlobalVariables.Instance.SetlistIndex);
+		Assert.False(GlobalVariables.Instance.IsPlayingSetlist);
+		Assert.Empty(SongLibrary.Setlist);
+	}
 }
