@@ -71,9 +71,7 @@ public class CheatManager : MonoBehaviour {
         foreach (Coroutine coroutine in cheats[index].Coroutines) {
             if (coroutine != null) StopCoroutine(coroutine);
         }
-        // RemoveAt shifts later entries down, so indices returned earlier for them now point one
-        // lower.
-        cheats.RemoveAt(index);
+        cheats[index] = null;
     }
 
     public void RemoveCheatEntry(int index) {
@@ -81,7 +79,7 @@ public class CheatManager : MonoBehaviour {
         foreach (Coroutine coroutine in cheats[index].Coroutines) {
             if (coroutine != null) StopCoroutine(coroutine);
         }
-        cheats.RemoveAt(index);
+        cheats[index] = null;
     }
 
     void Update() {
@@ -109,7 +107,7 @@ public class CheatManager : MonoBehaviour {
         foreach (Coroutine coroutine in cheats[index].Coroutines) {
             if (coroutine != null) StopCoroutine(coroutine);
         }
-        cheats.RemoveAt(index);
+        cheats[index] = null;
     }
 
     /// <summary>

@@ -33,6 +33,9 @@ public static class GameStart
 			gameObject.GetComponent<BuildCheck>().VersionUrl = Environment.GetEnvironmentVariable("PROGRAM_VERSION_URL");
 			gameObject.GetComponent<Text>().enabled = false;
 		}, typeof(BuildCheck), typeof(Text), typeof(BuildHyperlink));
+		// The cheat sequences are typed on the main menu; the hidden panel shows when one is typed.
+		Engine.DefineRoot("Main Menu", "Cheat Manager", typeof(CheatManager));
+		Engine.DefineRoot("Main Menu", "Note Bomber", gameObject => gameObject.GetComponent<NoteBomber>().MenuPanel.SetActive(false), typeof(NoteBomber));
 		Engine.DefineRoot("Main Menu", "News", gameObject => gameObject.GetComponent<News>().NewsUrl = Environment.GetEnvironmentVariable("PROGRAM_NEWS_URL"), typeof(News));
 		Engine.DefineScene("Credits", typeof(LocalizeCredits));
 		Engine.DefineScene("Pongers");

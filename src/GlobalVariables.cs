@@ -118,6 +118,37 @@ public class GlobalVariables : MonoBehaviour
 		colorManager.LoadIniColors();
 		// "Random" has no file of its own: it picks one of the themes.
 		colorProfile.ApplySettings(colorManager.FindColorSettings(GameSettings.ColorTheme.CurrentValue) ?? colorManager.ColorSettingsList[Random.Range(0, colorManager.ColorSettingsList.Count)]);
+		LoadCustomBalls();
+	}
+
+	/// <summary>
+	/// Set once the player has typed a cheat.
+	/// </summary>
+	public bool JustCheating;
+
+	/// <summary>
+	/// The player's own looks for the hidden game's ball: the PNG and JPEG images of the data
+	/// folder's "Custom Balls" folder, by file name; null when there is no such folder.
+	/// </summary>
+	public Dictionary<string, Sprite> _customBallSchemes;
+
+	private void LoadCustomBalls()
+	{
+		string folder = Path.Combine(ChartLookup.WorkingDirectory(), "Custom Balls");
+		if (!Directory.Exists(folder))
+		{
+			return;
+		}
+		_customBallSchemes = new Dictionary<string, Sprite>();
+		foreach (string file in Directory.GetFiles(folder))
+		{
+			string extension = Path.GetExtension(file).ToLowerInvariant();
+			if (extension == ".png" || extension == ".jpg" || extension == ".jpeg")
+			{
+				Texture2D texture = CreateTexture(File.ReadAllBytes(file), true);
+				_customBallSchemes[Path.GetFileNameWithoutExtension(file)] = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+			}
+		}
 	}
 
 	/// <summary>

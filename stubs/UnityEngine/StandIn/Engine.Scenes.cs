@@ -40,7 +40,8 @@ namespace StandIn
 			DefineRoot(scene, objectName, null, components);
 		}
 
-		// The same, with the values that the scene file would give the object and its components (set before Awake).
+		// The same, with the values that the scene file would give the object and its components (set after the
+		// placeholders are made, before Awake).
 		public static void DefineRoot(string scene, string objectName, Action<GameObject> setUp, params Type[] components)
 		{
 			if (!scenes.TryGetValue(scene, out List<Root> roots))
@@ -102,10 +103,10 @@ namespace StandIn
 				loadingRoots.AddRange(created);
 				foreach (Component component in created)
 					AddRequired(component.gameObject, component.GetType());
-				foreach (KeyValuePair<GameObject, Action<GameObject>> setUp in setUps)
-					setUp.Value(setUp.Key);
 				foreach (Component component in created)
 					FillPlaceholders(component);
+				foreach (KeyValuePair<GameObject, Action<GameObject>> setUp in setUps)
+					setUp.Value(setUp.Key);
 			}
 			finally
 			{

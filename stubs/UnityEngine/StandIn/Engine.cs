@@ -121,6 +121,7 @@ namespace StandIn
 
 			RunStarts();
 			SendToEnabled("FixedUpdate");
+			StepPhysics2D(Time.deltaTime);
 			SendToEnabled("Update");
 			StepCoroutines(false);
 			SendToEnabled("LateUpdate");
