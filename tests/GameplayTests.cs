@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Text;
 using Rewired;
+using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -35,12 +36,12 @@ public class GameplayTests : IDisposable
 	}
 
 	// A song folder with the chart's track of the instrument and a silent backing track of the given length.
-	private void StartSong(string track, float seconds, bool bot = false, Chart.InstrumentType instrument = Chart.InstrumentType.Guitar)
+	private void StartSong(string track, float seconds, bool bot = false, Chart.InstrumentType instrument = Chart.InstrumentType.Guitar, bool practice = false, bool lefty = false)
 	{
 		string folder = Path.Combine(dataFolder, "song");
 		Directory.CreateDirectory(folder);
 		File.WriteAllText(Path.Combine(folder, "notes.chart"),
-			"[Song]\n{\n  Resolution = 192\n}\n[SyncTrack]\n{\n  0 = TS 4\n  0 = B 120000\n}\n[Expert" + (instrument == Chart.InstrumentType.Guitar ? "Single" : instrument.ToString()) + "]\n{\n" + track + "}\n");
+			"[Song]\n{\n  Resolution = 192\n}\n[SyncTrack]\n{\n  0 = TS 4\n  0 = B 120000\n}\n[Expert" + (instrument == Chart.InstrumentType.Guitar ? "Single" : instrument == Chart.InstrumentType.ProDrums ? "Drums" : instrument.ToString()) + "]\n{\n" + track + "}\n");
 		int samples = (int)(seconds * 8000);
 		using (var writer = new BinaryWriter(File.Create(Path.Combine(folder, "song.wav"))))
 		{
@@ -64,6 +65,8 @@ public class GameplayTests : IDisposable
 		PlayerSlot seat = GlobalVariables.Instance.PlayerSlots[0];
 		seat.Peer.isBot.CurrentValue = bot;
 		seat.Peer.instrument = instrument;
+		seat.Peer.leftyFlip.CurrentValue = lefty;
+		GlobalVariables.Instance.isPracticeMode = practice;
 		frets = ReInput.controllers.CreateCustomController(1);
 		seat.RewiredPlayer.controllers.AddController(frets, false);
 		GlobalVariables.Instance.CurrentSong = new SongEntry { folderPath = folder };
@@ -270,5 +273,131 @@ public class GameplayTests : IDisposable
 		Assert.Equal(5, Player.Stats.notesHit);
 		Assert.Equal(2, Player.Stats.notesMissed);
 		Assert.Equal(5, Player.Stats.bestStreak);
+	}
+
+	// A ghost snare (struck softly on the kit) with a kick and an accented blue tom, each a star power
+	// phrase; the yellow and green cymbals; a roll on the green tom; a fill that ends on the green
+	// cymbal; a snare. Each hit scores 50 a pad (65 a cymbal), twice that for a ghost hit softly or
+	// an accent hit hard; the two phrases give half a meter, which the fill's last note activates,
+	// doubling the multiplier. A stray hit is an overhit; in a roll, a missed note between hits and
+	// an extra hit are forgiven. A left-handed player strikes the mirrored pads for the same result.
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void ScriptedPadsPlayAProDrumsSong(bool lefty)
+	{
+		StartSong("  384 = N 1 0\n  384 = N 40 0\n  384 = N 0 0\n  384 = S 2 1\n  480 = N 3 0\n  480 = N 36 0\n  480 = S 2 1\n"
+			+ "  576 = N 2 0\n  576 = N 66 0\n  672 = N 4 0\n  672 = N 68 0\n  768 = S 65 289\n  768 = N 4 0\n  864 = N 4 0\n"
+			+ "  960 = N 4 0\n  1056 = N 4 0\n  1152 = S 64 192\n  1344 = N 4 0\n  1344 = N 68 0\n  1440 = N 1 0\n",
+			4.5f, false, Chart.InstrumentType.ProDrums, lefty: lefty);
+		// Keys: green, red, yellow, blue pads 1 to 4, kick 5, yellow, blue, green cymbals 7 to 9.
+		string red = lefty ? "Alpha1" : "Alpha2", green = lefty ? "Alpha2" : "Alpha1";
+		PlayAt(0.97);
+		frets.SetAxisValue(lefty ? "Tom3" : "Snare", 0.6f);
+		PlayAt(1.0, "Alpha5");
+		frets.SetAxisValue(lefty ? "Tom3" : "Snare", 0f);
+		PlayAt(1.25, lefty ? "Alpha3" : "Alpha4");
+		Assert.Equal(250, Player.score);
+		Assert.Equal(0.5f, Player.starPowerAmount);
+		Assert.Equal(1, Player.ghostHitCount);
+		Assert.Equal(1, Player.accentHitCount);
+		PlayAt(1.5, lefty ? "Alpha8" : "Alpha7");
+		PlayAt(1.75, "Alpha9");
+		Assert.Equal(380, Player.score);
+		Assert.Equal(5, Player.combo);
+
+		PlayAt(1.9, red);
+		Assert.Equal(0, Player.combo);
+		Assert.Equal(1, Player.overhitCount);
+
+		PlayAt(2.0, green);
+		PlayAt(2.5, green);
+		PlayAt(2.62, green);
+		PlayAt(3.5, "Alpha9");
+		Assert.True(Player.isStarPowerActive);
+		PlayAt(3.75, red);
+		RunToEnd();
+
+		Assert.Equal(810, Player.score);
+		Assert.Equal(6, Player.combo);
+		Assert.Equal(11, Player.Stats.notesHit);
+		Assert.Equal(0, Player.Stats.notesMissed);
+		Assert.Equal(1, Player.overhitCount);
+		Assert.Equal(2, Player.Stats.starPowerPhrasesHit);
+	}
+
+	// Presses the keys for a frame, then lets a frame pass with them released.
+	private void Press(string keys)
+	{
+		while (!game.IsSetupDone && !game.IsChoosingPractice)
+		{
+			StandIn.Engine.Step(1f / 60f);
+		}
+		StandIn.Engine.Feed(keys);
+		StandIn.Engine.Step(1f / 60f);
+		StandIn.Engine.Step(1f / 60f);
+	}
+
+	// The value shown beside a label of the practice panel.
+	private static string PracticeStat(string label)
+	{
+		TextMeshProUGUI[] texts = GameObject.Find("Practice UI").GetComponentsInChildren<TextMeshProUGUI>();
+		return texts[Array.FindIndex(texts, text => text.text == label) + 1].text;
+	}
+
+	// The second of three sections at 75 %: only its three notes are played, the clock runs at
+	// three quarters, two notes hit and one missed show on the panel; at the section's end it
+	// starts again with the counts cleared and the best run kept.
+	[Fact]
+	public void PractisingASectionPlaysOnlyItAtItsSpeedAndLoops()
+	{
+		StartSong("  384 = N 0 0\n  960 = N 0 0\n  1152 = N 0 0\n  1344 = N 0 0\n  1728 = N 0 0\n"
+			+ "}\n[Events]\n{\n  0 = E \"section Intro\"\n  768 = E \"section Verse\"\n  1536 = E \"section Chorus\"\n", 6f, false, Chart.InstrumentType.Guitar, true);
+		Press("DownArrow");
+		for (int i = 0; i < 5; i++)
+		{
+			Press("LeftArrow");
+		}
+		Assert.Equal("Verse", GameObject.Find("Practice Section Display").GetComponentInChildren<TextMeshProUGUI>().text);
+		Assert.Equal("<b>75</b>%", PracticeStat("Speed"));
+		Press("Alpha1");
+		StandIn.Engine.Step(1f / 60f);
+		Assert.Equal(3, Player.Notes.Count);
+		double start = game.CurrentTime;
+		Assert.InRange(start, 2.0, 2.05);
+		StandIn.Engine.Advance(0.2f);
+		Assert.InRange(game.CurrentTime - start, 0.14, 0.16);
+
+		PlayAt(2.5, "Alpha1+UpArrow");
+		PlayAt(3.0, "Alpha1+UpArrow");
+		PlayAt(3.7);
+		Assert.Equal("<b>2</b>/<b>3</b>", PracticeStat("Hit Notes"));
+		Assert.Equal("<b>66</b>%", PracticeStat("Hit Percent"));
+		Assert.Equal(1, Player.Stats.notesMissed);
+
+		while (game.CurrentTime > 3.5)
+		{
+			StandIn.Engine.Step(1f / 60f);
+		}
+		Assert.InRange(game.CurrentTime, 2.0, 2.05);
+		Assert.Equal(0, Player.Stats.notesHit + Player.Stats.notesMissed);
+		Assert.Equal("<b>0</b>/<b>3</b>", PracticeStat("Hit Notes"));
+		Assert.Equal("<b>66</b>%", PracticeStat("Best Hit"));
+		PlayAt(2.5, "Alpha1+UpArrow");
+		StandIn.Engine.Step(1f / 60f);
+		Assert.Equal("<b>1</b>/<b>3</b>", PracticeStat("Hit Notes"));
+	}
+
+	// A chart with no sections is offered ten, each a tenth of it.
+	[Fact]
+	public void APractisedChartWithNoSectionsHasTenGeneratedOnes()
+	{
+		StartSong("  384 = N 0 0\n  1344 = N 0 0\n", 4f, false, Chart.InstrumentType.Guitar, true);
+		Press("DownArrow");
+		Assert.Equal(10, game.Chart.Sections.Count);
+		Assert.Equal("10% - 20%", GameObject.Find("Practice Section Display").GetComponentInChildren<TextMeshProUGUI>().text);
+		Press("Alpha1");
+		StandIn.Engine.Step(1f / 60f);
+		Assert.Equal(game.Chart.Sections[2].songTime, game.PracticeEndTime, 3);
 	}
 }
