@@ -192,7 +192,7 @@ public class OnlineTests : IDisposable
 		SongEntry shared = Song(1);
 		SongEntry own = Song(2);
 		SongLibrary.SetSongs(new List<SongEntry> { shared, own }, new List<string>());
-		SetlistMenu setlist = new GameObject("Setlist").AddComponent<SetlistMenu>();
+		SetlistMenu setlist = UnityEngine.Object.FindObjectOfType<SetlistMenu>();
 		Join(port);
 		Assert.True(Until(() => CHNetManager.Instance.IsConnected));
 
@@ -226,6 +226,29 @@ public class OnlineTests : IDisposable
 		Assert.True(Until(() => !GlobalVariables.Instance.PlayerSlots[1].HasPlayer));
 		Assert.Equal(1, GlobalVariables.Instance.PlayerCount);
 		Assert.True(ChatShows("peerdisconnect"));
+	}
+
+	// The game joins a room whose first seat is taken: it moves its own player to the seat the
+	// server gives it, and the other player takes the first.
+	[Fact]
+	public void JoiningSecondMovesTheLocalPlayerToItsSeat()
+	{
+		int port = ScriptedPeer.FreePort();
+		server.AddRoom("Room", port);
+		server.Start();
+		ScriptedPeer peer = new ScriptedPeer();
+		peer.Join(url, port, "Bob");
+		Until(() => peer.Received.Count > 0, peer);
+		PlayerSlot ownSeat = GlobalVariables.Instance.PlayerSlots[0];
+
+		Join(port);
+		Assert.True(Until(() => CHNetManager.Instance.IsConnected && GlobalVariables.Instance.PlayerSlots[0].HasPlayer, peer));
+		Assert.Equal(1, NetworkLobbyController.Instance.OwnSlotIndex);
+		Assert.False(NetworkLobbyController.Instance.IsHost);
+		Assert.Same(ownSeat, GlobalVariables.Instance.PlayerSlots[1]);
+		Assert.Equal(1, ownSeat.PlayerIndex);
+		Assert.Equal("Bob", GlobalVariables.Instance.PlayerSlots[0].Peer.playerName.CurrentValue);
+		peer.Stop();
 	}
 
 	// A join refused by the server: a full room, and a game that names another server URL (an
