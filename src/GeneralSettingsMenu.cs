@@ -1,9 +1,12 @@
 /// <summary>
 /// The settings screen's General tab: language, colour theme, menu background and the library's
-/// display.
+/// display. Green on the colour theme after choosing it opens the theme's editor.
 /// </summary>
 public class GeneralSettingsMenu : SettingsTabMenu
 {
+	[UnityEngine.SerializeField]
+	private ColorProfileEditor colorProfileEditor;
+
 	public GeneralSettingsMenu()
 	{
 		AddRow("Language", GameSettings.Language, Languages);
@@ -14,5 +17,21 @@ public class GeneralSettingsMenu : SettingsTabMenu
 		AddRow("Reveal All Charts", GameSettings.RevealAllCharts);
 		AddRow("Use Remote Profiles", GameSettings.UseRemoteProfiles);
 		AddRow("Show Cursor", GameSettings.showCursorInGameplay);
+	}
+
+	protected override void OnChosen(string entry)
+	{
+		if (entry == "Color Theme")
+		{
+			enabled = false;
+			colorProfileEditor.Open(this);
+		}
+	}
+
+	public override void ʾʲʹʿʳˀʲʴʵʷʺ()
+	{
+		// The editor opens only from the theme's row.
+		colorProfileEditor.gameObject.SetActive(false);
+		base.ʾʲʹʿʳˀʲʴʵʷʺ();
 	}
 }

@@ -38,6 +38,13 @@ public abstract class SettingsTabMenu : BaseMenu
 		}
 	}
 
+	protected void ClearRows()
+	{
+		rows.Clear();
+		choices.Clear();
+		changed.Clear();
+	}
+
 	/// <summary>
 	/// Takes the named entry to change ("" puts the one being changed down).
 	/// </summary>
@@ -60,7 +67,19 @@ public abstract class SettingsTabMenu : BaseMenu
 
 	public override void HandleChoice()
 	{
+		string putDown = selectedOption;
 		ʺʴʼʺʷʷʷʾʷˁˀ(selectedOption == null ? selectedEntry : "");
+		if (putDown != null)
+		{
+			OnChosen(putDown);
+		}
+	}
+
+	/// <summary>
+	/// Green put down the named entry after changing it.
+	/// </summary>
+	protected virtual void OnChosen(string entry)
+	{
 	}
 
 	public override void OnBackPressed()

@@ -28,6 +28,7 @@ public class SettingsMenuTests : IDisposable
 		StandIn.Engine.Reset();
 		GameSettings.SongSpeed.RestoreDefault();
 		GameSettings.Language.RestoreDefault();
+		GameSettings.ColorTheme.RestoreDefault();
 		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", null);
 		if (Directory.Exists(dataFolder))
 		{
@@ -83,5 +84,30 @@ public class SettingsMenuTests : IDisposable
 		string credits = GameObject.Find("creditsText").GetComponent<TMPro.TextMeshProUGUI>().text;
 		Assert.StartsWith("Credits", credits);
 		Assert.Contains("The development team", credits);
+	}
+
+	// The theme chosen on the General tab reaches the colours handed to the highway; green on it
+	// opens its editor, where a colour changed to another of the theme's is written to the
+	// theme's file on leaving.
+	[Fact]
+	public void ThemeChoiceReachesTheViewsAndItsEditorWritesTheTheme()
+	{
+		string theme = Path.Combine(dataFolder, "Colors", "Mine.ini");
+		File.WriteAllText(theme, "[colors]\nguitarNoteGreen = 123456\n");
+		GlobalVariables.Instance.colorManager.LoadIniColors();
+		MenuTests.Press("Return", "DownArrow", "Return");
+		while (GameSettings.ColorTheme.CurrentValue != "Mine")
+		{
+			MenuTests.Press("RightArrow");
+		}
+		Assert.Equal(new Color(0x12 / 255f, 0x34 / 255f, 0x56 / 255f, 1f), GlobalVariables.Instance.colorProfile.Fret1Color);
+
+		MenuTests.Press("Return");
+		Assert.True(ColorProfileEditor.IsPanelOpen());
+		string before = File.ReadAllText(theme);
+		MenuTests.Press("Return", "RightArrow", "Return", "Backspace");
+		Assert.False(ColorProfileEditor.IsPanelOpen());
+		Assert.NotEqual(before, File.ReadAllText(theme));
+		Assert.True(settings.GetComponentInChildren<GeneralSettingsMenu>().enabled);
 	}
 }
