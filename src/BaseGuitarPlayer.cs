@@ -246,12 +246,7 @@ public abstract class BaseGuitarPlayer : BasePlayer
 			float seconds = Mathf.Min(Time.deltaTime, Mathf.Max(0f, note.EndTime - (float)(time - Time.deltaTime)));
 			if (held)
 			{
-				int lanes = 0;
-				for (int b = buttons; b != 0; b &= b - 1)
-				{
-					lanes++;
-				}
-				sustainPoints += seconds * SustainPointsPerSecond * lanes * Multiplier;
+				sustainPoints += seconds * SustainPointsPerSecond * LaneCount(note) * Multiplier;
 				if (note.HasStarPower && !phraseMissed && whammyValue != 0f)
 				{
 					OnSongTimeUpdate(seconds * WhammyGainPerSecond, false);

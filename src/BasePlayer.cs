@@ -498,12 +498,34 @@ public abstract class BasePlayer : MonoBehaviour
 	/// </summary>
 	protected virtual void ApplyNoteOffset(ChartNote note, int offset = PointsPerNote)
 	{
+		score += offset * LaneCount(note) * Multiplier;
+	}
+
+	protected static int LaneCount(ChartNote note)
+	{
 		int lanes = 0;
 		for (int buttons = note.IsDisjoint ? note.ChordButtons : note.Buttons; buttons != 0; buttons &= buttons - 1)
 		{
 			lanes++;
 		}
-		score += offset * lanes * Multiplier;
+		return lanes;
+	}
+
+	/// <summary>
+	/// The points of every note of the chart hit at multiplier 1, which the star thresholds are
+	/// measured against.
+	/// </summary>
+	public int BaseScore
+	{
+		get
+		{
+			int points = 0;
+			foreach (ChartNote note in Notes)
+			{
+				points += note.IsSlave ? 0 : PointsPerNote * LaneCount(note);
+			}
+			return points;
+		}
 	}
 
 	/// <summary>

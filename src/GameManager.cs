@@ -119,6 +119,11 @@ public class GameManager : MonoBehaviour
 	/// </summary>
 	public NoteAnimator noteAnimator;
 
+	/// <summary>
+	/// The song's video, or a background video, behind the highway.
+	/// </summary>
+	public MusicVideo musicVideo;
+
 	private void Awake()
 	{
 		GlobalVariables.GAME_MANAGER = this;
@@ -143,6 +148,8 @@ public class GameManager : MonoBehaviour
 		AudioOffsetSeconds = GameSettings.audioOffset.CurrentValue / 1000f;
 		SongStartTime = GlobalVariables.Instance.CurrentSongOptions.Delay / 1000f;
 		SpawnPlayers();
+		musicVideo.GetComponent<UnityEngine.Video.VideoPlayer>().prepareCompleted += musicVideo.MarkPrepared;
+		musicVideo.PrepareLoadingVideo();
 		yield return null;
 		if (practice)
 		{
@@ -150,6 +157,7 @@ public class GameManager : MonoBehaviour
 		}
 		audio.SeekTo((float)PlayTimeOffset + AudioLead);
 		audio.Resume();
+		musicVideo.PlayNow();
 		CurrentTime = PlayTimeOffset;
 		GameplayState.Begin(CurrentTime);
 		foreach (BasePlayer player in Players)
@@ -363,6 +371,7 @@ public class GameManager : MonoBehaviour
 		}
 		IsPaused = true;
 		BassAudioManager.Instance.Pause();
+		musicVideo.PauseVideo();
 	}
 
 	/// <summary>
@@ -376,6 +385,7 @@ public class GameManager : MonoBehaviour
 		}
 		IsPaused = false;
 		BassAudioManager.Instance.Resume();
+		musicVideo.PlayNow(false);
 	}
 
 	public void RestartSong()

@@ -42,6 +42,9 @@ public static class GameStart
 		Engine.DefineRoot("Gameplay", "Practice UI", typeof(PracticeUI));
 		Engine.DefineRoot("Gameplay", "Practice Section Display", typeof(PracticeSectionDisplay));
 		Engine.DefineRoot("Gameplay", "Song Progress", typeof(SongProgress));
+		// The score and the song's name, the handle that moves the HUD, and the video behind the highway.
+		Engine.DefineRoot("Gameplay", "HUD", typeof(ScoreManager), typeof(SongDetails), typeof(HudDragController));
+		Engine.DefineRoot("Gameplay", "Music Video", typeof(MusicVideo), typeof(UnityEngine.Video.VideoPlayer), typeof(UnityEngine.UI.Image));
 		// The click track and the flashes of the latency calibration, which goes back to the main menu.
 		Engine.DefineScene("Calibration");
 		Engine.DefineRoot("Calibration", "Calibrator", typeof(CalVideoRenderer), typeof(Calibrator));

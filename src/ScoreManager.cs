@@ -130,6 +130,11 @@ public class ScoreManager : MonoBehaviour {
             yield return null;
         }
         players = manager.Players;
+        foreach (BasePlayer player in players) {
+            if (player != null) {
+                starProgress.AddPointsIncremental(player.BaseScore);
+            }
+        }
         bestScore = GlobalVariables.Instance.scores.GetScore(GlobalVariables.GAME_MANAGER.GetTeamMatchRulesetInfoOfCurrentGameMode()).score;
         highScoreDisabled = GlobalVariables.GAME_MANAGER.IsHighScoreDisabled();
         enabled = true;
