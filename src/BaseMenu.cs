@@ -167,6 +167,11 @@ public abstract class BaseMenu : MonoBehaviour
 
 	protected virtual void Start()
 	{
+		// A menu whose OnEnable does not come here (ServerListMenu) still reads the seats' input.
+		if (menuPlayers.Count == 0)
+		{
+			DetectPlayersInMenu(false, false);
+		}
 		RefreshItems();
 	}
 
