@@ -40,7 +40,7 @@ public static class GameStart
 		Engine.DefineScene("Credits", typeof(LocalizeCredits));
 		Engine.DefineScene("Pongers");
 		Engine.DefineScene("Gameplay");
-		Engine.DefineRoot("Gameplay", "Game Manager", typeof(GameManager));
+		Engine.DefineRoot("Gameplay", "Game Manager", typeof(GameManager), typeof(ScoreManager));
 		// The pause menu and the menus it opens, which the scene holds hidden.
 		Engine.DefineRoot("Gameplay", "Pause Menu", gameObject => gameObject.GetComponent<PauseMenu>().menuStrings = new[] { "Resume", "Restart", "Options", "Song Settings", "Quit" }, typeof(PauseMenu));
 		DefineHiddenMenu<InGameSettingsMenu>("Options", "Volume", "Calibration");
@@ -55,6 +55,8 @@ public static class GameStart
 		// The score and the song's name, the handle that moves the HUD, and the video behind the highway.
 		Engine.DefineRoot("Gameplay", "HUD", typeof(ScoreManager), typeof(SongDetails), typeof(HudDragController));
 		Engine.DefineRoot("Gameplay", "Music Video", typeof(MusicVideo), typeof(UnityEngine.Video.VideoPlayer), typeof(UnityEngine.UI.Image));
+		// The results, shown when the song has ended.
+		Engine.DefineRoot("Gameplay", "End Of Song", typeof(EndOfSong));
 		// The click track and the flashes of the latency calibration, which goes back to the main menu.
 		Engine.DefineScene("Calibration");
 		Engine.DefineRoot("Calibration", "Calibrator", typeof(CalVideoRenderer), typeof(Calibrator));
