@@ -28,6 +28,8 @@ public static class GameStart
 		// So do the scene fader and the network manager.
 		Engine.DefineRoot("Main Menu", "Fader", typeof(FadeBehaviour));
 		Engine.DefineRoot("Main Menu", "Network Manager", typeof(CHNetManager));
+		// The setlist beside song select.
+		Engine.DefineRoot("Main Menu", "Setlist", typeof(SetlistMenu));
 		Engine.DefineRoot("Main Menu", "Discord Controller", typeof(DiscordController));
 		// The update check asks PROGRAM_VERSION_URL and the news come from PROGRAM_NEWS_URL; the
 		// update notice stays hidden until an update is found.
@@ -57,6 +59,8 @@ public static class GameStart
 		Engine.DefineRoot("Gameplay", "Music Video", typeof(MusicVideo), typeof(UnityEngine.Video.VideoPlayer), typeof(UnityEngine.UI.Image));
 		// The results, shown when the song has ended.
 		Engine.DefineRoot("Gameplay", "End Of Song", typeof(EndOfSong));
+		// The versus needle, which leans up to 90 degrees to the player ahead (it hides itself outside versus).
+		Engine.DefineRoot("Gameplay", "Versus HUD", gameObject => gameObject.GetComponent<VersusHUD>().RotationScale = 90f, typeof(VersusHUD));
 		// The click track and the flashes of the latency calibration, which goes back to the main menu.
 		Engine.DefineScene("Calibration");
 		Engine.DefineRoot("Calibration", "Calibrator", typeof(CalVideoRenderer), typeof(Calibrator));
