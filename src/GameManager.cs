@@ -119,6 +119,11 @@ public class GameManager : MonoBehaviour
 	/// </summary>
 	public NoteAnimator noteAnimator;
 
+	/// <summary>
+	/// The song's video, or a background video, behind the highway.
+	/// </summary>
+	public MusicVideo musicVideo;
+
 	private void Awake()
 	{
 		GlobalVariables.GAME_MANAGER = this;
@@ -150,6 +155,8 @@ public class GameManager : MonoBehaviour
 		AudioOffsetSeconds = GameSettings.audioOffset.CurrentValue / 1000f;
 		SongStartTime = GlobalVariables.Instance.CurrentSongOptions.Delay / 1000f;
 		SpawnPlayers();
+		musicVideo.GetComponent<UnityEngine.Video.VideoPlayer>().prepareCompleted += musicVideo.MarkPrepared;
+		musicVideo.PrepareLoadingVideo();
 		yield return null;
 		if (practice)
 		{
@@ -159,6 +166,7 @@ public class GameManager : MonoBehaviour
 		if (!IsPaused)
 		{
 			audio.Resume();
+			musicVideo.PlayNow();
 		}
 		CurrentTime = PlayTimeOffset;
 		GameplayState.Begin(CurrentTime);
@@ -375,6 +383,7 @@ public class GameManager : MonoBehaviour
 		}
 		IsPaused = true;
 		BassAudioManager.Instance.Pause();
+		musicVideo.PauseVideo();
 	}
 
 	/// <summary>
@@ -388,6 +397,7 @@ public class GameManager : MonoBehaviour
 		}
 		IsPaused = false;
 		BassAudioManager.Instance.Resume();
+		musicVideo.PlayNow(false);
 	}
 
 	public void RestartSong()
