@@ -38,6 +38,9 @@ public static class GameStart
 			gameObject.GetComponent<BuildCheck>().VersionUrl = Environment.GetEnvironmentVariable("PROGRAM_VERSION_URL");
 			gameObject.GetComponent<Text>().enabled = false;
 		}, typeof(BuildCheck), typeof(Text), typeof(BuildHyperlink));
+		// The cheat sequences are typed on the main menu; the hidden panel shows when one is typed.
+		Engine.DefineRoot("Main Menu", "Cheat Manager", typeof(CheatManager));
+		Engine.DefineRoot("Main Menu", "Note Bomber", gameObject => gameObject.GetComponent<NoteBomber>().MenuPanel.SetActive(false), typeof(NoteBomber));
 		Engine.DefineRoot("Main Menu", "News", gameObject => gameObject.GetComponent<News>().NewsUrl = Environment.GetEnvironmentVariable("PROGRAM_NEWS_URL"), typeof(News));
 		// Song select and its sort, filter and folder lists, hidden until a menu entry opens them.
 		Engine.DefineRoot("Main Menu", "Song Select", gameObject => gameObject.SetActive(false), typeof(SongSelect));
@@ -57,6 +60,9 @@ public static class GameStart
 		Engine.DefineRoot("Gameplay", "Practice UI", typeof(PracticeUI));
 		Engine.DefineRoot("Gameplay", "Practice Section Display", typeof(PracticeSectionDisplay));
 		Engine.DefineRoot("Gameplay", "Song Progress", typeof(SongProgress));
+		// The score and the song's name, the handle that moves the HUD, and the video behind the highway.
+		Engine.DefineRoot("Gameplay", "HUD", typeof(ScoreManager), typeof(SongDetails), typeof(HudDragController));
+		Engine.DefineRoot("Gameplay", "Music Video", typeof(MusicVideo), typeof(UnityEngine.Video.VideoPlayer), typeof(UnityEngine.UI.Image));
 		// The results, shown when the song has ended.
 		Engine.DefineRoot("Gameplay", "End Of Song", typeof(EndOfSong));
 		// The versus needle, which leans up to 90 degrees to the player ahead (it hides itself outside versus).
