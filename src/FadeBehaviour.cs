@@ -23,6 +23,14 @@ public class FadeBehaviour : MonoBehaviour
 		DontDestroyOnLoad(gameObject);
 	}
 
+	/// <summary>
+	/// The scene shows again: the fade is over.
+	/// </summary>
+	public void FadeFromBlack()
+	{
+		IsFading = false;
+	}
+
 	public void FadeToScene(string sceneName, float seconds)
 	{
 		StartCoroutine(FadeAndLoad(sceneName, seconds));

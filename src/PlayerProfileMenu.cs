@@ -32,4 +32,12 @@ public class PlayerProfileMenu : MonoBehaviour
 			}
 		}
 	}
+
+	/// <summary>
+	/// Commits the seat's profile choices.
+	/// </summary>
+	public void Confirm()
+	{
+		StrikeCore.Settings.Commit(false);
+	}
 }
