@@ -265,6 +265,8 @@ public abstract class BasePlayer : MonoBehaviour
 
 	private SpNeckRenderer starPowerNeck;
 
+	private SoloCounter soloCounter;
+
 	private int shownCombo = -1;
 
 	public bool canActivateStarPower => starPowerAmount >= 0.5f && !isStarPowerActive;
@@ -309,6 +311,11 @@ public abstract class BasePlayer : MonoBehaviour
 			comboColor = comboColor ?? part as ComboColor;
 			rockMeter = rockMeter ?? part as HealthContainer;
 			starPowerNeck = starPowerNeck ?? part as SpNeckRenderer;
+			soloCounter = soloCounter ?? part as SoloCounter;
+		}
+		if (soloCounter != null)
+		{
+			soloCounter.LoadProDrumSections(gameManager.Chart);
 		}
 	}
 
@@ -489,14 +496,27 @@ public abstract class BasePlayer : MonoBehaviour
 		if (note.IsSoloBegin)
 		{
 			isInSolo = true;
+			if (soloCounter != null)
+			{
+				soloCounter.StartSoloSection();
+			}
 		}
 		if (isInSolo)
 		{
 			soloNotes++;
+			// The solo counter shows the share hit, and at the solo's end its bonus.
+			if (soloCounter != null && note.ForcedHopo)
+			{
+				soloCounter.ApplyPercentStep();
+			}
 		}
 		if (note.IsSoloEnd && isInSolo)
 		{
 			isInSolo = false;
+			if (soloCounter != null)
+			{
+				soloCounter.RegisterHit();
+			}
 			Stats.soloNotesHit.Add(soloHits);
 			Stats.soloNotesTotal.Add(soloNotes);
 			soloHits = 0;

@@ -81,9 +81,9 @@ public class SoloCounter : MonoBehaviour
 
 	public void LoadProDrumSections(Chart chart)
 	{
-		if (!this.Player.playerInfo.isRemotePlayer)
+		if (!this.Player.profile.isRemotePlayer)
 		{
-			this.SoloSections = EnumConverter.GetSoloSections(chart, this.Player.songEntry, (this.Player.playerInfo.profile.instrument == Chart.InstrumentType.ProDrums) ? Chart.InstrumentType.Drums : this.Player.playerInfo.profile.instrument, this.Player.playerInfo.profile.difficulty);
+			this.SoloSections = EnumConverter.GetSoloSections(chart, GlobalVariables.Instance.CurrentSong, (this.Player.profile.instrument == Chart.InstrumentType.ProDrums) ? Chart.InstrumentType.Drums : this.Player.profile.instrument, this.Player.profile.difficulty);
 		}
 	}
 
@@ -186,12 +186,12 @@ public class SoloCounter : MonoBehaviour
 
 	private void Start()
 	{
-		if (CHNetManager.Instance.IsConnected && !this.Player.playerInfo.isRemotePlayer)
+		if (CHNetManager.Instance.IsConnected && !this.Player.profile.isRemotePlayer)
 		{
 			this.isNetworked = true;
 			this.Feedback = (NetworkGameplayController)NetworkLobbyController.Instance.GetController(ComponentKind.Gameplay);
 		}
-		if ((int)this.Player.playerInfo.profile.highwayLength > this.Player.playerInfo.profile.highwayLength.DefaultValue)
+		if ((int)this.Player.profile.highwayLength > this.Player.profile.highwayLength.DefaultValue)
 		{
 			RectTransform component = base.transform.parent.Find("Solo Move").GetComponent<RectTransform>();
 			base.transform.localPosition = component.localPosition;
@@ -224,8 +224,8 @@ public class SoloCounter : MonoBehaviour
 		this.soloHitNotes = -1;
 		this.DisplayValue = 0;
 		this.prevMultNum = -1;
-		this.soloNotesNeeded = SoloSections[soloFrameIndex].noteCount;
-		this.overlayTracker = SoloSections[soloFrameIndex].endTime;
+		this.soloNotesNeeded = SoloSections[soloFrameIndex].NoteCount;
+		this.overlayTracker = SoloSections[soloFrameIndex].EndTime;
 		ApplyPercentStep();
 		if (this.ScoreRevertProcedure != null)
 		{
@@ -242,7 +242,7 @@ public class SoloCounter : MonoBehaviour
 		this.soloHitNotes = 0;
 		this.DisplayValue = 0;
 		this.overlayTracker = 0f;
-		if (CHNetManager.Instance.IsConnected && this.Player.playerInfo.isRemotePlayer && (bool)GameSettings.HideRemoteSolos)
+		if (CHNetManager.Instance.IsConnected && this.Player.profile.isRemotePlayer && (bool)GameSettings.HideRemoteSolos)
 		{
 			return;
 		}
@@ -259,7 +259,7 @@ public class SoloCounter : MonoBehaviour
 		{
 			return;
 		}
-		if (!this.Player.playerInfo.isRemotePlayer)
+		if (!this.Player.profile.isRemotePlayer)
 		{
 			SoloCounter soloCounter = this;
 			SoloCounter soloCounter2 = this;
