@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using StandIn;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -43,8 +44,26 @@ public static class GameStart
 		Engine.DefineRoot("Main Menu", "Note Bomber", gameObject => gameObject.GetComponent<NoteBomber>().MenuPanel.SetActive(false), typeof(NoteBomber));
 		Engine.DefineRoot("Main Menu", "News", gameObject => gameObject.GetComponent<News>().NewsUrl = Environment.GetEnvironmentVariable("PROGRAM_NEWS_URL"), typeof(News));
 		// Song select and its sort, filter and folder lists, hidden until a menu entry opens them.
-		Engine.DefineRoot("Main Menu", "Song Select", gameObject => gameObject.SetActive(false), typeof(SongSelect));
+		Engine.DefineRoot("Main Menu", "Song Select", typeof(SongSelect));
 		Engine.DefineRoot("Main Menu", "Section Browser", gameObject => gameObject.SetActive(false), typeof(SectionBrowser));
+		// The settings, the online server list and the prompts; the main menu hides them until one is opened.
+		Engine.DefineRoot("Main Menu", "Settings", gameObject => gameObject.GetComponent<SettingsMenu>().menuStrings = new[] { "General", "Audio", "Video", "Gameplay", "Credits", "Back" }, typeof(SettingsMenu));
+		Engine.DefineRoot("Main Menu", "Server List", typeof(ServerListMenu));
+		Engine.DefineRoot("Main Menu", "Prompt", typeof(ConfirmationMenu));
+		Engine.DefineRoot("Main Menu", "V1 Popup", typeof(v1Popup));
+		// The main menu with its song scan, first library update and menu music, linked to the menus it opens.
+		Engine.DefineRoot("Main Menu", "Main Menu", gameObject =>
+		{
+			MainMenu menu = gameObject.GetComponent<MainMenu>();
+			menu.menuStrings = new[] { "Quickplay", "Practice", "Versus", "Online", "Settings", "News", "Quit" };
+			SetField(menu, "songSelect", Hide("Song Select"));
+			GameObject settings = Hide("Settings");
+			SetField(menu, "settingsMenu", settings);
+			SetField(settings.GetComponent<SettingsMenu>(), "mainMenu", gameObject);
+			SetField(menu, "onlineMenu", Hide("Server List"));
+			Hide("Prompt");
+			SetField(menu, "v1popup", Hide("V1 Popup").GetComponent<v1Popup>());
+		}, typeof(MainMenu), typeof(SongScan), typeof(RemoteIconAndSourceUpdater), typeof(MenuMusic));
 		Engine.DefineScene("Credits", typeof(LocalizeCredits));
 		Engine.DefineScene("Pongers");
 		Engine.DefineScene("Gameplay");
@@ -70,6 +89,20 @@ public static class GameStart
 		// The click track and the flashes of the latency calibration, which goes back to the main menu.
 		Engine.DefineScene("Calibration");
 		Engine.DefineRoot("Calibration", "Calibrator", typeof(CalVideoRenderer), typeof(Calibrator));
+	}
+
+	// A root of the scene being built, hidden until a menu opens it.
+	private static GameObject Hide(string name)
+	{
+		GameObject gameObject = GameObject.Find(name);
+		gameObject.SetActive(false);
+		return gameObject;
+	}
+
+	// A value that the scene file gives a component's serialized field.
+	private static void SetField(Component component, string name, object value)
+	{
+		component.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(component, value);
 	}
 
 	// A menu of the gameplay scene that starts hidden, with its entries.

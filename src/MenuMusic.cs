@@ -27,7 +27,8 @@ public class MenuMusic : MonoBehaviour
 			return;
 		}
 		SongEntry song = SongLibrary.AllSongs[Random.Range(0, SongLibrary.AllSongs.Count)];
-		BassAudioManager.Instance.CurrentSong = song;
+		// The audio manager reads the playing song's settings from the game-wide current song.
+		BassAudioManager.Instance.CurrentSong = GlobalVariables.Instance.CurrentSong = song;
 		BassAudioManager.Instance.PlayPreview(song);
 	}
 

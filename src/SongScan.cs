@@ -76,6 +76,14 @@ public class SongScan : MonoBehaviour
 		Abort();
 	}
 
+	/// <summary>
+	/// A scan still running when its menu goes away (a scene change or the game's end) is stopped.
+	/// </summary>
+	private void OnDestroy()
+	{
+		Abort();
+	}
+
 	private void Update()
 	{
 		if (!songScanMenuOpen)

@@ -15,6 +15,8 @@ public class MenuTests : IDisposable
 		GameStart.DefineScenes();
 		SceneManager.LoadScene("Main Menu");
 		StandIn.Engine.Advance(0.1f);
+		// The menus here are tried on their own, without the main menu taking the keys.
+		GameObject.Find("Main Menu").SetActive(false);
 	}
 
 	public void Dispose()

@@ -64,6 +64,8 @@ public class SongSelectTests : IDisposable
 		}
 		SongLibrary.SetSongs(new List<SongEntry>(songs), folders);
 		songSelect = GameObject.Find("Probe").GetComponent<Probe>().songSelect;
+		// As the main menu's Quickplay opens it, hiding the main menu.
+		GameObject.Find("Main Menu").SetActive(false);
 		songSelect.gameObject.SetActive(true);
 		StandIn.Engine.Advance(0.05f);
 	}

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Threading;
+using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -17,6 +20,7 @@ public class StartTests : IDisposable
 	public void Dispose()
 	{
 		StandIn.Engine.Reset();
+		SongLibrary.SetSongs(new List<SongEntry>(), new List<string>());
 		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", null);
 		if (Directory.Exists(dataFolder))
 		{
@@ -42,5 +46,93 @@ public class StartTests : IDisposable
 		StandIn.Engine.Advance(0.1f);
 		Assert.Same(first, GlobalVariables.Instance);
 		Assert.Single(UnityEngine.Object.FindObjectsOfType<GlobalVariables>());
+	}
+
+	// A song in the default song folder, from the test data.
+	private void AddSong()
+	{
+		string folder = Path.Combine(dataFolder, "Songs", "One");
+		Directory.CreateDirectory(folder);
+		string data = Path.Combine(AppContext.BaseDirectory, "data");
+		File.Copy(Path.Combine(data, "chart", "notes.chart"), Path.Combine(folder, "notes.chart"));
+		File.Copy(Path.Combine(data, "audio", "song", "song.wav"), Path.Combine(folder, "song.wav"));
+	}
+
+	private static void WaitForScan()
+	{
+		for (int i = 0; i < 500 && (SongScan.IsRunning || !GlobalVariables.Instance.songScanDoneOnce); i++)
+		{
+			Thread.Sleep(10);
+			StandIn.Engine.Advance(0.02f);
+		}
+		StandIn.Engine.Advance(0.05f);
+	}
+
+	// The start as the game runs it, the first scan done and the first start's popup closed with "Continue".
+	private static MainMenu StartMainMenu()
+	{
+		GameStart.DefineScenes();
+		SceneManager.LoadScene("Main Menu");
+		StandIn.Engine.Advance(0.1f);
+		WaitForScan();
+		MenuTests.Press("DownArrow", "Return");
+		return UnityEngine.Object.FindObjectOfType<MainMenu>();
+	}
+
+	private static void Choose(MainMenu menu, string entry)
+	{
+		for (int i = 0; i < 7 && menu.selectedEntry != entry; i++)
+		{
+			MenuTests.Press("DownArrow");
+		}
+		MenuTests.Press("Return");
+	}
+
+	// The first start shows the entries and a tip, scans the song folder, and Quit asks, then quits
+	// on "Yes".
+	[Fact]
+	public void MainMenuShowsEntriesAndATipScansFirstAndQuitsOnYes()
+	{
+		AddSong();
+		MainMenu menu = StartMainMenu();
+		Assert.Equal("Quickplay", menu.textObjects[0].text);
+		Assert.Equal("Quit", menu.textObjects[6].text);
+		Assert.NotEmpty(GameObject.Find("Main Menu/buildTag").GetComponent<TextMeshProUGUI>().text);
+		Assert.Single(SongLibrary.AllSongs);
+
+		MenuTests.Press("UpArrow", "Return");
+		ConfirmationMenu prompt = GameObject.Find("Prompt").GetComponent<ConfirmationMenu>();
+		Assert.Equal(new[] { "Yes", "No" }, prompt.menuStrings);
+		MenuTests.Press("Return");
+		Assert.True(menu == null);
+	}
+
+	// Quickplay with an empty library offers a scan, which finds the new song; then each entry
+	// opens its screen.
+	[Fact]
+	public void EmptyLibraryOffersAScanAndEachEntryOpensItsScreen()
+	{
+		MainMenu menu = StartMainMenu();
+		Assert.Empty(SongLibrary.AllSongs);
+		MenuTests.Press("Return");
+		ConfirmationMenu prompt = GameObject.Find("Prompt").GetComponent<ConfirmationMenu>();
+		Assert.Equal(new[] { "Scan Songs", "Don't Scan Songs" }, prompt.menuStrings);
+		AddSong();
+		MenuTests.Press("Return");
+		WaitForScan();
+		Assert.Single(SongLibrary.AllSongs);
+
+		foreach (string[] entry in new[] { new[] { "Quickplay", "Song Select" }, new[] { "Practice", "Song Select" }, new[] { "Versus", "Song Select" }, new[] { "Online", "Server List" }, new[] { "Settings", "Settings" }, new[] { "News", "News/frame" } })
+		{
+			Choose(menu, entry[0]);
+			GameObject screen = GameObject.Find(entry[1]);
+			Assert.True(screen != null, entry[0]);
+			if (entry[0] == "Practice")
+			{
+				Assert.True(GlobalVariables.Instance.isPracticeMode);
+			}
+			screen.SetActive(false);
+			menu.gameObject.SetActive(true);
+		}
 	}
 }
