@@ -412,17 +412,4 @@ public class SongSelect : BaseMenu
 		CloseMenu();
 		gameObject.SetActive(false);
 	}
-
-	/// <summary>
-	/// The song that picking plays.
-	/// </summary>
-	public void SetSelectedSong(SongEntry song)
-	{
-		GlobalVariables.Instance.CurrentSong = song;
-	}
-
-	public override void HandleChoice()
-	{
-		OnPlayClicked();
-	}
 }
