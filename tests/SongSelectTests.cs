@@ -20,6 +20,8 @@ public class SongSelectTests : IDisposable
 	public class Probe : MonoBehaviour
 	{
 		public SongSelect songSelect;
+
+		public SectionBrowser sectionBrowser;
 	}
 
 	public SongSelectTests()
@@ -37,6 +39,9 @@ public class SongSelectTests : IDisposable
 		StandIn.Engine.Reset();
 		SongLibrary.SetSongs(new List<SongEntry>(), new List<string>());
 		SongLibrary.ApplyFilter(null);
+		SongLibrary.ActiveEntries.UnionWith(SongLibrary.BaseMenuItems.GetRange(2, SongLibrary.BaseMenuItems.Count - 2));
+		SongLibrary.ActiveEntries.Remove("Favorites");
+		SongLibrary.SortOrder = "Name";
 		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", null);
 		Directory.Delete(dataFolder, true);
 	}
@@ -110,5 +115,60 @@ public class SongSelectTests : IDisposable
 		Assert.Equal(Chart.Difficulty2.Hard, seat.Peer.difficulty);
 		Assert.Equal("Gamma", GlobalVariables.Instance.CurrentSong.Name.RawText);
 		Assert.NotNull(GameObject.Find("Game Manager"));
+	}
+
+	// The folder list scrolled past its first folder jumps to the folder it shows.
+	[Fact]
+	public void FolderJumpAfterScrollingGoesToTheShownFolder()
+	{
+		OpenSongSelect(MakeSong("f1", "S1", "A"), MakeSong("f2", "S2", "A"), MakeSong("f3", "S3", "A"));
+		SectionBrowser browser = GameObject.Find("Probe").GetComponent<Probe>().sectionBrowser;
+		browser.textObjects = new[] { new GameObject("row 1").AddComponent<TextMeshProUGUI>(), new GameObject("row 2").AddComponent<TextMeshProUGUI>() };
+		browser.backgroundObjects = new[] { new GameObject("back 1").AddComponent<Image>(), new GameObject("back 2").AddComponent<Image>() };
+		MenuTests.Press("Alpha5", "DownArrow", "DownArrow");
+		Assert.Equal("F3", browser.textObjects[1].text);
+		MenuTests.Press("Return");
+		Assert.False(browser.menuOpened);
+		Assert.Equal("S3 - A", songSelect.selectedEntry);
+	}
+
+	// A panel's header and name are each shown through their own scroller; the scroll bar's handle
+	// goes down the track as the selection does.
+	[Fact]
+	public void PanelTextsAndScrollBarFollowTheSelection()
+	{
+		OpenSongSelect(MakeSong("songs", "Alpha", "Yan"));
+		SongListAdder adder = new GameObject("Adder").AddComponent<SongListAdder>();
+		adder.SongSelectScreen = songSelect;
+		// Two panels: the folder's header row and its song's row.
+		TextMeshProUGUI[] texts = new TextMeshProUGUI[10];
+		for (int i = 0; i < 18; i++)
+		{
+			if (i % 9 == 0)
+			{
+				new GameObject("Panel", typeof(RectTransform)).transform.SetParent(adder.PanelContainer.transform);
+			}
+			GameObject part = new GameObject("Part " + i);
+			part.transform.SetParent(adder.PanelContainer.transform.GetChild(i / 9));
+			part.AddComponent<Image>();
+			if (i % 9 < 5)
+			{
+				texts[i / 9 * 5 + i % 9] = part.AddComponent<TextMeshProUGUI>();
+				part.AddComponent<ScrollingText>();
+			}
+		}
+		adder.RebuildPanelLayoutMedium();
+		songSelect.SetSubMenu(1);
+		Assert.Equal("songs", texts[0].text);
+		Assert.Equal("", texts[1].text);
+		Assert.Equal("", texts[5].text);
+		Assert.Equal("Alpha", texts[6].text);
+
+		ScrollBar bar = new GameObject("Bar", typeof(RectTransform)).AddComponent<ScrollBar>();
+		bar.itemSize = 0.1f;
+		bar.RebuildTrackHalf(4, 0);
+		float top = bar.GetComponent<RectTransform>().anchoredPosition.y;
+		bar.ApplyOffsetSkip0(2);
+		Assert.Equal(top - 0.2f, bar.GetComponent<RectTransform>().anchoredPosition.y, 3);
 	}
 }
