@@ -76,6 +76,19 @@ public class GlobalVariables : MonoBehaviour
 	public string ʴʶˁʽʺʾˁʹʲʽʹ = ".mp4|.webm|.mov|.avi|.m4v";
 
 	/// <summary>
+	/// The background images: the image files of Backgrounds in the data folder.
+	/// </summary>
+	public string[] ʹʻʲʸʳʷʳʲʽʹʿ
+	{
+		get
+		{
+			string folder = Path.Combine(ChartLookup.WorkingDirectory(), "Backgrounds");
+			Directory.CreateDirectory(folder);
+			return ChartLookup.ʻʹʳˀˁʲʹʲʷʸʲ(folder, ".png|.jpg|.jpeg", SearchOption.TopDirectoryOnly);
+		}
+	}
+
+	/// <summary>
 	/// The background videos: the video files of Videos in the data folder.
 	/// </summary>
 	public string[] ʷʹʽʼʷʶʲʲʼʻʻ

@@ -22,4 +22,12 @@ public class PlayerSelectionMenu : MonoBehaviour
 	{
 		statusText.text = LanguageManager.Instance.Translate("Ready");
 	}
+
+	/// <summary>
+	/// The localisation key of a modifier's name.
+	/// </summary>
+	public static string GetConfig(StrikeCore.Modifier modifier, StrikeCore.Instrument instrument)
+	{
+		return modifier.ToString();
+	}
 }
