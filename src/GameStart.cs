@@ -43,7 +43,7 @@ public static class GameStart
 		Engine.DefineRoot("Main Menu", "Note Bomber", gameObject => gameObject.GetComponent<NoteBomber>().MenuPanel.SetActive(false), typeof(NoteBomber));
 		Engine.DefineRoot("Main Menu", "News", gameObject => gameObject.GetComponent<News>().NewsUrl = Environment.GetEnvironmentVariable("PROGRAM_NEWS_URL"), typeof(News));
 		Engine.DefineScene("Credits", typeof(LocalizeCredits));
-		Engine.DefineScene("Pongers");
+		DefinePongers();
 		Engine.DefineScene("Gameplay");
 		Engine.DefineRoot("Gameplay", "Game Manager", typeof(GameManager), typeof(ScoreManager));
 		// The pause menu and the menus it opens, which the scene holds hidden.
@@ -80,5 +80,62 @@ public static class GameStart
 			}
 			gameObject.SetActive(false);
 		}, typeof(T));
+	}
+
+	// The hidden game's field: a wall above and below, a goal behind each paddle, and the ball that
+	// the game serves.
+	private static void DefinePongers()
+	{
+		Engine.DefineRoot("Pongers", "Pongers Game", gameObject =>
+		{
+			PongersGame game = gameObject.GetComponent<PongersGame>();
+			game.WinScore = 5;
+			game.MaxBalls = 3;
+			game.GoalMarker.SetActive(false);
+			game.GameOverPanel.SetActive(false);
+			game.BallPrefab = Engine.DefinePrefab("Ball", typeof(Rigidbody2D), typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(Ball));
+			game.BallPrefab.GetComponent<CircleCollider2D>().radius = 0.25f;
+			Ball ball = game.BallPrefab.GetComponent<Ball>();
+			ball.HorizontalSpeed = 6f;
+			ball.MaxVelocityX = 12f;
+			ball.MaxVelocityY = 6f;
+			ball.BounceSpread = 10f;
+			ball.MaxSpawnAttempts = 3;
+		}, typeof(PongersGame));
+		DefineWall("Top Wall", "Untagged", new Vector2(0f, 5.5f), new Vector2(20f, 1f));
+		DefineWall("Bottom Wall", "Untagged", new Vector2(0f, -5.5f), new Vector2(20f, 1f));
+		DefineWall("Left Goal", "Respawn", new Vector2(-10f, 0f), new Vector2(1f, 12f));
+		DefineWall("Right Goal", "Respawn", new Vector2(10f, 0f), new Vector2(1f, 12f));
+		DefinePaddle("Left Paddle", true, -8f);
+		DefinePaddle("Right Paddle", false, 8f);
+	}
+
+	private static void DefineWall(string name, string tag, Vector2 position, Vector2 size)
+	{
+		Engine.DefineRoot("Pongers", name, gameObject =>
+		{
+			gameObject.tag = tag;
+			gameObject.transform.position = position;
+			gameObject.GetComponent<BoxCollider2D>().size = size;
+		}, typeof(BoxCollider2D));
+	}
+
+	// The right paddle follows the ball by itself while there is no second player; a paddle finds
+	// the ball when it is served.
+	private static void DefinePaddle(string name, bool isLeftSide, float x)
+	{
+		Engine.DefineRoot("Pongers", name, gameObject =>
+		{
+			gameObject.tag = "Player";
+			gameObject.transform.position = new Vector2(x, 0f);
+			gameObject.GetComponent<BoxCollider2D>().size = new Vector2(0.3f, 2f);
+			Paddle paddle = gameObject.GetComponent<Paddle>();
+			paddle.IsLeftSide = isLeftSide;
+			paddle.MoveSpeed = 8f;
+			paddle.AutoFollowSpeed = 5f;
+			paddle.MaxY = 4f;
+			paddle.MinY = -4f;
+			paddle.BallTransform = null;
+		}, typeof(BoxCollider2D), typeof(Paddle));
 	}
 }

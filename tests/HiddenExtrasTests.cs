@@ -72,4 +72,47 @@ public class HiddenExtrasTests : IDisposable
 		Type(4, 3, 4, 2, 4, 3, 4, 2);
 		Assert.True(bomber.MenuPanel.activeSelf);
 	}
+
+	// The "AprilFools" sequence opens the hidden game: the served ball bounces off a wall and a
+	// paddle, a goal scores and brings another ball, and at WinScore the game ends and goes back.
+	[Fact]
+	public void AprilFoolsOpensPongersWhichPlaysToWinScoreAndGoesBack()
+	{
+		Type(2, 4, 4, 4, 4);
+		PongersGame game = UnityEngine.Object.FindObjectOfType<PongersGame>();
+		Assert.NotNull(game);
+		StandIn.Engine.Advance(5.5f);
+		Ball ball = UnityEngine.Object.FindObjectOfType<Ball>();
+		Rigidbody2D body = ball.GetComponent<Rigidbody2D>();
+		Assert.NotEqual(Vector2.zero, body.velocity);
+
+		Vector2 before = body.velocity;
+		ball.transform.position = new Vector2(0f, 4.8f);
+		StandIn.Engine.Step(1f / 60f);
+		Assert.Equal(-before.y, body.velocity.y, 3);
+		Assert.Equal(before.x, body.velocity.x, 3);
+
+		before = body.velocity;
+		ball.transform.position = GameObject.Find("Left Paddle").transform.position + new Vector3(0.3f, 0f, 0f);
+		StandIn.Engine.Step(1f / 60f);
+		Assert.Equal(-1.3f * before.x, body.velocity.x, 3);
+
+		for (int goals = 1; goals <= game.WinScore; goals++)
+		{
+			ball.transform.position = new Vector2(9.6f, 0f);
+			StandIn.Engine.Step(1f / 60f);
+			Assert.Equal(goals.ToString(), game.PlayerOneScoreText.text);
+			if (goals == 1)
+			{
+				Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<Ball>().Length);
+			}
+			// The served ball leaves the goal before it is put back in.
+			StandIn.Engine.Step(1f / 60f);
+		}
+		Assert.Equal("You're\nWinner !", game.ResultText.text);
+		Assert.True(game.GameOverPanel.activeSelf);
+		StandIn.Engine.Advance(3.1f);
+		Assert.Null(UnityEngine.Object.FindObjectOfType<PongersGame>());
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType<NoteBomber>());
+	}
 }
