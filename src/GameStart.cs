@@ -42,6 +42,9 @@ public static class GameStart
 		Engine.DefineRoot("Main Menu", "Cheat Manager", typeof(CheatManager));
 		Engine.DefineRoot("Main Menu", "Note Bomber", gameObject => gameObject.GetComponent<NoteBomber>().MenuPanel.SetActive(false), typeof(NoteBomber));
 		Engine.DefineRoot("Main Menu", "News", gameObject => gameObject.GetComponent<News>().NewsUrl = Environment.GetEnvironmentVariable("PROGRAM_NEWS_URL"), typeof(News));
+		// Song select and its sort, filter and folder lists, hidden until a menu entry opens them.
+		Engine.DefineRoot("Main Menu", "Song Select", gameObject => gameObject.SetActive(false), typeof(SongSelect));
+		Engine.DefineRoot("Main Menu", "Section Browser", gameObject => gameObject.SetActive(false), typeof(SectionBrowser));
 		Engine.DefineScene("Credits", typeof(LocalizeCredits));
 		DefinePongers();
 		Engine.DefineScene("Gameplay");
