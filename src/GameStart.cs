@@ -89,6 +89,7 @@ public static class GameStart
 	// the game serves.
 	private static void DefinePongers()
 	{
+		Engine.DefineScene("Pongers");
 		Engine.DefineRoot("Pongers", "Pongers Game", gameObject =>
 		{
 			PongersGame game = gameObject.GetComponent<PongersGame>();
