@@ -15,5 +15,7 @@ public class AudioSettingsMenu : SettingsTabMenu
 		AddRow("Audio Device", GameSettings.AudioDevice);
 		AddRow("Audio Driver", GameSettings.AudioDriver);
 		AddRow("Audio Latency", GameSettings.AudioLatency);
+		// The calibration scene, which goes back to the main menu when done.
+		AddSceneRow("Calibrate", "Calibration");
 	}
 }

@@ -7,5 +7,7 @@ public class CalibrationMenu : InGamePanelMenu
 	{
 		AddRow("Audio Offset", GameSettings.audioOffset);
 		AddRow("Video Offset", GameSettings.videoOffset);
+		// The calibration scene, which goes back to the main menu when done.
+		AddSceneRow("Calibrate", "Calibration");
 	}
 }

@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using StrikeCore;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
@@ -25,6 +26,8 @@ public abstract class SettingsTabMenu : BaseMenu
 
 	private readonly Dictionary<IGameSetting, Action> changed = new Dictionary<IGameSetting, Action>();
 
+	private readonly Dictionary<string, string> sceneRows = new Dictionary<string, string>();
+
 	protected void AddRow(string label, IGameSetting setting, Func<List<string>> settingChoices = null, Action onChange = null)
 	{
 		rows.Add(new KeyValuePair<string, IGameSetting>(label, setting));
@@ -38,9 +41,19 @@ public abstract class SettingsTabMenu : BaseMenu
 		}
 	}
 
+	/// <summary>
+	/// A row that opens a scene (the latency calibration) in place of changing a setting.
+	/// </summary>
+	protected void AddSceneRow(string label, string scene)
+	{
+		rows.Add(new KeyValuePair<string, IGameSetting>(label, null));
+		sceneRows[label] = scene;
+	}
+
 	protected void ClearRows()
 	{
 		rows.Clear();
+		sceneRows.Clear();
 		choices.Clear();
 		changed.Clear();
 	}
@@ -67,6 +80,12 @@ public abstract class SettingsTabMenu : BaseMenu
 
 	public override void HandleChoice()
 	{
+		if (selectedOption == null && sceneRows.TryGetValue(selectedEntry, out string scene))
+		{
+			Settings.Commit(false);
+			SceneManager.LoadScene(scene);
+			return;
+		}
 		string putDown = selectedOption;
 		ʺʴʼʺʷʷʷʾʷˁˀ(selectedOption == null ? selectedEntry : "");
 		if (putDown != null)
@@ -184,6 +203,10 @@ public abstract class SettingsTabMenu : BaseMenu
 		for (int i = 0; i < activeButtons; i++)
 		{
 			string label = menuStrings[i + firstMenuIndex];
+			if (sceneRows.ContainsKey(label))
+			{
+				continue;
+			}
 			string value = Value(Setting(label));
 			textObjects[i].text += label == selectedOption ? ": <noparse><" + value + "></noparse>" : ": " + value;
 		}

@@ -86,6 +86,16 @@ public class SettingsMenuTests : IDisposable
 		Assert.Contains("The development team", credits);
 	}
 
+	// Settings → Audio → Calibrate leaves for the calibration scene.
+	[Fact]
+	public void AudioTabOpensTheCalibration()
+	{
+		MenuTests.Press("DownArrow", "Return", "UpArrow", "Return");
+		StandIn.Engine.Advance(0.1f);
+		Assert.Null(GameObject.Find("Settings"));
+		Assert.NotNull(Object.FindObjectOfType<Calibrator>());
+	}
+
 	// The theme chosen on the General tab reaches the colours handed to the highway; green on it
 	// opens its editor, where a colour changed to another of the theme's is written to the
 	// theme's file on leaving.
