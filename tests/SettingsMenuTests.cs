@@ -93,7 +93,7 @@ public class SettingsMenuTests : IDisposable
 		MenuTests.Press("DownArrow", "Return", "UpArrow", "Return");
 		StandIn.Engine.Advance(0.1f);
 		Assert.Null(GameObject.Find("Settings"));
-		Assert.NotNull(Object.FindObjectOfType<Calibrator>());
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType<Calibrator>());
 	}
 
 	// The theme chosen on the General tab reaches the colours handed to the highway; green on it
