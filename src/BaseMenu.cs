@@ -298,16 +298,28 @@ public abstract class BaseMenu : MonoBehaviour
 		{
 			return;
 		}
+		Player player = FindJoiningPlayer();
+		if (player != null)
+		{
+			free.RewiredPlayer = player;
+			free.Peer = free.Peer ?? new NetworkPlayer();
+			menuPlayers.Add(player);
+		}
+	}
+
+	/// <summary>
+	/// An input player that no seat holds, pressing green this frame; null when there is none.
+	/// </summary>
+	public static Player FindJoiningPlayer()
+	{
 		foreach (Player player in ReInput.players.AllPlayers)
 		{
-			if (player.GetButtonDown(GreenAction) && !slots.Exists(slot => slot.RewiredPlayer == player))
+			if (player.GetButtonDown(GreenAction) && !GlobalVariables.Instance.PlayerSlots.Exists(slot => slot.RewiredPlayer == player))
 			{
-				free.RewiredPlayer = player;
-				free.Peer = free.Peer ?? new NetworkPlayer();
-				menuPlayers.Add(player);
-				return;
+				return player;
 			}
 		}
+		return null;
 	}
 
 	/// <summary>

@@ -45,6 +45,20 @@ public static class GameStart
 		// Song select and its sort, filter and folder lists, hidden until a menu entry opens them.
 		Engine.DefineRoot("Main Menu", "Song Select", gameObject => gameObject.SetActive(false), typeof(SongSelect));
 		Engine.DefineRoot("Main Menu", "Section Browser", gameObject => gameObject.SetActive(false), typeof(SectionBrowser));
+		// The MIDI setup, closed until a profile panel opens it; then each seat's place in player
+		// selection, where a new player joins, with its profile panel, hidden until it is opened.
+		Engine.DefineRoot("Main Menu", "MIDI Setup", gameObject => gameObject.GetComponent<MIDISetupMenu>().enabled = false, typeof(MIDISetupMenu));
+		for (int i = 0; i < 4; i++)
+		{
+			int seat = i;
+			Engine.DefineRoot("Main Menu", "Seat " + (seat + 1), gameObject =>
+			{
+				PlayerSelectionMenu selection = gameObject.GetComponent<PlayerSelectionMenu>();
+				selection.playerID = seat;
+				selection.profileMenu.PlayerIndex = seat;
+				selection.profileMenu.gameObject.SetActive(false);
+			}, typeof(PlayerSelectionMenu));
+		}
 		Engine.DefineScene("Credits", typeof(LocalizeCredits));
 		Engine.DefineScene("Pongers");
 		Engine.DefineScene("Gameplay");

@@ -166,7 +166,7 @@ public class GlobalVariables : MonoBehaviour
 		{
 			PlayerSlots.Add(new PlayerSlot { PlayerIndex = i });
 		}
-		PlayerSlots[0].Peer = new NetworkPlayer();
+		PlayerSlots[0].Peer = ProfileManager.LoadProfile(0);
 		PlayerSlots[0].RewiredPlayer = Rewired.ReInput.players.GetPlayer(0);
 		scores = ScoreStore.Load(Path.Combine(ChartLookup.WorkingDirectory(), ScoreStore.FileName));
 		AnalyticsWrapper.Initialize();

@@ -1,9 +1,12 @@
+using Rewired;
 using StrikeCore;
 using TMPro;
 using UnityEngine;
 
 /// <summary>
 /// One seat in player selection: the part its player picked and whether the player is ready.
+/// Off line, a player whose controller no seat holds joins the first free seat by pressing green,
+/// with the profile saved for that seat, and the seat's profile panel opens.
 /// </summary>
 public class PlayerSelectionMenu : MonoBehaviour
 {
@@ -13,6 +16,16 @@ public class PlayerSelectionMenu : MonoBehaviour
 
 	public TextMeshProUGUI statusText;
 
+	/// <summary>
+	/// The seat's profile panel.
+	/// </summary>
+	public PlayerProfileMenu profileMenu;
+
+	private void Start()
+	{
+		GlobalVariables.Instance.PlayerSlots[playerID].ProfileMenu = profileMenu;
+	}
+
 	public void UpdateRole(byte role)
 	{
 		roleText.text = ((Instrument)role).ToString();
@@ -21,5 +34,22 @@ public class PlayerSelectionMenu : MonoBehaviour
 	public void UpdateLobbyData()
 	{
 		statusText.text = LanguageManager.Instance.Translate("Ready");
+	}
+
+	private void Update()
+	{
+		GlobalVariables global = GlobalVariables.Instance;
+		PlayerSlot seat = global.PlayerSlots[playerID];
+		if (global.IsOnline || seat != global.PlayerSlots.Find(slot => !slot.HasPlayer))
+		{
+			return;
+		}
+		Player player = BaseMenu.FindJoiningPlayer();
+		if (player != null)
+		{
+			seat.RewiredPlayer = player;
+			seat.Peer = global.ProfileManager.LoadProfile(playerID);
+			seat.ProfileMenu.Open(seat);
+		}
 	}
 }

@@ -13,7 +13,8 @@ public class TextBox : MonoBehaviour
     UnityEngine.UI.Text label;
     private int characterCode;
     [SerializeField] string defaultString;
-    [SerializeField] int maxCharacterCount;
+    // The longest name, caret slot included (the scene's value).
+    [SerializeField] int maxCharacterCount = 16;
     [HideInInspector] public PlayerSlot source;
     Coroutine caretAnimation;
     StringBuilder buffer;

@@ -1,0 +1,84 @@
+using System;
+using System.IO;
+using Rewired;
+using Rewired.UI.ControlMapper;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class ProfileTests : IDisposable
+{
+	private readonly string dataFolder = Path.Combine(Path.GetTempPath(), "profile-tests-" + Guid.NewGuid().ToString("N"));
+
+	public ProfileTests()
+	{
+		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", dataFolder);
+		StartRun();
+	}
+
+	public void Dispose()
+	{
+		StandIn.Engine.Reset();
+		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", null);
+		if (Directory.Exists(dataFolder))
+		{
+			Directory.Delete(dataFolder, true);
+		}
+	}
+
+	private static void StartRun()
+	{
+		StandIn.Engine.Reset();
+		GameStart.DefineScenes();
+		SceneManager.LoadScene("Main Menu");
+		StandIn.Engine.Advance(0.1f);
+	}
+
+	// A second player's controller (the keyboard, handed to the second input player) joins the
+	// free seat with green; the player types a name, picks drums and Hard and leaves with red,
+	// and after a restart the seat's profile comes back when the player joins again.
+	[Fact]
+	public void SecondPlayerJoinsPicksDrumsAndTheProfileIsThereAfterARestart()
+	{
+		ReInput.players.GetPlayer(1).controllers.AddController(ReInput.controllers.Keyboard, true);
+		MenuTests.Press("Return");
+		PlayerSlot seat = GlobalVariables.Instance.PlayerSlots[1];
+		Assert.Same(ReInput.players.GetPlayer(1), seat.RewiredPlayer);
+		Assert.True(seat.ProfileMenu.gameObject.activeSelf);
+
+		MenuTests.Press("Return", "LeftShift+B", "O", "B");
+		MenuTests.Press("Return");
+		MenuTests.Press("DownArrow", "RightArrow", "RightArrow", "RightArrow", "RightArrow", "DownArrow", "RightArrow");
+		Assert.Equal("Instrument: Drums", seat.ProfileMenu.menuStrings[1]);
+		Assert.True(seat.Peer.IsAnyDrumsController);
+		MenuTests.Press("Backspace");
+		Assert.False(seat.ProfileMenu.gameObject.activeSelf);
+
+		StartRun();
+		ReInput.players.GetPlayer(1).controllers.AddController(ReInput.controllers.Keyboard, true);
+		MenuTests.Press("Return");
+		NetworkPlayer profile = GlobalVariables.Instance.PlayerSlots[1].Peer;
+		Assert.Equal("Bob", profile.playerName.CurrentValue);
+		Assert.Equal(Chart.InstrumentType.Drums, profile.instrument);
+		Assert.Equal(Chart.Difficulty2.Hard, profile.difficulty);
+	}
+
+	// The control mapper binds the green fret to G: G then plays the green fret on the first
+	// seat's input player, and the old key no longer does.
+	[Fact]
+	public void KeyChangedInTheControlMapperPlaysAFret()
+	{
+		ControlMapper mapper = new GameObject("Control Mapper").AddComponent<ControlMapper>();
+		mapper.Open();
+		MenuTests.Press("Return", "G", "Escape");
+		Assert.False(mapper.isOpen);
+		Player player = GlobalVariables.Instance.PlayerSlots[0].RewiredPlayer;
+		StandIn.Engine.Feed("G");
+		StandIn.Engine.Step(1f / 60f);
+		Assert.True(player.GetButtonDown(0));
+		StandIn.Engine.Step(1f / 60f);
+		StandIn.Engine.Feed("Alpha1");
+		StandIn.Engine.Step(1f / 60f);
+		Assert.False(player.GetButton(0));
+	}
+}
