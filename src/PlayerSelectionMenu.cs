@@ -52,4 +52,12 @@ public class PlayerSelectionMenu : MonoBehaviour
 			seat.ProfileMenu.Open(seat);
 		}
 	}
+
+	/// <summary>
+	/// The localisation key of a modifier's name.
+	/// </summary>
+	public static string GetConfig(StrikeCore.Modifier modifier, StrikeCore.Instrument instrument)
+	{
+		return modifier.ToString();
+	}
 }
