@@ -70,7 +70,9 @@ public static class GameStart
 		{
 			MainMenu menu = gameObject.GetComponent<MainMenu>();
 			menu.menuStrings = new[] { "Quickplay", "Practice", "Versus", "Online", "Settings", "News", "Quit" };
-			SetField(menu, "songSelect", Hide("Song Select"));
+			GameObject songSelect = Hide("Song Select");
+			SetField(menu, "songSelect", songSelect);
+			SetField(songSelect.GetComponent<SongSelect>(), "mainMenu", gameObject);
 			GameObject settings = Hide("Settings");
 			SetField(menu, "settingsMenu", settings);
 			SetField(settings.GetComponent<SettingsMenu>(), "mainMenu", gameObject);

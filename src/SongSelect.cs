@@ -23,6 +23,10 @@ public class SongSelect : BaseMenu
 	[SerializeField]
 	private TextMeshProUGUI searchText;
 
+	// The main menu, shown again on leaving (it sends an online player on to the online menu).
+	[SerializeField]
+	private GameObject mainMenu;
+
 	// The parts of the list's panels, handed in by SongListAdder.
 	public SongSelectPanel[] ˀʷʺʿʻʶʶʴʶʽʶ = new SongSelectPanel[0];
 
@@ -411,5 +415,6 @@ public class SongSelect : BaseMenu
 	{
 		CloseMenu();
 		gameObject.SetActive(false);
+		mainMenu.SetActive(true);
 	}
 }

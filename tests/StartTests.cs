@@ -108,7 +108,7 @@ public class StartTests : IDisposable
 	}
 
 	// Quickplay with an empty library offers a scan, which finds the new song; then each entry
-	// opens its screen.
+	// opens its screen, song select going back to the main menu.
 	[Fact]
 	public void EmptyLibraryOffersAScanAndEachEntryOpensItsScreen()
 	{
@@ -127,6 +127,14 @@ public class StartTests : IDisposable
 			Choose(menu, entry[0]);
 			GameObject screen = GameObject.Find(entry[1]);
 			Assert.True(screen != null, entry[0]);
+			if (entry[1] == "Song Select")
+			{
+				// Red leaves song select for the main menu.
+				MenuTests.Press("Backspace");
+				Assert.False(screen.activeSelf);
+				Assert.True(menu.gameObject.activeSelf, entry[0]);
+				continue;
+			}
 			if (entry[0] == "Practice")
 			{
 				Assert.True(GlobalVariables.Instance.isPracticeMode);
