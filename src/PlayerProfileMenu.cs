@@ -68,6 +68,8 @@ public class PlayerProfileMenu : BaseMenu
 		// Only a panel opened for its seat takes input, and none while the MIDI setup is open.
 		if (_playerSlot == null || midiSetupMenu.enabled)
 		{
+			// The frame the MIDI setup closes on is not read here too.
+			inputLocked = true;
 			return;
 		}
 		if (nameBox.gameObject.activeSelf)

@@ -51,6 +51,13 @@ public class ProfileTests : IDisposable
 		MenuTests.Press("DownArrow", "RightArrow", "RightArrow", "RightArrow", "RightArrow", "DownArrow", "RightArrow");
 		Assert.Equal("Instrument: Drums", seat.ProfileMenu.menuStrings[1]);
 		Assert.True(seat.Peer.IsAnyDrumsController);
+		MenuTests.Press("UpArrow", "UpArrow", "UpArrow", "Return");
+		MIDISetupMenu midiSetup = UnityEngine.Object.FindObjectOfType<MIDISetupMenu>();
+		Assert.True(midiSetup.enabled);
+		Assert.Equal(new[] { "Input Device" }, midiSetup.menuStrings);
+		MenuTests.Press("Backspace");
+		Assert.False(midiSetup.enabled);
+		Assert.True(seat.ProfileMenu.gameObject.activeSelf);
 		MenuTests.Press("Backspace");
 		Assert.False(seat.ProfileMenu.gameObject.activeSelf);
 
@@ -63,13 +70,16 @@ public class ProfileTests : IDisposable
 		Assert.Equal(Chart.Difficulty2.Hard, profile.difficulty);
 	}
 
-	// The control mapper binds the green fret to G: G then plays the green fret on the first
-	// seat's input player, and the old key no longer does.
+	// Space on the main menu saves the first seat's profile and opens the control mapper, which
+	// binds the green fret to G: G then plays the green fret on the first seat's input player,
+	// and the old key no longer does.
 	[Fact]
 	public void KeyChangedInTheControlMapperPlaysAFret()
 	{
-		ControlMapper mapper = new GameObject("Control Mapper").AddComponent<ControlMapper>();
-		mapper.Open();
+		MenuTests.Press("Space");
+		ControlMapper mapper = UnityEngine.Object.FindObjectOfType<ControlMapper>();
+		Assert.True(mapper.isOpen);
+		Assert.True(File.Exists(ProfileManager.FilePath));
 		MenuTests.Press("Return", "G", "Escape");
 		Assert.False(mapper.isOpen);
 		Player player = GlobalVariables.Instance.PlayerSlots[0].RewiredPlayer;
