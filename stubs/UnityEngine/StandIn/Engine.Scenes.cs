@@ -119,11 +119,9 @@ namespace StandIn
 		{
 			foreach (RequireComponent require in type.GetCustomAttributes(typeof(RequireComponent), true))
 			{
-				foreach (Type required in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
-				{
-					if (required != null && !required.IsAbstract && Find(gameObject, required) == null)
-						AddComponent(gameObject, required);
-				}
+				Type required = require.m_Type0;
+				if (!required.IsAbstract && Find(gameObject, required) == null)
+					AddComponent(gameObject, required);
 			}
 		}
 	}
