@@ -29,8 +29,8 @@ public static class GameStart
 		// So do the scene fader and the network manager.
 		Engine.DefineRoot("Main Menu", "Fader", typeof(FadeBehaviour));
 		Engine.DefineRoot("Main Menu", "Network Manager", typeof(CHNetManager));
-		// The setlist beside song select.
-		Engine.DefineRoot("Main Menu", "Setlist", typeof(SetlistMenu));
+		// The setlist beside song select, with player selection, which starts it.
+		Engine.DefineRoot("Main Menu", "Setlist", typeof(SetlistMenu), typeof(PlayerSelectionCanvas));
 		Engine.DefineRoot("Main Menu", "Discord Controller", typeof(DiscordController));
 		// The update check asks PROGRAM_VERSION_URL and the news come from PROGRAM_NEWS_URL; the
 		// update notice stays hidden until an update is found.

@@ -47,19 +47,11 @@ public class SetlistMenu : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The setlist is played from its first song.
+	/// The setlist is played from its first song, as player selection starts it.
 	/// </summary>
 	public void StartSetlist()
 	{
-		if (SongLibrary.Setlist.Count == 0)
-		{
-			return;
-		}
-		GlobalVariables variables = GlobalVariables.Instance;
-		variables.IsPlayingSetlist = true;
-		variables.SetlistIndex = 0;
-		variables.CurrentSong = SongLibrary.Setlist[0];
-		FadeBehaviour.Instance.FadeToScene("Gameplay", 0f);
+		GetComponent<PlayerSelectionCanvas>().OnStartSetlistClicked();
 	}
 
 	private void ShowSetlist()
