@@ -6,7 +6,6 @@ using CHNet.Core;
 using CHNet.Server;
 using LiteNetLib;
 using LiteNetLib.Utils;
-using StrikeCore;
 
 namespace GameServer
 {
@@ -44,14 +43,14 @@ namespace GameServer
 
 		private EncodedSongOptions options = new EncodedSongOptions { PlaybackSpeed = 1.0, EndEvents = true };
 
-		public Room(string url, string name, int port, string password, int maxPlayers, int maxSpectators, GameMode mode)
+		public Room(string url, string name, int port, string password, int maxPlayers, int maxSpectators)
 		{
 			this.url = url;
 			this.port = port;
 			this.password = password;
 			entry = new ServerEntry
 			{
-				ʾʴʸʻʻʻʾʼʺʾʽ = name, ʲʺʸʼʴʾʺʴʵʻʶ = mode, ʺʲˀʺʳʹˀʶʾʻʽ = maxPlayers, ʽʹʹʷʴˁˀˀʳʻˀ = maxSpectators,
+				ʾʴʸʻʻʻʾʼʺʾʽ = name, ʺʲˀʺʳʹˀʶʾʻʽ = maxPlayers, ʽʹʹʷʴˁˀˀʳʻˀ = maxSpectators,
 				ˁʻʻʵʳʺʼʾʼʸʼ = password.Length > 0
 			};
 			EventBasedNetListener listener = new EventBasedNetListener();

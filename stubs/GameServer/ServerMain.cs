@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using StrikeCore;
 
 namespace GameServer
 {
@@ -27,9 +26,9 @@ namespace GameServer
 			this.url = url;
 		}
 
-		public Room AddRoom(string name, int port, string password = "", int maxPlayers = 4, int maxSpectators = 2, GameMode mode = GameMode.Default)
+		public Room AddRoom(string name, int port, string password = "", int maxPlayers = 4, int maxSpectators = 2)
 		{
-			Room room = new Room(url, name, port, password, maxPlayers, maxSpectators, mode);
+			Room room = new Room(url, name, port, password, maxPlayers, maxSpectators);
 			rooms.Add(room);
 			master.Add(url.Substring(0, url.LastIndexOf(':') + 1) + port);
 			return room;
