@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class MidiTests : IDisposable
@@ -27,10 +26,7 @@ public class MidiTests : IDisposable
 	// A run of the game up to the main menu, with the first seat playing drums on the test kit.
 	private static PlayerSlot StartRun()
 	{
-		StandIn.Engine.Reset();
-		GameStart.DefineScenes();
-		SceneManager.LoadScene("Main Menu");
-		StandIn.Engine.Advance(0.1f);
+		ProfileTests.StartRun();
 		PlayerSlot seat = GlobalVariables.Instance.PlayerSlots[0];
 		seat.Peer.controllerType.CurrentValue = (int)StrikeCore.ControllerType.Drums;
 		seat.Peer.MIDIDevice.CurrentValue = 0;

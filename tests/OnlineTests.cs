@@ -172,6 +172,15 @@ public class OnlineTests : IDisposable
 	}
 
 	// The game joins the room at the port as the online menu does.
+	// Bob, a scripted peer, takes the room's first seat before the game joins.
+	private ScriptedPeer BobJoinsFirst(int port)
+	{
+		ScriptedPeer peer = new ScriptedPeer();
+		peer.Join(url, port, "Bob");
+		Until(() => peer.Received.Count > 0, peer);
+		return peer;
+	}
+
 	private static void Join(int port)
 	{
 		ConnectRequest request = new ConnectRequest();
@@ -236,9 +245,7 @@ public class OnlineTests : IDisposable
 		int port = ScriptedPeer.FreePort();
 		server.AddRoom("Room", port);
 		server.Start();
-		ScriptedPeer peer = new ScriptedPeer();
-		peer.Join(url, port, "Bob");
-		Until(() => peer.Received.Count > 0, peer);
+		ScriptedPeer peer = BobJoinsFirst(port);
 		PlayerSlot ownSeat = GlobalVariables.Instance.PlayerSlots[0];
 
 		Join(port);
@@ -259,9 +266,7 @@ public class OnlineTests : IDisposable
 		int port = ScriptedPeer.FreePort();
 		server.AddRoom("Small", port, "", 1);
 		server.Start();
-		ScriptedPeer peer = new ScriptedPeer();
-		peer.Join(url, port, "Bob");
-		Until(() => peer.Received.Count > 0, peer);
+		ScriptedPeer peer = BobJoinsFirst(port);
 
 		Join(port);
 		Assert.True(Until(() => ChatShows("fullserver"), peer));
@@ -300,9 +305,7 @@ public class OnlineTests : IDisposable
 		int port = ScriptedPeer.FreePort();
 		server.AddRoom("Room", port);
 		server.Start();
-		ScriptedPeer peer = new ScriptedPeer();
-		peer.Join(url, port, "Bob");
-		Until(() => peer.Received.Count > 0, peer);
+		ScriptedPeer peer = BobJoinsFirst(port);
 		PlayerSlot ownSeat = GlobalVariables.Instance.PlayerSlots[0];
 		PlayerSelectionMenu seat = new GameObject("Seat").AddComponent<PlayerSelectionMenu>();
 		TextMeshProUGUI count = new GameObject("Spectators").AddComponent<TextMeshProUGUI>();

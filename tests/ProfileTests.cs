@@ -26,7 +26,8 @@ public class ProfileTests : IDisposable
 		}
 	}
 
-	private static void StartRun()
+	// A run of the game up to the main menu.
+	internal static void StartRun()
 	{
 		StandIn.Engine.Reset();
 		GameStart.DefineScenes();

@@ -60,22 +60,7 @@ public class ResultsTests : IDisposable
 		Directory.CreateDirectory(folder);
 		File.WriteAllText(Path.Combine(folder, "notes.chart"), "[Song]\n{\n  Name = \"" + name + "\"\n  Artist = \"The Band\"\n  Charter = \"Someone\"\n  Resolution = 192\n}\n"
 			+ "[SyncTrack]\n{\n  0 = TS 4\n  0 = B 120000\n}\n[ExpertSingle]\n{\n  384 = N 0 0\n}\n");
-		using (BinaryWriter writer = new BinaryWriter(File.Create(Path.Combine(folder, "song.wav"))))
-		{
-			writer.Write(Encoding.ASCII.GetBytes("RIFF"));
-			writer.Write(36 + 16000);
-			writer.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
-			writer.Write(16);
-			writer.Write((short)1);
-			writer.Write((short)1);
-			writer.Write(8000);
-			writer.Write(8000);
-			writer.Write((short)1);
-			writer.Write((short)8);
-			writer.Write(Encoding.ASCII.GetBytes("data"));
-			writer.Write(16000);
-			writer.Write(new byte[16000]);
-		}
+		GameplayTests.WriteSilence(Path.Combine(folder, "song.wav"), 2f);
 		return SongEntry.FromFolder(folder, Path.Combine(dataFolder, "Songs"));
 	}
 
