@@ -51,6 +51,8 @@ public class ResultsTests : IDisposable
 		GameStart.DefineScenes();
 		SceneManager.LoadScene("Main Menu");
 		Engine.Advance(0.1f);
+		// The main menu's first scan runs on its own thread: done before the test makes its songs.
+		StartTests.WaitForScan();
 	}
 
 	// A song in the default song folder: one green note at 1 s and 2 s of silent audio.

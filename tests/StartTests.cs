@@ -58,7 +58,7 @@ public class StartTests : IDisposable
 		File.Copy(Path.Combine(data, "audio", "song", "song.wav"), Path.Combine(folder, "song.wav"));
 	}
 
-	private static void WaitForScan()
+	internal static void WaitForScan()
 	{
 		for (int i = 0; i < 500 && (SongScan.IsRunning || !GlobalVariables.Instance.songScanDoneOnce); i++)
 		{
