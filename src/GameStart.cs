@@ -80,7 +80,9 @@ public static class GameStart
 			Hide("Prompt");
 			SetField(menu, "v1popup", Hide("V1 Popup").GetComponent<v1Popup>());
 		}, typeof(MainMenu), typeof(SongScan), typeof(RemoteIconAndSourceUpdater), typeof(MenuMusic));
+		// The credits, with a one-entry prompt whose green or red goes back to the main menu.
 		Engine.DefineScene("Credits", typeof(LocalizeCredits));
+		Engine.DefineRoot("Credits", "Prompt", gameObject => gameObject.GetComponent<ConfirmationMenu>().ShowDirectPrompt("Credits", "Back", null, BackToMainMenu, BackToMainMenu), typeof(ConfirmationMenu));
 		DefinePongers();
 		Engine.DefineScene("Gameplay");
 		Engine.DefineRoot("Gameplay", "Game Manager", typeof(GameManager), typeof(ScoreManager));
@@ -105,6 +107,11 @@ public static class GameStart
 		// The click track and the flashes of the latency calibration, which goes back to the main menu.
 		Engine.DefineScene("Calibration");
 		Engine.DefineRoot("Calibration", "Calibrator", typeof(CalVideoRenderer), typeof(Calibrator));
+	}
+
+	private static void BackToMainMenu()
+	{
+		SceneManager.LoadScene("Main Menu");
 	}
 
 	// A root of the scene being built, hidden until a menu opens it.

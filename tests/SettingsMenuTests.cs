@@ -74,9 +74,10 @@ public class SettingsMenuTests : IDisposable
 		Assert.Equal("Thème: DefaultColors", general.textObjects[1].text);
 	}
 
-	// Settings → Credits loads the credits scene, its text translated from the language file.
+	// Settings → Credits loads the credits scene, its text translated from the language file, and
+	// its prompt's "Back" goes back to the main menu.
 	[Fact]
-	public void CreditsEntryShowsTheTranslatedCredits()
+	public void CreditsEntryShowsTheTranslatedCreditsAndGoesBack()
 	{
 		MenuTests.Press("UpArrow", "UpArrow", "Return");
 		StandIn.Engine.Advance(0.1f);
@@ -84,6 +85,11 @@ public class SettingsMenuTests : IDisposable
 		string credits = GameObject.Find("creditsText").GetComponent<TMPro.TextMeshProUGUI>().text;
 		Assert.StartsWith("Credits", credits);
 		Assert.Contains("The development team", credits);
+
+		MenuTests.Press("Return");
+		StandIn.Engine.Advance(0.1f);
+		Assert.Null(GameObject.Find("creditsText"));
+		Assert.True(UnityEngine.Object.FindObjectOfType<MainMenu>().isActiveAndEnabled);
 	}
 
 	// Settings → Audio → Calibrate leaves for the calibration scene.
