@@ -48,7 +48,6 @@ namespace UnityEngine
 
 		public Transform transform => m_Transform;
 
-		public GameObject gameObject => this;
 
 		public bool activeSelf => m_ActiveSelf;
 

@@ -3,7 +3,6 @@ namespace UnityEngine
 {
 	public enum LogOption
 	{
-		None,
 		NoStacktrace
 	}
 }
