@@ -55,20 +55,6 @@ public abstract class Packet
     /// <summary>First index whose tick is not below the given one.</summary>
     private static int LowerBound<T>(uint tick, List<T> list) where T : Packet
     {
-        int low = 0;
-        int high = list.Count;
-        while (low < high)
-        {
-            int middle = (low + high) / 2;
-            if (list[middle].tick < tick)
-            {
-                low = middle + 1;
-            }
-            else
-            {
-                high = middle;
-            }
-        }
-        return low;
+        return SearchUtils.CountWhile(list, element => element.tick < tick);
     }
 }

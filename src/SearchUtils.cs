@@ -9,12 +9,22 @@ public static class SearchUtils
     /// </summary>
     public static T FindLastAtOrBefore<T, TList>(TList list, uint tick, Func<T, uint> key) where TList : IList<T>
     {
+        int count = CountWhile<T>(list, element => key(element) <= tick);
+        return count > 0 ? list[count - 1] : default(T);
+    }
+
+    /// <summary>
+    /// Binary search of a list whose elements first meet the condition and then do not: how many
+    /// meet it.
+    /// </summary>
+    public static int CountWhile<T>(IList<T> list, Func<T, bool> condition)
+    {
         int low = 0;
         int high = list.Count;
         while (low < high)
         {
             int middle = (low + high) / 2;
-            if (key(list[middle]) <= tick)
+            if (condition(list[middle]))
             {
                 low = middle + 1;
             }
@@ -23,6 +33,6 @@ public static class SearchUtils
                 high = middle;
             }
         }
-        return low > 0 ? list[low - 1] : default(T);
+        return low;
     }
 }
