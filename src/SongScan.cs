@@ -241,23 +241,7 @@ public class SongScan : MonoBehaviour
 		}
 		try
 		{
-			SongEntry song = SongEntry.FromFolder(directory, folder);
-			// The best scores of a song whose chart is unchanged carry over from its old record.
-			if (cached != null && cached.checksum.Equals(song.checksum))
-			{
-				foreach (InstrumentChart old in cached.chartData.Charts.Values)
-				{
-					InstrumentChart chart;
-					if (song.chartData.Charts.TryGetValue(old.Instrument, out chart))
-					{
-						chart.Score = old.Score;
-						chart.Stars = old.Stars;
-						chart.Flags = old.Flags;
-						song.chartData.Charts[old.Instrument] = chart;
-					}
-				}
-			}
-			return song;
+			return SongEntry.FromFolder(directory, folder);
 		}
 		catch (Exception e)
 		{
