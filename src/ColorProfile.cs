@@ -1259,26 +1259,4 @@ public class ColorProfile
     /// Every pad shows the kick head light when a kick flashes them all.
     /// </summary>
     public Color RestColor => DrumStrikerHeadLightKick;
-
-    /// <summary>
-    /// Drum notes by lane: pads 0 to 3 (red, yellow, blue, green), the kick at 4, and the cymbals
-    /// of pads 0 to 3.
-    /// </summary>
-    public Color Lane0 => DrumNoteTomColors[0];
-
-    public Color Lane1 => DrumNoteTomColors[1];
-
-    public Color Lane2 => DrumNoteTomColors[2];
-
-    public Color Lane3 => DrumNoteTomColors[3];
-
-    public Color Lane4 => DrumNoteKick;
-
-    public Color Lane0Cymbal => DrumNoteCymColors[0];
-
-    public Color Lane1Cymbal => DrumNoteCymColors[1];
-
-    public Color Lane2Cymbal => DrumNoteCymColors[2];
-
-    public Color Lane3Cymbal => DrumNoteCymColors[3];
 }

@@ -202,11 +202,6 @@ public class MainMenu : BaseMenu
                 }
 
                 index = 0;
-                // With no tips at all a frame passes, so the rotation never holds the frame loop.
-                if (phrases.Length == 0)
-                {
-                    yield return null;
-                }
             }
         }
     }

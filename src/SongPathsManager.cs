@@ -27,9 +27,9 @@ public class SongPathsManager : MonoBehaviour
             return true;
 
         if (instance.PathsCanvas == null)
-            return true;
+            return false;
 
-        return !instance.PathsCanvas.gameObject.activeInHierarchy;
+        return instance.PathsCanvas.gameObject.activeInHierarchy;
     }
 
 	/// <summary>

@@ -46,11 +46,11 @@ public class ColorThemeTests : IDisposable
 
 		Assert.Equal(Hex(0x123456), profile.Fret1Color);
 		Assert.Equal(Hex(0x123456), profile.GuitarNoteColors[0]);
-		Assert.Equal(Hex(0x00FF80), profile.Lane4);
+		Assert.Equal(Hex(0x00FF80), profile.DrumNoteKick);
 		Assert.Equal(Hex(0xABCDEF), profile.ActiveColor);
 		// The rest keeps the default theme, and the file is completed with it.
 		Assert.Equal(Hex(0xFF0000), profile.Fret2Color);
-		Assert.Equal(Hex(0xFF4664), profile.Lane0);
+		Assert.Equal(Hex(0xFF4664), profile.DrumNoteTomColors[0]);
 		Assert.Contains("guitarNoteRed = FF0000", File.ReadAllText(file));
 	}
 

@@ -144,9 +144,9 @@ public class SongLibraryTests : IDisposable
 		SongPathsManager manager = MakePathsPanel();
 
 		SongPathsManager.OpenPathsPanel();
-		Assert.False(SongPathsManager.IsPanelClosed());
+		Assert.True(SongPathsManager.IsPanelOpen());
 		manager.CloseButton.onClick.Invoke();
-		Assert.True(SongPathsManager.IsPanelClosed());
+		Assert.False(SongPathsManager.IsPanelOpen());
 
 		// The remove view lists the saved paths only, without the default folder.
 		SongPathsManager.OpenRemoveView();
