@@ -274,16 +274,11 @@ public static class Bass
 
 	public static bool ChannelPlay(int Handle, bool Restart = false)
 	{
-		BassChannel channel = Lookup(Handle);
+		BassChannel channel = PlayableChannel(Handle);
 		if (channel == null)
 		{
-			return Fail(Errors.Handle);
+			return false;
 		}
-		if (channel.IsDecode)
-		{
-			return Fail(Errors.Decode);
-		}
-		Tick(false);
 		// A channel that has reached its end plays again from the start.
 		bool ended = channel.Duration >= 0 && channel.PositionSeconds >= channel.Duration;
 		if (Restart || ended)
@@ -306,16 +301,11 @@ public static class Bass
 
 	public static bool ChannelPause(int Handle)
 	{
-		BassChannel channel = Lookup(Handle);
+		BassChannel channel = PlayableChannel(Handle);
 		if (channel == null)
 		{
-			return Fail(Errors.Handle);
+			return false;
 		}
-		if (channel.IsDecode)
-		{
-			return Fail(Errors.Decode);
-		}
-		Tick(false);
 		if (channel.State != PlaybackState.Playing)
 		{
 			return Fail(Errors.NotPlaying);
@@ -452,21 +442,16 @@ public static class Bass
 
 	public static bool ChannelSetAttribute(int Handle, ChannelAttribute Attribute, float Value)
 	{
-		BassChannel channel = Lookup(Handle);
+		BassChannel channel = AttributeChannel(Handle, Attribute);
 		if (channel == null)
 		{
-			return Fail(Errors.Handle);
-		}
-		if (!channel.SupportsAttribute(Attribute))
-		{
-			return Fail(Errors.IllegalType);
+			return false;
 		}
 		// Tempo is a percentage change, from -95 to +5000.
 		if (Attribute == ChannelAttribute.Tempo && (Value < -95f || Value > 5000f))
 		{
 			return Fail(Errors.IllegalParameter);
 		}
-		Tick(false);
 		channel.Slides.RemoveAll(slide => slide.Attribute == Attribute);
 		channel.Attributes[Attribute] = Value;
 		return Succeed();
@@ -480,16 +465,11 @@ public static class Bass
 	public static bool ChannelGetAttribute(int Handle, ChannelAttribute Attribute, out float Value)
 	{
 		Value = 0f;
-		BassChannel channel = Lookup(Handle);
+		BassChannel channel = AttributeChannel(Handle, Attribute);
 		if (channel == null)
 		{
-			return Fail(Errors.Handle);
+			return false;
 		}
-		if (!channel.SupportsAttribute(Attribute))
-		{
-			return Fail(Errors.IllegalType);
-		}
-		Tick(false);
 		Value = channel.GetAttribute(Attribute);
 		return Succeed();
 	}
@@ -500,16 +480,11 @@ public static class Bass
 	/// </summary>
 	public static bool ChannelSlideAttribute(int Handle, ChannelAttribute Attribute, float Value, int Time, bool Logarithmic = false)
 	{
-		BassChannel channel = Lookup(Handle);
+		BassChannel channel = AttributeChannel(Handle, Attribute);
 		if (channel == null)
 		{
-			return Fail(Errors.Handle);
+			return false;
 		}
-		if (!channel.SupportsAttribute(Attribute))
-		{
-			return Fail(Errors.IllegalType);
-		}
-		Tick(false);
 		channel.Slides.RemoveAll(slide => slide.Attribute == Attribute);
 		channel.Slides.Add(new BassSlide
 		{
@@ -525,10 +500,9 @@ public static class Bass
 	// ---- syncs
 
 	/// <summary>
-	/// A sync on a channel: Position fires when playback passes the byte position Parameter, End
-	/// when the channel ends, Slide when an attribute slide ends (its data is the attribute; a
-	/// nonzero Parameter picks one attribute). With Onetime it fires once. Syncs are delivered on
-	/// the next frame, as the library's sync thread would.
+	/// A sync on a channel: Slide fires when an attribute slide ends (its data is the attribute; a
+	/// nonzero Parameter picks one attribute). Syncs are delivered on the next frame, as the
+	/// library's sync thread would.
 	/// </summary>
 	public static int ChannelSetSync(int Handle, SyncFlags Type, long Parameter, PcmReadCallback Procedure, IntPtr User = default)
 	{
@@ -537,12 +511,11 @@ public static class Bass
 		{
 			return Fail(Errors.Handle, 0);
 		}
-		SyncFlags kind = Type & ~SyncFlags.Onetime;
-		if (kind != SyncFlags.Position && kind != SyncFlags.End && kind != SyncFlags.Slide)
+		if (Type != SyncFlags.Slide)
 		{
 			return Fail(Errors.IllegalType, 0);
 		}
-		var sync = new BassSync { Handle = NewHandle(), Channel = channel, Type = Type, Parameter = Parameter, Procedure = Procedure, User = User };
+		var sync = new BassSync { Handle = NewHandle(), Channel = channel, Parameter = Parameter, Procedure = Procedure, User = User };
 		channel.Syncs.Add(sync);
 		syncs[sync.Handle] = sync;
 		EnsureUpdater();
@@ -761,7 +734,7 @@ public static class Bass
 			{
 				if (!channel.IsDecode && channel.State == PlaybackState.Playing && channels.ContainsKey(channel.Handle))
 				{
-					channel.Advance(passed, pending);
+					channel.Advance(passed);
 				}
 			}
 			foreach (BassChannel channel in channels.Values.ToArray())
@@ -782,10 +755,6 @@ public static class Bass
 					{
 						continue;
 					}
-					if ((item.Sync.Type & SyncFlags.Onetime) != 0)
-					{
-						RemoveSync(item.Sync);
-					}
 					item.Sync.Procedure?.Invoke(item.Sync.Handle, item.Sync.Channel.Handle, item.Data, item.Sync.User);
 				}
 			}
@@ -794,6 +763,30 @@ public static class Bass
 				delivering = false;
 			}
 		}
+	}
+
+	/// <summary>A channel that plays on the device, brought up to now; null, with the error set, for an unknown handle or a decoding channel.</summary>
+	private static BassChannel PlayableChannel(int handle)
+	{
+		BassChannel channel = Lookup(handle);
+		if (channel == null || channel.IsDecode)
+		{
+			return Fail(channel == null ? Errors.Handle : Errors.Decode, (BassChannel)null);
+		}
+		Tick(false);
+		return channel;
+	}
+
+	/// <summary>A channel that has the attribute, brought up to now; null, with the error set, for an unknown handle or an attribute it lacks.</summary>
+	private static BassChannel AttributeChannel(int handle, ChannelAttribute attribute)
+	{
+		BassChannel channel = Lookup(handle);
+		if (channel == null || !channel.SupportsAttribute(attribute))
+		{
+			return Fail(channel == null ? Errors.Handle : Errors.IllegalType, (BassChannel)null);
+		}
+		Tick(false);
+		return channel;
 	}
 
 	private static int NewHandle()

@@ -110,9 +110,9 @@ internal sealed class BassChannel
 	/// <summary>
 	/// Moves the channel on by the given seconds of its own playback: a mixer pulls its sources
 	/// along, a tempo stream pulls its source at its tempo, a user stream asks its procedure for
-	/// the data. Syncs that come due are added to the list.
+	/// the data.
 	/// </summary>
-	public void Advance(double seconds, List<BassPendingSync> due)
+	public void Advance(double seconds)
 	{
 		double before = PositionSeconds;
 		switch (Kind)
@@ -123,7 +123,7 @@ internal sealed class BassChannel
 				{
 					if (source.State == PlaybackState.Playing)
 					{
-						source.Advance(seconds, due);
+						source.Advance(seconds);
 					}
 				}
 				break;
@@ -132,17 +132,17 @@ internal sealed class BassChannel
 				// A tempo of +50 (percent) plays the source 1.5 times as fast.
 				if (Source.State == PlaybackState.Playing)
 				{
-					Source.Advance(seconds * (1.0 + GetAttribute(ChannelAttribute.Tempo) / 100.0), due);
+					Source.Advance(seconds * (1.0 + GetAttribute(ChannelAttribute.Tempo) / 100.0));
 				}
 				if (Source.State != PlaybackState.Playing)
 				{
-					End(due);
+					State = PlaybackState.Stopped;
 				}
 				break;
 
 			case BassChannelKind.User:
 				Time += seconds;
-				Feed(SecondsToBytes(Time) - SecondsToBytes(before), due);
+				Feed(SecondsToBytes(Time) - SecondsToBytes(before));
 				break;
 
 			default:
@@ -150,26 +150,13 @@ internal sealed class BassChannel
 				if (Frames >= 0 && Time * Frequency + 1e-6 >= Frames)
 				{
 					Time = Duration;
-					FirePosition(before, Time, due);
-					End(due);
-					return;
+					State = PlaybackState.Stopped;
 				}
 				break;
 		}
-		FirePosition(before, PositionSeconds, due);
 	}
 
-	private void End(List<BassPendingSync> due)
-	{
-		if (State == PlaybackState.Stopped)
-		{
-			return;
-		}
-		State = PlaybackState.Stopped;
-		AddDue(SyncFlags.End, 0, due);
-	}
-
-	private void Feed(long bytes, List<BassPendingSync> due)
+	private void Feed(long bytes)
 	{
 		while (bytes > 0 && State == PlaybackState.Playing)
 		{
@@ -187,34 +174,20 @@ internal sealed class BassChannel
 			// The end flag of a STREAMPROC's return value: the stream has no more data.
 			if ((written & int.MinValue) != 0)
 			{
-				End(due);
+				State = PlaybackState.Stopped;
 			}
 			bytes -= chunk;
 		}
 	}
 
-	private void FirePosition(double from, double to, List<BassPendingSync> due)
+	/// <summary>The Slide syncs that wait for the attribute (a nonzero parameter picks one) come due, with the attribute as their data.</summary>
+	private void AddDue(int attribute, List<BassPendingSync> due)
 	{
 		foreach (BassSync sync in Syncs)
 		{
-			if ((sync.Type & ~SyncFlags.Onetime) == SyncFlags.Position)
+			if (sync.Parameter == 0 || sync.Parameter == attribute)
 			{
-				double at = BytesToSeconds(sync.Parameter);
-				if (at > from + 1e-9 && at <= to + 1e-9)
-				{
-					due.Add(new BassPendingSync { Sync = sync, Data = 0 });
-				}
-			}
-		}
-	}
-
-	public void AddDue(SyncFlags type, int data, List<BassPendingSync> due)
-	{
-		foreach (BassSync sync in Syncs)
-		{
-			if ((sync.Type & ~SyncFlags.Onetime) == type && (type != SyncFlags.Slide || sync.Parameter == 0 || sync.Parameter == data))
-			{
-				due.Add(new BassPendingSync { Sync = sync, Data = data });
+				due.Add(new BassPendingSync { Sync = sync, Data = attribute });
 			}
 		}
 	}
@@ -231,7 +204,7 @@ internal sealed class BassChannel
 			{
 				Slides.Remove(slide);
 				Attributes[slide.Attribute] = slide.To;
-				AddDue(SyncFlags.Slide, (int)slide.Attribute, due);
+				AddDue((int)slide.Attribute, due);
 			}
 		}
 	}
@@ -264,8 +237,6 @@ internal sealed class BassSync
 	public int Handle;
 
 	public BassChannel Channel;
-
-	public SyncFlags Type;
 
 	public long Parameter;
 

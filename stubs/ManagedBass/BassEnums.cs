@@ -72,13 +72,9 @@ public enum PlaybackState
 	Paused = 3,
 }
 
-[Flags]
 public enum SyncFlags
 {
-	Position = 0,
-	End = 2,
 	Slide = 5,
-	Onetime = int.MinValue,
 }
 
 public enum EffectType

@@ -14,8 +14,6 @@ namespace Rewired
 		// The element's name: the key's name, or the custom controller's axis name.
 		public string elementIdentifierName;
 
-		public bool enabled = true;
-
 		public ActionElementMap(int actionId, KeyCode keyCode, string elementIdentifierName)
 		{
 			this.actionId = actionId;

@@ -6,8 +6,6 @@ namespace Rewired
 {
 	public class Player
 	{
-		public readonly int id;
-
 		public bool isPlaying = true;
 
 		public readonly PlayerControllerHelper controllers;
@@ -16,9 +14,8 @@ namespace Rewired
 
 		private Dictionary<int, float> previous = new Dictionary<int, float>();
 
-		internal Player(int id)
+		internal Player()
 		{
-			this.id = id;
 			controllers = new PlayerControllerHelper();
 		}
 
@@ -65,7 +62,7 @@ namespace Rewired
 					continue;
 				foreach (ActionElementMap map in controller.maps)
 				{
-					float value = map.enabled ? controller.GetElementValue(map) : 0f;
+					float value = controller.GetElementValue(map);
 					if (value != 0f && System.Math.Abs(value) > System.Math.Abs(Value(current, map.actionId)))
 						current[map.actionId] = value;
 				}

@@ -10,7 +10,7 @@ namespace Rewired
 		internal PlayerHelper(int count)
 		{
 			for (int i = 0; i < count; i++)
-				AllPlayers.Add(new Player(i));
+				AllPlayers.Add(new Player());
 		}
 
 		public Player GetPlayer(int playerId)

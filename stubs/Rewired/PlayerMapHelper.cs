@@ -10,7 +10,8 @@ namespace Rewired
 			this.controllers = controllers;
 		}
 
-		// The first binding of the action on a controller of that type that the player holds; null when none.
+		// The first binding of the action on a controller of that type that the player holds; null when none. Every
+		// binding is enabled, so skipDisabledMaps skips none.
 		public ActionElementMap GetFirstButtonMapWithAction(ControllerType controllerType, int actionId, bool skipDisabledMaps)
 		{
 			foreach (Controller controller in controllers.all)
@@ -19,7 +20,7 @@ namespace Rewired
 					continue;
 				foreach (ActionElementMap map in controller.maps)
 				{
-					if (map.actionId == actionId && (map.enabled || !skipDisabledMaps))
+					if (map.actionId == actionId)
 						return map;
 				}
 			}
