@@ -216,13 +216,13 @@ public class GameManager : MonoBehaviour
 			player.gameManager = this;
 			player.Notes = ChartNoteBuilder.Build(Chart, GlobalVariables.Instance.CurrentSongOptions, slot.Peer.instrument, slot.Peer.difficulty);
 			// The player's views get the colour theme and the seat before they wake.
-			var views = new System.Collections.Generic.List<IColorCombo>();
+			List<IColorCombo> views = new List<IColorCombo>();
 			playerObject.GetComponentsInChildren(true, views);
 			foreach (IColorCombo view in views)
 			{
 				view.Palette = GlobalVariables.Instance.colorProfile;
 			}
-			var fades = new System.Collections.Generic.List<TrackFadeManager>();
+			List<TrackFadeManager> fades = new List<TrackFadeManager>();
 			playerObject.GetComponentsInChildren(true, fades);
 			foreach (TrackFadeManager fade in fades)
 			{

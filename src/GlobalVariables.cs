@@ -78,27 +78,22 @@ public class GlobalVariables : MonoBehaviour
 	/// <summary>
 	/// The background images: the image files of Backgrounds in the data folder.
 	/// </summary>
-	public string[] ʹʻʲʸʳʷʳʲʽʹʿ
-	{
-		get
-		{
-			string folder = Path.Combine(ChartLookup.WorkingDirectory(), "Backgrounds");
-			Directory.CreateDirectory(folder);
-			return ChartLookup.ʻʹʳˀˁʲʹʲʷʸʲ(folder, ".png|.jpg|.jpeg", SearchOption.TopDirectoryOnly);
-		}
-	}
+	public string[] ʹʻʲʸʳʷʳʲʽʹʿ => FilesOfDataFolder("Backgrounds", ".png|.jpg|.jpeg");
 
 	/// <summary>
 	/// The background videos: the video files of Videos in the data folder.
 	/// </summary>
-	public string[] ʷʹʽʼʷʶʲʲʼʻʻ
+	public string[] ʷʹʽʼʷʶʲʲʼʻʻ => FilesOfDataFolder("Videos", ʴʶˁʽʺʾˁʹʲʽʹ);
+
+	/// <summary>
+	/// The files of that extension pattern (".png|.jpg") in a folder of the data folder, which is
+	/// made when it is missing.
+	/// </summary>
+	private static string[] FilesOfDataFolder(string name, string extensions)
 	{
-		get
-		{
-			string folder = Path.Combine(ChartLookup.WorkingDirectory(), "Videos");
-			Directory.CreateDirectory(folder);
-			return ChartLookup.ʻʹʳˀˁʲʹʲʷʸʲ(folder, ʴʶˁʽʺʾˁʹʲʽʹ, SearchOption.TopDirectoryOnly);
-		}
+		string folder = Path.Combine(ChartLookup.WorkingDirectory(), name);
+		Directory.CreateDirectory(folder);
+		return ChartLookup.ʻʹʳˀˁʲʹʲʷʸʲ(folder, extensions, SearchOption.TopDirectoryOnly);
 	}
 
 	/// <summary>
@@ -338,14 +333,10 @@ public class GlobalVariables : MonoBehaviour
 			return;
 		}
 		_customBallSchemes = new Dictionary<string, Sprite>();
-		foreach (string file in Directory.GetFiles(folder))
+		foreach (string file in ChartLookup.GetFilesWithExtensions(folder, ".png|.jpg|.jpeg", SearchOption.TopDirectoryOnly))
 		{
-			string extension = Path.GetExtension(file).ToLowerInvariant();
-			if (extension == ".png" || extension == ".jpg" || extension == ".jpeg")
-			{
-				Texture2D texture = CreateTexture(File.ReadAllBytes(file), true);
-				_customBallSchemes[Path.GetFileNameWithoutExtension(file)] = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
-			}
+			Texture2D texture = CreateTexture(File.ReadAllBytes(file), true);
+			_customBallSchemes[Path.GetFileNameWithoutExtension(file)] = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
 		}
 	}
 

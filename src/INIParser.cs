@@ -50,10 +50,7 @@ public class INIParser
 			{
 				string directory = Path.GetDirectoryName(Path.GetFullPath(filePath));
 				Directory.CreateDirectory(directory);
-				// Written beside the file and moved over it, so a failed write never leaves half a file.
-				string tempPath = filePath + ".tmp";
-				File.WriteAllText(tempPath, data.ToString(), new UTF8Encoding(false));
-				File.Move(tempPath, filePath, true);
+				File.WriteAllText(filePath, data.ToString(), new UTF8Encoding(false));
 			}
 			catch (Exception ex)
 			{
