@@ -5,11 +5,8 @@ namespace CHNet
 	/// </summary>
 	public class DiskCache
 	{
-		public readonly string Directory;
-
 		public DiskCache(string directory)
 		{
-			Directory = directory;
 		}
 	}
 }

@@ -1,5 +1,6 @@
 using System.Net;
 using CHNet.Core;
+using CHNet.Server;
 using LiteNetLib;
 using LiteNetLib.Utils;
 
@@ -23,8 +24,8 @@ namespace CHNet
 
 		public bool Connect()
 		{
-			int colon = settings.ServerUrl.LastIndexOf(':');
-			if (colon <= 0 || !int.TryParse(settings.ServerUrl.Substring(colon + 1), out int port) || !manager.Start())
+			IPEndPoint relay = ServerEntryList.ParseAddress(settings.ServerUrl);
+			if (relay == null || !manager.Start())
 			{
 				return false;
 			}
@@ -32,7 +33,7 @@ namespace CHNet
 			request.Put(settings.Mode);
 			request.Put(settings.Address);
 			request.Put(settings.Port);
-			return manager.Connect(settings.ServerUrl.Substring(0, colon), port, request) != null;
+			return manager.Connect(relay, request) != null;
 		}
 
 		public override bool IsOpen()

@@ -34,7 +34,7 @@ namespace StrikeCore
 			}
 			set
 			{
-				currentValue = value ?? new T[0];
+				currentValue = value;
 			}
 		}
 
@@ -63,12 +63,7 @@ namespace StrikeCore
 			List<T> values = new List<T>();
 			for (int i = 0; ini.IsKeyExists(section, keyName + i); i++)
 			{
-				T value;
-				// An unreadable element is left out rather than losing the whole list.
-				if (TryParse(ini.ReadValue(section, keyName + i, ""), out value))
-				{
-					values.Add(value);
-				}
+				values.Add((T)Convert.ChangeType(ini.ReadValue(section, keyName + i, ""), typeof(T), CultureInfo.InvariantCulture));
 			}
 			CurrentValue = found ? values.ToArray() : (T[])defaultValue.Clone();
 			savedValue = (T[])currentValue.Clone();
@@ -96,20 +91,6 @@ namespace StrikeCore
 			for (int i = currentValue.Length; ini.IsKeyExists(section, keyName + i); i++)
 			{
 				ini.KeyDelete(section, keyName + i);
-			}
-		}
-
-		private static bool TryParse(string text, out T value)
-		{
-			try
-			{
-				value = (T)Convert.ChangeType(text, typeof(T), CultureInfo.InvariantCulture);
-				return true;
-			}
-			catch (Exception ex) when (ex is FormatException || ex is InvalidCastException || ex is OverflowException)
-			{
-				value = default(T);
-				return false;
 			}
 		}
 	}

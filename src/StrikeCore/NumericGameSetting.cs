@@ -12,14 +12,12 @@ namespace StrikeCore
 	{
 		private T minValue;
 
-		private T maxValue;
-
 		private readonly T step;
 
 		public NumericGameSetting(SectionKey section, string keyName, T defaultValue, T minValue, T maxValue, T step) : base(section, keyName, defaultValue)
 		{
 			this.minValue = minValue;
-			this.maxValue = maxValue;
+			MaxValue = maxValue;
 			this.step = step;
 		}
 
@@ -41,17 +39,7 @@ namespace StrikeCore
 		/// <summary>
 		/// Lowering the maximum leaves the value as it is until it is next set or stepped.
 		/// </summary>
-		public T MaxValue
-		{
-			get
-			{
-				return maxValue;
-			}
-			set
-			{
-				maxValue = value;
-			}
-		}
+		public T MaxValue { get; set; }
 
 		public void Increment()
 		{
@@ -78,7 +66,7 @@ namespace StrikeCore
 				value = default(T);
 				return false;
 			}
-			value = FromDouble(Math.Clamp(number, Convert.ToDouble(minValue, CultureInfo.InvariantCulture), Convert.ToDouble(maxValue, CultureInfo.InvariantCulture)));
+			value = FromDouble(Math.Clamp(number, Convert.ToDouble(minValue, CultureInfo.InvariantCulture), Convert.ToDouble(MaxValue, CultureInfo.InvariantCulture)));
 			return true;
 		}
 
@@ -100,9 +88,9 @@ namespace StrikeCore
 			{
 				value = minValue;
 			}
-			if (value.CompareTo(maxValue) > 0)
+			if (value.CompareTo(MaxValue) > 0)
 			{
-				value = maxValue;
+				value = MaxValue;
 			}
 			return value;
 		}

@@ -21,7 +21,6 @@ namespace CHNet.Core
 
 		public IPEndPoint ʿʽʻʿʴʼʸʽʺʹʺ
 		{
-			get => EndPoint;
 			set => EndPoint = value;
 		}
 

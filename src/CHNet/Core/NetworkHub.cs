@@ -23,7 +23,6 @@ namespace CHNet.Core
 		/// </summary>
 		public static int SendInterval
 		{
-			get => manager.UpdateTime;
 			set => manager.UpdateTime = value;
 		}
 

@@ -115,7 +115,7 @@ namespace CHNet.Server
 			reader.Recycle();
 		}
 
-		private static IPEndPoint ParseAddress(string address)
+		internal static IPEndPoint ParseAddress(string address)
 		{
 			int colon = string.IsNullOrWhiteSpace(address) ? -1 : address.LastIndexOf(':');
 			if (colon <= 0 || !int.TryParse(address.Substring(colon + 1), out int port))
