@@ -15,9 +15,7 @@ public static class ArchiveReader
 
 	public static uint ReadUInt32(byte[] data, ref int offset)
 	{
-		uint value = BinaryPrimitives.ReadUInt32LittleEndian(new ReadOnlySpan<byte>(data, offset, 4));
-		offset += 4;
-		return value;
+		return (uint)ReadInt32(data, ref offset);
 	}
 
 	public static int ReadInt32(byte[] data, ref int offset)
@@ -43,8 +41,7 @@ public static class ArchiveReader
 	{
 		for (uint i = 0; i < count; i++)
 		{
-			dest[i] = BinaryPrimitives.ReadUInt64LittleEndian(new ReadOnlySpan<byte>(data, offset, 8));
-			offset += 8;
+			dest[i] = (ulong)ReadInt64(data, ref offset);
 		}
 	}
 }

@@ -146,34 +146,14 @@ public static class ChartLookup
 	/// <summary>
 	/// The lanes of a button mask: the index of each set bit, lowest first.
 	/// </summary>
-	public static LaneBits GetLanes(ushort buttons)
+	public static LaneBitEnumerator GetLanes(ushort buttons)
 	{
-		return new LaneBits(buttons);
+		return new LaneBitEnumerator(buttons);
 	}
 
-	public static LaneBits ˁʿʸʲʺʳʴʳˁʼʾ(ushort buttons)
+	public static LaneBitEnumerator ˁʿʸʲʺʳʴʳˁʼʾ(ushort buttons)
 	{
 		return GetLanes(buttons);
-	}
-
-	public readonly struct LaneBits
-	{
-		private readonly ushort buttons;
-
-		public LaneBits(ushort buttons)
-		{
-			this.buttons = buttons;
-		}
-
-		public LaneBitEnumerator GetEnumerator()
-		{
-			return new LaneBitEnumerator(buttons);
-		}
-
-		public LaneBitEnumerator ʼˀʸʹʴʻʾʶʼʷˁ()
-		{
-			return GetEnumerator();
-		}
 	}
 
 	public struct LaneBitEnumerator
@@ -190,17 +170,24 @@ public static class ChartLookup
 			Current = -1;
 		}
 
+		public LaneBitEnumerator GetEnumerator()
+		{
+			return this;
+		}
+
+		public LaneBitEnumerator ʼˀʸʹʴʻʾʶʼʷˁ()
+		{
+			return GetEnumerator();
+		}
+
 		public bool MoveNext()
 		{
 			if (remaining == 0)
 			{
 				return false;
 			}
-			int bit = remaining & -remaining;
+			Current = System.Numerics.BitOperations.TrailingZeroCount(remaining);
 			remaining &= remaining - 1;
-			for (Current = 0; (1 << Current) != bit; Current++)
-			{
-			}
 			return true;
 		}
 

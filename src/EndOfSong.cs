@@ -76,11 +76,7 @@ public class EndOfSong : MonoBehaviour
 	/// </summary>
 	private static int Stars(BasePlayer player)
 	{
-		int points = 0;
-		foreach (ChartNote note in player.Notes)
-		{
-			points += BasePlayer.PointsPerNote * System.Numerics.BitOperations.PopCount(note.Buttons);
-		}
+		int points = player.BaseScore;
 		int stars = 0;
 		while (stars < 7 && player.Stats.score >= Mathf.CeilToInt(points * StarProgress.stageMultipliers[stars]))
 		{
