@@ -62,12 +62,12 @@ public class AudioTests : IDisposable
 		return (T)typeof(BassAudioManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(audio);
 	}
 
-	private static int StemHandle(BassAudioManager audio, int stem)
+	internal static int StemHandle(BassAudioManager audio, int stem)
 	{
 		return Field<ArchiveEntry[]>(audio, "stemEntries")[stem].Handle;
 	}
 
-	private static float Volume(int handle)
+	internal static float Volume(int handle)
 	{
 		Assert.True(Bass.ChannelGetAttribute(handle, ChannelAttribute.Volume, out float volume));
 		return volume;

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using System.Text;
 using Rewired;
 using TMPro;
@@ -399,15 +398,8 @@ public partial class GameplayTests : IDisposable
 		PlayAt(1.6);
 		Assert.Equal(0, Player.overhitCount);
 		Assert.Equal(1, Player.Stats.notesMissed);
-		Assert.Equal(GameSettings.MissVolume.GetFloatPercent, StemVolume(8));
-		Assert.Equal(GameSettings.StemVolumes[7].GetFloatPercent, StemVolume(7));
-	}
-
-	private static float StemVolume(int stem)
-	{
-		ArchiveEntry[] stems = (ArchiveEntry[])typeof(BassAudioManager).GetField("stemEntries", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(BassAudioManager.Instance);
-		Bass.ChannelGetAttribute(stems[stem].Handle, ChannelAttribute.Volume, out float volume);
-		return volume;
+		Assert.Equal(GameSettings.MissVolume.GetFloatPercent, AudioTests.Volume(AudioTests.StemHandle(BassAudioManager.Instance, 8)));
+		Assert.Equal(GameSettings.StemVolumes[7].GetFloatPercent, AudioTests.Volume(AudioTests.StemHandle(BassAudioManager.Instance, 7)));
 	}
 
 	// Star power comes ready (two phrases) a quarter second before a fill starts: that fill is off

@@ -34,6 +34,16 @@ public class MidiTests : IDisposable
 		return seat;
 	}
 
+	// The MIDI setup menu, opened for the seat.
+	private static MIDISetupMenu OpenSetup(PlayerSlot seat)
+	{
+		MIDISetupMenu menu = MenuTests.Closed<MIDISetupMenu>("MIDI Setup");
+		menu.gameObject.SetActive(true);
+		menu.Show(seat);
+		StandIn.Engine.Advance(0.05f);
+		return menu;
+	}
+
 	// A pad hit on the kit reaches the seat's input player as the pad's action, with its velocity
 	// on the action's axis; the default yellow pad does not also play the kick.
 	[Fact]
@@ -95,10 +105,7 @@ public class MidiTests : IDisposable
 		PlayerSlot seat = GlobalVariables.Instance.PlayerSlots[0];
 		MIDIInputManager.Instance.AssignPlayerDevice(seat, -1);
 		seat.Peer.MIDIDevice.Reset();
-		MIDISetupMenu menu = MenuTests.Closed<MIDISetupMenu>("MIDI Setup");
-		menu.gameObject.SetActive(true);
-		menu.Show(seat);
-		StandIn.Engine.Advance(0.05f);
+		MIDISetupMenu menu = OpenSetup(seat);
 		MenuTests.Press("Return", "RightArrow", "Return");
 		Assert.Equal(0, seat.Peer.MIDIDevice.CurrentValue);
 		Assert.Equal(5, menu.menuStrings.Length);
@@ -127,10 +134,7 @@ public class MidiTests : IDisposable
 	public void TheSetupMenuEditsAMappingAndTestsVelocity()
 	{
 		PlayerSlot seat = GlobalVariables.Instance.PlayerSlots[0];
-		MIDISetupMenu menu = MenuTests.Closed<MIDISetupMenu>("MIDI Setup");
-		menu.gameObject.SetActive(true);
-		menu.Show(seat);
-		StandIn.Engine.Advance(0.05f);
+		MIDISetupMenu menu = OpenSetup(seat);
 		MenuTests.Press("DownArrow", "DownArrow", "Return", "Return", "Return");
 		Assert.Equal("Velocity Threshold: 10", menu.menuStrings[1]);
 		MenuTests.Press("DownArrow", "Return", "RightArrow", "RightArrow", "RightArrow", "RightArrow", "RightArrow", "Return");

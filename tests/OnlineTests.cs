@@ -171,7 +171,15 @@ public class OnlineTests : IDisposable
 		return song;
 	}
 
-	// The game joins the room at the port as the online menu does.
+	// The server started with one room; the room's port.
+	private int OpenRoom(string name = "Room", int maxPlayers = 4)
+	{
+		int port = ScriptedPeer.FreePort();
+		server.AddRoom(name, port, "", maxPlayers);
+		server.Start();
+		return port;
+	}
+
 	// Bob, a scripted peer, takes the room's first seat before the game joins.
 	private ScriptedPeer BobJoinsFirst(int port)
 	{
@@ -181,11 +189,13 @@ public class OnlineTests : IDisposable
 		return peer;
 	}
 
-	private static void Join(int port)
+	// The game joins the room at the port as the online menu does, as a player or a spectator.
+	private static void Join(int port, bool spectate = false)
 	{
 		ConnectRequest request = new ConnectRequest();
 		request.SetAddress("localhost");
 		request.SetPort((ushort)port);
+		request.SetSettings(spectate);
 		new GameObject("OnlineMenu").AddComponent<OnlineMenu>().ʳʵʹʿʸʷʻʼʿʸʻ(request);
 	}
 
@@ -195,9 +205,7 @@ public class OnlineTests : IDisposable
 	[Fact]
 	public void TwoPlayersShareProfilesChatSongListsAndTheSetlist()
 	{
-		int port = ScriptedPeer.FreePort();
-		server.AddRoom("Room", port);
-		server.Start();
+		int port = OpenRoom();
 		SongEntry shared = Song(1);
 		SongEntry own = Song(2);
 		SongLibrary.SetSongs(new List<SongEntry> { shared, own }, new List<string>());
@@ -242,9 +250,7 @@ public class OnlineTests : IDisposable
 	[Fact]
 	public void JoiningSecondMovesTheLocalPlayerToItsSeat()
 	{
-		int port = ScriptedPeer.FreePort();
-		server.AddRoom("Room", port);
-		server.Start();
+		int port = OpenRoom();
 		ScriptedPeer peer = BobJoinsFirst(port);
 		PlayerSlot ownSeat = GlobalVariables.Instance.PlayerSlots[0];
 
@@ -263,9 +269,7 @@ public class OnlineTests : IDisposable
 	[Fact]
 	public void RefusedJoinsTellWhy()
 	{
-		int port = ScriptedPeer.FreePort();
-		server.AddRoom("Small", port, "", 1);
-		server.Start();
+		int port = OpenRoom("Small", 1);
 		ScriptedPeer peer = BobJoinsFirst(port);
 
 		Join(port);
@@ -284,9 +288,7 @@ public class OnlineTests : IDisposable
 	[Fact]
 	public void LosingTheServerReturnsToTheMainMenu()
 	{
-		int port = ScriptedPeer.FreePort();
-		server.AddRoom("Room", port);
-		server.Start();
+		int port = OpenRoom();
 		Join(port);
 		Assert.True(Until(() => CHNetManager.Instance.IsConnected));
 
@@ -302,19 +304,13 @@ public class OnlineTests : IDisposable
 	[Fact]
 	public void SpectatorIsCountedAndSeesThePlayers()
 	{
-		int port = ScriptedPeer.FreePort();
-		server.AddRoom("Room", port);
-		server.Start();
+		int port = OpenRoom();
 		ScriptedPeer peer = BobJoinsFirst(port);
 		PlayerSlot ownSeat = GlobalVariables.Instance.PlayerSlots[0];
 		PlayerSelectionMenu seat = new GameObject("Seat").AddComponent<PlayerSelectionMenu>();
 		TextMeshProUGUI count = new GameObject("Spectators").AddComponent<TextMeshProUGUI>();
 
-		ConnectRequest request = new ConnectRequest();
-		request.SetAddress("localhost");
-		request.SetPort((ushort)port);
-		request.SetSettings(true);
-		new GameObject("OnlineMenu").AddComponent<OnlineMenu>().ʳʵʹʿʸʷʻʼʿʸʻ(request);
+		Join(port, true);
 		Assert.True(Until(() => CHNetManager.Instance.IsConnected && NetworkLobbyController.Instance.Spectators == 1, peer));
 		Assert.Equal("Bob", GlobalVariables.Instance.PlayerSlots[0].Peer.playerName.CurrentValue);
 		Assert.Same(ownSeat, GlobalVariables.Instance.StoredLocalSlot);
@@ -353,9 +349,7 @@ public class OnlineTests : IDisposable
 	[Fact]
 	public void TwoPlayersPlayTheSetlistTogether()
 	{
-		int port = ScriptedPeer.FreePort();
-		server.AddRoom("Room", port);
-		server.Start();
+		int port = OpenRoom();
 		SongEntry song = WriteSong();
 		SongLibrary.SetSongs(new List<SongEntry> { song }, new List<string>());
 		SongLibrary.Setlist.Add(song);

@@ -1,10 +1,8 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
 using System.Security.Cryptography;
 using System.Text;
-using System.Threading;
 using StandIn;
 using StrikeCore;
 using TMPro;
@@ -161,12 +159,7 @@ public class ResultsTests : IDisposable
 		// The game starts again: the song list's record of the song holds the best score.
 		StartGame();
 		SongScan.Begin(false);
-		Stopwatch watch = Stopwatch.StartNew();
-		while (SongScan.IsRunning || !GlobalVariables.Instance.songScanDoneOnce)
-		{
-			Assert.True(watch.Elapsed < TimeSpan.FromSeconds(30), "the song scan did not finish");
-			Thread.Sleep(5);
-		}
+		StartTests.WaitForScan();
 		InstrumentChart best = SongLibrary.AllSongs[0].chartData.GetChart(Instrument.Guitar);
 		Assert.Equal(50, best.Score);
 		Assert.Equal(100, best.Intensity);

@@ -19,13 +19,10 @@ public class ScriptedPeer
 
 	public readonly ConcurrentQueue<byte[]> Received = new ConcurrentQueue<byte[]>();
 
-	public DisconnectInfo? Disconnect;
-
 	public ScriptedPeer()
 	{
 		EventBasedNetListener listener = new EventBasedNetListener();
 		listener.NetworkReceiveEvent += (peer, reader, channel, method) => { Received.Enqueue(reader.GetRemainingBytes()); reader.Recycle(); };
-		listener.PeerDisconnectedEvent += (peer, info) => Disconnect = info;
 		manager = new NetManager(listener) { ChannelsCount = 2, UnconnectedMessagesEnabled = true };
 		manager.Start();
 	}
@@ -38,7 +35,7 @@ public class ScriptedPeer
 		}
 	}
 
-	public void Join(string url, int port, string name, string password = "")
+	public void Join(string url, int port, string name)
 	{
 		CHNet.Core.ProfileMessage profile = new CHNet.Core.ProfileMessage();
 		NetworkPlayer player = new NetworkPlayer();
@@ -46,7 +43,7 @@ public class ScriptedPeer
 		profile.SetProfile(player);
 		NetDataWriter data = new NetDataWriter();
 		data.Put(url);
-		data.Put(password);
+		data.Put("");
 		data.Put(false);
 		data.Put(profile.ProfileData);
 		server = manager.Connect("localhost", port, data);

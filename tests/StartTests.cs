@@ -127,6 +127,10 @@ public class StartTests : IDisposable
 			Choose(menu, entry[0]);
 			GameObject screen = GameObject.Find(entry[1]);
 			Assert.True(screen != null, entry[0]);
+			if (entry[0] == "Practice")
+			{
+				Assert.True(GlobalVariables.Instance.isPracticeMode);
+			}
 			if (entry[1] == "Song Select")
 			{
 				// Red leaves song select for the main menu.
@@ -134,10 +138,6 @@ public class StartTests : IDisposable
 				Assert.False(screen.activeSelf);
 				Assert.True(menu.gameObject.activeSelf, entry[0]);
 				continue;
-			}
-			if (entry[0] == "Practice")
-			{
-				Assert.True(GlobalVariables.Instance.isPracticeMode);
 			}
 			screen.SetActive(false);
 			menu.gameObject.SetActive(true);
