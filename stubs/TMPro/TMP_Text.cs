@@ -18,11 +18,8 @@ namespace TMPro
 			get => m_text;
 			set
 			{
-				string newText = value ?? string.Empty;
-				if (newText == m_text) return;
-				m_text = newText;
-				ScreenText.Show(this, m_text);
-				SetVerticesDirty();
+				if (ScreenText.Show(this, ref m_text, value))
+					SetVerticesDirty();
 			}
 		}
 

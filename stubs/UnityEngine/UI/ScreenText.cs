@@ -5,10 +5,15 @@ namespace UnityEngine.UI
 {
 	internal static class ScreenText
 	{
-		// A component's name is its GameObject's name.
-		internal static void Show(Component owner, string text)
+		// Sets a shown text (null is empty) and, when it changes, prints it under the component's name (its GameObject's
+		// name); true when it changed.
+		internal static bool Show(Component owner, ref string shown, string text)
 		{
+			text ??= string.Empty;
+			if (text == shown) return false;
+			shown = text;
 			Console.WriteLine("[text] " + owner.name + ": " + text);
+			return true;
 		}
 	}
 }

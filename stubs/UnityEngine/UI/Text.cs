@@ -14,11 +14,8 @@ namespace UnityEngine.UI
 			get => m_Text;
 			set
 			{
-				string newText = value ?? string.Empty;
-				if (newText == m_Text) return;
-				m_Text = newText;
-				ScreenText.Show(this, m_Text);
-				SetVerticesDirty();
+				if (ScreenText.Show(this, ref m_Text, value))
+					SetVerticesDirty();
 			}
 		}
 
