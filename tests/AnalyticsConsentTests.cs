@@ -1,28 +1,14 @@
-using System;
-using System.IO;
 using Unity.Services.Analytics;
 using UnityEngine.SceneManagement;
 using Xunit;
 
 // The analytics consent where the player's region requires an opt-in: asked once, the answer kept.
-public class AnalyticsConsentTests : IDisposable
+public class AnalyticsConsentTests : DataFolderTests
 {
-	private readonly string dataFolder = Path.Combine(Path.GetTempPath(), "consent-tests-" + Guid.NewGuid().ToString("N"));
-
-	public AnalyticsConsentTests()
+	public override void Dispose()
 	{
-		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", dataFolder);
-	}
-
-	public void Dispose()
-	{
-		StandIn.Engine.Reset();
+		base.Dispose();
 		AnalyticsService.Restart();
-		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", null);
-		if (Directory.Exists(dataFolder))
-		{
-			Directory.Delete(dataFolder, true);
-		}
 	}
 
 	// A run of the game up to its first frame, in a region that requires the "pipl" consent.

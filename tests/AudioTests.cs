@@ -4,31 +4,25 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-public class AudioTests : IDisposable
+public class AudioTests : DataFolderTests
 {
 	private static readonly string DataFolder = Path.Combine(AppContext.BaseDirectory, "data", "audio");
 
 	// Two .ogg stems (guitar 0.5 s, bass 0.75 s) and a .wav backing track (0.6 s).
 	private static readonly string SongFolder = Path.Combine(DataFolder, "song");
 
-	private readonly string tempFolder = Path.Combine(Path.GetTempPath(), "audio-tests-" + Guid.NewGuid().ToString("N"));
-
 	public AudioTests()
 	{
 		ShutDown();
-		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", Path.Combine(tempFolder, "persistent"));
-		Environment.SetEnvironmentVariable("PROGRAM_STREAMING_ASSETS", Path.Combine(tempFolder, "streaming"));
+		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", Path.Combine(dataFolder, "persistent"));
+		Environment.SetEnvironmentVariable("PROGRAM_STREAMING_ASSETS", Path.Combine(dataFolder, "streaming"));
 	}
 
-	public void Dispose()
+	public override void Dispose()
 	{
 		ShutDown();
-		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", null);
 		Environment.SetEnvironmentVariable("PROGRAM_STREAMING_ASSETS", null);
-		if (Directory.Exists(tempFolder))
-		{
-			Directory.Delete(tempFolder, true);
-		}
+		base.Dispose();
 	}
 
 	// The engine's reset ends the audio as quitting does, so that each test starts it afresh.
@@ -226,7 +220,7 @@ public class AudioTests : IDisposable
 	[Fact]
 	public void SongFolderWithoutAudioLoadsNoStems()
 	{
-		string folder = Path.Combine(tempFolder, "no audio");
+		string folder = Path.Combine(dataFolder, "no audio");
 		Directory.CreateDirectory(folder);
 		File.Copy(Path.Combine(DataFolder, "preview", "notes.chart"), Path.Combine(folder, "notes.chart"));
 		BassAudioManager audio = StartGame();

@@ -11,17 +11,11 @@ using Xunit;
 /// Job 13: the calibration scene's audio and video passes turn taps along the click track into
 /// the offsets, and the statistics behind them.
 /// </summary>
-public class CalibrationTests : IDisposable
+public class CalibrationTests : DataFolderTests
 {
-	private readonly string dataFolder = Path.Combine(Path.GetTempPath(), "calibration-tests-" + Guid.NewGuid().ToString("N"));
-
 	public CalibrationTests()
 	{
-		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", dataFolder);
-		Engine.Reset();
-		GameStart.DefineScenes();
-		SceneManager.LoadScene("Main Menu");
-		Engine.Advance(0.1f);
+		StartRun();
 		GameSettings.audioOffset.CurrentValue = 17;
 		GameSettings.videoOffset.CurrentValue = 17;
 		SceneManager.LoadScene("Calibration");
@@ -31,16 +25,11 @@ public class CalibrationTests : IDisposable
 		Engine.Advance(0.1f);
 	}
 
-	public void Dispose()
+	public override void Dispose()
 	{
-		Engine.Reset();
+		base.Dispose();
 		GameSettings.audioOffset.RestoreDefault();
 		GameSettings.videoOffset.RestoreDefault();
-		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", null);
-		if (Directory.Exists(dataFolder))
-		{
-			Directory.Delete(dataFolder, true);
-		}
 	}
 
 	private static Calibrator Calibrator => UnityEngine.Object.FindObjectOfType<Calibrator>();

@@ -5,13 +5,11 @@ using System.Text;
 using UnityEngine;
 using Xunit;
 
-public class ChartTests
+public class ChartTests : DataFolderTests
 {
     public ChartTests()
     {
         // A chart copies its offset into the song options of the game-wide state.
-        StandIn.Engine.Reset();
-        Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", Path.Combine(Path.GetTempPath(), "chart-tests"));
         new GameObject("Global Variables").AddComponent<GlobalVariables>();
     }
 

@@ -1,26 +1,14 @@
-using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class ColorThemeTests : IDisposable
+public class ColorThemeTests : DataFolderTests
 {
-	private readonly string dataFolder = Path.Combine(Path.GetTempPath(), "color-tests-" + Guid.NewGuid().ToString("N"));
-
 	private string ColorsFolder => Path.Combine(dataFolder, "Colors");
 
 	public ColorThemeTests()
 	{
-		StandIn.Engine.Reset();
-		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", dataFolder);
 		Directory.CreateDirectory(ColorsFolder);
-	}
-
-	public void Dispose()
-	{
-		StandIn.Engine.Reset();
-		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", null);
-		Directory.Delete(dataFolder, true);
 	}
 
 	// A start of the game with the theme chosen in the settings file.

@@ -7,10 +7,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-public partial class GameplayTests : IDisposable
+public partial class GameplayTests : DataFolderTests
 {
-	private readonly string dataFolder = Path.Combine(Path.GetTempPath(), "gameplay-tests-" + Guid.NewGuid().ToString("N"));
-
 	private GameManager game;
 
 	// Frets held through the input library: the MIDI kit's custom controller, whose pads are bound
@@ -21,18 +19,12 @@ public partial class GameplayTests : IDisposable
 	{
 		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", Path.Combine(dataFolder, "persistent"));
 		Environment.SetEnvironmentVariable("PROGRAM_STREAMING_ASSETS", Path.Combine(dataFolder, "streaming"));
-		StandIn.Engine.Reset();
 	}
 
-	public void Dispose()
+	public override void Dispose()
 	{
-		StandIn.Engine.Reset();
-		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", null);
+		base.Dispose();
 		Environment.SetEnvironmentVariable("PROGRAM_STREAMING_ASSETS", null);
-		if (Directory.Exists(dataFolder))
-		{
-			Directory.Delete(dataFolder, true);
-		}
 	}
 
 	// A silent audio file of the given length.
@@ -66,9 +58,7 @@ public partial class GameplayTests : IDisposable
 		File.WriteAllText(Path.Combine(folder, "notes.chart"),
 			"[Song]\n{\n  Resolution = 192\n}\n[SyncTrack]\n{\n  0 = TS 4\n  0 = B 120000\n}\n[Expert" + (instrument == Chart.InstrumentType.Guitar ? "Single" : instrument == Chart.InstrumentType.ProDrums ? "Drums" : instrument.ToString()) + "]\n{\n" + track + "}\n");
 		WriteSilence(Path.Combine(folder, "song.wav"), seconds);
-		GameStart.DefineScenes();
-		SceneManager.LoadScene("Main Menu");
-		StandIn.Engine.Advance(0.1f);
+		StartRun();
 		PlayerSlot seat = GlobalVariables.Instance.PlayerSlots[0];
 		seat.Peer.isBot.CurrentValue = bot;
 		seat.Peer.instrument = instrument;

@@ -1,33 +1,19 @@
-using System;
-using System.IO;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 // The cheat sequences typed on the main menu, and the hidden game they lead to.
-public class HiddenExtrasTests : IDisposable
+public class HiddenExtrasTests : DataFolderTests
 {
-	private readonly string dataFolder = Path.Combine(Path.GetTempPath(), "extras-tests-" + Guid.NewGuid().ToString("N"));
-
 	public HiddenExtrasTests()
 	{
-		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", dataFolder);
-		StandIn.Engine.Reset();
 		BaseMenu.RED = false;
-		GameStart.DefineScenes();
-		SceneManager.LoadScene("Main Menu");
-		StandIn.Engine.Advance(0.1f);
+		StartRun();
 	}
 
-	public void Dispose()
+	public override void Dispose()
 	{
-		StandIn.Engine.Reset();
+		base.Dispose();
 		BaseMenu.RED = false;
-		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", null);
-		if (Directory.Exists(dataFolder))
-		{
-			Directory.Delete(dataFolder, true);
-		}
 	}
 
 	// Action ids 2, 3, 4 are the keys 3, 4, 5.

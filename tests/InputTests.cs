@@ -1,30 +1,11 @@
-using System;
-using System.IO;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
-public class InputTests : IDisposable
+public class InputTests : DataFolderTests
 {
-	private readonly string dataFolder = Path.Combine(Path.GetTempPath(), "input-tests-" + Guid.NewGuid().ToString("N"));
-
 	public InputTests()
 	{
-		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", dataFolder);
-		StandIn.Engine.Reset();
-		GameStart.DefineScenes();
-		SceneManager.LoadScene("Main Menu");
-		StandIn.Engine.Advance(0.1f);
-	}
-
-	public void Dispose()
-	{
-		StandIn.Engine.Reset();
-		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", null);
-		if (Directory.Exists(dataFolder))
-		{
-			Directory.Delete(dataFolder, true);
-		}
+		StartRun();
 	}
 
 	// The keyboard's key lines reach the first seat's input player as the action ids that the

@@ -5,14 +5,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class LanguageTests : IDisposable
+public class LanguageTests : DataFolderTests
 {
-	private readonly string dataFolder = Path.Combine(Path.GetTempPath(), "language-tests-" + Guid.NewGuid().ToString("N"));
-
 	public LanguageTests()
 	{
-		StandIn.Engine.Reset();
-		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", dataFolder);
 		// The game's own data, shipped beside the program: the credits text.
 		Environment.SetEnvironmentVariable("PROGRAM_DATA", Path.Combine(AppContext.BaseDirectory, "Data"));
 		Directory.CreateDirectory(Path.Combine(dataFolder, "languages"));
@@ -21,12 +17,10 @@ public class LanguageTests : IDisposable
 		new GameObject("GlobalVariables").AddComponent<GlobalVariables>();
 	}
 
-	public void Dispose()
+	public override void Dispose()
 	{
-		StandIn.Engine.Reset();
-		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", null);
+		base.Dispose();
 		Environment.SetEnvironmentVariable("PROGRAM_DATA", null);
-		Directory.Delete(dataFolder, true);
 	}
 
 	private static string Tip(string key)

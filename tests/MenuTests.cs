@@ -1,32 +1,13 @@
-using System;
-using System.IO;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
-public class MenuTests : IDisposable
+public class MenuTests : DataFolderTests
 {
-	private readonly string dataFolder = Path.Combine(Path.GetTempPath(), "menu-tests-" + Guid.NewGuid().ToString("N"));
-
 	public MenuTests()
 	{
-		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", dataFolder);
-		StandIn.Engine.Reset();
-		GameStart.DefineScenes();
-		SceneManager.LoadScene("Main Menu");
-		StandIn.Engine.Advance(0.1f);
+		StartRun();
 		// The menus here are tried on their own, without the main menu taking the keys.
 		GameObject.Find("Main Menu").SetActive(false);
-	}
-
-	public void Dispose()
-	{
-		StandIn.Engine.Reset();
-		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", null);
-		if (Directory.Exists(dataFolder))
-		{
-			Directory.Delete(dataFolder, true);
-		}
 	}
 
 	internal static void Press(params string[] keys)

@@ -1,32 +1,18 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using Xunit;
 
-public class MidiTests : IDisposable
+public class MidiTests : DataFolderTests
 {
-	private readonly string dataFolder = Path.Combine(Path.GetTempPath(), "midi-tests-" + Guid.NewGuid().ToString("N"));
-
 	public MidiTests()
 	{
-		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", dataFolder);
 		StartRun();
 	}
 
-	public void Dispose()
-	{
-		StandIn.Engine.Reset();
-		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", null);
-		if (Directory.Exists(dataFolder))
-		{
-			Directory.Delete(dataFolder, true);
-		}
-	}
-
 	// A run of the game up to the main menu, with the first seat playing drums on the test kit.
-	private static PlayerSlot StartRun()
+	private static new PlayerSlot StartRun()
 	{
-		ProfileTests.StartRun();
+		DataFolderTests.StartRun();
 		PlayerSlot seat = GlobalVariables.Instance.PlayerSlots[0];
 		seat.Peer.controllerType.CurrentValue = (int)StrikeCore.ControllerType.Drums;
 		seat.Peer.MIDIDevice.CurrentValue = 0;

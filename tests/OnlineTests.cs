@@ -8,14 +8,11 @@ using CHNet.Server;
 using GameServer;
 using TMPro;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-public class OnlineTests : IDisposable
+public class OnlineTests : DataFolderTests
 {
-	private readonly string dataFolder = Path.Combine(Path.GetTempPath(), "online-tests-" + Guid.NewGuid().ToString("N"));
-
 	private readonly string url = "localhost:" + ScriptedPeer.FreePort();
 
 	private readonly ServerMain server;
@@ -24,31 +21,22 @@ public class OnlineTests : IDisposable
 
 	public OnlineTests()
 	{
-		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", dataFolder);
 		Environment.SetEnvironmentVariable("PROGRAM_SERVER_URL", url);
 		server = new ServerMain(url);
-		StandIn.Engine.Reset();
-		GameStart.DefineScenes();
-		SceneManager.LoadScene("Main Menu");
-		StandIn.Engine.Advance(0.1f);
+		StartRun();
 		chatBox = new GameObject("Chat").AddComponent<CHNetChatBox>();
 		UnityEngine.Object.DontDestroyOnLoad(chatBox.gameObject);
 	}
 
-	public void Dispose()
+	public override void Dispose()
 	{
 		CHNetManager.Instance.Shutdown();
 		server.Stop();
 		// The library is static: back to offline, with no setlist, for the next tests.
 		SongLibrary.SetOfflineMode(true);
 		SongLibrary.ClearSetlist();
-		StandIn.Engine.Reset();
-		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", null);
+		base.Dispose();
 		Environment.SetEnvironmentVariable("PROGRAM_SERVER_URL", null);
-		if (Directory.Exists(dataFolder))
-		{
-			Directory.Delete(dataFolder, true);
-		}
 	}
 
 	// Runs frames (and lets the network work in real time) until the condition holds.

@@ -1,38 +1,14 @@
-using System;
 using System.IO;
 using Rewired;
 using Rewired.UI.ControlMapper;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
-public class ProfileTests : IDisposable
+public class ProfileTests : DataFolderTests
 {
-	private readonly string dataFolder = Path.Combine(Path.GetTempPath(), "profile-tests-" + Guid.NewGuid().ToString("N"));
-
 	public ProfileTests()
 	{
-		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", dataFolder);
 		StartRun();
-	}
-
-	public void Dispose()
-	{
-		StandIn.Engine.Reset();
-		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", null);
-		if (Directory.Exists(dataFolder))
-		{
-			Directory.Delete(dataFolder, true);
-		}
-	}
-
-	// A run of the game up to the main menu.
-	internal static void StartRun()
-	{
-		StandIn.Engine.Reset();
-		GameStart.DefineScenes();
-		SceneManager.LoadScene("Main Menu");
-		StandIn.Engine.Advance(0.1f);
 	}
 
 	// A second player's controller (the keyboard, handed to the second input player) joins the

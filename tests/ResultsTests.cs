@@ -14,41 +14,30 @@ using Xunit;
 /// Job 12: the results screen at the end of a song, its three ways on, the best scores it keeps,
 /// and the screenshot with the score record hidden in its pixels.
 /// </summary>
-public class ResultsTests : IDisposable
+public class ResultsTests : DataFolderTests
 {
-	private readonly string dataFolder = Path.Combine(Path.GetTempPath(), "results-tests-" + Guid.NewGuid().ToString("N"));
-
 	private readonly StringWriter log = new StringWriter();
 
 	private readonly TextWriter console = Console.Out;
 
 	public ResultsTests()
 	{
-		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", dataFolder);
 		Console.SetOut(log);
 		StartGame();
 	}
 
-	public void Dispose()
+	public override void Dispose()
 	{
 		SongScan.Abort();
-		Engine.Reset();
+		base.Dispose();
 		Console.SetOut(console);
 		GameSettings.ScoreScreenshots.RestoreDefault();
 		SongLibrary.ClearSetlist();
-		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", null);
-		if (Directory.Exists(dataFolder))
-		{
-			Directory.Delete(dataFolder, true);
-		}
 	}
 
 	private static void StartGame()
 	{
-		Engine.Reset();
-		GameStart.DefineScenes();
-		SceneManager.LoadScene("Main Menu");
-		Engine.Advance(0.1f);
+		StartRun();
 		// The main menu's first scan runs on its own thread: done before the test makes its songs.
 		StartTests.WaitForScan();
 	}

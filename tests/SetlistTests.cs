@@ -1,6 +1,5 @@
 using System.IO;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 // Setlists, played as the gameplay tests play a song (their data folder, clock and song end).
@@ -22,9 +21,7 @@ public partial class GameplayTests
 	[Fact]
 	public void ThreeSongsOfASetlistPlayOneAfterAnotherThenTheMenuComesBack()
 	{
-		GameStart.DefineScenes();
-		SceneManager.LoadScene("Main Menu");
-		StandIn.Engine.Advance(0.1f);
+		StartRun();
 		SetlistMenu menu = Object.FindObjectOfType<SetlistMenu>();
 		SongEntry[] songs = { SetlistSong("One"), SetlistSong("Two"), SetlistSong("Three"), SetlistSong("Four") };
 		foreach (SongEntry song in songs)
@@ -59,9 +56,7 @@ public partial class GameplayTests
 	[Fact]
 	public void TheRoomsNextSongAfterTheLastGoesBackToTheMenu()
 	{
-		GameStart.DefineScenes();
-		SceneManager.LoadScene("Main Menu");
-		StandIn.Engine.Advance(0.1f);
+		StartRun();
 		SongLibrary.Setlist.Add(SetlistSong("One"));
 		GlobalVariables.Instance.IsPlayingSetlist = true;
 		Assert.True(new NetworkGameplayController().HandleMenuAction(ComponentKind.NextSong));

@@ -1,39 +1,26 @@
-using System;
 using System.IO;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
-public class SettingsMenuTests : IDisposable
+public class SettingsMenuTests : DataFolderTests
 {
-	private readonly string dataFolder = Path.Combine(Path.GetTempPath(), "settings-menu-tests-" + Guid.NewGuid().ToString("N"));
-
 	private readonly SettingsMenu settings;
 
 	public SettingsMenuTests()
 	{
-		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", dataFolder);
-		StandIn.Engine.Reset();
-		GameStart.DefineScenes();
-		SceneManager.LoadScene("Main Menu");
-		StandIn.Engine.Advance(0.1f);
+		StartRun();
 		settings = MenuTests.Closed<SettingsMenu>("Settings");
 		settings.menuStrings = new[] { "General", "Audio", "Video", "Gameplay", "Credits", "Back" };
 		settings.gameObject.SetActive(true);
 		StandIn.Engine.Advance(0.05f);
 	}
 
-	public void Dispose()
+	public override void Dispose()
 	{
-		StandIn.Engine.Reset();
+		base.Dispose();
 		GameSettings.SongSpeed.RestoreDefault();
 		GameSettings.Language.RestoreDefault();
 		GameSettings.ColorTheme.RestoreDefault();
-		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", null);
-		if (Directory.Exists(dataFolder))
-		{
-			Directory.Delete(dataFolder, true);
-		}
 	}
 
 	// Settings → Gameplay → the song speed up by ten, back twice: the settings file holds the new

@@ -10,10 +10,8 @@ using Xunit;
 /// <summary>
 /// Job: browse the library in song select and pick a song; then the branches the list's slips touch.
 /// </summary>
-public class SongSelectTests : IDisposable
+public class SongSelectTests : DataFolderTests
 {
-	private readonly string dataFolder = Path.Combine(Path.GetTempPath(), "songselect-tests-" + Guid.NewGuid().ToString("N"));
-
 	private SongSelect songSelect;
 
 	// Reaches the hidden song select as a scene reference would.
@@ -27,23 +25,20 @@ public class SongSelectTests : IDisposable
 	public SongSelectTests()
 	{
 		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", Path.Combine(dataFolder, "persistent"));
-		StandIn.Engine.Reset();
 		GameStart.DefineScenes();
 		StandIn.Engine.DefineRoot("Main Menu", "Probe", typeof(Probe));
 		SceneManager.LoadScene("Main Menu");
 		StandIn.Engine.Advance(0.1f);
 	}
 
-	public void Dispose()
+	public override void Dispose()
 	{
-		StandIn.Engine.Reset();
+		base.Dispose();
 		SongLibrary.SetSongs(new List<SongEntry>(), new List<string>());
 		SongLibrary.ApplyFilter(null);
 		SongLibrary.ActiveEntries.UnionWith(SongLibrary.BaseMenuItems.GetRange(2, SongLibrary.BaseMenuItems.Count - 2));
 		SongLibrary.ActiveEntries.Remove("Favorites");
 		SongLibrary.SortOrder = "Name";
-		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", null);
-		Directory.Delete(dataFolder, true);
 	}
 
 	// A song of the folder with a guitar chart (and a drums chart) and a silent backing track.

@@ -7,25 +7,12 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-public class StartTests : IDisposable
+public class StartTests : DataFolderTests
 {
-	private readonly string dataFolder = Path.Combine(Path.GetTempPath(), "start-tests-" + Guid.NewGuid().ToString("N"));
-
-	public StartTests()
+	public override void Dispose()
 	{
-		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", dataFolder);
-		StandIn.Engine.Reset();
-	}
-
-	public void Dispose()
-	{
-		StandIn.Engine.Reset();
+		base.Dispose();
 		SongLibrary.SetSongs(new List<SongEntry>(), new List<string>());
-		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", null);
-		if (Directory.Exists(dataFolder))
-		{
-			Directory.Delete(dataFolder, true);
-		}
 	}
 
 	// The start's first scene brings up the shared state with the saved settings, and it outlives
@@ -33,9 +20,7 @@ public class StartTests : IDisposable
 	[Fact]
 	public void FirstSceneStartsTheGlobalStateThatOutlivesSceneChanges()
 	{
-		GameStart.DefineScenes();
-		SceneManager.LoadScene("Main Menu");
-		StandIn.Engine.Advance(0.1f);
+		StartRun();
 		GlobalVariables first = GlobalVariables.Instance;
 		Assert.NotNull(first);
 		Assert.True(File.Exists(Path.Combine(dataFolder, "settings.ini")));
@@ -71,9 +56,7 @@ public class StartTests : IDisposable
 	// The start as the game runs it, the first scan done and the first start's popup closed with "Continue".
 	private static MainMenu StartMainMenu()
 	{
-		GameStart.DefineScenes();
-		SceneManager.LoadScene("Main Menu");
-		StandIn.Engine.Advance(0.1f);
+		StartRun();
 		WaitForScan();
 		MenuTests.Press("DownArrow", "Return");
 		return UnityEngine.Object.FindObjectOfType<MainMenu>();

@@ -7,10 +7,8 @@ using UnityEngine.UI;
 using Xunit;
 
 // The update notice and the news of the main menu, against a local web server.
-public class UpdateAndNewsTests : IDisposable
+public class UpdateAndNewsTests : DataFolderTests
 {
-	private readonly string dataFolder = Path.Combine(Path.GetTempPath(), "update-tests-" + Guid.NewGuid().ToString("N"));
-
 	private readonly LocalWebServer server = new LocalWebServer();
 
 	private readonly StringWriter output = new StringWriter();
@@ -19,26 +17,18 @@ public class UpdateAndNewsTests : IDisposable
 
 	public UpdateAndNewsTests()
 	{
-		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", dataFolder);
 		Environment.SetEnvironmentVariable("PROGRAM_VERSION_URL", server.Url("/version.json"));
 		Environment.SetEnvironmentVariable("PROGRAM_NEWS_URL", server.Url("/news.json"));
-		StandIn.Engine.Reset();
 		Console.SetOut(output);
 	}
 
-	public void Dispose()
+	public override void Dispose()
 	{
 		Console.SetOut(console);
-		StandIn.Engine.Reset();
+		base.Dispose();
 		server.Dispose();
-		foreach (string variable in new[] { "PROGRAM_PERSISTENT_DATA", "PROGRAM_VERSION_URL", "PROGRAM_NEWS_URL" })
-		{
-			Environment.SetEnvironmentVariable(variable, null);
-		}
-		if (Directory.Exists(dataFolder))
-		{
-			Directory.Delete(dataFolder, true);
-		}
+		Environment.SetEnvironmentVariable("PROGRAM_VERSION_URL", null);
+		Environment.SetEnvironmentVariable("PROGRAM_NEWS_URL", null);
 	}
 
 	// The main menu as the start makes it, run until the condition holds (the web answers come in

@@ -19,9 +19,7 @@ public partial class GameplayTests
 			"[Song]\n{\n  Resolution = 192\n}\n[SyncTrack]\n{\n  0 = TS 4\n  0 = B 120000\n}\n"
 			+ "[ExpertSingle]\n{\n  384 = N 0 0\n  576 = N 0 0\n  768 = N 0 0\n}\n[ExpertDrums]\n{\n  384 = N 1 0\n  576 = N 1 0\n  768 = N 1 0\n}\n");
 		WriteSilence(Path.Combine(folder, "song.wav"), 3f);
-		GameStart.DefineScenes();
-		SceneManager.LoadScene("Main Menu");
-		StandIn.Engine.Advance(0.1f);
+		StartRun();
 		GlobalVariables.Instance.CurrentGameMode = GameMode.VS;
 		for (int i = 1; i < seats; i++)
 		{
