@@ -136,14 +136,11 @@ public abstract class BaseGuitarPlayer : BasePlayer
 	}
 
 	/// <summary>
-	/// Runs after the frets are in pressedButtonMask: the strum, the whammy and star power.
+	/// Runs after the frets are in pressedButtonMask, which each fretted player reads only while
+	/// its local song is being played: the strum, the whammy and star power.
 	/// </summary>
 	protected virtual void PollButtonState()
 	{
-		if (!isBeingPlayed || profile.isRemotePlayer)
-		{
-			return;
-		}
 		strummed = inputHub.RewiredPlayer.GetButtonDown(StrumAction);
 		whammyValue = inputHub.RewiredPlayer.GetAxis(WhammyAction);
 		if (inputHub.RewiredPlayer.GetButtonDown(StarPowerAction))

@@ -113,8 +113,6 @@ public abstract class BaseMenu : MonoBehaviour
 
 	private readonly List<Player> menuPlayers = new List<Player>();
 
-	private bool allowJoin;
-
 	private TextMeshProUGUI cursorText;
 
 	public BaseMenu()
@@ -197,10 +195,6 @@ public abstract class BaseMenu : MonoBehaviour
 			inputLocked = false;
 			return;
 		}
-		if (allowJoin)
-		{
-			JoinFreeSeat();
-		}
 		foreach (Player player in menuPlayers.ToArray())
 		{
 			// A handler may close this menu, or change its players; the rest of this frame's input is then not its.
@@ -261,12 +255,11 @@ public abstract class BaseMenu : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Takes input from the joined local seats again (only the first with firstSeatOnly). With
-	/// allowJoin, an input player that no seat holds joins the first free seat by pressing green.
+	/// Takes input from the joined local seats again (every caller asks for all of them, with no
+	/// joining).
 	/// </summary>
 	public void DetectPlayersInMenu(bool firstSeatOnly, bool allowJoin)
 	{
-		this.allowJoin = allowJoin;
 		menuPlayers.Clear();
 		if (_playerSlot != null)
 		{
@@ -282,28 +275,7 @@ public abstract class BaseMenu : MonoBehaviour
 			if (slot.RewiredPlayer != null && !menuPlayers.Contains(slot.RewiredPlayer))
 			{
 				menuPlayers.Add(slot.RewiredPlayer);
-				if (firstSeatOnly)
-				{
-					return;
-				}
 			}
-		}
-	}
-
-	private void JoinFreeSeat()
-	{
-		List<PlayerSlot> slots = GlobalVariables.Instance.PlayerSlots;
-		PlayerSlot free = slots.Find(slot => !slot.HasPlayer);
-		if (free == null)
-		{
-			return;
-		}
-		Player player = FindJoiningPlayer();
-		if (player != null)
-		{
-			free.RewiredPlayer = player;
-			free.Peer = free.Peer ?? new NetworkPlayer();
-			menuPlayers.Add(player);
 		}
 	}
 
