@@ -50,14 +50,19 @@ public partial class GameplayTests : DataFolderTests
 		}
 	}
 
+	// A song folder: a chart at 120 bpm with the song section's tags and the tracks, and a silent
+	// backing track of the given length.
+	internal static void WriteSong(string folder, string tags, string tracks, float seconds)
+	{
+		WriteSilence(Path.Combine(folder, "song.wav"), seconds);
+		File.WriteAllText(Path.Combine(folder, "notes.chart"), "[Song]\n{\n" + tags + "  Resolution = 192\n}\n[SyncTrack]\n{\n  0 = TS 4\n  0 = B 120000\n}\n" + tracks);
+	}
+
 	// A song folder with the chart's track of the instrument and a silent backing track of the given length.
 	private void StartSong(string track, float seconds, bool bot = false, Chart.InstrumentType instrument = Chart.InstrumentType.Guitar, bool practice = false, bool lefty = false)
 	{
 		string folder = Path.Combine(dataFolder, "song");
-		Directory.CreateDirectory(folder);
-		File.WriteAllText(Path.Combine(folder, "notes.chart"),
-			"[Song]\n{\n  Resolution = 192\n}\n[SyncTrack]\n{\n  0 = TS 4\n  0 = B 120000\n}\n[Expert" + (instrument == Chart.InstrumentType.Guitar ? "Single" : instrument == Chart.InstrumentType.ProDrums ? "Drums" : instrument.ToString()) + "]\n{\n" + track + "}\n");
-		WriteSilence(Path.Combine(folder, "song.wav"), seconds);
+		WriteSong(folder, "", "[Expert" + (instrument == Chart.InstrumentType.Guitar ? "Single" : instrument == Chart.InstrumentType.ProDrums ? "Drums" : instrument.ToString()) + "]\n{\n" + track + "}\n", seconds);
 		StartRun();
 		PlayerSlot seat = GlobalVariables.Instance.PlayerSlots[0];
 		seat.Peer.isBot.CurrentValue = bot;

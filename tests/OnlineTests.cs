@@ -318,14 +318,11 @@ public class OnlineTests : DataFolderTests
 		peer.Stop();
 	}
 
-	// A song folder with a one-note guitar chart and the test data's silent audio.
+	// A song folder with a one-note guitar chart and 0.6 s of silent audio.
 	private SongEntry WriteSong()
 	{
 		string folder = Path.Combine(dataFolder, "song");
-		Directory.CreateDirectory(folder);
-		File.WriteAllText(Path.Combine(folder, "notes.chart"),
-			"[Song]\n{\n  Resolution = 192\n}\n[SyncTrack]\n{\n  0 = B 120000\n}\n[ExpertSingle]\n{\n  384 = N 0 0\n}\n");
-		File.Copy(Path.Combine(AppContext.BaseDirectory, "data", "audio", "song", "song.wav"), Path.Combine(folder, "song.wav"));
+		GameplayTests.WriteSong(folder, "", "[ExpertSingle]\n{\n  384 = N 0 0\n}\n", 0.6f);
 		SongEntry song = Song(1);
 		song.folderPath = folder;
 		return song;

@@ -46,10 +46,7 @@ public class ResultsTests : DataFolderTests
 	private SongEntry MakeSong(string name)
 	{
 		string folder = Path.Combine(dataFolder, "Songs", name);
-		Directory.CreateDirectory(folder);
-		File.WriteAllText(Path.Combine(folder, "notes.chart"), "[Song]\n{\n  Name = \"" + name + "\"\n  Artist = \"The Band\"\n  Charter = \"Someone\"\n  Resolution = 192\n}\n"
-			+ "[SyncTrack]\n{\n  0 = TS 4\n  0 = B 120000\n}\n[ExpertSingle]\n{\n  384 = N 0 0\n}\n");
-		GameplayTests.WriteSilence(Path.Combine(folder, "song.wav"), 2f);
+		GameplayTests.WriteSong(folder, "  Name = \"" + name + "\"\n  Artist = \"The Band\"\n  Charter = \"Someone\"\n", "[ExpertSingle]\n{\n  384 = N 0 0\n}\n", 2f);
 		return SongEntry.FromFolder(folder, Path.Combine(dataFolder, "Songs"));
 	}
 

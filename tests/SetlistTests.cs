@@ -9,9 +9,7 @@ public partial class GameplayTests
 	private SongEntry SetlistSong(string name)
 	{
 		string folder = Path.Combine(dataFolder, name);
-		Directory.CreateDirectory(folder);
-		File.WriteAllText(Path.Combine(folder, "notes.chart"), "[Song]\n{\n  Resolution = 192\n}\n[SyncTrack]\n{\n  0 = TS 4\n  0 = B 120000\n}\n[ExpertSingle]\n{\n  192 = N 0 0\n}\n");
-		WriteSilence(Path.Combine(folder, "song.wav"), 1.5f);
+		WriteSong(folder, "", "[ExpertSingle]\n{\n  192 = N 0 0\n}\n", 1.5f);
 		return new SongEntry { folderPath = folder, Name = new SongText(name) };
 	}
 

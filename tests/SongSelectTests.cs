@@ -45,10 +45,7 @@ public class SongSelectTests : DataFolderTests
 	private SongEntry MakeSong(string folder, string name, string artist, bool drums = false)
 	{
 		string path = Path.Combine(dataFolder, folder, name);
-		Directory.CreateDirectory(path);
-		File.WriteAllText(Path.Combine(path, "notes.chart"), "[Song]\n{\n  Name = \"" + name + "\"\n  Artist = \"" + artist + "\"\n  Resolution = 192\n}\n"
-			+ "[SyncTrack]\n{\n  0 = TS 4\n  0 = B 120000\n}\n[ExpertSingle]\n{\n  192 = N 0 0\n}\n" + (drums ? "[ExpertDrums]\n{\n  192 = N 0 0\n}\n" : ""));
-		GameplayTests.WriteSilence(Path.Combine(path, "song.wav"), 5f);
+		GameplayTests.WriteSong(path, "  Name = \"" + name + "\"\n  Artist = \"" + artist + "\"\n", "[ExpertSingle]\n{\n  192 = N 0 0\n}\n" + (drums ? "[ExpertDrums]\n{\n  192 = N 0 0\n}\n" : ""), 5f);
 		return SongEntry.FromFolder(path, Path.Combine(dataFolder, folder));
 	}
 

@@ -14,11 +14,7 @@ public partial class GameplayTests
 	private void StartVersus(int seats)
 	{
 		string folder = Path.Combine(dataFolder, "song");
-		Directory.CreateDirectory(folder);
-		File.WriteAllText(Path.Combine(folder, "notes.chart"),
-			"[Song]\n{\n  Resolution = 192\n}\n[SyncTrack]\n{\n  0 = TS 4\n  0 = B 120000\n}\n"
-			+ "[ExpertSingle]\n{\n  384 = N 0 0\n  576 = N 0 0\n  768 = N 0 0\n}\n[ExpertDrums]\n{\n  384 = N 1 0\n  576 = N 1 0\n  768 = N 1 0\n}\n");
-		WriteSilence(Path.Combine(folder, "song.wav"), 3f);
+		WriteSong(folder, "", "[ExpertSingle]\n{\n  384 = N 0 0\n  576 = N 0 0\n  768 = N 0 0\n}\n[ExpertDrums]\n{\n  384 = N 1 0\n  576 = N 1 0\n  768 = N 1 0\n}\n", 3f);
 		StartRun();
 		GlobalVariables.Instance.CurrentGameMode = GameMode.VS;
 		for (int i = 1; i < seats; i++)
