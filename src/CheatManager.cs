@@ -71,7 +71,9 @@ public class CheatManager : MonoBehaviour {
         foreach (Coroutine coroutine in cheats[index].Coroutines) {
             if (coroutine != null) StopCoroutine(coroutine);
         }
-        cheats[index] = null;
+        // RemoveAt shifts later entries down, so indices returned earlier for them now point one
+        // lower.
+        cheats.RemoveAt(index);
     }
 
     public void RemoveCheatEntry(int index) {
@@ -79,7 +81,7 @@ public class CheatManager : MonoBehaviour {
         foreach (Coroutine coroutine in cheats[index].Coroutines) {
             if (coroutine != null) StopCoroutine(coroutine);
         }
-        cheats[index] = null;
+        cheats.RemoveAt(index);
     }
 
     void Update() {

@@ -320,9 +320,9 @@ public class SongListAdder : MonoBehaviour
 				Image[] images = child.gameObject.GetComponentsInChildren<Image>();
 				panels.Add(child.gameObject.GetComponentInChildren<SongSelectPanel>());
 				headerTexts.Add(texts[1]);
-				headerScrollers.Add(texts[1].GetComponent<ScrollingText>());
+				headerScrollers.Add(texts[0].GetComponent<ScrollingText>());
 				nameTexts.Add(texts[0]);
-				nameScrollers.Add(texts[0].GetComponent<ScrollingText>());
+				nameScrollers.Add(texts[1].GetComponent<ScrollingText>());
 				infoTexts.Add(texts[7]);
 				detailTexts.Add(texts[6]);
 				backgrounds.Add(images[1]);
@@ -411,7 +411,7 @@ public class SongListAdder : MonoBehaviour
 				headerTexts.Add(texts[0]);
 				headerScrollers.Add(texts[0].GetComponent<ScrollingText>());
 				nameTexts.Add(texts[0]);
-				nameScrollers.Add(texts[0].GetComponent<ScrollingText>());
+				nameScrollers.Add(texts[1].GetComponent<ScrollingText>());
 				infoTexts.Add(texts[1]);
 				detailTexts.Add(texts[3]);
 				backgrounds.Add(images[1]);
@@ -491,7 +491,7 @@ public class SongListAdder : MonoBehaviour
 				Image[] images = child.gameObject.GetComponentsInChildren<Image>();
 				panels.Add(child.gameObject.GetComponentInChildren<SongSelectPanel>());
 				headerTexts.Add(texts[1]);
-				headerScrollers.Add(texts[1].GetComponent<ScrollingText>());
+				headerScrollers.Add(texts[0].GetComponent<ScrollingText>());
 				nameTexts.Add(texts[0]);
 				nameScrollers.Add(texts[0].GetComponent<ScrollingText>());
 				infoTexts.Add(texts[8]);
@@ -536,9 +536,9 @@ public class SongListAdder : MonoBehaviour
 				Image[] images = child.gameObject.GetComponentsInChildren<Image>();
 				panels.Add(child.gameObject.GetComponentInChildren<SongSelectPanel>());
 				headerTexts.Add(texts[0]);
-				headerScrollers.Add(texts[0].GetComponent<ScrollingText>());
+				headerScrollers.Add(texts[1].GetComponent<ScrollingText>());
 				nameTexts.Add(texts[0]);
-				nameScrollers.Add(texts[0].GetComponent<ScrollingText>());
+				nameScrollers.Add(texts[1].GetComponent<ScrollingText>());
 				infoTexts.Add(texts[6]);
 				detailTexts.Add(texts[1]);
 				backgrounds.Add(images[0]);
