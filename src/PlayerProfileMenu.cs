@@ -127,8 +127,7 @@ public class PlayerProfileMenu : BaseMenu
 			case "Instrument":
 				profile.instrument = Next(profile.instrument, step);
 				bool drums = profile.instrument == Chart.InstrumentType.Drums || profile.instrument == Chart.InstrumentType.ProDrums;
-				bool sixFret = profile.instrument.ToString().StartsWith("GHL");
-				profile.controllerType.CurrentValue = (int)(drums ? ControllerType.Drums : sixFret ? ControllerType.SixFretGuitar : ControllerType.Guitar);
+				profile.controllerType.CurrentValue = (int)(drums ? ControllerType.Drums : GameManager.IsSixFret(profile.instrument) ? ControllerType.SixFretGuitar : ControllerType.Guitar);
 				break;
 			case "Difficulty":
 				profile.difficulty = Next(profile.difficulty, step);

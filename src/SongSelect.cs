@@ -183,7 +183,7 @@ public class SongSelect : BaseMenu
 	protected override void RefreshItems()
 	{
 		base.RefreshItems();
-		Enum.TryParse(GlobalVariables.Instance.PlayerSlots[0].Peer.instrument.ToString(), out Instrument instrument);
+		Instrument instrument = EnumConverter.ToInstrument(GlobalVariables.Instance.PlayerSlots[0].Peer.instrument);
 		for (int i = 0; i < nameTexts.Length; i++)
 		{
 			int row = firstMenuIndex + i;
