@@ -13,8 +13,6 @@ namespace GameServer
 
 		public bool Spectator;
 
-		public string Name;
-
 		public byte[] Profile;
 
 		public bool Ready;

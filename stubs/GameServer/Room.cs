@@ -133,7 +133,6 @@ namespace GameServer
 			Member member = new Member { Spectator = spectator };
 			if (spectator)
 			{
-				member.Name = data.GetString();
 				// A spectator takes no seat; it is given the last free one as its own index.
 				member.Slot = System.Array.FindLastIndex(seats, s => s == null);
 			}
