@@ -97,8 +97,8 @@ public static class GameStart
 		Engine.DefineRoot("Gameplay", "Practice UI", typeof(PracticeUI));
 		Engine.DefineRoot("Gameplay", "Practice Section Display", typeof(PracticeSectionDisplay));
 		Engine.DefineRoot("Gameplay", "Song Progress", typeof(SongProgress));
-		// The score and the song's name, the handle that moves the HUD, and the video behind the highway.
-		Engine.DefineRoot("Gameplay", "HUD", typeof(ScoreManager), typeof(SongDetails), typeof(HudDragController));
+		// The song's name, the handle that moves the HUD (the score is the game manager's), and the video behind the highway.
+		Engine.DefineRoot("Gameplay", "HUD", typeof(SongDetails), typeof(HudDragController));
 		Engine.DefineRoot("Gameplay", "Music Video", typeof(MusicVideo), typeof(UnityEngine.Video.VideoPlayer), typeof(UnityEngine.UI.Image));
 		// The results, shown when the song has ended.
 		Engine.DefineRoot("Gameplay", "End Of Song", typeof(EndOfSong));
