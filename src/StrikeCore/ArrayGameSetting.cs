@@ -52,11 +52,6 @@ namespace StrikeCore
 			CurrentValue = (T[])defaultValue.Clone();
 		}
 
-		public override void RestoreDefault()
-		{
-			CurrentValue = (T[])defaultValue.Clone();
-		}
-
 		public override bool ReadIni(INIParser ini, string section)
 		{
 			bool found = ini.IsKeyExists(section, keyName + 0);

@@ -19,7 +19,10 @@ namespace StrikeCore
 
 		public abstract void Reset();
 
-		public abstract void RestoreDefault();
+		public void RestoreDefault()
+		{
+			Reset();
+		}
 
 		public abstract bool HasChanged { get; }
 	}

@@ -46,11 +46,6 @@ namespace StrikeCore
 			CurrentValue = defaultValue;
 		}
 
-		public override void RestoreDefault()
-		{
-			CurrentValue = defaultValue;
-		}
-
 		public override bool ReadIni(INIParser ini, string section)
 		{
 			bool found = ini.IsKeyExists(section, keyName);
