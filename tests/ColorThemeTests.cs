@@ -1,26 +1,14 @@
-using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class ColorThemeTests : IDisposable
+public class ColorThemeTests : DataFolderTests
 {
-	private readonly string dataFolder = Path.Combine(Path.GetTempPath(), "color-tests-" + Guid.NewGuid().ToString("N"));
-
 	private string ColorsFolder => Path.Combine(dataFolder, "Colors");
 
 	public ColorThemeTests()
 	{
-		StandIn.Engine.Reset();
-		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", dataFolder);
 		Directory.CreateDirectory(ColorsFolder);
-	}
-
-	public void Dispose()
-	{
-		StandIn.Engine.Reset();
-		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", null);
-		Directory.Delete(dataFolder, true);
 	}
 
 	// A start of the game with the theme chosen in the settings file.
@@ -46,11 +34,11 @@ public class ColorThemeTests : IDisposable
 
 		Assert.Equal(Hex(0x123456), profile.Fret1Color);
 		Assert.Equal(Hex(0x123456), profile.GuitarNoteColors[0]);
-		Assert.Equal(Hex(0x00FF80), profile.Lane4);
+		Assert.Equal(Hex(0x00FF80), profile.DrumNoteKick);
 		Assert.Equal(Hex(0xABCDEF), profile.ActiveColor);
 		// The rest keeps the default theme, and the file is completed with it.
 		Assert.Equal(Hex(0xFF0000), profile.Fret2Color);
-		Assert.Equal(Hex(0xFF4664), profile.Lane0);
+		Assert.Equal(Hex(0xFF4664), profile.DrumNoteTomColors[0]);
 		Assert.Contains("guitarNoteRed = FF0000", File.ReadAllText(file));
 	}
 
