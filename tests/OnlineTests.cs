@@ -8,14 +8,11 @@ using CHNet.Server;
 using GameServer;
 using TMPro;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-public class OnlineTests : IDisposable
+public class OnlineTests : DataFolderTests
 {
-	private readonly string dataFolder = Path.Combine(Path.GetTempPath(), "online-tests-" + Guid.NewGuid().ToString("N"));
-
 	private readonly string url = "localhost:" + ScriptedPeer.FreePort();
 
 	private readonly ServerMain server;
@@ -24,31 +21,22 @@ public class OnlineTests : IDisposable
 
 	public OnlineTests()
 	{
-		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", dataFolder);
 		Environment.SetEnvironmentVariable("PROGRAM_SERVER_URL", url);
 		server = new ServerMain(url);
-		StandIn.Engine.Reset();
-		GameStart.DefineScenes();
-		SceneManager.LoadScene("Main Menu");
-		StandIn.Engine.Advance(0.1f);
+		StartRun();
 		chatBox = new GameObject("Chat").AddComponent<CHNetChatBox>();
 		UnityEngine.Object.DontDestroyOnLoad(chatBox.gameObject);
 	}
 
-	public void Dispose()
+	public override void Dispose()
 	{
 		CHNetManager.Instance.Shutdown();
 		server.Stop();
 		// The library is static: back to offline, with no setlist, for the next tests.
 		SongLibrary.SetOfflineMode(true);
 		SongLibrary.ClearSetlist();
-		StandIn.Engine.Reset();
-		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", null);
+		base.Dispose();
 		Environment.SetEnvironmentVariable("PROGRAM_SERVER_URL", null);
-		if (Directory.Exists(dataFolder))
-		{
-			Directory.Delete(dataFolder, true);
-		}
 	}
 
 	// Runs frames (and lets the network work in real time) until the condition holds.
@@ -330,14 +318,11 @@ public class OnlineTests : IDisposable
 		peer.Stop();
 	}
 
-	// A song folder with a one-note guitar chart and the test data's silent audio.
+	// A song folder with a one-note guitar chart and 0.6 s of silent audio.
 	private SongEntry WriteSong()
 	{
 		string folder = Path.Combine(dataFolder, "song");
-		Directory.CreateDirectory(folder);
-		File.WriteAllText(Path.Combine(folder, "notes.chart"),
-			"[Song]\n{\n  Resolution = 192\n}\n[SyncTrack]\n{\n  0 = B 120000\n}\n[ExpertSingle]\n{\n  384 = N 0 0\n}\n");
-		File.Copy(Path.Combine(AppContext.BaseDirectory, "data", "audio", "song", "song.wav"), Path.Combine(folder, "song.wav"));
+		GameplayTests.WriteSong(folder, "", "[ExpertSingle]\n{\n  384 = N 0 0\n}\n", 0.6f);
 		SongEntry song = Song(1);
 		song.folderPath = folder;
 		return song;

@@ -1,6 +1,5 @@
 using System.IO;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 // Setlists, played as the gameplay tests play a song (their data folder, clock and song end).
@@ -10,9 +9,7 @@ public partial class GameplayTests
 	private SongEntry SetlistSong(string name)
 	{
 		string folder = Path.Combine(dataFolder, name);
-		Directory.CreateDirectory(folder);
-		File.WriteAllText(Path.Combine(folder, "notes.chart"), "[Song]\n{\n  Resolution = 192\n}\n[SyncTrack]\n{\n  0 = TS 4\n  0 = B 120000\n}\n[ExpertSingle]\n{\n  192 = N 0 0\n}\n");
-		WriteSilence(Path.Combine(folder, "song.wav"), 1.5f);
+		WriteSong(folder, "", "[ExpertSingle]\n{\n  192 = N 0 0\n}\n", 1.5f);
 		return new SongEntry { folderPath = folder, Name = new SongText(name) };
 	}
 
@@ -22,9 +19,7 @@ public partial class GameplayTests
 	[Fact]
 	public void ThreeSongsOfASetlistPlayOneAfterAnotherThenTheMenuComesBack()
 	{
-		GameStart.DefineScenes();
-		SceneManager.LoadScene("Main Menu");
-		StandIn.Engine.Advance(0.1f);
+		StartRun();
 		SetlistMenu menu = Object.FindObjectOfType<SetlistMenu>();
 		SongEntry[] songs = { SetlistSong("One"), SetlistSong("Two"), SetlistSong("Three"), SetlistSong("Four") };
 		foreach (SongEntry song in songs)
@@ -59,9 +54,7 @@ public partial class GameplayTests
 	[Fact]
 	public void TheRoomsNextSongAfterTheLastGoesBackToTheMenu()
 	{
-		GameStart.DefineScenes();
-		SceneManager.LoadScene("Main Menu");
-		StandIn.Engine.Advance(0.1f);
+		StartRun();
 		SongLibrary.Setlist.Add(SetlistSong("One"));
 		GlobalVariables.Instance.IsPlayingSetlist = true;
 		Assert.True(new NetworkGameplayController().HandleMenuAction(ComponentKind.NextSong));
