@@ -19,16 +19,14 @@ namespace UnityEngine.Networking
 		private static readonly HttpClient s_Client = new HttpClient { Timeout = Timeout.InfiniteTimeSpan };
 
 		private readonly string m_Url;
-		private readonly string m_Method;
 
 		private readonly CancellationTokenSource m_Cancel = new CancellationTokenSource();
 		private volatile bool m_IsDone;
 		private UnityWebRequestAsyncOperation m_Operation;
 
-		private UnityWebRequest(string url, string method)
+		private UnityWebRequest(string url)
 		{
 			m_Url = url;
-			m_Method = method;
 		}
 
 		// Seconds; 0 waits for ever.
@@ -39,7 +37,7 @@ namespace UnityEngine.Networking
 		public bool isDone => m_IsDone;
 		public bool isNetworkError => result == Result.ConnectionError;
 
-		public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, "GET") { downloadHandler = new DownloadHandler() };
+		public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri) { downloadHandler = new DownloadHandler() };
 
 		public UnityWebRequestAsyncOperation SendWebRequest()
 		{
@@ -58,7 +56,7 @@ namespace UnityEngine.Networking
 			if (timeout > 0) limit.CancelAfter(TimeSpan.FromSeconds(timeout));
 			try
 			{
-				using HttpRequestMessage request = new HttpRequestMessage(new HttpMethod(m_Method), m_Url);
+				using HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, m_Url);
 				using HttpResponseMessage response = await s_Client.SendAsync(request, limit.Token);
 				byte[] body = await response.Content.ReadAsByteArrayAsync(limit.Token);
 				downloadHandler?.SetData(body);
