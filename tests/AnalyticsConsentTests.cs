@@ -1,5 +1,4 @@
 using Unity.Services.Analytics;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 // The analytics consent where the player's region requires an opt-in: asked once, the answer kept.
@@ -11,15 +10,12 @@ public class AnalyticsConsentTests : DataFolderTests
 		AnalyticsService.Restart();
 	}
 
-	// A run of the game up to its first frame, in a region that requires the "pipl" consent.
+	// A run of the game up to the main menu, in a region that requires the "pipl" consent.
 	private static void StartGame()
 	{
-		StandIn.Engine.Reset();
 		AnalyticsService.Restart();
 		AnalyticsService.Instance.RequiredConsents.Add("pipl");
-		GameStart.DefineScenes();
-		SceneManager.LoadScene("Main Menu");
-		StandIn.Engine.Step(1f / 60f);
+		StartRun();
 	}
 
 	[Theory]

@@ -14,32 +14,27 @@ using Xunit;
 /// Jobs 3, 4 and the song settings: choosing song folders, scanning them into the library, saving
 /// a song's metadata. Each test makes its own song tree and data folder.
 /// </summary>
-public class SongLibraryTests : IDisposable
+public class SongLibraryTests : DataFolderTests
 {
-	private readonly string root;
-
 	private readonly StringWriter log = new StringWriter();
 
 	private readonly TextWriter console = Console.Out;
 
 	public SongLibraryTests()
 	{
-		root = Path.Combine(Path.GetTempPath(), "songlib-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(root);
-		Engine.Reset();
-		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", Path.Combine(root, "data"));
+		Directory.CreateDirectory(dataFolder);
+		Environment.SetEnvironmentVariable("PROGRAM_PERSISTENT_DATA", Path.Combine(dataFolder, "data"));
 		Environment.SetEnvironmentVariable("PROGRAM_FOLDER_PICKER", null);
 		Console.SetOut(log);
 		new GameObject("Global Variables").AddComponent<GlobalVariables>();
 	}
 
-	public void Dispose()
+	public override void Dispose()
 	{
 		SongScan.Abort();
 		Console.SetOut(console);
-		Engine.Reset();
+		base.Dispose();
 		Environment.SetEnvironmentVariable("PROGRAM_FOLDER_PICKER", null);
-		Directory.Delete(root, true);
 	}
 
 	private static string ChartText(string name, string artist)
@@ -51,7 +46,7 @@ public class SongLibraryTests : IDisposable
 
 	private string MakeSong(string folder, string chart, string ini)
 	{
-		string path = Path.Combine(root, folder);
+		string path = Path.Combine(dataFolder, folder);
 		Directory.CreateDirectory(path);
 		File.WriteAllText(Path.Combine(path, "notes.chart"), chart);
 		if (ini != null)
@@ -135,8 +130,8 @@ public class SongLibraryTests : IDisposable
 	[Fact]
 	public void RemoveView_RowRemovesItsOwnPath_AndPanelStateIsReported()
 	{
-		string first = Path.Combine(root, "first");
-		string second = Path.Combine(root, "second");
+		string first = Path.Combine(dataFolder, "first");
+		string second = Path.Combine(dataFolder, "second");
 		Directory.CreateDirectory(first);
 		Directory.CreateDirectory(second);
 		GameSettings.SongPaths.CurrentValue = new[] { first, second };
@@ -167,7 +162,7 @@ public class SongLibraryTests : IDisposable
 		SongPathsManager.OpenPathsPanel();
 
 		Pick(manager, null);
-		Pick(manager, Path.Combine(root, "missing"));
+		Pick(manager, Path.Combine(dataFolder, "missing"));
 
 		Assert.Equal(new[] { "" }, GameSettings.SongPaths.CurrentValue);
 	}
@@ -175,7 +170,7 @@ public class SongLibraryTests : IDisposable
 	[Fact]
 	public void ScanSongFolders_AcceptedSongsSortedWithMetadata_SecondScanFromCache()
 	{
-		string songs = Path.Combine(root, "songs");
+		string songs = Path.Combine(dataFolder, "songs");
 		MakeSong(Path.Combine("songs", "a-ini"), ChartText("Zebra", "Chart Artist"),
 			"[song]\nname = Beta Song\nartist = Ini Artist\nalbum = Ini Album\ngenre = metal\nyear = 2001\ncharter = Ini Charter\n"
 			+ "song_length = 123000\npreview_start_time = 15000\n");
@@ -219,7 +214,7 @@ public class SongLibraryTests : IDisposable
 	[Fact]
 	public void ScanSongFolders_EncryptedPackageIsRefusedAndTheScanGoesOn()
 	{
-		string songs = Path.Combine(root, "songs");
+		string songs = Path.Combine(dataFolder, "songs");
 		MakeSong(Path.Combine("songs", "plain"), ChartText("Plain Song", "A"), null);
 		// Key 0 and a header length of 32 bytes, stored as the package stores it.
 		const ulong length = 32;
@@ -247,11 +242,11 @@ public class SongLibraryTests : IDisposable
 	[Fact]
 	public void ScanSongFolders_DamagedCacheIsReportedAndEverySongReadAgain()
 	{
-		string songs = Path.Combine(root, "songs");
+		string songs = Path.Combine(dataFolder, "songs");
 		MakeSong(Path.Combine("songs", "one"), ChartText("One", "A"), null);
 		GameSettings.SongPaths.CurrentValue = new[] { songs };
-		Directory.CreateDirectory(Path.Combine(root, "data"));
-		File.WriteAllBytes(Path.Combine(root, "data", SongCache.FileName), new byte[] { 0x53, 0x43, 0x47, 0x53, 1, 0, 0, 0, 9 });
+		Directory.CreateDirectory(Path.Combine(dataFolder, "data"));
+		File.WriteAllBytes(Path.Combine(dataFolder, "data", SongCache.FileName), new byte[] { 0x53, 0x43, 0x47, 0x53, 1, 0, 0, 0, 9 });
 
 		MakeScanner().StartSongscan(false);
 		WaitForScan();
@@ -263,7 +258,7 @@ public class SongLibraryTests : IDisposable
 	[Fact]
 	public void SaveSongMetadata_ChangedOptionIsWrittenAndReadBackByTheNextScan()
 	{
-		string songs = Path.Combine(root, "songs");
+		string songs = Path.Combine(dataFolder, "songs");
 		string folder = MakeSong(Path.Combine("songs", "one"), ChartText("One", "A"), "[song]\nname = One\ndelay = 10\nloading_phrase = kept\n");
 		GameSettings.SongPaths.CurrentValue = new[] { songs };
 		SongScan scanner = MakeScanner();
