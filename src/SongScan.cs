@@ -156,7 +156,16 @@ public class SongScan : MonoBehaviour
 					Debug.Log("Song scan aborted");
 					return;
 				}
-				SongEntry song = folder.Key.EndsWith(PackageExtension, StringComparison.OrdinalIgnoreCase) ? ReadPackage(folder.Key, folder.Value) : ReadFolder(folder.Key, folder.Value, cache, ref fromCache);
+				bool package = folder.Key.EndsWith(PackageExtension, StringComparison.OrdinalIgnoreCase);
+				SongEntry song = null;
+				try
+				{
+					song = package ? SongEntry.FromPackage(folder.Key, folder.Value) : ReadFolder(folder.Key, folder.Value, cache, ref fromCache);
+				}
+				catch (Exception e)
+				{
+					Debug.LogWarning((package ? "Skipped song package " : "Skipped song ") + folder.Key + ": " + e.Message);
+				}
 				if (song != null)
 				{
 					songs.Add(song);
@@ -239,27 +248,6 @@ public class SongScan : MonoBehaviour
 			fromCache++;
 			return cached;
 		}
-		try
-		{
-			return SongEntry.FromFolder(directory, folder);
-		}
-		catch (Exception e)
-		{
-			Debug.LogWarning("Skipped song " + directory + ": " + e.Message);
-			return null;
-		}
-	}
-
-	private static SongEntry ReadPackage(string package, string folder)
-	{
-		try
-		{
-			return SongEntry.FromPackage(package, folder);
-		}
-		catch (Exception e)
-		{
-			Debug.LogWarning("Skipped song package " + package + ": " + e.Message);
-			return null;
-		}
+		return SongEntry.FromFolder(directory, folder);
 	}
 }
