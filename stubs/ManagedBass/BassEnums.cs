@@ -86,7 +86,6 @@ public enum EffectType
 public enum FXChannelFlags
 {
 	All = -1,
-	None = 0,
 }
 
 /// <summary>A sync callback (SYNCPROC): the sync, its channel, the sync's data and the user value.</summary>
