@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using StrikeCore.Logging;
 
@@ -47,13 +48,7 @@ namespace StrikeCore
 				Log.Write(LogLevel.Warning, "No config file registered as " + key);
 				return;
 			}
-			INIParser ini = new INIParser();
-			ini.Open(configFile.Path);
-			foreach (KeyValuePair<string, IGameSetting> entry in configFile.Entries)
-			{
-				entry.Value.ReadIni(ini, entry.Key);
-			}
-			ini.Close();
+			UseFile(configFile, (setting, ini, section) => setting.ReadIni(ini, section));
 		}
 
 		/// <summary>
@@ -63,18 +58,22 @@ namespace StrikeCore
 		{
 			foreach (ConfigFile configFile in configFiles.Values)
 			{
-				if (configFile.Path == null || (!force && !configFile.Entries.Exists(entry => entry.Value.HasChanged)))
+				if (configFile.Path != null && (force || configFile.Entries.Exists(entry => entry.Value.HasChanged)))
 				{
-					continue;
+					UseFile(configFile, (setting, ini, section) => setting.WriteIni(ini, section));
 				}
-				INIParser ini = new INIParser();
-				ini.Open(configFile.Path);
-				foreach (KeyValuePair<string, IGameSetting> entry in configFile.Entries)
-				{
-					entry.Value.WriteIni(ini, entry.Key);
-				}
-				ini.Close();
 			}
+		}
+
+		private static void UseFile(ConfigFile configFile, Action<IGameSetting, INIParser, string> eachSetting)
+		{
+			INIParser ini = new INIParser();
+			ini.Open(configFile.Path);
+			foreach (KeyValuePair<string, IGameSetting> entry in configFile.Entries)
+			{
+				eachSetting(entry.Value, ini, entry.Key);
+			}
+			ini.Close();
 		}
 
 		private static ConfigFile GetConfigFile(string key)
