@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 namespace TMPro
 {
-	public abstract class TMP_Text : MaskableGraphic
+	public abstract class TMP_Text : Graphic
 	{
 		private string m_text = string.Empty;
 

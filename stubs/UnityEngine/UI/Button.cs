@@ -1,14 +1,11 @@
 // Stands in for the engine's UnityEngine.UI.Button (its onClick event runs the listeners when invoked).
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-	public class Button : Selectable
+	public class Button : UIBehaviour
 	{
-		public class ButtonClickedEvent : UnityEvent
-		{
-		}
-
-		public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+		public UnityEvent onClick { get; set; } = new UnityEvent();
 	}
 }

@@ -1,7 +1,9 @@
-// Stands in for the engine's UnityEngine.UI.HorizontalLayoutGroup.
+// Stands in for the engine's UnityEngine.UI.HorizontalLayoutGroup (layout is not computed).
+using UnityEngine.EventSystems;
+
 namespace UnityEngine.UI
 {
-	public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
+	public class HorizontalLayoutGroup : UIBehaviour
 	{
 	}
 }

@@ -1,7 +1,7 @@
 // Stands in for the engine's UnityEngine.UI.Text (legacy UI text; each change is shown on the stand-in's screen).
 namespace UnityEngine.UI
 {
-	public class Text : MaskableGraphic
+	public class Text : Graphic
 	{
 		private string m_Text = string.Empty;
 		private TextGenerator m_TextCache;

@@ -1,7 +1,9 @@
-// Stands in for the engine's UnityEngine.UI.VerticalLayoutGroup.
+// Stands in for the engine's UnityEngine.UI.VerticalLayoutGroup (layout is not computed).
+using UnityEngine.EventSystems;
+
 namespace UnityEngine.UI
 {
-	public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
+	public class VerticalLayoutGroup : UIBehaviour
 	{
 	}
 }

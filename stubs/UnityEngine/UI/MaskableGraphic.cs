@@ -1,7 +1,0 @@
-// Stands in for the engine's UnityEngine.UI.MaskableGraphic (a Graphic that masks can clip).
-namespace UnityEngine.UI
-{
-	public abstract class MaskableGraphic : Graphic
-	{
-	}
-}
