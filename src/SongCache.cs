@@ -56,9 +56,7 @@ public static class SongCache
 	public static void Save(string path, List<SongEntry> songs)
 	{
 		List<SongEntry> records = songs.FindAll(song => !song.isEnc);
-		Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
-		string temporary = path + ".tmp";
-		using (BinaryWriter writer = new BinaryWriter(File.Create(temporary)))
+		using (BinaryWriter writer = new BinaryWriter(File.Create(path)))
 		{
 			writer.Write(Magic);
 			writer.Write(FormatVersion);
@@ -68,7 +66,6 @@ public static class SongCache
 				WriteRecord(writer, song);
 			}
 		}
-		File.Move(temporary, path, true);
 	}
 
 	private static void WriteRecord(BinaryWriter writer, SongEntry song)
