@@ -22,7 +22,7 @@ namespace UnityEngine.Networking
 
 		private readonly CancellationTokenSource m_Cancel = new CancellationTokenSource();
 		private volatile bool m_IsDone;
-		private UnityWebRequestAsyncOperation m_Operation;
+		private AsyncOperation m_Operation;
 
 		private UnityWebRequest(string url)
 		{
@@ -39,13 +39,13 @@ namespace UnityEngine.Networking
 
 		public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri) { downloadHandler = new DownloadHandler() };
 
-		public UnityWebRequestAsyncOperation SendWebRequest()
+		public AsyncOperation SendWebRequest()
 		{
 			if (m_Operation != null)
 			{
 				throw new InvalidOperationException("UnityWebRequest has already been sent; its request cannot be sent again.");
 			}
-			m_Operation = new UnityWebRequestAsyncOperation();
+			m_Operation = new AsyncOperation();
 			Task.Run(Send);
 			return m_Operation;
 		}

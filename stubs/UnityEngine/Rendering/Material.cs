@@ -1,13 +1,8 @@
-// Stands in for the engine's UnityEngine.Material (a shader with its property values and keywords).
-using System.Collections.Generic;
-
+// Stands in for the engine's UnityEngine.Material (a shader; nothing is drawn, so its property values and keywords go nowhere).
 namespace UnityEngine
 {
 	public class Material : Object
 	{
-		private Dictionary<int, object> m_Values = new Dictionary<int, object>();
-		private HashSet<string> m_Keywords = new HashSet<string>();
-
 		public Material()
 		{
 		}
@@ -18,19 +13,21 @@ namespace UnityEngine
 			name = string.Empty;
 		}
 
-		// A copy with the same shader, values and keywords.
+		// A copy with the same shader.
 		public Material(Material source)
 		{
 			shader = source.shader;
 			name = source.name;
-			m_Values = new Dictionary<int, object>(source.m_Values);
-			m_Keywords = new HashSet<string>(source.m_Keywords);
 		}
 
 		public Shader shader { get; set; }
 
-		public void SetTexture(string name, Texture value) => m_Values[Shader.PropertyToID(name)] = value;
+		public void SetTexture(string name, Texture value)
+		{
+		}
 
-		public void EnableKeyword(string keyword) => m_Keywords.Add(keyword);
+		public void EnableKeyword(string keyword)
+		{
+		}
 	}
 }

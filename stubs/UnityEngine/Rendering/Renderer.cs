@@ -1,14 +1,10 @@
-// Stands in for the engine's UnityEngine.Renderer (material, per-renderer values and sorting; nothing is drawn).
-using System.Collections.Generic;
-
+// Stands in for the engine's UnityEngine.Renderer (material and sorting; nothing is drawn, so per-renderer values go nowhere).
 namespace UnityEngine
 {
 	public class Renderer : Component
 	{
 		private Material m_SharedMaterial;
 		private bool m_MaterialInstanced;
-		// Replaced, never changed in place, so a copied renderer does not share later changes.
-		private Dictionary<int, object> m_PropertyValues = new Dictionary<int, object>();
 
 		public bool enabled { get; set; } = true;
 		public string sortingLayerName { get; set; } = "Default";
@@ -44,16 +40,10 @@ namespace UnityEngine
 
 		public void GetPropertyBlock(MaterialPropertyBlock properties)
 		{
-			properties.Clear();
-			foreach (KeyValuePair<int, object> pair in m_PropertyValues)
-			{
-				properties.values[pair.Key] = pair.Value;
-			}
 		}
 
 		public void SetPropertyBlock(MaterialPropertyBlock properties)
 		{
-			m_PropertyValues = properties != null ? new Dictionary<int, object>(properties.values) : new Dictionary<int, object>();
 		}
 	}
 }
