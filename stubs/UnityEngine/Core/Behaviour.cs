@@ -16,7 +16,7 @@ namespace UnityEngine
 					return;
 				m_Enabled = value;
 				if (m_GameObject != null && !destroyed)
-					Engine.Sync(this);
+					Engine.Sync(m_GameObject);
 			}
 		}
 

@@ -10,8 +10,8 @@ namespace UnityEngine
 		{
 			ScriptableObject instance = (ScriptableObject)Activator.CreateInstance(type, true);
 			instance.name = "";
-			Engine.SendMessage(instance, "Awake");
-			Engine.SendMessage(instance, "OnEnable");
+			Engine.Send(instance, "Awake");
+			Engine.Send(instance, "OnEnable");
 			return instance;
 		}
 	}

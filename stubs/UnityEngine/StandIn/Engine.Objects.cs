@@ -136,11 +136,6 @@ namespace StandIn
 			SyncTree(gameObject.transform);
 		}
 
-		internal static void Sync(Behaviour behaviour)
-		{
-			Sync(behaviour.gameObject);
-		}
-
 		private static void SyncTree(Transform transform)
 		{
 			GameObject gameObject = transform.gameObject;
@@ -207,13 +202,8 @@ namespace StandIn
 			return found;
 		}
 
-		internal static void SendMessage(Object target, string message)
-		{
-			Send(target, message);
-		}
-
 		// Calls the message if the target has it; an exception is logged and the frame goes on, as in the engine.
-		private static void Send(Object target, string message, params object[] args)
+		internal static void Send(Object target, string message, params object[] args)
 		{
 			MethodInfo method = FindMethod(target.GetType(), message, args.Length);
 			if (method == null)
