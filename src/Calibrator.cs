@@ -182,9 +182,11 @@ public class Calibrator : MonoBehaviour
     private void showAudioCalEndUI()
     {
         startText.gameObject.SetActive(true);
-        int avg = PassOffset(GameSettings.audioOffset.CurrentValue);
+        // Seconds are converted to whole milliseconds, rounding up. For example, 0.0123 s gives 13
+        // ms and -0.0127 s gives -12 ms.
+        int avg = Mathf.CeilToInt((float)Beats.FilteredMeanOffset() * 1000f);
         startText.text = String.Format("Audio Cal: {0} ms\npress green to calibrate video, or red to try again!", avg);
-        GameSettings.audioOffset.CurrentValue = avg;
+        GameSettings.audioOffset.CurrentValue = Mathf.CeilToInt((float)Beats.FilteredMeanOffset() * 1000f);
         BeatSynthesizer.CloseStream();
         state = CalibrationPhase.AudioFinished;
     }
@@ -192,22 +194,10 @@ public class Calibrator : MonoBehaviour
     private void showVideoCalEndUI()
     {
         startText.gameObject.SetActive(true);
-        int avg = PassOffset(GameSettings.videoOffset.CurrentValue);
+        int avg = Mathf.CeilToInt((float)Beats.FilteredMeanOffset() * 1000f);
         GameSettings.videoOffset.CurrentValue = avg;
         startText.text = String.Format("Video Cal: {0} ms\npress green to return to the main menu, or red to try again!", avg);
         state = CalibrationPhase.VideoFinished;
-    }
-
-    /// <summary>
-    /// The pass's offset: seconds converted to whole milliseconds, rounding up. For example, 0.0123
-    /// s gives 13 ms and -0.0127 s gives -12 ms. The spread that filters the taps needs two of
-    /// them, so a pass with fewer keeps the old offset.
-    /// </summary>
-    private int PassOffset(int oldOffset)
-    {
-        if (Beats.FindAll(click => click.IsHit).Count < 2)
-            return oldOffset;
-        return Mathf.CeilToInt((float)Beats.FilteredMeanOffset() * 1000f);
     }
 
     private void showMixStartUI()

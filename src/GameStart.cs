@@ -85,7 +85,7 @@ public static class GameStart
 		Engine.DefineRoot("Credits", "Prompt", gameObject => gameObject.GetComponent<ConfirmationMenu>().ShowDirectPrompt("Credits", "Back", null, BackToMainMenu, BackToMainMenu), typeof(ConfirmationMenu));
 		DefinePongers();
 		Engine.DefineScene("Gameplay");
-		Engine.DefineRoot("Gameplay", "Game Manager", typeof(GameManager), typeof(ScoreManager));
+		Engine.DefineRoot("Gameplay", "Game Manager", typeof(GameManager), typeof(ScoreManager), typeof(ScoreManager_Versus));
 		// The pause menu and the menus it opens, which the scene holds hidden.
 		Engine.DefineRoot("Gameplay", "Pause Menu", gameObject => gameObject.GetComponent<PauseMenu>().menuStrings = new[] { "Resume", "Restart", "Options", "Song Settings", "Quit" }, typeof(PauseMenu));
 		DefineHiddenMenu<InGameSettingsMenu>("Options", "Volume", "Calibration");

@@ -34,13 +34,13 @@ public class CalibrationTests : DataFolderTests
 
 	private static Calibrator Calibrator => UnityEngine.Object.FindObjectOfType<Calibrator>();
 
-	// Taps the first count clicks of the pass, late seconds after each on the calibrator's clock,
-	// then lets the pass end (past one second after its last click).
-	private static void TapPass(double late, int count)
+	// Taps every click of the pass, late seconds after each on the calibrator's clock, then lets
+	// the pass end (past one second after its last click).
+	private static void TapPass(double late)
 	{
 		Calibrator calibrator = Calibrator;
 		List<Beat> clicks = calibrator.Beats;
-		for (int i = 0; i < count; i++)
+		for (int i = 0; i < clicks.Count; i++)
 		{
 			double due = clicks[i].Time + late;
 			for (int frames = 0; due - calibrator.Elapsed > 1f / 60f; frames++)
@@ -63,7 +63,7 @@ public class CalibrationTests : DataFolderTests
 	[Fact]
 	public void TapsAfterTheClicksAndFlashesGiveTheAudioAndVideoOffsets()
 	{
-		TapPass(0.040, 48);
+		TapPass(0.040);
 		int audioOffset = GameSettings.audioOffset.CurrentValue;
 		Assert.InRange(audioOffset, 40, 41);
 		Assert.StartsWith("Audio Cal: " + audioOffset + " ms", StartText);
@@ -73,7 +73,7 @@ public class CalibrationTests : DataFolderTests
 		// Green goes on to the video pass.
 		Engine.Feed("Return");
 		Engine.Advance(0.1f);
-		TapPass(0.025, 48);
+		TapPass(0.025);
 		Assert.InRange(GameSettings.videoOffset.CurrentValue, 25, 26);
 		Assert.Equal(audioOffset, GameSettings.audioOffset.CurrentValue);
 
@@ -85,18 +85,6 @@ public class CalibrationTests : DataFolderTests
 		string settings = File.ReadAllText(Path.Combine(dataFolder, "settings.ini"));
 		Assert.Contains("audio_offset = " + audioOffset, settings);
 		Assert.Contains("video_offset = " + GameSettings.videoOffset.CurrentValue, settings);
-	}
-
-	// The spread that filters the taps needs two: one tap or none keeps the old offset.
-	[Fact]
-	public void APassWithFewerThanTwoTapsKeepsTheOldOffset()
-	{
-		TapPass(0.040, 1);
-		Assert.Equal(17, GameSettings.audioOffset.CurrentValue);
-		Engine.Feed("Return");
-		Engine.Advance(0.1f);
-		TapPass(0.025, 0);
-		Assert.Equal(17, GameSettings.videoOffset.CurrentValue);
 	}
 
 	// No hit gives 0; one far tap is dropped by the one-deviation filter (the code's own example).

@@ -334,26 +334,9 @@ public class OnlineTests : DataFolderTests
 	[Fact]
 	public void TwoPlayersPlayTheSetlistTogether()
 	{
-		int port = OpenRoom();
-		SongEntry song = WriteSong();
-		SongLibrary.SetSongs(new List<SongEntry> { song }, new List<string>());
-		SongLibrary.Setlist.Add(song);
-		UnityEngine.Object.DontDestroyOnLoad(new GameObject("Player Selection").AddComponent<PlayerSelectionCanvas>().gameObject);
-		Join(port);
-		Assert.True(Until(() => CHNetManager.Instance.IsConnected));
 		ScriptedPeer peer = new ScriptedPeer();
-		peer.Join(url, port, "Bob");
-		Assert.True(Until(() => GlobalVariables.Instance.PlayerSlots[1].HasPlayer, peer));
-
-		NetworkLobbyController.Instance.SendStatusUpdate(ComponentKind.PlayerSelection);
-		Until(() => peer.All<ComponentMessage>().Count > 1, peer);
-		NetworkLobbyController.Instance.SendStatusUpdate(ComponentKind.Start);
-		Assert.True(Until(() => GameObject.Find("Game Manager") != null && peer.All<PeerInfo>().Count > 0, peer));
-		GameManager game = GameObject.Find("Game Manager").GetComponent<GameManager>();
-		Assert.True(game.IsPaused);
-
-		peer.Send(new PeerInfo());
-		Assert.True(Until(() => !game.IsPaused && peer.All<SongStartPacket>().Exists(p => p.PlayerIndex == 0), peer));
+		GameManager game = StartSongWithBob(peer);
+		Assert.True(Until(() => peer.All<SongStartPacket>().Exists(p => p.PlayerIndex == 0), peer));
 		peer.Send(new SongStartPacket { Score = 500, Streak = 5 });
 		peer.Send(new GameplayUpdatePacket { EventType = 75, IsActive = true, Value = 3, SecondaryValue = 4 });
 		Assert.True(Until(() => game.Players[1].score == 500 && game.Players[1].Stats.soloNotesHit.Count == 1, peer));
@@ -372,5 +355,49 @@ public class OnlineTests : DataFolderTests
 		Assert.True(Until(() => GameObject.Find("Game Manager") == null, peer));
 		Assert.False(GlobalVariables.Instance.PlayerSlots[1].HasPlayer);
 		peer.Stop();
+	}
+
+	// A player who leaves a versus song goes from the highway and from the versus scores, and the
+	// song plays on.
+	[Fact]
+	public void PlayerLeavingAVersusSongGoesFromTheHighwayAndTheScores()
+	{
+		ScriptedPeer peer = new ScriptedPeer();
+		GameManager game = StartSongWithBob(peer);
+		// What a versus room's session info sets, and the scene's score entries of the two seats.
+		GlobalVariables.Instance.CurrentGameMode = StrikeCore.GameMode.VS;
+		GameObject[] entries = { new GameObject("Score 1"), new GameObject("Score 2") };
+		game.GetComponent<ScoreManager_Versus>().scoreEntries = entries;
+		peer.Stop();
+		Assert.True(Until(() => !game.Players[1].gameObject.activeSelf));
+		Assert.False(entries[1].activeSelf);
+		Assert.True(entries[0].activeSelf);
+		Assert.False(game.IsPaused);
+	}
+
+	// Bob joins the room, player selection leads to the start of the setlist's song, which waits
+	// for Bob to be ready and then plays.
+	private GameManager StartSongWithBob(ScriptedPeer peer)
+	{
+		int port = OpenRoom();
+		SongEntry song = WriteSong();
+		SongLibrary.SetSongs(new List<SongEntry> { song }, new List<string>());
+		SongLibrary.Setlist.Add(song);
+		UnityEngine.Object.DontDestroyOnLoad(new GameObject("Player Selection").AddComponent<PlayerSelectionCanvas>().gameObject);
+		Join(port);
+		Assert.True(Until(() => CHNetManager.Instance.IsConnected));
+		peer.Join(url, port, "Bob");
+		Assert.True(Until(() => GlobalVariables.Instance.PlayerSlots[1].HasPlayer, peer));
+
+		NetworkLobbyController.Instance.SendStatusUpdate(ComponentKind.PlayerSelection);
+		Until(() => peer.All<ComponentMessage>().Count > 1, peer);
+		NetworkLobbyController.Instance.SendStatusUpdate(ComponentKind.Start);
+		Assert.True(Until(() => GameObject.Find("Game Manager") != null && peer.All<PeerInfo>().Count > 0, peer));
+		GameManager game = GameObject.Find("Game Manager").GetComponent<GameManager>();
+		Assert.True(game.IsPaused);
+
+		peer.Send(new PeerInfo());
+		Assert.True(Until(() => !game.IsPaused, peer));
+		return game;
 	}
 }

@@ -29,6 +29,8 @@ public class SongSelectTests : DataFolderTests
 		StandIn.Engine.DefineRoot("Main Menu", "Probe", typeof(Probe));
 		SceneManager.LoadScene("Main Menu");
 		StandIn.Engine.Advance(0.1f);
+		// The main menu's first scan finishes before the tests make their library.
+		StartTests.WaitForScan();
 	}
 
 	public override void Dispose()
