@@ -33,10 +33,16 @@ public static class GameStart
 		Engine.DefineRoot("Main Menu", "Setlist", typeof(SetlistMenu), typeof(PlayerSelectionCanvas));
 		Engine.DefineRoot("Main Menu", "Discord Controller", typeof(DiscordController));
 		// The update check asks PROGRAM_VERSION_URL and the news come from PROGRAM_NEWS_URL; the
-		// update notice stays hidden until an update is found.
+		// update notice stays hidden until an update is found. The build's version (major.minor.patch)
+		// is the one the main menu shows.
 		Engine.DefineRoot("Main Menu", "Build Check", gameObject =>
 		{
-			gameObject.GetComponent<BuildCheck>().VersionUrl = Environment.GetEnvironmentVariable("PROGRAM_VERSION_URL");
+			BuildCheck check = gameObject.GetComponent<BuildCheck>();
+			check.VersionUrl = Environment.GetEnvironmentVariable("PROGRAM_VERSION_URL");
+			Version version = new Version(Application.version);
+			check.CurrentMajor = version.Major;
+			check.CurrentMinor = version.Minor;
+			check.CurrentRevision = version.Build;
 			gameObject.GetComponent<Text>().enabled = false;
 		}, typeof(BuildCheck), typeof(Text), typeof(BuildHyperlink));
 		// The cheat sequences are typed on the main menu; the hidden panel shows when one is typed.

@@ -47,36 +47,38 @@ public class UpdateAndNewsTests : DataFolderTests
 		}
 	}
 
-	// The running build is 0.22 with revision 0 (the update check's own numbers).
+	// The running build's version (the test host's here), which the start gives the update check.
+	private static readonly Version build = new Version(Application.version);
+
 	[Fact]
 	public void NewerVersionShowsTheUpdateNoticeAndF12OpensItsLink()
 	{
-		server.Pages["/version.json"] = "{\"version\":\"1.2305\",\"download\":\"http://downloads.test/v1.23.5\",\"required\":false,\"changeLog\":[\"faster\"]}";
+		server.Pages["/version.json"] = "{\"version\":\"" + (build.Major + 1) + ".2305\",\"download\":\"http://downloads.test/v1.23.5\",\"required\":false,\"changeLog\":[\"faster\"]}";
 		RunMainMenu(() => UnityEngine.Object.FindObjectOfType<BuildCheck>()?.UpdateAvailable == true);
 		StandIn.Engine.Step(1f / 60f);
 
 		Text notice = GameObject.Find("Build Check").GetComponent<Text>();
 		Assert.True(notice.enabled);
-		Assert.Equal("Version v1.23.5 is available.\nPress F12 to download it.", notice.text);
+		Assert.Equal("Version v" + (build.Major + 1) + ".23.5 is available.\nPress F12 to download it.", notice.text);
 		StandIn.Engine.Feed("F12");
 		StandIn.Engine.Step(1f / 60f);
 		Assert.Contains("[url] http://downloads.test/v1.23.5", output.ToString());
 	}
 
-	// The same version leaves the notice hidden; a server that does not answer leaves it hidden
-	// and untouched, and F12 opens nothing.
+	// The build's own version ("1.0000" is 1.0.0) leaves the notice hidden; a server that does not
+	// answer leaves it hidden and untouched, and F12 opens nothing.
 	[Theory]
-	[InlineData("{\"version\":\"0.22\",\"download\":\"http://downloads.test/v0.22\"}", "Version v.22. is available.\nPress F12 to download it.")]
-	[InlineData(null, "")]
-	public void SameVersionOrServerDownShowsNoNotice(string answer, string text)
+	[InlineData(true)]
+	[InlineData(false)]
+	public void SameVersionOrServerDownShowsNoNotice(bool serverUp)
 	{
-		if (answer == null)
+		if (serverUp)
 		{
-			server.Dispose();
+			server.Pages["/version.json"] = "{\"version\":\"" + build.Major + "." + build.Minor.ToString("00") + build.Build.ToString("00") + "\",\"download\":\"http://downloads.test/same\"}";
 		}
 		else
 		{
-			server.Pages["/version.json"] = answer;
+			server.Dispose();
 		}
 		RunMainMenu(() => GameObject.Find("Build Check")?.GetComponent<Text>().text.Length > 0);
 		StandIn.Engine.Feed("F12");
@@ -84,7 +86,7 @@ public class UpdateAndNewsTests : DataFolderTests
 
 		Text notice = GameObject.Find("Build Check").GetComponent<Text>();
 		Assert.False(notice.enabled);
-		Assert.Equal(text, notice.text);
+		Assert.Equal(serverUp, notice.text.Length > 0);
 		Assert.False(UnityEngine.Object.FindObjectOfType<BuildCheck>().UpdateAvailable);
 		Assert.DoesNotContain("[url]", output.ToString());
 	}
