@@ -21,9 +21,10 @@ public static class GameStart
 	// The scenes the code loads, each with its root objects (what the scene files would hold).
 	public static void DefineScenes()
 	{
-		// The MIDI input manager is on the game-wide state's object, and outlives scene changes with it.
+		// The MIDI input manager is on the game-wide state's object, and outlives scene changes with it;
+		// the state has the remote settings' update prompt shown.
 		Engine.DefineScene("Main Menu");
-		Engine.DefineRoot("Main Menu", "GlobalVariables", typeof(GlobalVariables), typeof(MIDIInputManager));
+		Engine.DefineRoot("Main Menu", "GlobalVariables", gameObject => gameObject.GetComponent<GlobalVariables>().forceUpdatePopups = true, typeof(GlobalVariables), typeof(MIDIInputManager));
 		// The audio manager keeps itself across scenes once the first scene has made it.
 		Engine.DefineRoot("Main Menu", "Audio Manager", typeof(BassAudioManager));
 		// So do the scene fader and the network manager.

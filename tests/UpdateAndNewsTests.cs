@@ -91,6 +91,19 @@ public class UpdateAndNewsTests : DataFolderTests
 		Assert.DoesNotContain("[url]", output.ToString());
 	}
 
+	// A newer build in the remote settings brings their update prompt, whose first answer opens
+	// their link.
+	[Fact]
+	public void NewerRemoteVersionShowsTheUpdatePrompt()
+	{
+		Directory.CreateDirectory(dataFolder);
+		File.WriteAllText(Path.Combine(dataFolder, "RemoteSettings.json"), "{\"version\": \"1.0.0.4080\", \"updTitle\": \"Update is out\", \"updLink\": \"http://update.test\"}");
+		RunMainMenu(() => output.ToString().Contains("messageTitleText: Update is out"));
+		StandIn.Engine.Step(1f / 60f);
+		MenuTests.Press("Return");
+		Assert.Contains("[url] http://update.test", output.ToString());
+	}
+
 	// The news pages come from the feed; the player moves between them and opens a page's link.
 	[Fact]
 	public void NewsShowsItsPagesAndOpensTheirLinks()
