@@ -1,7 +1,7 @@
 // Stands in for the engine's UnityEngine.RemoteSettings (values fetched from the remote-config service). There is no
 // service here: the values are those the engine would have kept from its last fetch, a flat JSON object in the file
 // RemoteSettings.json of the persistent data folder, which a run or a test writes; without it, or without the key,
-// the default is the answer, as in the engine.
+// or with a damaged file, the default is the answer, as in the engine.
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
@@ -26,7 +26,16 @@ namespace UnityEngine
 			string path = Path.Combine(Application.persistentDataPath, "RemoteSettings.json");
 			if (!File.Exists(path))
 				return false;
-			Dictionary<string, JsonElement> values = JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(path));
+			Dictionary<string, JsonElement> values;
+			try
+			{
+				values = JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(path));
+			}
+			catch (JsonException)
+			{
+				// What the service sent could not be read: the defaults hold.
+				return false;
+			}
 			return values != null && values.TryGetValue(key, out value);
 		}
 	}
