@@ -49,7 +49,13 @@ public static class GameStart
 		// The cheat sequences are typed on the main menu; the hidden panel shows when one is typed.
 		Engine.DefineRoot("Main Menu", "Cheat Manager", typeof(CheatManager));
 		Engine.DefineRoot("Main Menu", "Note Bomber", gameObject => gameObject.GetComponent<NoteBomber>().MenuPanel.SetActive(false), typeof(NoteBomber));
-		Engine.DefineRoot("Main Menu", "News", gameObject => gameObject.GetComponent<News>().NewsUrl = Environment.GetEnvironmentVariable("PROGRAM_NEWS_URL"), typeof(News));
+		// The news frame shows when "News" is chosen.
+		Engine.DefineRoot("Main Menu", "News", gameObject =>
+		{
+			News news = gameObject.GetComponent<News>();
+			news.NewsUrl = Environment.GetEnvironmentVariable("PROGRAM_NEWS_URL");
+			news.ShowFrame(false, 0);
+		}, typeof(News));
 		// Song select and its sort, filter and folder lists, hidden until a menu entry opens them.
 		Engine.DefineRoot("Main Menu", "Song Select", typeof(SongSelect));
 		Engine.DefineRoot("Main Menu", "Section Browser", gameObject => gameObject.SetActive(false), typeof(SectionBrowser));

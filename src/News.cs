@@ -50,12 +50,16 @@ public class News : MonoBehaviour
 	private NewsItem[] items = new NewsItem[0];
 
 	/// <summary>
-	/// Downloads the feed again; a failed download keeps the items there were.
+	/// Downloads the feed again; a failed download keeps the items there were, and without a
+	/// NewsUrl there are no news to download.
 	/// </summary>
 	public IEnumerator AdjustForNewsState()
 	{
 		isScanning = true;
-		yield return WebDownloader.DownloadString(NewsUrl, ReadFeed);
+		if (!string.IsNullOrEmpty(NewsUrl))
+		{
+			yield return WebDownloader.DownloadString(NewsUrl, ReadFeed);
+		}
 		isScanning = false;
 	}
 

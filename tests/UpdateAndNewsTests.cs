@@ -104,29 +104,46 @@ public class UpdateAndNewsTests : DataFolderTests
 		Assert.Contains("[url] http://update.test", output.ToString());
 	}
 
-	// The news pages come from the feed; the player moves between them and opens a page's link.
+	// The main menu's "News", past the first start's popup ("Continue").
+	private void OpenNews()
+	{
+		RunMainMenu(() => output.ToString().Contains("V1 Popup >"));
+		RunMainMenu(() => !UnityEngine.Object.FindObjectOfType<News>().isScanning);
+		MenuTests.Press("DownArrow", "Return", "DownArrow", "DownArrow", "DownArrow", "DownArrow", "DownArrow", "Return");
+	}
+
+	// The news pages come from the feed, hidden until "News" is chosen; the player moves between
+	// them and opens a page's link, and red closes them.
 	[Fact]
 	public void NewsShowsItsPagesAndOpensTheirLinks()
 	{
 		server.Pages["/news.json"] = "{\"items\":[{\"title\":\"Tour\",\"text\":\"New songs\",\"link\":\"http://news.test/tour\"},{\"title\":\"Fix\",\"text\":\"Fewer bugs\",\"link\":\"\"}]}";
-		// The main menu refreshes the news when it is shown.
 		RunMainMenu(() => UnityEngine.Object.FindObjectOfType<News>() != null);
-		News news = UnityEngine.Object.FindObjectOfType<News>();
-		news.StartCoroutine(news.AdjustForNewsState());
-		RunMainMenu(() => !news.isScanning);
+		GameObject frame = UnityEngine.Object.FindObjectOfType<News>().transform.Find("frame").gameObject;
+		Assert.False(frame.activeSelf);
 
-		news.ShowFrame(true, news.currentPage);
+		OpenNews();
+		Assert.True(frame.activeSelf);
 		Assert.Contains("[text] titleText: Tour", output.ToString());
 		Assert.Contains("[text] pageText: 1/2", output.ToString());
-		news.OpenLink(news.currentPage);
+		MenuTests.Press("Return");
 		Assert.Contains("[url] http://news.test/tour", output.ToString());
 
-		news.ChangePage(news.currentPage + 1);
+		MenuTests.Press("DownArrow", "Return");
 		Assert.Contains("[text] bodyText: Fewer bugs", output.ToString());
 		Assert.Contains("[text] pageText: 2/2", output.ToString());
-		news.OpenLink(news.currentPage);
 		Assert.DoesNotContain("[url] http://news.test/\n", output.ToString());
-		news.ShowFrame(false, news.currentPage);
-		Assert.False(news.transform.Find("frame").gameObject.activeSelf);
+		MenuTests.Press("Backspace");
+		Assert.False(frame.activeSelf);
+	}
+
+	// Without a news URL nothing is asked and nothing is logged: the news say "No news".
+	[Fact]
+	public void NoNewsUrlShowsNoNewsWithoutAnError()
+	{
+		Environment.SetEnvironmentVariable("PROGRAM_NEWS_URL", null);
+		OpenNews();
+		Assert.Contains("[text] bodyText: No news", output.ToString());
+		Assert.DoesNotContain("[error]", output.ToString());
 	}
 }
