@@ -93,6 +93,7 @@ public static class GameStart
 			Hide("Prompt");
 			SetField(menu, "v1popup", Hide("V1 Popup").GetComponent<v1Popup>());
 		}, typeof(MainMenu), typeof(SongScan), typeof(RemoteIconAndSourceUpdater), typeof(MenuMusic));
+		DefineAnalyticsDialog();
 		// The credits, with a one-entry prompt whose green or red goes back to the main menu.
 		Engine.DefineScene("Credits", typeof(LocalizeCredits));
 		Engine.DefineRoot("Credits", "Prompt", gameObject => gameObject.GetComponent<ConfirmationMenu>().ShowDirectPrompt("Credits", "Back", null, BackToMainMenu, BackToMainMenu), typeof(ConfirmationMenu));
@@ -120,6 +121,16 @@ public static class GameStart
 		// The click track and the flashes of the latency calibration, which goes back to the main menu.
 		Engine.DefineScene("Calibration");
 		Engine.DefineRoot("Calibration", "Calibrator", typeof(CalVideoRenderer), typeof(Calibrator));
+	}
+
+	// The main menu's analytics consent dialog, hidden until the main menu opens it.
+	private static void DefineAnalyticsDialog()
+	{
+		Engine.DefineRoot("Main Menu", "Analytics Dialog", gameObject =>
+		{
+			SetField(GameObject.Find("Main Menu").GetComponent<MainMenu>(), "analyticsDialog", gameObject);
+			gameObject.SetActive(false);
+		}, typeof(AnalyticsDialog));
 	}
 
 	private static void BackToMainMenu()

@@ -177,7 +177,8 @@ public class GlobalVariables : MonoBehaviour
 		PlayerSlots[0].Peer = ProfileManager.LoadProfile(0);
 		PlayerSlots[0].RewiredPlayer = Rewired.ReInput.players.GetPlayer(0);
 		scores = ScoreStore.Load(Path.Combine(ChartLookup.WorkingDirectory(), ScoreStore.FileName));
-		AnalyticsWrapper.Initialize();
+		// The consent check ends before the main menu asks whether a consent is needed.
+		AnalyticsWrapper.Initialize().Wait();
 	}
 
 	/// <summary>

@@ -1,4 +1,5 @@
 using Unity.Services.Analytics;
+using UnityEngine;
 using Xunit;
 
 // The analytics consent where the player's region requires an opt-in: asked once, the answer kept.
@@ -18,15 +19,22 @@ public class AnalyticsConsentTests : DataFolderTests
 		StartRun();
 	}
 
+	// The main menu's prompt asks past the first start's popup: green gives the consent, red
+	// refuses it, and the main menu takes neither key.
 	[Theory]
-	[InlineData(false)]
-	[InlineData(true)]
-	public void TheAnswerReachesTheServiceAndIsKeptAcrossARestart(bool consent)
+	[InlineData("Return", true)]
+	[InlineData("Backspace", false)]
+	public void TheAnswerReachesTheServiceAndIsKeptAcrossARestart(string key, bool consent)
 	{
 		StartGame();
 		Assert.Equal(1, AnalyticsService.Instance.ConsentChecks);
-		Assert.True(AnalyticsWrapper.NeedsConsent);
-		AnalyticsWrapper.Answer(consent);
+		MenuTests.Press("DownArrow", "Return");
+		StandIn.Engine.Advance(0.1f);
+		ConfirmationMenu prompt = Assert.Single(Object.FindObjectsOfType<ConfirmationMenu>(), menu => menu.menuOpened);
+		Assert.Equal(new[] { "Allow", "Refuse" }, prompt.menuStrings);
+		MenuTests.Press(key);
+		StandIn.Engine.Advance(0.5f);
+		Assert.False(prompt.menuOpened);
 		Assert.Equal(consent, AnalyticsService.Instance.Consents["pipl"]);
 
 		StartGame();

@@ -1,6 +1,8 @@
 // Stands in for the analytics service's client (Unity.Services.Analytics.AnalyticsService): no data leaves the
-// machine; the consents the player's region requires (none unless a test or a run sets RequiredConsents), the
-// consent checks asked, the consents given or refused, the opt-out and the custom events are kept in memory.
+// machine; the consents the player's region requires (none unless PROGRAM_ANALYTICS_CONSENTS names them, separated
+// by ';', or a test sets RequiredConsents), the consent checks asked, the consents given or refused, the opt-out and
+// the custom events are kept in memory.
+using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 
@@ -10,7 +12,7 @@ namespace Unity.Services.Analytics
 	{
 		public static AnalyticsService Instance { get; private set; } = new AnalyticsService();
 
-		public readonly List<string> RequiredConsents = new List<string>();
+		public readonly List<string> RequiredConsents = new List<string>((Environment.GetEnvironmentVariable("PROGRAM_ANALYTICS_CONSENTS") ?? "").Split(';', StringSplitOptions.RemoveEmptyEntries));
 
 		public int ConsentChecks { get; private set; }
 
