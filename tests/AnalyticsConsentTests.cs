@@ -9,6 +9,8 @@ public class AnalyticsConsentTests : DataFolderTests
 	{
 		base.Dispose();
 		AnalyticsService.Restart();
+		// A new process starts outside the region, which the consent check alone never clears.
+		AnalyticsConsentManager.IsPiplRegion = false;
 	}
 
 	// A run of the game up to the main menu, in a region that requires the "pipl" consent.
