@@ -62,7 +62,7 @@ public static class GameStart
 		}
 		// The settings, the online server list and the prompts; the main menu hides them until one is opened.
 		Engine.DefineRoot("Main Menu", "Settings", gameObject => gameObject.GetComponent<SettingsMenu>().menuStrings = new[] { "General", "Audio", "Video", "Gameplay", "Credits", "Back" }, typeof(SettingsMenu));
-		Engine.DefineRoot("Main Menu", "Server List", typeof(ServerListMenu));
+		DefineServerList();
 		Engine.DefineRoot("Main Menu", "Prompt", typeof(ConfirmationMenu));
 		Engine.DefineRoot("Main Menu", "V1 Popup", typeof(v1Popup));
 		// The main menu with its song scan, first library update and menu music, linked to the menus it opens.
@@ -139,6 +139,42 @@ public static class GameStart
 			}
 			gameObject.SetActive(false);
 		}, typeof(T));
+	}
+
+	// The online server list, with its rows (name, joinable and password icons, players, spectators,
+	// mode) and an icon for each column it sorts by.
+	private static void DefineServerList()
+	{
+		Engine.DefineRoot("Main Menu", "Server List", gameObject =>
+		{
+			GameObject[] rows = new GameObject[8];
+			for (int i = 0; i < rows.Length; i++)
+			{
+				rows[i] = Child(gameObject, "Server " + (i + 1));
+				Child(rows[i], "Name", typeof(ScrollingText));
+				Child(rows[i], "Joinable", typeof(Image));
+				Child(rows[i], "Password", typeof(Image));
+				Child(rows[i], "Players", typeof(TMPro.TextMeshProUGUI));
+				Child(rows[i], "Spectators", typeof(TMPro.TextMeshProUGUI));
+				Child(rows[i], "Mode", typeof(TMPro.TextMeshProUGUI));
+			}
+			ServerListMenu list = gameObject.GetComponent<ServerListMenu>();
+			SetField(list, "itemObjects", rows);
+			GameObject[] icons = new GameObject[6];
+			for (int i = 0; i < icons.Length; i++)
+			{
+				icons[i] = Child(gameObject, "Sort Icon " + (i + 1));
+				icons[i].SetActive(false);
+			}
+			SetField(list, "sortOrderIcons", icons);
+		}, typeof(ServerListMenu));
+	}
+
+	private static GameObject Child(GameObject parent, string name, params Type[] components)
+	{
+		GameObject child = new GameObject(name, components);
+		child.transform.SetParent(parent.transform, false);
+		return child;
 	}
 
 	// The hidden game's field: a wall above and below, a goal behind each paddle, and the ball that
