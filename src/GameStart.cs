@@ -3,6 +3,7 @@ using System.Reflection;
 using StandIn;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using CHNet.Server;
 using UnityEngine.UI;
 
 // The game's start on the engine stand-in: names the root components of each scene that the code loads,
@@ -168,6 +169,15 @@ public static class GameStart
 			}
 			SetField(list, "sortOrderIcons", icons);
 		}, typeof(ServerListMenu));
+		// The join prompt and the lobby with its chat (the lobby code finds it under the main canvas),
+		// hidden until a join opens them.
+		Engine.DefineRoot("Main Menu", "Server Details", gameObject => gameObject.SetActive(false), typeof(ServerDetails));
+		Engine.DefineRoot("Main Menu", "Main Canvas");
+		Engine.DefineRoot("Main Menu", "OnlineMenu", gameObject =>
+		{
+			gameObject.transform.SetParent(GameObject.Find("Main Canvas").transform, false);
+			gameObject.SetActive(false);
+		}, typeof(OnlineMenu), typeof(CHNetChatBox));
 	}
 
 	private static GameObject Child(GameObject parent, string name, params Type[] components)
