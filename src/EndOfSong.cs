@@ -87,8 +87,9 @@ public class EndOfSong : MonoBehaviour
 
 	private void Update()
 	{
-		// Online, the room's commands lead on (MenuManager's EndOfSongHandler).
-		if (GlobalVariables.Instance.IsOnline)
+		// Online, the host's keys are the room's commands, which lead every member on (the song's
+		// NetworkGameplayController).
+		if (GlobalVariables.Instance.IsOnline && !NetworkLobbyController.Instance.IsHost)
 		{
 			return;
 		}
@@ -100,15 +101,15 @@ public class EndOfSong : MonoBehaviour
 			}
 			if (slot.RewiredPlayer.GetButtonDown(0))
 			{
-				RestartSong();
+				Command(ComponentKind.RestartSong, RestartSong);
 			}
 			else if (slot.RewiredPlayer.GetButtonDown(6))
 			{
-				GoToNextSong();
+				Command(ComponentKind.NextSong, GoToNextSong);
 			}
 			else if (slot.RewiredPlayer.GetButtonDown(1))
 			{
-				BackToMenu();
+				Command(ComponentKind.ExitToMenu, BackToMenu);
 			}
 			else
 			{
@@ -116,6 +117,18 @@ public class EndOfSong : MonoBehaviour
 			}
 			enabled = false;
 			return;
+		}
+	}
+
+	private static void Command(ComponentKind command, Action local)
+	{
+		if (GlobalVariables.Instance.IsOnline)
+		{
+			NetworkLobbyController.Instance.SendStatusUpdate(command);
+		}
+		else
+		{
+			local();
 		}
 	}
 

@@ -63,7 +63,6 @@ public static class GameStart
 		}
 		// The settings, the online server list and the prompts; the main menu hides them until one is opened.
 		Engine.DefineRoot("Main Menu", "Settings", gameObject => gameObject.GetComponent<SettingsMenu>().menuStrings = new[] { "General", "Audio", "Video", "Gameplay", "Credits", "Back" }, typeof(SettingsMenu));
-		DefineServerList();
 		Engine.DefineRoot("Main Menu", "Prompt", typeof(ConfirmationMenu));
 		Engine.DefineRoot("Main Menu", "V1 Popup", typeof(v1Popup));
 		// The main menu with its song scan, first library update and menu music, linked to the menus it opens.
@@ -81,6 +80,7 @@ public static class GameStart
 			Hide("Prompt");
 			SetField(menu, "v1popup", Hide("V1 Popup").GetComponent<v1Popup>());
 		}, typeof(MainMenu), typeof(SongScan), typeof(RemoteIconAndSourceUpdater), typeof(MenuMusic));
+		DefineOnline();
 		// The credits, with a one-entry prompt whose green or red goes back to the main menu.
 		Engine.DefineScene("Credits", typeof(LocalizeCredits));
 		Engine.DefineRoot("Credits", "Prompt", gameObject => gameObject.GetComponent<ConfirmationMenu>().ShowDirectPrompt("Credits", "Back", null, BackToMainMenu, BackToMainMenu), typeof(ConfirmationMenu));
@@ -144,7 +144,7 @@ public static class GameStart
 
 	// The online server list, with its rows (name, joinable and password icons, players, spectators,
 	// mode) and an icon for each column it sorts by.
-	private static void DefineServerList()
+	private static void DefineOnline()
 	{
 		Engine.DefineRoot("Main Menu", "Server List", gameObject =>
 		{
@@ -176,6 +176,11 @@ public static class GameStart
 		Engine.DefineRoot("Main Menu", "OnlineMenu", gameObject =>
 		{
 			gameObject.transform.SetParent(GameObject.Find("Main Canvas").transform, false);
+			// A room's member back from its songs is sent back to the lobby by the main menu.
+			if (CHNetManager.Instance && CHNetManager.Instance.IsConnected)
+			{
+				SetField(GameObject.Find("Main Menu").GetComponent<MainMenu>(), "onlineMenu", gameObject);
+			}
 			gameObject.SetActive(false);
 		}, typeof(OnlineMenu), typeof(CHNetChatBox));
 	}

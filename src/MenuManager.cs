@@ -18,6 +18,8 @@ internal class PlayerSelectionHandler : GameplayControllerBase
 	{
 		// Menus are found once here; menus created later are not updated by these handlers.
 		playerSelectionMenus = UnityEngine.Object.FindObjectsOfType<PlayerSelectionMenu>();
+		// Song select closes, back to the lobby.
+		UnityEngine.Object.FindObjectOfType<SongSelect>()?.gameObject.SetActive(false);
 	}
 
 	protected override void RegisterHandlers()
@@ -181,7 +183,13 @@ public class SongSelectHandler : GameplayControllerBase
 		NetworkLobbyController.Instance.Send(setlistRequest, DeliveryMode.ReliableOrdered, 0);
 	}
 
-	public override void Initialize() { }
+	/// <summary>
+	/// Song select opens beside the lobby.
+	/// </summary>
+	public override void Initialize()
+	{
+		UnityEngine.Object.FindObjectOfType<OnlineMenu>().songSelect.gameObject.SetActive(true);
+	}
 
 	public override bool HandleMenuAction(ComponentKind command)
 	{

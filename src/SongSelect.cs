@@ -250,6 +250,12 @@ public class SongSelect : BaseMenu
 			ShowList();
 			return;
 		}
+		if (GlobalVariables.Instance.IsOnline)
+		{
+			// Online, the song is asked for the room's setlist.
+			((SongSelectHandler)NetworkLobbyController.Instance.GetController(ComponentKind.SongSelect)).SendSong(song);
+			return;
+		}
 		GlobalVariables.Instance.CurrentSong = song;
 		seats = GlobalVariables.Instance.PlayerSlots.FindAll(slot => slot.HasPlayer);
 		seatIndex = 0;
@@ -319,6 +325,15 @@ public class SongSelect : BaseMenu
 		{
 			EndPicking();
 			ShowList();
+			return;
+		}
+		if (GlobalVariables.Instance.IsOnline)
+		{
+			// Online, the host's red moves the room on to player selection.
+			if (NetworkLobbyController.Instance.IsHost)
+			{
+				NetworkLobbyController.Instance.SendStatusUpdate(ComponentKind.PlayerSelection);
+			}
 			return;
 		}
 		BackClicked();

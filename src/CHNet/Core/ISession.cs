@@ -106,7 +106,7 @@ namespace CHNet.Core
 			return serializers[kind];
 		}
 
-		protected GameplayBase GetActiveComponent()
+		public GameplayBase GetActiveComponent()
 		{
 			return activeComponent;
 		}
