@@ -259,13 +259,13 @@ public class NetworkLobbyController : ISession
         GlobalVariables.Instance.CurrentSongOptions.CopyFrom(roomInfo);
     }
     /// <summary>
-    /// Each disconnect lowers PlayerCount by one and clears the slot. The slot is assumed to hold a
-    /// peer, since its name is read before the clear.
+    /// Each disconnect lowers PlayerCount by one and clears the slot.
     /// </summary>
     void OnPeerDisconnected()
     {
         GetClient().ReadMessage(disconnectMessage);
-        if (!IsValidSlotIndex(disconnectMessage.PlayerIndex))
+        // A disconnect that arrives after the session was left finds the seat already empty.
+        if (!IsValidSlotIndex(disconnectMessage.PlayerIndex) || !GlobalVariables.Instance.PlayerSlots[disconnectMessage.PlayerIndex].HasPlayer)
         {
             return;
         }

@@ -189,6 +189,11 @@ namespace GameServer
 				}
 				SendAvailability();
 			}
+			// An empty room starts again in the lobby.
+			if (members.Count == 0)
+			{
+				screen = ComponentKind.OnlineMenu;
+			}
 			SendServerInfo();
 		}
 
