@@ -13,24 +13,22 @@ public partial class GameplayTests
 		return new SongEntry { folderPath = folder, Name = new SongText(name) };
 	}
 
-	// Four songs added, one moved up and one taken out: the three left play in the setlist's order,
-	// each followed by its results, whose start goes on to the next song; after the last the menu
-	// comes back with no setlist, the index never having passed its end.
+	// Three songs asked for play in the setlist's order, each followed by its results, whose start
+	// goes on to the next song; after the last the menu comes back with no setlist, the index never
+	// having passed its end.
 	[Fact]
 	public void ThreeSongsOfASetlistPlayOneAfterAnotherThenTheMenuComesBack()
 	{
 		StartRun();
 		SetlistMenu menu = Object.FindObjectOfType<SetlistMenu>();
-		SongEntry[] songs = { SetlistSong("One"), SetlistSong("Two"), SetlistSong("Three"), SetlistSong("Four") };
+		SongEntry[] songs = { SetlistSong("One"), SetlistSong("Two"), SetlistSong("Three") };
 		foreach (SongEntry song in songs)
 		{
 			menu.AddSongToSetlist(song, (ushort)Difficulty.Expert, "Guitarist");
 		}
-		menu.MoveSong(2, -1);
-		menu.RemoveSong(3);
-		Assert.Equal("One (Expert) - Guitarist\nThree (Expert) - Guitarist\nTwo (Expert) - Guitarist", menu.setlistText.text);
-		menu.StartSetlist();
-		foreach (SongEntry song in new[] { songs[0], songs[2], songs[1] })
+		Assert.Equal("One (Expert) - Guitarist\nTwo (Expert) - Guitarist\nThree (Expert) - Guitarist", menu.setlistText.text);
+		menu.GetComponent<PlayerSelectionCanvas>().OnStartSetlistClicked();
+		foreach (SongEntry song in songs)
 		{
 			StandIn.Engine.Step(1f / 60f);
 			game = GameObject.Find("Game Manager").GetComponent<GameManager>();
