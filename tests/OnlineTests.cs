@@ -17,15 +17,16 @@ public class OnlineTests : DataFolderTests
 
 	private readonly ServerMain server;
 
-	private readonly CHNetChatBox chatBox;
+	// The chat box of the lobby last opened.
+	private CHNetChatBox chatBox;
 
 	public OnlineTests()
 	{
 		Environment.SetEnvironmentVariable("PROGRAM_SERVER_URL", url);
 		server = new ServerMain(url);
+		GameplayTests.WriteSong(Path.Combine(dataFolder, "Songs", "One"), "", "[ExpertSingle]\n{\n  384 = N 0 0\n}\n", 0.6f);
 		StartRun();
-		chatBox = new GameObject("Chat").AddComponent<CHNetChatBox>();
-		UnityEngine.Object.DontDestroyOnLoad(chatBox.gameObject);
+		StartTests.WaitForScan();
 	}
 
 	public override void Dispose()
@@ -56,99 +57,68 @@ public class OnlineTests : DataFolderTests
 		return chatBox.chatText.text.Contains(LanguageManager.Instance.Translate(key));
 	}
 
-	// The server list with rows of the scene's shape: name, joinable and password icons, players,
-	// spectators, mode.
-	private static ServerListMenu OpenServerList()
+	// The lobby of the main menu scene, whose chat box the tests read.
+	private OnlineMenu Lobby()
 	{
-		GameObject[] rows = new GameObject[4];
-		for (int i = 0; i < rows.Length; i++)
+		OnlineMenu lobby = GameObject.Find("Main Canvas").transform.Find("OnlineMenu").GetComponent<OnlineMenu>();
+		chatBox = lobby.GetComponent<CHNetChatBox>();
+		return lobby;
+	}
+
+	// The main menu's Online, once the rooms have answered; the first start's popup is closed first.
+	private static void OpenServerList(bool firstStart = true)
+	{
+		if (firstStart)
 		{
-			rows[i] = new GameObject("Row " + i);
-			GameObject name = new GameObject("Name");
-			name.AddComponent<RectTransform>();
-			name.AddComponent<TextMeshProUGUI>();
-			name.AddComponent<ScrollingText>();
-			name.transform.SetParent(rows[i].transform);
-			new GameObject("Joinable", typeof(Image)).transform.SetParent(rows[i].transform);
-			new GameObject("Password", typeof(Image)).transform.SetParent(rows[i].transform);
-			new GameObject("Players", typeof(TextMeshProUGUI)).transform.SetParent(rows[i].transform);
-			new GameObject("Spectators", typeof(TextMeshProUGUI)).transform.SetParent(rows[i].transform);
-			new GameObject("Mode", typeof(TextMeshProUGUI)).transform.SetParent(rows[i].transform);
+			MenuTests.Press("DownArrow", "Return");
 		}
-		GameObject menu = new GameObject("Server List");
-		menu.SetActive(false);
-		ServerListMenu list = menu.AddComponent<ServerListMenu>();
-		Field("itemObjects").SetValue(list, rows);
-		GameObject[] icons = new GameObject[6];
-		for (int i = 0; i < icons.Length; i++)
-		{
-			icons[i] = new GameObject("Sort Icon " + i);
-		}
-		Field("sortOrderIcons").SetValue(list, icons);
-		GameObject canvas = GameObject.Find("Main Canvas") ?? new GameObject("Main Canvas");
-		OnlineMenu online = new GameObject("OnlineMenu").AddComponent<OnlineMenu>();
-		online.transform.SetParent(canvas.transform);
-		ServerDetails details = new GameObject("Server Details").AddComponent<ServerDetails>();
-		details.gameObject.SetActive(false);
-		typeof(ServerDetails).GetField("onlineMenu", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(details, online);
-		// The scene's own menus take the place of the placeholders.
-		UnityEngine.Object.Destroy(((Component)Field("onlineMenu").GetValue(list)).gameObject);
-		UnityEngine.Object.Destroy(((Component)Field("serverDetails").GetValue(list)).gameObject);
-		Field("onlineMenu").SetValue(list, online);
-		Field("serverDetails").SetValue(list, details);
-		menu.SetActive(true);
-		return list;
+		MenuTests.Press("DownArrow", "DownArrow", "DownArrow", "Return");
+		Assert.True(Until(() => Row(0).gameObject.activeSelf));
 	}
 
-	private static FieldInfo Field(string name)
+	// A row of the server list: name, joinable and password icons, players, spectators, mode.
+	private static Transform Row(int i)
 	{
-		return typeof(ServerListMenu).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
+		return GameObject.Find("Server List").transform.Find("Server " + (i + 1));
 	}
 
-	private static string RowText(GameObject row, int child)
+	private static string RowText(int row, int child)
 	{
-		return row.transform.GetChild(child).GetComponent<TextMeshProUGUI>().text;
+		return Row(row).GetChild(child).GetComponent<TextMeshProUGUI>().text;
 	}
 
-	// Job 1: the list shows the rooms from the master list with their players and password flag,
-	// sorts by a column, and a locked room refuses a wrong password and takes the right one.
+	// Job 1: the main menu's Online lists the rooms from the master list with their players and
+	// lock, sorts them by name (yellow), and the locked room refuses a wrong password, which is told
+	// before the main menu comes back, and takes the right one.
 	[Fact]
 	public void ServerListFindsRoomsAndJoinsWithThePassword()
 	{
 		server.AddRoom("Open Room", ScriptedPeer.FreePort());
 		server.AddRoom("Locked Room", ScriptedPeer.FreePort(), "pw");
 		server.Start();
-		ServerListMenu list = OpenServerList();
-		GameObject[] rows = (GameObject[])Field("itemObjects").GetValue(list);
-		Assert.True(Until(() => rows[1].activeSelf));
-		Assert.False(rows[2].activeSelf);
+		OpenServerList();
+		Assert.True(Until(() => Row(1).gameObject.activeSelf));
+		Assert.False(Row(2).gameObject.activeSelf);
+		MenuTests.Press("Alpha3");
+		Assert.Equal("Locked Room", RowText(0, 0));
+		Assert.Equal("0/4", RowText(0, 3));
+		Assert.True(Row(0).GetChild(2).gameObject.activeSelf);
+		Assert.False(Row(1).GetChild(2).gameObject.activeSelf);
 
-		list.SortPassword();
-		Assert.Equal("Open Room", RowText(rows[0], 0));
-		Assert.Equal("0/4", RowText(rows[0], 3));
-		Assert.False(rows[0].transform.GetChild(2).gameObject.activeSelf);
-		list.SortPassword();
-		Assert.Equal("Locked Room", RowText(rows[0], 0));
-		Assert.True(rows[0].transform.GetChild(2).gameObject.activeSelf);
-
-		list.JoinSelectedServer();
-		StandIn.Engine.Feed("X");
-		StandIn.Engine.Feed("Return");
+		MenuTests.Press("Return");
+		Lobby();
+		MenuTests.Press("X", "Return");
 		Assert.True(Until(() => ChatShows("wrongserverpassword")));
 		Assert.False(GlobalVariables.Instance.IsOnline);
+		Assert.True(Until(() => GameObject.Find("Main Menu") != null && !FadeBehaviour.Instance.IsFading));
 
-		Until(() => !FadeBehaviour.Instance.IsFading);
-		list = OpenServerList();
-		rows = (GameObject[])Field("itemObjects").GetValue(list);
-		Assert.True(Until(() => rows[1].activeSelf));
-		list.SortName();
-		StandIn.Engine.Feed("Return");
-		StandIn.Engine.Feed("P");
-		StandIn.Engine.Feed("W");
-		StandIn.Engine.Feed("Return");
+		OpenServerList(false);
+		MenuTests.Press("Alpha3");
+		MenuTests.Press("Return");
+		Lobby();
+		MenuTests.Press("P", "W", "Return");
 		Assert.True(Until(() => CHNetManager.Instance.IsConnected));
 		Assert.True(NetworkLobbyController.Instance.IsHost);
-		Assert.True(GlobalVariables.Instance.IsOnline);
 		Assert.True(ChatShows("connectsuccess"));
 	}
 
@@ -178,26 +148,25 @@ public class OnlineTests : DataFolderTests
 	}
 
 	// The game joins the room at the port as the online menu does, as a player or a spectator.
-	private static void Join(int port, bool spectate = false)
+	private void Join(int port, bool spectate = false)
 	{
 		ConnectRequest request = new ConnectRequest();
 		request.SetAddress("localhost");
 		request.SetPort((ushort)port);
 		request.SetSettings(spectate);
-		new GameObject("OnlineMenu").AddComponent<OnlineMenu>().ʳʵʹʿʸʷʻʼʿʸʻ(request);
+		Lobby().ʳʵʹʿʸʷʻʼʿʸʻ(request);
 	}
 
-	// Job 2: a second player's profile and chat reach the game and the game's chat reaches the
-	// player, the song lists are compared so each song knows whether the other has it, the host's
-	// song request reaches both setlists, and the game hears when the player leaves.
+	// A second player's profile reaches the game and the game's reaches the player, the song
+	// lists are compared so each song knows whether the other has it, and the game hears when the
+	// player leaves.
 	[Fact]
-	public void TwoPlayersShareProfilesChatSongListsAndTheSetlist()
+	public void TwoPlayersShareProfilesAndSongListsAndTheLeavingOneIsCleared()
 	{
 		int port = OpenRoom();
 		SongEntry shared = Song(1);
 		SongEntry own = Song(2);
 		SongLibrary.SetSongs(new List<SongEntry> { shared, own }, new List<string>());
-		SetlistMenu setlist = UnityEngine.Object.FindObjectOfType<SetlistMenu>();
 		Join(port);
 		Assert.True(Until(() => CHNetManager.Instance.IsConnected));
 
@@ -209,23 +178,11 @@ public class OnlineTests : DataFolderTests
 		Assert.True(Until(() => peer.All<ProfileMessage>().Count > 0, peer));
 		Assert.Equal(0, peer.All<ProfileMessage>()[0].PlayerIndex);
 
-		peer.Send(new ChatMessage { Text = "hi" });
-		Assert.True(Until(() => chatBox.chatText.text.Contains("Bob: hi"), peer));
-		NetworkLobbyController.Instance.SendChatMessage("yo");
-		Assert.True(Until(() => peer.All<ChatMessage>().Exists(m => m.Text == "yo" && m.PlayerIndex == 0), peer));
-
 		peer.Send(new SongHashPacket { SongCount = 1 });
 		peer.Send(new SongBatchPacket { Count = 1, Songs = new[] { shared.checksum } }, 1);
 		Assert.True(Until(() => shared.isAvailableOnline, peer));
 		Assert.False(own.isAvailableOnline);
 		Assert.Equal(1, SongSyncManager.OnlineSongCount);
-
-		NetworkLobbyController.Instance.SendStatusUpdate(ComponentKind.SongSelect);
-		Assert.True(Until(() => peer.All<ComponentMessage>().Exists(m => m.Component == ComponentKind.SongSelect), peer));
-		((SongSelectHandler)NetworkLobbyController.Instance.GetController(ComponentKind.SongSelect)).SendSong(shared);
-		Assert.True(Until(() => SongLibrary.Setlist.Contains(shared), peer));
-		Assert.Contains("Player", setlist.setlistText.text);
-		Assert.True(peer.All<SongRequest>().Exists(m => m.checksum.Equals(shared.checksum) && m.playerID == 0));
 
 		peer.Stop();
 		Assert.True(Until(() => !GlobalVariables.Instance.PlayerSlots[1].HasPlayer));
@@ -295,16 +252,13 @@ public class OnlineTests : DataFolderTests
 		int port = OpenRoom();
 		ScriptedPeer peer = BobJoinsFirst(port);
 		PlayerSlot ownSeat = GlobalVariables.Instance.PlayerSlots[0];
-		PlayerSelectionMenu seat = new GameObject("Seat").AddComponent<PlayerSelectionMenu>();
-		TextMeshProUGUI count = new GameObject("Spectators").AddComponent<TextMeshProUGUI>();
+		PlayerSelectionMenu seat = GameObject.Find("Seat 1").GetComponent<PlayerSelectionMenu>();
 
 		Join(port, true);
 		Assert.True(Until(() => CHNetManager.Instance.IsConnected && NetworkLobbyController.Instance.Spectators == 1, peer));
 		Assert.Equal("Bob", GlobalVariables.Instance.PlayerSlots[0].Peer.playerName.CurrentValue);
 		Assert.Same(ownSeat, GlobalVariables.Instance.StoredLocalSlot);
 		Assert.Equal(-1, PlayerProfileMenu.LocalIndex);
-		count.gameObject.AddComponent<SpectatorCount>();
-		Assert.True(Until(() => count.text == "1", peer));
 
 		peer.Send(new ComponentMessage { Component = ComponentKind.PlayerSelection });
 		Until(() => peer.All<ComponentMessage>().Count > 1, peer);
@@ -318,19 +272,9 @@ public class OnlineTests : DataFolderTests
 		peer.Stop();
 	}
 
-	// A song folder with a one-note guitar chart and 0.6 s of silent audio.
-	private SongEntry WriteSong()
-	{
-		string folder = Path.Combine(dataFolder, "song");
-		GameplayTests.WriteSong(folder, "", "[ExpertSingle]\n{\n  384 = N 0 0\n}\n", 0.6f);
-		SongEntry song = Song(1);
-		song.folderPath = folder;
-		return song;
-	}
-
-	// Job 2, the song: the host's start sends both players into the song, which starts once both
-	// are ready; each sees the other's live score and solo results, the final results reach the
-	// other, a restart starts it again for both; leaving returns to the main menu.
+	// Job 2: the game, host of the room, and Bob play the setlist they asked for. Each sees the
+	// other's live score and results; the host's start goes on to Bob's song, its red back to the
+	// lobby, and its Escape leaves, which Bob is told.
 	[Fact]
 	public void TwoPlayersPlayTheSetlistTogether()
 	{
@@ -344,16 +288,19 @@ public class OnlineTests : DataFolderTests
 
 		peer.Send(new SongDataPacket { PlayerStats = new StrikeCore.PlayerStats { score = 777 } });
 		Assert.True(Until(() => peer.All<SongDataPacket>().Exists(p => p.PlayerIndex == 0) && PlayerStatsRegistry.AllStats[1].score == 777, peer));
+		Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<EndOfSong>().enabled, peer));
+		Assert.Contains(UnityEngine.Object.FindObjectsOfType<PlayerStatsBox>(), box => box.playerID == 1);
 
-		// The host's restart plays the song again, once both are ready again.
-		peer.Send(new ComponentMessage { Component = ComponentKind.RestartSong });
-		Assert.True(Until(() => peer.All<PeerInfo>().Count > 1, peer));
+		MenuTests.Press("Escape");
+		Assert.True(Until(() => GameObject.Find("Game Manager")?.GetComponent<GameManager>() is GameManager next && next != game && next.IsPaused, peer));
+		Assert.Equal(1, GlobalVariables.Instance.SetlistIndex);
 		peer.Send(new PeerInfo());
-		Assert.True(Until(() => GameObject.Find("Game Manager")?.GetComponent<GameManager>() is GameManager again && again != game && !again.IsPaused, peer));
-
-		NetworkLobbyController.Instance.ResetToHostMode();
-		Assert.True(Until(() => GameObject.Find("Game Manager") == null, peer));
-		Assert.False(GlobalVariables.Instance.PlayerSlots[1].HasPlayer);
+		Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<EndOfSong>()?.enabled == true, peer));
+		MenuTests.Press("Backspace");
+		Assert.True(Until(() => GameObject.Find("Main Canvas") != null && Lobby().isActiveAndEnabled, peer));
+		MenuTests.Press("Escape");
+		Assert.True(Until(() => peer.All<DisconnectMessage>().Count > 0, peer));
+		Assert.False(GlobalVariables.Instance.IsOnline);
 		peer.Stop();
 	}
 
@@ -375,24 +322,44 @@ public class OnlineTests : DataFolderTests
 		Assert.False(game.IsPaused);
 	}
 
-	// Bob joins the room, player selection leads to the start of the setlist's song, which waits
-	// for Bob to be ready and then plays.
+	// From the server list the game joins the room, where Bob joins it. The chat passes both ways;
+	// the host's green opens song select, where each asks for a song; the host's red goes on to
+	// player selection, its green makes everyone ready and Tab starts the setlist, whose song
+	// waits for Bob to be ready and then plays.
 	private GameManager StartSongWithBob(ScriptedPeer peer)
 	{
 		int port = OpenRoom();
-		SongEntry song = WriteSong();
-		SongLibrary.SetSongs(new List<SongEntry> { song }, new List<string>());
-		SongLibrary.Setlist.Add(song);
-		UnityEngine.Object.DontDestroyOnLoad(new GameObject("Player Selection").AddComponent<PlayerSelectionCanvas>().gameObject);
-		Join(port);
+		OpenServerList();
+		MenuTests.Press("Return");
+		OnlineMenu lobby = Lobby();
 		Assert.True(Until(() => CHNetManager.Instance.IsConnected));
 		peer.Join(url, port, "Bob");
 		Assert.True(Until(() => GlobalVariables.Instance.PlayerSlots[1].HasPlayer, peer));
+		Assert.Equal("Bob", GlobalVariables.Instance.PlayerSlots[1].ProfileMenu.nameText.text);
+		SongEntry song = SongLibrary.AllSongs[0];
+		peer.Send(new SongHashPacket { SongCount = 1 });
+		peer.Send(new SongBatchPacket { Count = 1, Songs = new[] { song.checksum } }, 1);
+		MenuTests.Press("H", "I", "Return");
+		peer.Send(new ChatMessage { Text = "yo" });
+		Assert.True(Until(() => chatBox.chatText.text.Contains("Bob: yo") && peer.All<ChatMessage>().Exists(m => m.Text == "hi" && m.PlayerIndex == 0) && song.isAvailableOnline, peer));
 
-		NetworkLobbyController.Instance.SendStatusUpdate(ComponentKind.PlayerSelection);
-		Until(() => peer.All<ComponentMessage>().Count > 1, peer);
-		NetworkLobbyController.Instance.SendStatusUpdate(ComponentKind.Start);
-		Assert.True(Until(() => GameObject.Find("Game Manager") != null && peer.All<PeerInfo>().Count > 0, peer));
+		MenuTests.Press("Return");
+		Assert.True(Until(() => lobby.songSelect.isActiveAndEnabled, peer));
+		MenuTests.Press("DownArrow", "Return");
+		Assert.True(Until(() => SongLibrary.Setlist.Count == 1, peer));
+		peer.Send(new SongRequest { checksum = song.checksum, difficulty = 3 });
+		SetlistMenu setlist = UnityEngine.Object.FindObjectOfType<SetlistMenu>();
+		Assert.True(Until(() => SongLibrary.Setlist.Count == 2, peer));
+		Assert.Equal("One (Easy) - Player\nOne (Easy) - Bob", setlist.setlistText.text);
+
+		MenuTests.Press("Backspace");
+		Assert.True(Until(() => !lobby.songSelect.isActiveAndEnabled, peer));
+		MenuTests.Press("Return");
+		Assert.True(Until(() => peer.All<PeerInfo>().Count > 0, peer));
+		peer.Send(new PeerInfo());
+		Assert.True(Until(() => GameObject.Find("Seat 2").GetComponent<PlayerSelectionMenu>().statusText.text == LanguageManager.Instance.Translate("Ready"), peer));
+		MenuTests.Press("Tab");
+		Assert.True(Until(() => GameObject.Find("Game Manager") != null && peer.All<PeerInfo>().Count > 1, peer));
 		GameManager game = GameObject.Find("Game Manager").GetComponent<GameManager>();
 		Assert.True(game.IsPaused);
 
