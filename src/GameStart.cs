@@ -1,9 +1,9 @@
 using System;
 using System.Reflection;
+using CHNet.Server;
 using StandIn;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using CHNet.Server;
 using UnityEngine.UI;
 
 // The game's start on the engine stand-in: names the root components of each scene that the code loads,
@@ -142,8 +142,8 @@ public static class GameStart
 		}, typeof(T));
 	}
 
-	// The online server list, with its rows (name, joinable and password icons, players, spectators,
-	// mode) and an icon for each column it sorts by.
+	// Online play: the server list, with its rows (name, joinable and password icons, players,
+	// spectators, mode) and an icon for each column it sorts by, the join prompt and the lobby.
 	private static void DefineOnline()
 	{
 		Engine.DefineRoot("Main Menu", "Server List", gameObject =>

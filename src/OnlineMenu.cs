@@ -33,11 +33,12 @@ public class OnlineMenu : MonoBehaviour
 		GlobalVariables.Instance.IsOnline = joining;
 		GlobalVariables.Instance.IsInLobby = joining;
 		GlobalVariables.Instance.AllowLocalPlayers = !joining;
-		// The seats' panels show who is in the room.
+		// The seats' panels show who is in the room, and take no input.
 		foreach (PlayerSlot slot in GlobalVariables.Instance.PlayerSlots)
 		{
 			if (slot.ProfileMenu)
 			{
+				slot.ProfileMenu.SetPlayerSlot(null);
 				slot.ProfileMenu.gameObject.SetActive(true);
 			}
 		}

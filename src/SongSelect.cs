@@ -9,8 +9,9 @@ using UnityEngine.UI;
 /// The song list screen: a header row for each song folder of the library followed by its shown
 /// songs. The song under the cursor plays its preview; letters typed search the titles; yellow
 /// opens the sort and filter lists, orange the folder list, blue marks a favourite. Picking a song
-/// asks each seated player's instrument and difficulty, then loads "Gameplay". Online, the host's
-/// commands reach it: play the chosen song, or go back.
+/// asks each seated player's instrument and difficulty, then loads "Gameplay". Online, the song is
+/// asked for the room's setlist instead, the host's red moves the room on to player selection, and
+/// the host's commands reach it: play the chosen song, or go back.
 /// </summary>
 public class SongSelect : BaseMenu
 {
