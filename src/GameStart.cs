@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using CHNet.Server;
 using StandIn;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -75,7 +76,6 @@ public static class GameStart
 		}
 		// The settings, the online server list and the prompts; the main menu hides them until one is opened.
 		Engine.DefineRoot("Main Menu", "Settings", gameObject => gameObject.GetComponent<SettingsMenu>().menuStrings = new[] { "General", "Audio", "Video", "Gameplay", "Credits", "Back" }, typeof(SettingsMenu));
-		Engine.DefineRoot("Main Menu", "Server List", typeof(ServerListMenu));
 		Engine.DefineRoot("Main Menu", "Prompt", typeof(ConfirmationMenu));
 		Engine.DefineRoot("Main Menu", "V1 Popup", typeof(v1Popup));
 		// The main menu with its song scan, first library update and menu music, linked to the menus it opens.
@@ -94,6 +94,7 @@ public static class GameStart
 			SetField(menu, "v1popup", Hide("V1 Popup").GetComponent<v1Popup>());
 		}, typeof(MainMenu), typeof(SongScan), typeof(RemoteIconAndSourceUpdater), typeof(MenuMusic));
 		DefineAnalyticsDialog();
+		DefineOnline();
 		// The credits, with a one-entry prompt whose green or red goes back to the main menu.
 		Engine.DefineScene("Credits", typeof(LocalizeCredits));
 		Engine.DefineRoot("Credits", "Prompt", gameObject => gameObject.GetComponent<ConfirmationMenu>().ShowDirectPrompt("Credits", "Back", null, BackToMainMenu, BackToMainMenu), typeof(ConfirmationMenu));
@@ -163,6 +164,56 @@ public static class GameStart
 			}
 			gameObject.SetActive(false);
 		}, typeof(T));
+	}
+
+	// Online play: the server list, with its rows (name, joinable and password icons, players,
+	// spectators, mode) and an icon for each column it sorts by, the join prompt and the lobby.
+	private static void DefineOnline()
+	{
+		Engine.DefineRoot("Main Menu", "Server List", gameObject =>
+		{
+			GameObject[] rows = new GameObject[8];
+			for (int i = 0; i < rows.Length; i++)
+			{
+				rows[i] = Child(gameObject, "Server " + (i + 1));
+				Child(rows[i], "Name", typeof(ScrollingText));
+				Child(rows[i], "Joinable", typeof(Image));
+				Child(rows[i], "Password", typeof(Image));
+				Child(rows[i], "Players", typeof(TMPro.TextMeshProUGUI));
+				Child(rows[i], "Spectators", typeof(TMPro.TextMeshProUGUI));
+				Child(rows[i], "Mode", typeof(TMPro.TextMeshProUGUI));
+			}
+			ServerListMenu list = gameObject.GetComponent<ServerListMenu>();
+			SetField(list, "itemObjects", rows);
+			GameObject[] icons = new GameObject[6];
+			for (int i = 0; i < icons.Length; i++)
+			{
+				icons[i] = Child(gameObject, "Sort Icon " + (i + 1));
+				icons[i].SetActive(false);
+			}
+			SetField(list, "sortOrderIcons", icons);
+		}, typeof(ServerListMenu));
+		// The join prompt and the lobby with its chat (the lobby code finds it under the main canvas),
+		// hidden until a join opens them.
+		Engine.DefineRoot("Main Menu", "Server Details", gameObject => gameObject.SetActive(false), typeof(ServerDetails));
+		Engine.DefineRoot("Main Menu", "Main Canvas");
+		Engine.DefineRoot("Main Menu", "OnlineMenu", gameObject =>
+		{
+			gameObject.transform.SetParent(GameObject.Find("Main Canvas").transform, false);
+			// A room's member back from its songs is sent back to the lobby by the main menu.
+			if (CHNetManager.Instance && CHNetManager.Instance.IsConnected)
+			{
+				SetField(GameObject.Find("Main Menu").GetComponent<MainMenu>(), "onlineMenu", gameObject);
+			}
+			gameObject.SetActive(false);
+		}, typeof(OnlineMenu), typeof(CHNetChatBox));
+	}
+
+	private static GameObject Child(GameObject parent, string name, params Type[] components)
+	{
+		GameObject child = new GameObject(name, components);
+		child.transform.SetParent(parent.transform, false);
+		return child;
 	}
 
 	// The hidden game's field: a wall above and below, a goal behind each paddle, and the ball that

@@ -9,8 +9,9 @@ using UnityEngine.UI;
 /// The song list screen: a header row for each song folder of the library followed by its shown
 /// songs. The song under the cursor plays its preview; letters typed search the titles; yellow
 /// opens the sort and filter lists, orange the folder list, blue marks a favourite. Picking a song
-/// asks each seated player's instrument and difficulty, then loads "Gameplay". Online, the host's
-/// commands reach it: play the chosen song, or go back.
+/// asks each seated player's instrument and difficulty, then loads "Gameplay". Online, the song is
+/// asked for the room's setlist instead, the host's red moves the room on to player selection, and
+/// the host's commands reach it: play the chosen song, or go back.
 /// </summary>
 public class SongSelect : BaseMenu
 {
@@ -250,6 +251,12 @@ public class SongSelect : BaseMenu
 			ShowList();
 			return;
 		}
+		if (GlobalVariables.Instance.IsOnline)
+		{
+			// Online, the song is asked for the room's setlist.
+			((SongSelectHandler)NetworkLobbyController.Instance.GetController(ComponentKind.SongSelect)).SendSong(song);
+			return;
+		}
 		GlobalVariables.Instance.CurrentSong = song;
 		seats = GlobalVariables.Instance.PlayerSlots.FindAll(slot => slot.HasPlayer);
 		seatIndex = 0;
@@ -319,6 +326,15 @@ public class SongSelect : BaseMenu
 		{
 			EndPicking();
 			ShowList();
+			return;
+		}
+		if (GlobalVariables.Instance.IsOnline)
+		{
+			// Online, the host's red moves the room on to player selection.
+			if (NetworkLobbyController.Instance.IsHost)
+			{
+				NetworkLobbyController.Instance.SendStatusUpdate(ComponentKind.PlayerSelection);
+			}
 			return;
 		}
 		BackClicked();
