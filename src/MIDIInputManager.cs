@@ -417,6 +417,8 @@ public class MIDIInputManager : MonoBehaviour
 	{
 		eventsQueue = new MidiDriver(MidiDriver.Api.Unspecified);
 		MidiProfilesPath = Path.Combine(ChartLookup.WorkingDirectory(), "MIDI Profiles");
+		// The kit saved in the first seat's profile is in use from the start.
+		AssignPlayerDevice(GlobalVariables.Instance.PlayerSlots[0], GlobalVariables.Instance.PlayerSlots[0].Peer.MIDIDevice.CurrentValue);
 	}
 
 	private void Update()

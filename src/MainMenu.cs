@@ -371,11 +371,20 @@ public class MainMenu : BaseMenu
             }
         }
         
-        // While any modal dialog, the remapper or a remote download is active, the base menu gets
+        // While any modal dialog, the remapper, a profile panel or a remote download is active, the base menu gets
         // no input, so the selection cannot move behind the dialog.
-        if (controlMapper.isOpen || confirmMenu.menuOpened || notSupportedMenu.menuOpened || isFollowingRemote || v1popup.menuOpened)
+        if (controlMapper.isOpen || confirmMenu.menuOpened || notSupportedMenu.menuOpened || isFollowingRemote || v1popup.menuOpened || GlobalVariables.Instance.PlayerSlots.Exists(slot => slot.ProfileMenu != null && slot.ProfileMenu.menuOpened))
         {
             return;
+        }
+        // Select opens the profile panel of the seat whose player pressed it.
+        foreach (PlayerSlot player in GlobalVariables.Instance.PlayerSlots)
+        {
+            if (player.RewiredPlayer != null && player.RewiredPlayer.GetButtonDown(7))
+            {
+                player.ProfileMenu.Open(player);
+                return;
+            }
         }
         base.Update();
     }

@@ -49,6 +49,7 @@ public class PlayerSelectionMenu : MonoBehaviour
 		{
 			seat.RewiredPlayer = player;
 			seat.Peer = global.ProfileManager.LoadProfile(playerID);
+			MIDIInputManager.Instance.AssignPlayerDevice(seat, seat.Peer.MIDIDevice.CurrentValue);
 			seat.ProfileMenu.Open(seat);
 		}
 	}

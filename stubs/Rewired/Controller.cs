@@ -1,5 +1,6 @@
 // Stands in for the input library's (Rewired) Controller: a device with its map of elements to action ids.
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace Rewired
 {
@@ -15,6 +16,13 @@ namespace Rewired
 		protected Controller(ControllerType type)
 		{
 			this.type = type;
+		}
+
+		// Binds keys of the terminal to the action (the keyboard's keys, or a joystick's buttons).
+		internal void Bind(int actionId, params KeyCode[] keys)
+		{
+			foreach (KeyCode key in keys)
+				maps.Add(new ActionElementMap(actionId, key, key.ToString()));
 		}
 
 		// The value of a bound element this frame: 0 when idle, up to 1 when pressed.

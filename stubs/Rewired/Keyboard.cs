@@ -10,12 +10,6 @@ namespace Rewired
 		{
 		}
 
-		internal void Bind(int actionId, params KeyCode[] keys)
-		{
-			foreach (KeyCode key in keys)
-				maps.Add(new ActionElementMap(actionId, key, key.ToString()));
-		}
-
 		internal override float GetElementValue(ActionElementMap map)
 		{
 			return Input.GetKey(map.keyCode) ? 1f : 0f;

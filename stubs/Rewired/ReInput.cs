@@ -1,5 +1,5 @@
 // Stands in for the input library's (Rewired) ReInput: the input configuration a fresh install has (players, the
-// keyboard map, the custom controller definitions; listed in the README) and the update of every player's input
+// keyboard and joystick maps, the custom controller definitions; listed in the README) and the update of every player's input
 // once a frame, before the scripts' Update (called by the engine stand-in's frame).
 using System;
 using System.Collections.Generic;
@@ -27,7 +27,8 @@ namespace Rewired
 			Reset();
 		}
 
-		// A fresh configuration: the keyboard on player 0 with its default map, no custom controllers.
+		// A fresh configuration: the keyboard on player 0 and a joystick on each other player, with their default maps,
+		// no custom controllers.
 		internal static void Reset()
 		{
 			InputSourceUpdateEvent = null;
@@ -61,6 +62,27 @@ namespace Rewired
 			keyboard.Bind(38, KeyCode.Alpha8);
 			keyboard.Bind(39, KeyCode.Alpha9);
 			players.GetPlayer(0).controllers.AddController(keyboard, true);
+			// A joystick (guitar controller) plugged in for each of players 1-3: one set of keys, told apart by the
+			// modifier held with them.
+			KeyCode[] modifiers = { KeyCode.None, KeyCode.LeftControl, KeyCode.LeftAlt };
+			for (int i = 0; i < modifiers.Length; i++)
+			{
+				Joystick joystick = new Joystick(modifiers[i]);
+				for (int fret = 0; fret < 5; fret++)
+					joystick.Bind(fret, KeyCode.F2 + fret);
+				joystick.Bind(5, KeyCode.PageUp);
+				joystick.Bind(14, KeyCode.PageDown);
+				joystick.Bind(8, KeyCode.PageUp, KeyCode.PageDown);
+				joystick.Bind(15, KeyCode.Home);
+				joystick.Bind(16, KeyCode.End);
+				joystick.Bind(6, KeyCode.Insert);
+				joystick.Bind(7, KeyCode.Delete);
+				joystick.Bind(9, KeyCode.F7);
+				joystick.Bind(24, KeyCode.F8);
+				for (int cymbal = 0; cymbal < 3; cymbal++)
+					joystick.Bind(37 + cymbal, KeyCode.F9 + cymbal);
+				players.GetPlayer(i + 1).controllers.AddController(joystick, true);
+			}
 		}
 
 		internal static void Update()
