@@ -90,8 +90,8 @@ public class SettingsMenuTests : DataFolderTests
 	}
 
 	// The theme chosen on the General tab reaches the colours handed to the highway; green on it
-	// opens its editor, where a colour changed to another of the theme's is written to the
-	// theme's file on leaving.
+	// opens its editor, where a colour typed in hex (a letter that is not a hex digit refused) is
+	// written to the theme's file on leaving.
 	[Fact]
 	public void ThemeChoiceReachesTheViewsAndItsEditorWritesTheTheme()
 	{
@@ -107,10 +107,9 @@ public class SettingsMenuTests : DataFolderTests
 
 		MenuTests.Press("Return");
 		Assert.True(ColorProfileEditor.IsPanelOpen());
-		string before = File.ReadAllText(theme);
-		MenuTests.Press("Return", "RightArrow", "Return", "Backspace");
+		MenuTests.Press("Return", "G", "A", "B", "C", "Alpha1", "Alpha2", "Alpha3", "Return", "Backspace");
 		Assert.False(ColorProfileEditor.IsPanelOpen());
-		Assert.NotEqual(before, File.ReadAllText(theme));
+		Assert.Contains("sixFretGuitarNoteBlackLeft = abc123", File.ReadAllText(theme));
 		Assert.True(settings.GetComponentInChildren<GeneralSettingsMenu>().enabled);
 	}
 }
