@@ -92,14 +92,14 @@ public class PlayerProfileMenu : BaseMenu
 		if (_playerSlot != null)
 		{
 			NetworkPlayer profile = _playerSlot.Peer;
-			string[] values = { profile.playerName, profile.instrument.ToString(), profile.difficulty.ToString(), profile.noteSpeed.CurrentValue.ToString(), profile.highwayName, OnOff(profile.leftyFlip), OnOff(profile.isBot), (int)profile.InputProfile == -1 ? LanguageManager.Instance.Translate("Default") : profile.InputProfile.CurrentValue.ToString(), "" };
+			string[] values = { profile.playerName.CurrentValueDisplay, profile.instrument.ToString(), profile.difficulty.ToString(), profile.noteSpeed.CurrentValue.ToString(), profile.highwayName, OnOff(profile.leftyFlip), OnOff(profile.isBot), (int)profile.InputProfile == -1 ? LanguageManager.Instance.Translate("Default") : profile.InputProfile.CurrentValue.ToString(), "" };
 			menuStrings = new string[Options.Length];
 			for (int i = 0; i < Options.Length; i++)
 			{
 				menuStrings[i] = LanguageManager.Instance.Translate(Options[i]) + (values[i] == "" ? "" : ": " + values[i]);
 			}
 			UpdateItemCount();
-			nameText.text = profile.playerName.CurrentValueNoTags;
+			nameText.text = profile.playerName.CurrentValueDisplay;
 		}
 		base.RefreshItems();
 	}
