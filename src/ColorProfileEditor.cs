@@ -6,8 +6,9 @@ using UnityEngine;
 
 /// <summary>
 /// The colour theme editor: one row a colour of the chosen theme, each changed to another of the
-/// theme's colours, or to a colour whose six hex digits are typed (checked by HexValidator); leaving writes the theme's file, hands the theme to the views and goes back to
-/// the menu that opened it.
+/// theme's colours, or to a colour whose six hex digits are typed (checked by HexValidator);
+/// leaving writes the theme's file, hands the theme to the views and goes back to the menu that
+/// opened it.
 /// </summary>
 public class ColorProfileEditor : SettingsTabMenu
 {

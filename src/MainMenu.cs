@@ -371,8 +371,8 @@ public class MainMenu : BaseMenu
             }
         }
         
-        // While any modal dialog, the remapper, a profile panel or a remote download is active, the base menu gets
-        // no input, so the selection cannot move behind the dialog.
+        // While any modal dialog, the remapper, a profile panel or a remote download is active, the
+        // base menu gets no input, so the selection cannot move behind the dialog.
         if (controlMapper.isOpen || confirmMenu.menuOpened || notSupportedMenu.menuOpened || isFollowingRemote || v1popup.menuOpened || GlobalVariables.Instance.PlayerSlots.Exists(slot => slot.ProfileMenu != null && slot.ProfileMenu.menuOpened))
         {
             return;

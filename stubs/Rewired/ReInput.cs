@@ -1,6 +1,6 @@
 // Stands in for the input library's (Rewired) ReInput: the input configuration a fresh install has (players, the
-// keyboard and joystick maps, the custom controller definitions; listed in the README) and the update of every player's input
-// once a frame, before the scripts' Update (called by the engine stand-in's frame).
+// keyboard and joystick maps, the custom controller definitions; listed in the README) and the update of every
+// player's input once a frame, before the scripts' Update (called by the engine stand-in's frame).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
