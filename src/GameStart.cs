@@ -60,11 +60,9 @@ public static class GameStart
 				selection.profileMenu.gameObject.SetActive(false);
 			}, typeof(PlayerSelectionMenu));
 		}
-		// The settings, the online server list and the prompts; the main menu hides them until one is opened.
+		// The settings and the online server list; the main menu hides them (and the prompts) until one is opened.
 		Engine.DefineRoot("Main Menu", "Settings", gameObject => gameObject.GetComponent<SettingsMenu>().menuStrings = new[] { "General", "Audio", "Video", "Gameplay", "Credits", "Back" }, typeof(SettingsMenu));
 		Engine.DefineRoot("Main Menu", "Server List", typeof(ServerListMenu));
-		Engine.DefineRoot("Main Menu", "Prompt", typeof(ConfirmationMenu));
-		Engine.DefineRoot("Main Menu", "V1 Popup", typeof(v1Popup));
 		// The main menu with its song scan, first library update and menu music, linked to the menus it opens.
 		Engine.DefineRoot("Main Menu", "Main Menu", gameObject =>
 		{
@@ -80,6 +78,9 @@ public static class GameStart
 			Hide("Prompt");
 			SetField(menu, "v1popup", Hide("V1 Popup").GetComponent<v1Popup>());
 		}, typeof(MainMenu), typeof(SongScan), typeof(RemoteIconAndSourceUpdater), typeof(MenuMusic));
+		// The prompts come after the main menu: the frame whose press closes one is not the main menu's too.
+		Engine.DefineRoot("Main Menu", "Prompt", typeof(ConfirmationMenu));
+		Engine.DefineRoot("Main Menu", "V1 Popup", typeof(v1Popup));
 		// The credits, with a one-entry prompt whose green or red goes back to the main menu.
 		Engine.DefineScene("Credits", typeof(LocalizeCredits));
 		Engine.DefineRoot("Credits", "Prompt", gameObject => gameObject.GetComponent<ConfirmationMenu>().ShowDirectPrompt("Credits", "Back", null, BackToMainMenu, BackToMainMenu), typeof(ConfirmationMenu));

@@ -71,8 +71,8 @@ public class StartTests : DataFolderTests
 		MenuTests.Press("Return");
 	}
 
-	// The first start shows the entries and a tip, scans the song folder, and Quit asks, then quits
-	// on "Yes".
+	// The first start shows the entries and a tip, scans the song folder, and Quit asks, stays on "No"
+	// and quits on "Yes".
 	[Fact]
 	public void MainMenuShowsEntriesAndATipScansFirstAndQuitsOnYes()
 	{
@@ -86,7 +86,10 @@ public class StartTests : DataFolderTests
 		MenuTests.Press("UpArrow", "Return");
 		ConfirmationMenu prompt = GameObject.Find("Prompt").GetComponent<ConfirmationMenu>();
 		Assert.Equal(new[] { "Yes", "No" }, prompt.menuStrings);
-		MenuTests.Press("Return");
+		// "No" closes the prompt, and its press does not reach the main menu.
+		MenuTests.Press("DownArrow", "Return");
+		Assert.False(prompt.gameObject.activeSelf);
+		MenuTests.Press("Return", "Return");
 		Assert.True(menu == null);
 	}
 
