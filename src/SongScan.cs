@@ -71,9 +71,16 @@ public class SongScan : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Stops a running scan when the library already holds a finished scan's songs; the first scan
+	/// is left to finish, since an aborted scan would leave the library empty.
+	/// </summary>
 	public void AbortSongScanIfNeeded()
 	{
-		Abort();
+		if (GlobalVariables.Instance.songScanDoneOnce)
+		{
+			Abort();
+		}
 	}
 
 	/// <summary>
