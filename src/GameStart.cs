@@ -74,7 +74,9 @@ public static class GameStart
 			GameObject settings = Hide("Settings");
 			SetField(menu, "settingsMenu", settings);
 			SetField(settings.GetComponent<SettingsMenu>(), "mainMenu", gameObject);
-			SetField(menu, "onlineMenu", Hide("Server List"));
+			GameObject serverList = Hide("Server List");
+			SetField(menu, "onlineMenu", serverList);
+			SetField(serverList.GetComponent<ServerListMenu>(), "mainMenu", gameObject);
 			Hide("Prompt");
 			SetField(menu, "v1popup", Hide("V1 Popup").GetComponent<v1Popup>());
 		}, typeof(MainMenu), typeof(SongScan), typeof(RemoteIconAndSourceUpdater), typeof(MenuMusic));

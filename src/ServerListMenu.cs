@@ -31,6 +31,8 @@ internal class ServerListMenu : BaseMenu
     private OnlineMenu onlineMenu;
     [SerializeField]
     private ServerDetails serverDetails;
+    [SerializeField]
+    private GameObject mainMenu;
     public TextMeshProUGUI statusText;
     [SerializeField]
     private int maxBroadcastTries = 3;
@@ -404,5 +406,6 @@ internal class ServerListMenu : BaseMenu
     {
         base.CloseMenu();
         base.gameObject.SetActive(false);
+        mainMenu.SetActive(true);
     }
 }

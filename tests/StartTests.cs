@@ -94,7 +94,7 @@ public class StartTests : DataFolderTests
 	}
 
 	// Quickplay with an empty library offers a scan, which finds the new song; then each entry
-	// opens its screen, song select going back to the main menu.
+	// opens its screen, song select and the server list going back to the main menu.
 	[Fact]
 	public void EmptyLibraryOffersAScanAndEachEntryOpensItsScreen()
 	{
@@ -117,9 +117,9 @@ public class StartTests : DataFolderTests
 			{
 				Assert.True(GlobalVariables.Instance.isPracticeMode);
 			}
-			if (entry[1] == "Song Select")
+			if (entry[1] == "Song Select" || entry[1] == "Server List")
 			{
-				// Red leaves song select for the main menu.
+				// Red leaves song select and the server list for the main menu.
 				MenuTests.Press("Backspace");
 				Assert.False(screen.activeSelf);
 				Assert.True(menu.gameObject.activeSelf, entry[0]);
