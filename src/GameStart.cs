@@ -83,6 +83,7 @@ public static class GameStart
 		// The prompts come after the main menu: the frame whose press closes one is not the main menu's too.
 		Engine.DefineRoot("Main Menu", "Prompt", typeof(ConfirmationMenu));
 		Engine.DefineRoot("Main Menu", "V1 Popup", typeof(v1Popup));
+		DefineSongPathsPanel();
 		// The credits, with a one-entry prompt whose green or red goes back to the main menu.
 		Engine.DefineScene("Credits", typeof(LocalizeCredits));
 		Engine.DefineRoot("Credits", "Prompt", gameObject => gameObject.GetComponent<ConfirmationMenu>().ShowDirectPrompt("Credits", "Back", null, BackToMainMenu, BackToMainMenu), typeof(ConfirmationMenu));
@@ -110,6 +111,25 @@ public static class GameStart
 		// The click track and the flashes of the latency calibration, which goes back to the main menu.
 		Engine.DefineScene("Calibration");
 		Engine.DefineRoot("Calibration", "Calibrator", typeof(CalVideoRenderer), typeof(Calibrator));
+	}
+
+	// The song folders panel over the menus: its canvas, hidden until opened, holds the Add and Close buttons, the
+	// list of folders and the row template (a folder's name with its delete button).
+	private static void DefineSongPathsPanel()
+	{
+		Engine.DefineRoot("Main Menu", "Song Paths", gameObject =>
+		{
+			SongPathsManager panel = gameObject.GetComponent<SongPathsManager>();
+			Transform canvas = panel.PathsCanvas.transform;
+			panel.AddPathButton.transform.SetParent(canvas, false);
+			panel.CloseButton.transform.SetParent(canvas, false);
+			panel.ListContainer.SetParent(canvas, false);
+			panel.SongItemTemplate.transform.SetParent(canvas, false);
+			panel.SongItemTemplate.name = "Song Path";
+			panel.SongItemTemplate.AddComponent<TMPro.TextMeshProUGUI>();
+			new GameObject("Delete", typeof(Button)).transform.SetParent(panel.SongItemTemplate.transform, false);
+			canvas.gameObject.SetActive(false);
+		}, typeof(SongPathsManager));
 	}
 
 	private static void BackToMainMenu()

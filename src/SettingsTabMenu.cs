@@ -42,7 +42,8 @@ public abstract class SettingsTabMenu : BaseMenu
 	}
 
 	/// <summary>
-	/// A row that opens a scene (the latency calibration) in place of changing a setting.
+	/// A row that opens a scene (the latency calibration) in place of changing a setting; with no
+	/// scene, the tab's own HandleChoice opens what the row names.
 	/// </summary>
 	protected void AddSceneRow(string label, string scene)
 	{

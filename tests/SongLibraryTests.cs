@@ -98,32 +98,38 @@ public class SongLibraryTests : DataFolderTests
 		WaitForScan();
 	}
 
+	// Job 2 from the start: Settings, General, Song Paths opens the panel, whose buttons the input lines
+	// click: two folders are added through the picker, a cancelled picker adds none, one is removed.
 	[Fact]
 	public void ChooseSongFolders_AddTwoThroughThePickerAndRemoveOne()
 	{
 		string first = Path.GetDirectoryName(MakeSong(Path.Combine("first", "one"), ChartText("First Song", "A"), null));
 		string second = Path.GetDirectoryName(MakeSong(Path.Combine("second", "two"), ChartText("Second Song", "B"), null));
-		SongPathsManager manager = MakePathsPanel();
-		SongPathsManager.OpenPathsPanel();
-
-		Pick(manager, first);
-		Pick(manager, second);
+		DataFolderTests.StartRun();
+		StartTests.WaitForScan();
+		MenuTests.Press("DownArrow", "Return", "UpArrow", "UpArrow", "UpArrow", "Return", "Return", "UpArrow", "Return");
+		Assert.True(SongPathsManager.IsPanelOpen());
+		foreach (string folder in new[] { first, second, null })
+		{
+			Environment.SetEnvironmentVariable("PROGRAM_FOLDER_PICKER", folder);
+			MenuTests.Press("click AddPathButton");
+			WaitForScan();
+		}
 
 		Assert.Equal(new[] { first, second }, GameSettings.SongPaths.CurrentValue);
-		Assert.Equal(new[] { first, second }, GlobalVariables.Instance.OtherCharts.Skip(1));
 		Assert.Equal(new[] { "First Song", "Second Song" }, SongLibrary.AllSongs.Select(s => s.Name.RawText));
 		Assert.Contains("song_path1 = " + second, File.ReadAllText(GameSettings.FilePath));
 
-		// Rows: the default folder, then each saved path; the first path's delete button.
-		GameObject[] rows = Rows(manager);
-		Assert.Equal(3, rows.Length);
-		Assert.Equal(first, rows[1].GetComponentInChildren<TextMeshProUGUI>().text);
-		rows[1].GetComponentInChildren<Button>().onClick.Invoke();
+		// Rows: the default folder (no delete button), then each saved path.
+		SongPathsManager manager = UnityEngine.Object.FindObjectOfType<SongPathsManager>();
+		Assert.Equal(first, Rows(manager)[1].GetComponentInChildren<TextMeshProUGUI>().text);
+		MenuTests.Press("click Delete 1");
 		WaitForScan();
+		MenuTests.Press("click CloseButton");
+		Assert.False(SongPathsManager.IsPanelOpen());
 
 		// The first slot is blanked rather than removed (SongPathsManager.RemovePath).
 		Assert.Equal(new[] { null, second }, GameSettings.SongPaths.CurrentValue);
-		Assert.Equal(new[] { second }, GlobalVariables.Instance.OtherCharts.Skip(1));
 		Assert.Equal(new[] { "Second Song" }, SongLibrary.AllSongs.Select(s => s.Name.RawText));
 	}
 

@@ -1,7 +1,7 @@
 // Stands in for the scenes and prefabs that are not written: when a component is added, each serialized field
 // that is still null gets a blank placeholder (a child object carrying the component, an empty child object, a
 // blank asset, an empty array or list, an empty string), to a bounded depth; a component field whose type is a
-// root of the scene being loaded or of an object kept across loads points at that one. Placeholder objects
+// root of the scene being loaded or of an object kept across loads points at that one (not a Transform field). Placeholder objects
 // answer a request for a component they lack by adding it.
 using System;
 using System.Collections.Generic;
@@ -69,7 +69,8 @@ namespace StandIn
 			{
 				if (type.IsAbstract)
 					return null;
-				Component existing = SceneRoot(type);
+				// Every object has a Transform: a Transform field is the object's own part, not a root's.
+				Component existing = type == typeof(Transform) ? null : SceneRoot(type);
 				if (existing != null)
 					return existing;
 				return holder.placeholderDepth >= MaxPlaceholderDepth ? null : AddComponent(PlaceholderObject(name, holder), type);

@@ -1,7 +1,8 @@
 // Stands in for the keyboard of the engine's window: keys come from the terminal. With standard input
 // redirected, each line names one or more KeyCodes (joined by '+' or spaces) pressed on the next frame and
 // released on the one after; a line "wait S" lets S seconds pass before the next line is read; the end of the
-// input ends the run; a line "midi NOTE VELOCITY" is a note-on from the MIDI stand-in's test kit. With an
+// input ends the run; a line "midi NOTE VELOCITY" is a note-on from the MIDI stand-in's test kit; a line
+// "click NAME [N]" is a mouse click on the N-th (default first) shown button of that object name. With an
 // interactive terminal, keys are read as they are typed, without blocking.
 using System;
 using System.Collections.Concurrent;
@@ -97,6 +98,11 @@ namespace StandIn
 						MidiNoteOn(line);
 						continue;
 					}
+					if (line.StartsWith("click ", StringComparison.OrdinalIgnoreCase))
+					{
+						Click(line.Substring(6).Trim());
+						continue;
+					}
 					down = ParseKeys(line);
 					typed = Typed(down);
 					if (down.Count > 0)
@@ -117,6 +123,26 @@ namespace StandIn
 				MidiDriver.Receive(0x99, note, velocity);
 			else
 				Debug.LogWarning("Input line not understood: " + line);
+		}
+
+		// "click NAME [N]": the N-th shown button named NAME, in the order the buttons were made, runs its listeners.
+		private static void Click(string target)
+		{
+			int space = target.LastIndexOf(' ');
+			int n = 1;
+			if (space > 0 && int.TryParse(target.Substring(space + 1), out n))
+				target = target.Substring(0, space);
+			else
+				n = 1;
+			foreach (UnityEngine.UI.Button button in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Button>())
+			{
+				if (button.name == target && button.enabled && --n == 0)
+				{
+					button.onClick.Invoke();
+					return;
+				}
+			}
+			Debug.LogWarning("No button to click: " + target);
 		}
 
 		private static List<KeyCode> ParseKeys(string line)
