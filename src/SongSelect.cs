@@ -295,7 +295,17 @@ public class SongSelect : BaseMenu
 		{
 			player.instrument = (Chart.InstrumentType)Enum.Parse(typeof(Chart.InstrumentType), selectedEntry);
 			askingDifficulty = true;
-			Ask(Enum.GetNames(typeof(Chart.Difficulty2)));
+			// The difficulties that the chart has notes for on the chosen instrument.
+			Chart chart = new Chart(GlobalVariables.Instance.CurrentSong.folderPath, true);
+			List<string> difficulties = new List<string>();
+			foreach (Chart.Difficulty2 difficulty in Enum.GetValues(typeof(Chart.Difficulty2)))
+			{
+				if (chart.HasTrackType(player.instrument, difficulty))
+				{
+					difficulties.Add(difficulty.ToString());
+				}
+			}
+			Ask(difficulties.ToArray());
 			return;
 		}
 		player.difficulty = (Chart.Difficulty2)Enum.Parse(typeof(Chart.Difficulty2), selectedEntry);
@@ -311,7 +321,7 @@ public class SongSelect : BaseMenu
 	}
 
 	/// <summary>
-	/// Red: back to the list while picking, else out of song select.
+	/// Red: back to the list, on the picked song, while picking, else out of song select.
 	/// </summary>
 	public override void OnBackPressed()
 	{
@@ -319,6 +329,7 @@ public class SongSelect : BaseMenu
 		{
 			EndPicking();
 			ShowList();
+			SetSelectedSong(GlobalVariables.Instance.CurrentSong);
 			return;
 		}
 		BackClicked();

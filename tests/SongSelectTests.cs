@@ -104,11 +104,17 @@ public class SongSelectTests : DataFolderTests
 		Assert.Equal("Gamma - Abe", songSelect.selectedEntry);
 		MenuTests.Press("Return");
 		Assert.Equal(new[] { "Guitar", "Drums" }, songSelect.menuStrings);
-		MenuTests.Press("DownArrow", "Return", "DownArrow", "Return");
+		// Red goes back to the list, on the song.
+		MenuTests.Press("Backspace");
+		Assert.Equal("Gamma - Abe", songSelect.selectedEntry);
+		// Only the difficulties that the drums chart has.
+		MenuTests.Press("Return", "DownArrow", "Return");
+		Assert.Equal(new[] { "Expert" }, songSelect.menuStrings);
+		MenuTests.Press("Return");
 		StandIn.Engine.Advance(0.2f);
 		PlayerSlot seat = GlobalVariables.Instance.PlayerSlots[0];
 		Assert.Equal(Chart.InstrumentType.Drums, seat.Peer.instrument);
-		Assert.Equal(Chart.Difficulty2.Hard, seat.Peer.difficulty);
+		Assert.Equal(Chart.Difficulty2.Expert, seat.Peer.difficulty);
 		Assert.Equal("Gamma", GlobalVariables.Instance.CurrentSong.Name.RawText);
 		Assert.NotNull(GameObject.Find("Game Manager"));
 	}
