@@ -45,6 +45,7 @@ public static class GameStart
 		Engine.DefineRoot("Main Menu", "News", gameObject => gameObject.GetComponent<News>().NewsUrl = Environment.GetEnvironmentVariable("PROGRAM_NEWS_URL"), typeof(News));
 		// Song select and its sort, filter and folder lists, hidden until a menu entry opens them.
 		Engine.DefineRoot("Main Menu", "Song Select", typeof(SongSelect));
+		DefineSongList();
 		Engine.DefineRoot("Main Menu", "Section Browser", gameObject => gameObject.SetActive(false), typeof(SectionBrowser));
 		// The MIDI setup, closed until a profile panel opens it; then each seat's place in player
 		// selection, where a new player joins, with its profile panel, hidden until it is opened.
@@ -130,6 +131,29 @@ public static class GameStart
 			new GameObject("Delete", typeof(Button)).transform.SetParent(panel.SongItemTemplate.transform, false);
 			canvas.gameObject.SetActive(false);
 		}, typeof(SongPathsManager));
+	}
+
+	// Song select's list, as its scene's events would make it: SongListAdder makes the panels from their prefab
+	// (header, name, info and artist texts, each with its scroller, nine images, the best-score badge) and hands
+	// their parts to song select (the Medium layout's order).
+	private static void DefineSongList()
+	{
+		Engine.DefineRoot("Main Menu", "Song List", gameObject =>
+		{
+			SongListAdder adder = gameObject.GetComponent<SongListAdder>();
+			adder.ItemPrefab = Engine.DefinePrefab("Song Panel", typeof(RectTransform), typeof(LayoutElement));
+			string[] texts = { "Panel Header", "Panel Name", "Panel Text", "Panel Info", "Panel Artist" };
+			for (int i = 0; i < 9; i++)
+			{
+				GameObject part = i < texts.Length ? Engine.DefinePrefab(texts[i], typeof(RectTransform), typeof(Image), typeof(TMPro.TextMeshProUGUI), typeof(ScrollingText))
+					: Engine.DefinePrefab("Panel Image", typeof(RectTransform), typeof(Image));
+				part.transform.SetParent(adder.ItemPrefab.transform, false);
+			}
+			Engine.DefinePrefab("Panel Badge", typeof(SongSelectPanel)).transform.SetParent(adder.ItemPrefab.transform, false);
+			adder.InitialPanelCount = 10;
+			adder.InitializePanels();
+			adder.RebuildPanelLayoutMedium();
+		}, typeof(SongListAdder));
 	}
 
 	private static void BackToMainMenu()

@@ -70,7 +70,7 @@ namespace StandIn
 				if (type.IsAbstract)
 					return null;
 				// Every object has a Transform: a Transform field is the object's own part, not a root's.
-				Component existing = type == typeof(Transform) ? null : SceneRoot(type);
+				Component existing = typeof(Transform).IsAssignableFrom(type) ? null : SceneRoot(type);
 				if (existing != null)
 					return existing;
 				return holder.placeholderDepth >= MaxPlaceholderDepth ? null : AddComponent(PlaceholderObject(name, holder), type);
