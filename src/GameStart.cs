@@ -85,6 +85,7 @@ public static class GameStart
 		Engine.DefineRoot("Main Menu", "Prompt", typeof(ConfirmationMenu));
 		Engine.DefineRoot("Main Menu", "V1 Popup", typeof(v1Popup));
 		DefineSongPathsPanel();
+		DefineMenuViews();
 		// The credits, with a one-entry prompt whose green or red goes back to the main menu.
 		Engine.DefineScene("Credits", typeof(LocalizeCredits));
 		Engine.DefineRoot("Credits", "Prompt", gameObject => gameObject.GetComponent<ConfirmationMenu>().ShowDirectPrompt("Credits", "Back", null, BackToMainMenu, BackToMainMenu), typeof(ConfirmationMenu));
@@ -150,10 +151,24 @@ public static class GameStart
 				part.transform.SetParent(adder.ItemPrefab.transform, false);
 			}
 			Engine.DefinePrefab("Panel Badge", typeof(SongSelectPanel)).transform.SetParent(adder.ItemPrefab.transform, false);
+			// Song select's scroll handle shrinks by a hundredth of the track an entry, down to a tenth.
+			ScrollBar scrollBar = adder.SongSelectScreen.GetComponentInChildren<ScrollBar>();
+			scrollBar.itemSize = 0.01f;
+			scrollBar.minScale = 0.1f;
 			adder.InitialPanelCount = 10;
 			adder.InitializePanels();
 			adder.RebuildPanelLayoutMedium();
 		}, typeof(SongListAdder));
+	}
+
+	// The main menu's own views: the background that the Menu Background setting picks, the frame rate counter
+	// and the wiggling exclamation mark.
+	private static void DefineMenuViews()
+	{
+		Engine.DefineRoot("Main Menu", "Menu Background", typeof(BlackMenu));
+		// The counter's text is its own (a root's text would stand for every text field of the scene).
+		Engine.DefineRoot("Main Menu", "Frame Rate", gameObject => new GameObject("FPS", typeof(TMPro.TextMeshProUGUI), typeof(FrameRate)).transform.SetParent(gameObject.transform, false));
+		Engine.DefineRoot("Main Menu", "Exclamation", typeof(RectTransform), typeof(ExclamationWiggle));
 	}
 
 	private static void BackToMainMenu()

@@ -27,6 +27,10 @@ public class SongSelect : BaseMenu
 	[SerializeField]
 	private GameObject mainMenu;
 
+	// The list's scroll handle.
+	[SerializeField]
+	private ScrollBar scrollBar;
+
 	// The parts of the list's panels, handed in by SongListAdder.
 	public SongSelectPanel[] ˀʷʺʿʻʶʶʴʶʽʶ = new SongSelectPanel[0];
 
@@ -197,6 +201,7 @@ public class SongSelect : BaseMenu
 				ˀʷʺʿʻʶʶʴʶʽʶ[i].UpdateStarRating(song != null ? song.chartData.GetChart(instrument) : new InstrumentChart { Instrument = Instrument.Skip });
 			}
 		}
+		scrollBar.RebuildTrackHalf(menuStrings.Length, selectedIndex);
 		SongEntry selected = SelectedSong;
 		if (selected != null && BassAudioManager.Instance.CurrentSong != selected)
 		{

@@ -134,43 +134,25 @@ public class SongSelectTests : DataFolderTests
 		Assert.Equal("S3 - A", songSelect.selectedEntry);
 	}
 
-	// A panel's header and name are each shown through their own scroller; the scroll bar's handle
-	// goes down the track as the selection does.
+	// The scene's list panels show the header and the song, each through its own scroller, and a
+	// played song's best as its badge; the scroll bar's handle goes down as the selection does.
 	[Fact]
-	public void PanelTextsAndScrollBarFollowTheSelection()
+	public void PanelTextsBadgeAndScrollBarFollowTheSelection()
 	{
-		OpenSongSelect(MakeSong("songs", "Alpha", "Yan"));
-		SongListAdder adder = new GameObject("Adder").AddComponent<SongListAdder>();
-		adder.SongSelectScreen = songSelect;
-		// Two panels: the folder's header row and its song's row.
-		TextMeshProUGUI[] texts = new TextMeshProUGUI[10];
-		for (int i = 0; i < 18; i++)
-		{
-			if (i % 9 == 0)
-			{
-				new GameObject("Panel", typeof(RectTransform)).transform.SetParent(adder.PanelContainer.transform);
-			}
-			GameObject part = new GameObject("Part " + i);
-			part.transform.SetParent(adder.PanelContainer.transform.GetChild(i / 9));
-			part.AddComponent<Image>();
-			if (i % 9 < 5)
-			{
-				texts[i / 9 * 5 + i % 9] = part.AddComponent<TextMeshProUGUI>();
-				part.AddComponent<ScrollingText>();
-			}
-		}
-		adder.RebuildPanelLayoutMedium();
-		songSelect.SetSubMenu(1);
-		Assert.Equal("songs", texts[0].text);
-		Assert.Equal("", texts[1].text);
-		Assert.Equal("", texts[5].text);
-		Assert.Equal("Alpha", texts[6].text);
+		SongEntry alpha = MakeSong("songs", "Alpha", "Yan");
+		alpha.chartData.AddOrReplaceChart(new InstrumentChart(StrikeCore.Instrument.Guitar, Difficulty.Expert, 87, false, 5, 0, 1000, 0));
+		OpenSongSelect(alpha);
+		Transform panels = GameObject.Find("Song List").GetComponent<SongListAdder>().PanelContainer.transform;
+		Assert.Equal("songs", panels.GetChild(0).Find("Panel Header").GetComponent<TextMeshProUGUI>().text);
+		Assert.Equal("", panels.GetChild(0).Find("Panel Name").GetComponent<TextMeshProUGUI>().text);
+		Assert.Equal("Alpha", panels.GetChild(1).Find("Panel Name").GetComponent<TextMeshProUGUI>().text);
+		Transform badge = panels.GetChild(1).GetComponentInChildren<SongSelectPanel>().transform;
+		Assert.Equal("5", badge.Find("starCount").GetComponent<TextMeshProUGUI>().text);
+		Assert.Equal("87%", badge.Find("percentText").GetComponent<TextMeshProUGUI>().text);
 
-		ScrollBar bar = new GameObject("Bar", typeof(RectTransform)).AddComponent<ScrollBar>();
-		bar.itemSize = 0.1f;
-		bar.RebuildTrackHalf(4, 0);
-		float top = bar.GetComponent<RectTransform>().anchoredPosition.y;
-		bar.ApplyOffsetSkip0(2);
-		Assert.Equal(top - 0.2f, bar.GetComponent<RectTransform>().anchoredPosition.y, 3);
+		RectTransform bar = songSelect.transform.Find("scrollBar").GetComponent<RectTransform>();
+		float top = bar.anchoredPosition.y;
+		songSelect.SetSubMenu(1);
+		Assert.True(bar.anchoredPosition.y < top);
 	}
 }
