@@ -303,24 +303,27 @@ public abstract class BaseMenu : MonoBehaviour
 		DetectPlayersInMenu(false, false);
 	}
 
-	// The rows the scene would give; without them the menu makes its own, with a text that
+	// The rows the scene would give; without them the menu makes its own. A text of its own
 	// shows the selected entry.
 	private void EnsureRows()
 	{
-		if (textObjects != null && textObjects.Length != 0)
+		if (cursorText != null)
 		{
 			return;
 		}
-		textObjects = new TextMeshProUGUI[DefaultRowCount];
-		backgroundObjects = new Image[DefaultRowCount];
-		for (int i = 0; i < DefaultRowCount; i++)
+		if (textObjects == null || textObjects.Length == 0)
 		{
-			GameObject row = new GameObject(name + " " + (i + 1));
-			row.transform.SetParent(transform, false);
-			backgroundObjects[i] = row.AddComponent<Image>();
-			textObjects[i] = new GameObject(row.name + " text").AddComponent<TextMeshProUGUI>();
-			textObjects[i].gameObject.name = row.name;
-			textObjects[i].transform.SetParent(row.transform, false);
+			textObjects = new TextMeshProUGUI[DefaultRowCount];
+			backgroundObjects = new Image[DefaultRowCount];
+			for (int i = 0; i < DefaultRowCount; i++)
+			{
+				GameObject row = new GameObject(name + " " + (i + 1));
+				row.transform.SetParent(transform, false);
+				backgroundObjects[i] = row.AddComponent<Image>();
+				textObjects[i] = new GameObject(row.name + " text").AddComponent<TextMeshProUGUI>();
+				textObjects[i].gameObject.name = row.name;
+				textObjects[i].transform.SetParent(row.transform, false);
+			}
 		}
 		cursorText = new GameObject(name + " >").AddComponent<TextMeshProUGUI>();
 		cursorText.transform.SetParent(transform, false);

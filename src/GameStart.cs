@@ -158,6 +158,14 @@ public static class GameStart
 			adder.InitialPanelCount = 10;
 			adder.InitializePanels();
 			adder.RebuildPanelLayoutMedium();
+			// Each panel's name text is a row of song select.
+			TMPro.TextMeshProUGUI[] rows = new TMPro.TextMeshProUGUI[adder.InitialPanelCount];
+			for (int i = 0; i < rows.Length; i++)
+			{
+				rows[i] = adder.PanelContainer.transform.GetChild(i).Find("Panel Name").GetComponent<TMPro.TextMeshProUGUI>();
+				rows[i].name = "Song Select " + (i + 1);
+			}
+			adder.SongSelectScreen.textObjects = rows;
 		}, typeof(SongListAdder));
 	}
 

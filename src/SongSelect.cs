@@ -193,7 +193,8 @@ public class SongSelect : BaseMenu
 			int row = firstMenuIndex + i;
 			SongEntry song = seats == null && row < rowSongs.Count ? rowSongs[row] : null;
 			Show(headerTexts, headerScrollers, i, seats == null && song == null && row < rowSongs.Count ? menuStrings[row] : "");
-			Show(nameTexts, nameScrollers, i, song != null ? song.GetDisplayName().GetCleanText() : "");
+			// The name is the row's entry (the panel's name text is the menu's row).
+			Show(nameTexts, nameScrollers, i, i < activeButtons && row < menuStrings.Length ? menuStrings[row] : "");
 			detailTexts[i].text = song != null ? song.Artist.GetCleanText() : "";
 			highlights[i].enabled = i == submenuNum;
 			if (i < ˀʷʺʿʻʶʶʴʶʽʶ.Length && ˀʷʺʿʻʶʶʴʶʽʶ[i] != null)

@@ -134,7 +134,7 @@ public class SongSelectTests : DataFolderTests
 		Assert.Equal("S3 - A", songSelect.selectedEntry);
 	}
 
-	// The scene's list panels show the header and the song, each through its own scroller, and a
+	// The scene's list panels are song select's rows: the header and the entry, each through its own scroller, and a
 	// played song's best as its badge; the scroll bar's handle goes down as the selection does.
 	[Fact]
 	public void PanelTextsBadgeAndScrollBarFollowTheSelection()
@@ -144,8 +144,8 @@ public class SongSelectTests : DataFolderTests
 		OpenSongSelect(alpha);
 		Transform panels = GameObject.Find("Song List").GetComponent<SongListAdder>().PanelContainer.transform;
 		Assert.Equal("songs", panels.GetChild(0).Find("Panel Header").GetComponent<TextMeshProUGUI>().text);
-		Assert.Equal("", panels.GetChild(0).Find("Panel Name").GetComponent<TextMeshProUGUI>().text);
-		Assert.Equal("Alpha", panels.GetChild(1).Find("Panel Name").GetComponent<TextMeshProUGUI>().text);
+		Assert.Equal("", panels.GetChild(1).Find("Panel Header").GetComponent<TextMeshProUGUI>().text);
+		Assert.Equal("Alpha - Yan", panels.GetChild(1).Find("Song Select 2").GetComponent<TextMeshProUGUI>().text);
 		Transform badge = panels.GetChild(1).GetComponentInChildren<SongSelectPanel>().transform;
 		Assert.Equal("5", badge.Find("starCount").GetComponent<TextMeshProUGUI>().text);
 		Assert.Equal("87%", badge.Find("percentText").GetComponent<TextMeshProUGUI>().text);

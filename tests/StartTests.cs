@@ -34,9 +34,9 @@ public class StartTests : DataFolderTests
 	}
 
 	// A song in the default song folder, from the test data.
-	private void AddSong()
+	private void AddSong(string name = "One")
 	{
-		string folder = Path.Combine(dataFolder, "Songs", "One");
+		string folder = Path.Combine(dataFolder, "Songs", name);
 		Directory.CreateDirectory(folder);
 		string data = Path.Combine(AppContext.BaseDirectory, "data");
 		File.Copy(Path.Combine(data, "chart", "notes.chart"), Path.Combine(folder, "notes.chart"));
@@ -91,6 +91,22 @@ public class StartTests : DataFolderTests
 		Assert.False(prompt.gameObject.activeSelf);
 		MenuTests.Press("Return", "Return");
 		Assert.True(menu == null);
+	}
+
+	// Quickplay pressed while the first scan runs waits for it, then opens song select with every song.
+	[Fact]
+	public void QuickplayDuringTheFirstScanWaitsForItsSongs()
+	{
+		for (int i = 0; i < 300; i++)
+		{
+			AddSong("Song " + i);
+		}
+		StartRun();
+		// The popup's "Continue", then Quickplay.
+		MenuTests.Press("DownArrow", "Return", "Return");
+		WaitForScan();
+		Assert.Equal(300, SongLibrary.AllSongs.Count);
+		Assert.True(GameObject.Find("Song Select") != null);
 	}
 
 	// Quickplay with an empty library offers a scan, which finds the new song; then each entry
