@@ -84,6 +84,8 @@ public class SongSelect : BaseMenu
 		seats = null;
 		search = "";
 		searchText.text = "";
+		// A song played since the scan shows its new best.
+		GlobalVariables.Instance.scores.ApplyTo(SongLibrary.AllSongs);
 		SongLibrary.Sort(SongLibrary.SortOrder);
 		ApplyFilter();
 		base.OnEnable();

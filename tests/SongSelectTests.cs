@@ -140,7 +140,8 @@ public class SongSelectTests : DataFolderTests
 	public void PanelTextsBadgeAndScrollBarFollowTheSelection()
 	{
 		SongEntry alpha = MakeSong("songs", "Alpha", "Yan");
-		alpha.chartData.AddOrReplaceChart(new InstrumentChart(StrikeCore.Instrument.Guitar, Difficulty.Expert, 87, false, 5, 0, 1000, 0));
+		// A best played since the scan.
+		GlobalVariables.Instance.scores.Submit(alpha.checksum, new InstrumentChart(StrikeCore.Instrument.Guitar, Difficulty.Expert, 87, false, 5, 0, 1000, 0));
 		OpenSongSelect(alpha);
 		Transform panels = GameObject.Find("Song List").GetComponent<SongListAdder>().PanelContainer.transform;
 		Assert.Equal("songs", panels.GetChild(0).Find("Panel Header").GetComponent<TextMeshProUGUI>().text);
