@@ -59,6 +59,7 @@ public static class GameStart
 		}, typeof(News));
 		// Song select and its sort, filter and folder lists, hidden until a menu entry opens them.
 		Engine.DefineRoot("Main Menu", "Song Select", typeof(SongSelect));
+		DefineSongList();
 		Engine.DefineRoot("Main Menu", "Section Browser", gameObject => gameObject.SetActive(false), typeof(SectionBrowser));
 		// The MIDI setup, closed until a profile panel opens it; then each seat's place in player
 		// selection, where a new player joins, with its profile panel, hidden until it is opened.
@@ -74,10 +75,8 @@ public static class GameStart
 				selection.profileMenu.gameObject.SetActive(false);
 			}, typeof(PlayerSelectionMenu));
 		}
-		// The settings, the online server list and the prompts; the main menu hides them until one is opened.
+		// The settings and the online server list; the main menu hides them (and the prompts) until one is opened.
 		Engine.DefineRoot("Main Menu", "Settings", gameObject => gameObject.GetComponent<SettingsMenu>().menuStrings = new[] { "General", "Audio", "Video", "Gameplay", "Credits", "Back" }, typeof(SettingsMenu));
-		Engine.DefineRoot("Main Menu", "Prompt", typeof(ConfirmationMenu));
-		Engine.DefineRoot("Main Menu", "V1 Popup", typeof(v1Popup));
 		// The main menu with its song scan, first library update and menu music, linked to the menus it opens.
 		Engine.DefineRoot("Main Menu", "Main Menu", gameObject =>
 		{
@@ -89,12 +88,19 @@ public static class GameStart
 			GameObject settings = Hide("Settings");
 			SetField(menu, "settingsMenu", settings);
 			SetField(settings.GetComponent<SettingsMenu>(), "mainMenu", gameObject);
-			SetField(menu, "onlineMenu", Hide("Server List"));
+			GameObject serverList = Hide("Server List");
+			SetField(menu, "onlineMenu", serverList);
+			SetField(serverList.GetComponent<ServerListMenu>(), "mainMenu", gameObject);
 			Hide("Prompt");
 			SetField(menu, "v1popup", Hide("V1 Popup").GetComponent<v1Popup>());
 		}, typeof(MainMenu), typeof(SongScan), typeof(RemoteIconAndSourceUpdater), typeof(MenuMusic));
+		// The prompts come after the main menu: the frame whose press closes one is not the main menu's too.
+		Engine.DefineRoot("Main Menu", "Prompt", typeof(ConfirmationMenu));
+		Engine.DefineRoot("Main Menu", "V1 Popup", typeof(v1Popup));
 		DefineAnalyticsDialog();
 		DefineOnline();
+		DefineSongPathsPanel();
+		DefineMenuViews();
 		// The credits, with a one-entry prompt whose green or red goes back to the main menu.
 		Engine.DefineScene("Credits", typeof(LocalizeCredits));
 		Engine.DefineRoot("Credits", "Prompt", gameObject => gameObject.GetComponent<ConfirmationMenu>().ShowDirectPrompt("Credits", "Back", null, BackToMainMenu, BackToMainMenu), typeof(ConfirmationMenu));
@@ -132,6 +138,70 @@ public static class GameStart
 			SetField(GameObject.Find("Main Menu").GetComponent<MainMenu>(), "analyticsDialog", gameObject);
 			gameObject.SetActive(false);
 		}, typeof(AnalyticsDialog));
+	}
+
+	// The song folders panel over the menus: its canvas, hidden until opened, holds the Add and Close buttons, the
+	// list of folders and the row template (a folder's name with its delete button).
+	private static void DefineSongPathsPanel()
+	{
+		Engine.DefineRoot("Main Menu", "Song Paths", gameObject =>
+		{
+			SongPathsManager panel = gameObject.GetComponent<SongPathsManager>();
+			Transform canvas = panel.PathsCanvas.transform;
+			panel.AddPathButton.transform.SetParent(canvas, false);
+			panel.CloseButton.transform.SetParent(canvas, false);
+			panel.ListContainer.SetParent(canvas, false);
+			panel.SongItemTemplate.transform.SetParent(canvas, false);
+			panel.SongItemTemplate.name = "Song Path";
+			panel.SongItemTemplate.AddComponent<TMPro.TextMeshProUGUI>();
+			new GameObject("Delete", typeof(Button)).transform.SetParent(panel.SongItemTemplate.transform, false);
+			canvas.gameObject.SetActive(false);
+		}, typeof(SongPathsManager));
+	}
+
+	// Song select's list, as its scene's events would make it: SongListAdder makes the panels from their prefab
+	// (header, name, info and artist texts, each with its scroller, nine images, the best-score badge) and hands
+	// their parts to song select (the Medium layout's order).
+	private static void DefineSongList()
+	{
+		Engine.DefineRoot("Main Menu", "Song List", gameObject =>
+		{
+			SongListAdder adder = gameObject.GetComponent<SongListAdder>();
+			adder.ItemPrefab = Engine.DefinePrefab("Song Panel", typeof(RectTransform), typeof(LayoutElement));
+			string[] texts = { "Panel Header", "Panel Name", "Panel Text", "Panel Info", "Panel Artist" };
+			for (int i = 0; i < 9; i++)
+			{
+				GameObject part = i < texts.Length ? Engine.DefinePrefab(texts[i], typeof(RectTransform), typeof(Image), typeof(TMPro.TextMeshProUGUI), typeof(ScrollingText))
+					: Engine.DefinePrefab("Panel Image", typeof(RectTransform), typeof(Image));
+				part.transform.SetParent(adder.ItemPrefab.transform, false);
+			}
+			Engine.DefinePrefab("Panel Badge", typeof(SongSelectPanel)).transform.SetParent(adder.ItemPrefab.transform, false);
+			// Song select's scroll handle shrinks by a hundredth of the track an entry, down to a tenth.
+			ScrollBar scrollBar = adder.SongSelectScreen.GetComponentInChildren<ScrollBar>();
+			scrollBar.itemSize = 0.01f;
+			scrollBar.minScale = 0.1f;
+			adder.InitialPanelCount = 10;
+			adder.InitializePanels();
+			adder.RebuildPanelLayoutMedium();
+			// Each panel's name text is a row of song select.
+			TMPro.TextMeshProUGUI[] rows = new TMPro.TextMeshProUGUI[adder.InitialPanelCount];
+			for (int i = 0; i < rows.Length; i++)
+			{
+				rows[i] = adder.PanelContainer.transform.GetChild(i).Find("Panel Name").GetComponent<TMPro.TextMeshProUGUI>();
+				rows[i].name = "Song Select " + (i + 1);
+			}
+			adder.SongSelectScreen.textObjects = rows;
+		}, typeof(SongListAdder));
+	}
+
+	// The main menu's own views: the background that the Menu Background setting picks, the frame rate counter
+	// and the wiggling exclamation mark.
+	private static void DefineMenuViews()
+	{
+		Engine.DefineRoot("Main Menu", "Menu Background", typeof(BlackMenu));
+		// The counter's text is its own (a root's text would stand for every text field of the scene).
+		Engine.DefineRoot("Main Menu", "Frame Rate", gameObject => new GameObject("FPS", typeof(TMPro.TextMeshProUGUI), typeof(FrameRate)).transform.SetParent(gameObject.transform, false));
+		Engine.DefineRoot("Main Menu", "Exclamation", typeof(RectTransform), typeof(ExclamationWiggle));
 	}
 
 	private static void BackToMainMenu()

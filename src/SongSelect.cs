@@ -28,6 +28,10 @@ public class SongSelect : BaseMenu
 	[SerializeField]
 	private GameObject mainMenu;
 
+	// The list's scroll handle.
+	[SerializeField]
+	private ScrollBar scrollBar;
+
 	// The parts of the list's panels, handed in by SongListAdder.
 	public SongSelectPanel[] ˀʷʺʿʻʶʶʴʶʽʶ = new SongSelectPanel[0];
 
@@ -81,6 +85,8 @@ public class SongSelect : BaseMenu
 		seats = null;
 		search = "";
 		searchText.text = "";
+		// A song played since the scan shows its new best.
+		GlobalVariables.Instance.scores.ApplyTo(SongLibrary.AllSongs);
 		SongLibrary.Sort(SongLibrary.SortOrder);
 		ApplyFilter();
 		base.OnEnable();
@@ -190,7 +196,8 @@ public class SongSelect : BaseMenu
 			int row = firstMenuIndex + i;
 			SongEntry song = seats == null && row < rowSongs.Count ? rowSongs[row] : null;
 			Show(headerTexts, headerScrollers, i, seats == null && song == null && row < rowSongs.Count ? menuStrings[row] : "");
-			Show(nameTexts, nameScrollers, i, song != null ? song.GetDisplayName().GetCleanText() : "");
+			// The name is the row's entry (the panel's name text is the menu's row).
+			Show(nameTexts, nameScrollers, i, i < activeButtons && row < menuStrings.Length ? menuStrings[row] : "");
 			detailTexts[i].text = song != null ? song.Artist.GetCleanText() : "";
 			highlights[i].enabled = i == submenuNum;
 			if (i < ˀʷʺʿʻʶʶʴʶʽʶ.Length && ˀʷʺʿʻʶʶʴʶʽʶ[i] != null)
@@ -198,6 +205,7 @@ public class SongSelect : BaseMenu
 				ˀʷʺʿʻʶʶʴʶʽʶ[i].UpdateStarRating(song != null ? song.chartData.GetChart(instrument) : new InstrumentChart { Instrument = Instrument.Skip });
 			}
 		}
+		scrollBar.RebuildTrackHalf(menuStrings.Length, selectedIndex);
 		SongEntry selected = SelectedSong;
 		if (selected != null && BassAudioManager.Instance.CurrentSong != selected)
 		{
@@ -302,7 +310,17 @@ public class SongSelect : BaseMenu
 		{
 			player.instrument = (Chart.InstrumentType)Enum.Parse(typeof(Chart.InstrumentType), selectedEntry);
 			askingDifficulty = true;
-			Ask(Enum.GetNames(typeof(Chart.Difficulty2)));
+			// The difficulties that the chart has notes for on the chosen instrument.
+			Chart chart = new Chart(GlobalVariables.Instance.CurrentSong.folderPath, true);
+			List<string> difficulties = new List<string>();
+			foreach (Chart.Difficulty2 difficulty in Enum.GetValues(typeof(Chart.Difficulty2)))
+			{
+				if (chart.HasTrackType(player.instrument, difficulty))
+				{
+					difficulties.Add(difficulty.ToString());
+				}
+			}
+			Ask(difficulties.ToArray());
 			return;
 		}
 		player.difficulty = (Chart.Difficulty2)Enum.Parse(typeof(Chart.Difficulty2), selectedEntry);
@@ -318,7 +336,7 @@ public class SongSelect : BaseMenu
 	}
 
 	/// <summary>
-	/// Red: back to the list while picking, else out of song select.
+	/// Red: back to the list, on the picked song, while picking, else out of song select.
 	/// </summary>
 	public override void OnBackPressed()
 	{
@@ -326,6 +344,7 @@ public class SongSelect : BaseMenu
 		{
 			EndPicking();
 			ShowList();
+			SetSelectedSong(GlobalVariables.Instance.CurrentSong);
 			return;
 		}
 		if (GlobalVariables.Instance.IsOnline)

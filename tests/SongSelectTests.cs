@@ -104,11 +104,17 @@ public class SongSelectTests : DataFolderTests
 		Assert.Equal("Gamma - Abe", songSelect.selectedEntry);
 		MenuTests.Press("Return");
 		Assert.Equal(new[] { "Guitar", "Drums" }, songSelect.menuStrings);
-		MenuTests.Press("DownArrow", "Return", "DownArrow", "Return");
+		// Red goes back to the list, on the song.
+		MenuTests.Press("Backspace");
+		Assert.Equal("Gamma - Abe", songSelect.selectedEntry);
+		// Only the difficulties that the drums chart has.
+		MenuTests.Press("Return", "DownArrow", "Return");
+		Assert.Equal(new[] { "Expert" }, songSelect.menuStrings);
+		MenuTests.Press("Return");
 		StandIn.Engine.Advance(0.2f);
 		PlayerSlot seat = GlobalVariables.Instance.PlayerSlots[0];
 		Assert.Equal(Chart.InstrumentType.Drums, seat.Peer.instrument);
-		Assert.Equal(Chart.Difficulty2.Hard, seat.Peer.difficulty);
+		Assert.Equal(Chart.Difficulty2.Expert, seat.Peer.difficulty);
 		Assert.Equal("Gamma", GlobalVariables.Instance.CurrentSong.Name.RawText);
 		Assert.NotNull(GameObject.Find("Game Manager"));
 	}
@@ -128,43 +134,26 @@ public class SongSelectTests : DataFolderTests
 		Assert.Equal("S3 - A", songSelect.selectedEntry);
 	}
 
-	// A panel's header and name are each shown through their own scroller; the scroll bar's handle
-	// goes down the track as the selection does.
+	// The scene's list panels are song select's rows: the header and the entry, each through its own scroller, and a
+	// played song's best as its badge; the scroll bar's handle goes down as the selection does.
 	[Fact]
-	public void PanelTextsAndScrollBarFollowTheSelection()
+	public void PanelTextsBadgeAndScrollBarFollowTheSelection()
 	{
-		OpenSongSelect(MakeSong("songs", "Alpha", "Yan"));
-		SongListAdder adder = new GameObject("Adder").AddComponent<SongListAdder>();
-		adder.SongSelectScreen = songSelect;
-		// Two panels: the folder's header row and its song's row.
-		TextMeshProUGUI[] texts = new TextMeshProUGUI[10];
-		for (int i = 0; i < 18; i++)
-		{
-			if (i % 9 == 0)
-			{
-				new GameObject("Panel", typeof(RectTransform)).transform.SetParent(adder.PanelContainer.transform);
-			}
-			GameObject part = new GameObject("Part " + i);
-			part.transform.SetParent(adder.PanelContainer.transform.GetChild(i / 9));
-			part.AddComponent<Image>();
-			if (i % 9 < 5)
-			{
-				texts[i / 9 * 5 + i % 9] = part.AddComponent<TextMeshProUGUI>();
-				part.AddComponent<ScrollingText>();
-			}
-		}
-		adder.RebuildPanelLayoutMedium();
-		songSelect.SetSubMenu(1);
-		Assert.Equal("songs", texts[0].text);
-		Assert.Equal("", texts[1].text);
-		Assert.Equal("", texts[5].text);
-		Assert.Equal("Alpha", texts[6].text);
+		SongEntry alpha = MakeSong("songs", "Alpha", "Yan");
+		// A best played since the scan.
+		GlobalVariables.Instance.scores.Submit(alpha.checksum, new InstrumentChart(StrikeCore.Instrument.Guitar, Difficulty.Expert, 87, false, 5, 0, 1000, 0));
+		OpenSongSelect(alpha);
+		Transform panels = GameObject.Find("Song List").GetComponent<SongListAdder>().PanelContainer.transform;
+		Assert.Equal("songs", panels.GetChild(0).Find("Panel Header").GetComponent<TextMeshProUGUI>().text);
+		Assert.Equal("", panels.GetChild(1).Find("Panel Header").GetComponent<TextMeshProUGUI>().text);
+		Assert.Equal("Alpha - Yan", panels.GetChild(1).Find("Song Select 2").GetComponent<TextMeshProUGUI>().text);
+		Transform badge = panels.GetChild(1).GetComponentInChildren<SongSelectPanel>().transform;
+		Assert.Equal("5", badge.Find("starCount").GetComponent<TextMeshProUGUI>().text);
+		Assert.Equal("87%", badge.Find("percentText").GetComponent<TextMeshProUGUI>().text);
 
-		ScrollBar bar = new GameObject("Bar", typeof(RectTransform)).AddComponent<ScrollBar>();
-		bar.itemSize = 0.1f;
-		bar.RebuildTrackHalf(4, 0);
-		float top = bar.GetComponent<RectTransform>().anchoredPosition.y;
-		bar.ApplyOffsetSkip0(2);
-		Assert.Equal(top - 0.2f, bar.GetComponent<RectTransform>().anchoredPosition.y, 3);
+		RectTransform bar = songSelect.transform.Find("scrollBar").GetComponent<RectTransform>();
+		float top = bar.anchoredPosition.y;
+		songSelect.SetSubMenu(1);
+		Assert.True(bar.anchoredPosition.y < top);
 	}
 }

@@ -34,9 +34,9 @@ public class StartTests : DataFolderTests
 	}
 
 	// A song in the default song folder, from the test data.
-	private void AddSong()
+	private void AddSong(string name = "One")
 	{
-		string folder = Path.Combine(dataFolder, "Songs", "One");
+		string folder = Path.Combine(dataFolder, "Songs", name);
 		Directory.CreateDirectory(folder);
 		string data = Path.Combine(AppContext.BaseDirectory, "data");
 		File.Copy(Path.Combine(data, "chart", "notes.chart"), Path.Combine(folder, "notes.chart"));
@@ -71,8 +71,8 @@ public class StartTests : DataFolderTests
 		MenuTests.Press("Return");
 	}
 
-	// The first start shows the entries and a tip, scans the song folder, and Quit asks, then quits
-	// on "Yes".
+	// The first start shows the entries and a tip, scans the song folder, and Quit asks, stays on "No"
+	// and quits on "Yes".
 	[Fact]
 	public void MainMenuShowsEntriesAndATipScansFirstAndQuitsOnYes()
 	{
@@ -86,12 +86,31 @@ public class StartTests : DataFolderTests
 		MenuTests.Press("UpArrow", "Return");
 		ConfirmationMenu prompt = GameObject.Find("Prompt").GetComponent<ConfirmationMenu>();
 		Assert.Equal(new[] { "Yes", "No" }, prompt.menuStrings);
-		MenuTests.Press("Return");
+		// "No" closes the prompt, and its press does not reach the main menu.
+		MenuTests.Press("DownArrow", "Return");
+		Assert.False(prompt.gameObject.activeSelf);
+		MenuTests.Press("Return", "Return");
 		Assert.True(menu == null);
 	}
 
+	// Quickplay pressed while the first scan runs waits for it, then opens song select with every song.
+	[Fact]
+	public void QuickplayDuringTheFirstScanWaitsForItsSongs()
+	{
+		for (int i = 0; i < 300; i++)
+		{
+			AddSong("Song " + i);
+		}
+		StartRun();
+		// The popup's "Continue", then Quickplay.
+		MenuTests.Press("DownArrow", "Return", "Return");
+		WaitForScan();
+		Assert.Equal(300, SongLibrary.AllSongs.Count);
+		Assert.True(GameObject.Find("Song Select") != null);
+	}
+
 	// Quickplay with an empty library offers a scan, which finds the new song; then each entry
-	// opens its screen, song select going back to the main menu.
+	// opens its screen, song select and the server list going back to the main menu.
 	[Fact]
 	public void EmptyLibraryOffersAScanAndEachEntryOpensItsScreen()
 	{
@@ -114,9 +133,9 @@ public class StartTests : DataFolderTests
 			{
 				Assert.True(GlobalVariables.Instance.isPracticeMode);
 			}
-			if (entry[1] == "Song Select")
+			if (entry[1] == "Song Select" || entry[1] == "Server List")
 			{
-				// Red leaves song select for the main menu.
+				// Red leaves song select and the server list for the main menu.
 				MenuTests.Press("Backspace");
 				Assert.False(screen.activeSelf);
 				Assert.True(menu.gameObject.activeSelf, entry[0]);
