@@ -211,6 +211,7 @@ public class GameManager : MonoBehaviour
 			}
 			GameObject playerObject = player.gameObject;
 			player.inputHub = slot;
+			slot.IsActive = true;
 			player.profile = slot.Peer;
 			player.playerIndex = i;
 			player.gameManager = this;

@@ -104,6 +104,7 @@ public static class GameStart
 		Engine.DefineRoot("Gameplay", "End Of Song", typeof(EndOfSong));
 		// The versus needle, which leans up to 90 degrees to the player ahead (it hides itself outside versus).
 		Engine.DefineRoot("Gameplay", "Versus HUD", gameObject => gameObject.GetComponent<VersusHUD>().RotationScale = 90f, typeof(VersusHUD));
+		DefineScoreHud();
 		// The click track and the flashes of the latency calibration, which goes back to the main menu.
 		Engine.DefineScene("Calibration");
 		Engine.DefineRoot("Calibration", "Calibrator", typeof(CalVideoRenderer), typeof(Calibrator));
@@ -139,6 +140,35 @@ public static class GameStart
 			}
 			gameObject.SetActive(false);
 		}, typeof(T));
+	}
+
+	// The star meter beside the score of the HUD (both the game manager's), with blank art of the sizes the code
+	// indexes: a sprite for each stage the meter reaches, and the score's eight digits with a sprite for each digit.
+	private static void DefineScoreHud()
+	{
+		Engine.DefineRoot("Gameplay", "Star Progress", gameObject =>
+		{
+			gameObject.GetComponent<StarProgress>().StageSprites = Blanks(8);
+			SpriteFont score = GameObject.Find("Game Manager").GetComponent<ScoreManager>().scoreLabel;
+			score.MaxValue = 99999999;
+			score.DigitSprites = Blanks(11);
+			score.DigitRenderers = new SpriteRenderer[8];
+			for (int i = 0; i < score.DigitRenderers.Length; i++)
+			{
+				score.DigitRenderers[i] = new GameObject("Digit " + (i + 1)).AddComponent<SpriteRenderer>();
+				score.DigitRenderers[i].transform.SetParent(score.transform, false);
+			}
+		}, typeof(StarProgress));
+	}
+
+	private static Sprite[] Blanks(int count)
+	{
+		Sprite[] sprites = new Sprite[count];
+		for (int i = 0; i < count; i++)
+		{
+			sprites[i] = new Sprite();
+		}
+		return sprites;
 	}
 
 	// The hidden game's field: a wall above and below, a goal behind each paddle, and the ball that
