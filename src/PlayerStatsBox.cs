@@ -57,7 +57,10 @@ public class PlayerStatsBox : MonoBehaviour
 		}
 		solosText.text = solos;
 		personalBestText.gameObject.SetActive(personalBest);
-		personalBestText.text = language.Translate("New Personal Best!");
+		if (personalBest)
+		{
+			personalBestText.text = language.Translate("New Personal Best!");
+		}
 	}
 
 	public void SetState(string state)
