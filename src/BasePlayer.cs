@@ -328,6 +328,7 @@ public abstract class BasePlayer : MonoBehaviour
 		Stats.Reset();
 		combo = 0;
 		overhitCount = 0;
+		rockMeterValue = RockMeterStart;
 		ʻʽʸˁʴˀʷʹʿʴʼ = 0;
 		noteIndex = 0;
 		activeNoteCount = 0;

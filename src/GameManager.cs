@@ -407,11 +407,11 @@ public class GameManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A player's rock meter is empty: the song stops there.
+	/// A player's rock meter is empty: the song stops there (not in practice, which plays on).
 	/// </summary>
 	public void FailSong()
 	{
-		if (isEnding)
+		if (isEnding || UNLIMITED)
 		{
 			return;
 		}
