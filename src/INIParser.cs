@@ -9,7 +9,7 @@ using UnityEngine;
 /// <summary>
 /// Reads and writes one INI file: Open loads it (a missing or unreadable file opens empty),
 /// ReadValue/WriteValue work on the loaded keys, and Close saves the file if anything was
-/// written. Section and key names match in any case.
+/// written (a failed write throws to the caller). Section and key names match in any case.
 /// </summary>
 public class INIParser
 {
@@ -46,16 +46,9 @@ public class INIParser
 	{
 		if (modified && filePath != null)
 		{
-			try
-			{
-				string directory = Path.GetDirectoryName(Path.GetFullPath(filePath));
-				Directory.CreateDirectory(directory);
-				File.WriteAllText(filePath, data.ToString(), new UTF8Encoding(false));
-			}
-			catch (Exception ex)
-			{
-				Debug.LogError("Could not save " + filePath + ": " + ex.Message);
-			}
+			string directory = Path.GetDirectoryName(Path.GetFullPath(filePath));
+			Directory.CreateDirectory(directory);
+			File.WriteAllText(filePath, data.ToString(), new UTF8Encoding(false));
 		}
 		filePath = null;
 		data = null;
