@@ -72,13 +72,14 @@ public class EndOfSong : MonoBehaviour
 
 	/// <summary>
 	/// The stars of a player's score as the star meter counts them (StarProgress): one for each of
-	/// its thresholds reached, up to seven, over the points the player's notes are worth.
+	/// its thresholds reached, up to seven, over the points the player's notes are worth (none when
+	/// they are worth nothing).
 	/// </summary>
 	private static int Stars(BasePlayer player)
 	{
 		int points = player.BaseScore;
 		int stars = 0;
-		while (stars < 7 && player.Stats.score >= Mathf.CeilToInt(points * StarProgress.stageMultipliers[stars]))
+		while (stars < 7 && points > 0 && player.Stats.score >= Mathf.CeilToInt(points * StarProgress.stageMultipliers[stars]))
 		{
 			stars++;
 		}
