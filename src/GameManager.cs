@@ -378,7 +378,7 @@ public class GameManager : MonoBehaviour
 
 	public void Pause()
 	{
-		if (IsPaused || !IsSetupDone)
+		if (IsPaused || !IsSetupDone || isEnding)
 		{
 			return;
 		}

@@ -56,11 +56,11 @@ public class PauseMenu : BaseMenu
 
 	private void Pause()
 	{
-		if (!gameManager.IsSetupDone)
+		gameManager.Pause();
+		if (!gameManager.IsPaused)
 		{
 			return;
 		}
-		gameManager.Pause();
 		pausedText.text = LanguageManager.Instance.Translate("PAUSED");
 		inputLocked = true;
 		CleanUpMenu(false, false);
