@@ -43,7 +43,8 @@ public class EndOfSong : MonoBehaviour
 			InstrumentChart result = new InstrumentChart(EnumConverter.ToInstrument(player.profile.instrument), EnumConverter.ToDifficulty(player.profile.difficulty), (byte)stats.Accuracy, player.IsFullCombo, (byte)stats.stars, (Modifier)0, stats.score, 0);
 			PlayerStatsBox box = Instantiate(statsBoxPrefab, transform);
 			box.playerID = player.playerIndex;
-			box.Show(stats, !manager.IsHighScoreDisabled() && !player.profile.isRemotePlayer && globals.scores.Submit(song.checksum, result));
+			bool personalBest = !manager.IsHighScoreDisabled() && !player.profile.isRemotePlayer && globals.scores.Submit(song.checksum, result);
+			box.Show(stats, personalBest, globals.scores.GetScore((song.checksum, result.Instrument, result.Difficulty)).score);
 			record.AddPlayer(player.inputHub, stats);
 			score += stats.score;
 			stars = Math.Max(stars, stats.stars);

@@ -41,7 +41,7 @@ public class PlayerStatsBox : MonoBehaviour
 	[SerializeField]
 	private TextMeshProUGUI personalBestText;
 
-	public void Show(PlayerStats stats, bool personalBest)
+	public void Show(PlayerStats stats, bool personalBest, int best)
 	{
 		LanguageManager language = LanguageManager.Instance;
 		scoreText.text = stats.score.ToString();
@@ -56,11 +56,7 @@ public class PlayerStatsBox : MonoBehaviour
 			solos += (i > 0 ? "  " : "") + language.Translate("Solo") + " " + (i + 1) + ": " + stats.soloNotesHit[i] + " / " + stats.soloNotesTotal[i];
 		}
 		solosText.text = solos;
-		personalBestText.gameObject.SetActive(personalBest);
-		if (personalBest)
-		{
-			personalBestText.text = language.Translate("New Personal Best!");
-		}
+		personalBestText.text = personalBest ? language.Translate("New Personal Best!") : language.Translate("Personal Best") + ": " + best;
 	}
 
 	public void SetState(string state)

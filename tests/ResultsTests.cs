@@ -137,10 +137,10 @@ public class ResultsTests : DataFolderTests
 	{
 		SongEntry song = MakeSong("Song");
 		Play(song, true);
-		Assert.True(Box.transform.Find("personalBestText").gameObject.activeSelf);
+		Assert.Equal("New Personal Best!", Text("personalBestText"));
 		Press("Return");
 		PlayToEnd(false);
-		Assert.False(Box.transform.Find("personalBestText").gameObject.activeSelf);
+		Assert.Equal("Personal Best: 50", Text("personalBestText"));
 
 		// The game starts again: the song list's record of the song holds the best score.
 		StartGame();
@@ -215,7 +215,7 @@ public class ResultsTests : DataFolderTests
 		SongEntry song = MakeSong("Song");
 		Play(song, true);
 		Assert.Contains("The screenshot could not be saved", log.ToString());
-		Assert.True(Box.transform.Find("personalBestText").gameObject.activeSelf);
+		Assert.Equal("New Personal Best!", Text("personalBestText"));
 		Assert.Equal(50, ScoreStore.Load(Path.Combine(dataFolder, ScoreStore.FileName)).GetScore((song.checksum, Instrument.Guitar, Difficulty.Expert)).score);
 	}
 }
