@@ -526,6 +526,22 @@ public partial class GameplayTests : DataFolderTests
 		Assert.False(game.IsSongEnded);
 	}
 
+	// Practice does not fail: a section of eleven notes played without input starts again at its
+	// end, its rock meter full again, and the song neither fails nor ends.
+	[Fact]
+	public void APractisedSectionPlayedWithoutInputLoopsAndNeverFails()
+	{
+		StartSong(Notes(11, 384, 96) + "}\n[Events]\n{\n  0 = E \"section Intro\"\n", 4f, false, Chart.InstrumentType.Guitar, true);
+		Press("Alpha1");
+		PlayAt(3.0);
+		for (int frames = 0; frames < 180 && game.CurrentTime > 1.0; frames++)
+		{
+			StandIn.Engine.Step(1f / 60f);
+		}
+		Assert.Equal(BasePlayer.RockMeterStart, Player.rockMeterValue);
+		Assert.False(game.IsSongFailed || game.IsSongEnded);
+	}
+
 	// Start pauses the clock and the audio; Resume goes on from the same time; Restart plays the
 	// song again; Quit (up from the first entry) leaves for the main menu.
 	[Fact]
@@ -553,6 +569,17 @@ public partial class GameplayTests : DataFolderTests
 		MenuTests.Press("Escape", "UpArrow", "Return");
 		Assert.Null(GameObject.Find("Game Manager"));
 		Assert.NotNull(GlobalVariables.Instance);
+	}
+
+	// A song that has ended does not pause: start on the results leaves the pause menu shut.
+	[Fact]
+	public void AnEndedSongDoesNotPause()
+	{
+		StartSong("  384 = N 0 0\n", 2f, bot: true);
+		RunToEnd();
+		StandIn.Engine.Feed("Escape");
+		StandIn.Engine.Step(1f / 60f);
+		Assert.False(game.IsPaused);
 	}
 
 	// Pauses the song and opens the pause menu's song settings on the song offset, in edit.
@@ -594,6 +621,21 @@ public partial class GameplayTests : DataFolderTests
 		PlayAt(1.0, "Alpha1+UpArrow");
 		Assert.Equal(1, Player.Stats.notesHit);
 		Assert.InRange(BassAudioManager.Instance.GetPlaybackPosition(), 1.08, 1.12);
+	}
+
+	// A song.ini that cannot be written (a folder stands in its place): leaving the song settings
+	// shows the error prompt.
+	[Fact]
+	public void AnUnwritableSongIniShowsTheErrorPrompt()
+	{
+		StartSong("  384 = N 0 0\n", 3f);
+		Directory.CreateDirectory(GlobalVariables.Instance.CurrentSong.iniPath);
+		PlayAt(0.2);
+		EditSongOffset();
+		Press("Alpha4");
+		Press("Alpha1");
+		Press("Alpha2");
+		Assert.Equal("Error writing metadata", GameObject.Find("Prompt").transform.Find("messageTitleText").GetComponent<TextMeshProUGUI>().text);
 	}
 
 	// An encrypted song's settings can't be changed: nothing is edited or written.

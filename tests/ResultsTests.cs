@@ -152,6 +152,38 @@ public class ResultsTests : DataFolderTests
 		Assert.True(best.HasSolo);
 	}
 
+	// During the song the HUD's score follows the hits, and passing the kept best (10 here) starts
+	// the high score display's flash; the results show the same score.
+	[Fact]
+	public void TheHudScoreFollowsTheHitsAndFlashesPastTheKeptBest()
+	{
+		SongEntry song = MakeSong("Song");
+		GlobalVariables.Instance.scores.Submit(song.checksum, new InstrumentChart(Instrument.Guitar, Difficulty.Expert, 0, false, 0, 0, 10, 0));
+		GlobalVariables.Instance.CurrentSong = song;
+		SceneManager.LoadScene("Gameplay");
+		Engine.Advance(0.5f);
+		GameObject flash = Game.transform.Find("highScoreDisplay/objects").gameObject;
+		Assert.False(flash.activeSelf);
+		PlayToEnd(true);
+		Assert.True(flash.activeSelf);
+		SpriteFont hud = Game.GetComponent<ScoreManager>().scoreLabel;
+		Assert.Same(hud.DigitSprites[0], hud.DigitRenderers[0].sprite);
+		Assert.Same(hud.DigitSprites[5], hud.DigitRenderers[1].sprite);
+		Assert.Equal("50", Text("scoreText"));
+	}
+
+	// A chart with no notes for the player's instrument is worth no points: the star meter passes
+	// its stages without fault and the results give no stars.
+	[Fact]
+	public void AChartWorthNoPointsGivesNoStars()
+	{
+		string folder = Path.Combine(dataFolder, "Songs", "Drums Only");
+		GameplayTests.WriteSong(folder, "", "[ExpertDrums]\n{\n  384 = N 0 0\n}\n", 2f);
+		Play(SongEntry.FromFolder(folder, Path.Combine(dataFolder, "Songs")), false);
+		Assert.Equal("Stars: 0", Text("starsText"));
+		Assert.DoesNotContain("Exception", log.ToString());
+	}
+
 	// The screenshot is a 1920x1080 PNG whose pixels' low bits hold the packed record: the hashed
 	// blob of the record that ScoreRecord writes (format 6, the song, the score, then each player).
 	[Fact]
