@@ -61,6 +61,7 @@ public class SongSettingsMenu : BaseMenu {
 				pauseMenu.gameObject.SetActive(true);
 			} catch {
 				pauseMenu.SettingsChanged = false;
+				GlobalVariables.Instance.CurrentSongOptions.LoadFromIni(GlobalVariables.Instance.CurrentSong);
 				confirmMenu.ShowDirectPrompt("Error writing metadata", "Okay", null, null, null, null);
 			}
 			// Cleared whether the save worked or failed, so the next back press closes the menu

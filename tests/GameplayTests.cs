@@ -624,7 +624,7 @@ public partial class GameplayTests : DataFolderTests
 	}
 
 	// A song.ini that cannot be written (a folder stands in its place): leaving the song settings
-	// shows the error prompt.
+	// shows the error prompt, and the song offset is the one the song had.
 	[Fact]
 	public void AnUnwritableSongIniShowsTheErrorPrompt()
 	{
@@ -636,6 +636,7 @@ public partial class GameplayTests : DataFolderTests
 		Press("Alpha1");
 		Press("Alpha2");
 		Assert.Equal("Error writing metadata", GameObject.Find("Prompt").transform.Find("messageTitleText").GetComponent<TextMeshProUGUI>().text);
+		Assert.Equal(0, GlobalVariables.Instance.CurrentSongOptions.Delay);
 	}
 
 	// An encrypted song's settings can't be changed: nothing is edited or written.
