@@ -43,7 +43,8 @@ public class EndOfSong : MonoBehaviour
 			InstrumentChart result = new InstrumentChart(EnumConverter.ToInstrument(player.profile.instrument), EnumConverter.ToDifficulty(player.profile.difficulty), (byte)stats.Accuracy, player.IsFullCombo, (byte)stats.stars, (Modifier)0, stats.score, 0);
 			PlayerStatsBox box = Instantiate(statsBoxPrefab, transform);
 			box.playerID = player.playerIndex;
-			box.Show(stats, !manager.IsHighScoreDisabled() && !player.profile.isRemotePlayer && globals.scores.Submit(song.checksum, result));
+			bool personalBest = !manager.IsHighScoreDisabled() && !player.profile.isRemotePlayer && globals.scores.Submit(song.checksum, result);
+			box.Show(stats, personalBest, globals.scores.GetScore((song.checksum, result.Instrument, result.Difficulty)).score);
 			record.AddPlayer(player.inputHub, stats);
 			score += stats.score;
 			stars = Math.Max(stars, stats.stars);
@@ -72,13 +73,14 @@ public class EndOfSong : MonoBehaviour
 
 	/// <summary>
 	/// The stars of a player's score as the star meter counts them (StarProgress): one for each of
-	/// its thresholds reached, up to seven, over the points the player's notes are worth.
+	/// its thresholds reached, up to seven, over the points the player's notes are worth (none when
+	/// they are worth nothing).
 	/// </summary>
 	private static int Stars(BasePlayer player)
 	{
 		int points = player.BaseScore;
 		int stars = 0;
-		while (stars < 7 && player.Stats.score >= Mathf.CeilToInt(points * StarProgress.stageMultipliers[stars]))
+		while (stars < 7 && points > 0 && player.Stats.score >= Mathf.CeilToInt(points * StarProgress.stageMultipliers[stars]))
 		{
 			stars++;
 		}

@@ -211,6 +211,7 @@ public class GameManager : MonoBehaviour
 			}
 			GameObject playerObject = player.gameObject;
 			player.inputHub = slot;
+			slot.IsActive = true;
 			player.profile = slot.Peer;
 			player.playerIndex = i;
 			player.gameManager = this;
@@ -377,7 +378,7 @@ public class GameManager : MonoBehaviour
 
 	public void Pause()
 	{
-		if (IsPaused || !IsSetupDone)
+		if (IsPaused || !IsSetupDone || isEnding)
 		{
 			return;
 		}
@@ -406,11 +407,11 @@ public class GameManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A player's rock meter is empty: the song stops there.
+	/// A player's rock meter is empty: the song stops there (not in practice, which plays on).
 	/// </summary>
 	public void FailSong()
 	{
-		if (isEnding)
+		if (isEnding || UNLIMITED)
 		{
 			return;
 		}

@@ -137,10 +137,10 @@ public class ResultsTests : DataFolderTests
 	{
 		SongEntry song = MakeSong("Song");
 		Play(song, true);
-		Assert.True(Box.transform.Find("personalBestText").gameObject.activeSelf);
+		Assert.Equal("New Personal Best!", Text("personalBestText"));
 		Press("Return");
 		PlayToEnd(false);
-		Assert.False(Box.transform.Find("personalBestText").gameObject.activeSelf);
+		Assert.Equal("Personal Best: 50", Text("personalBestText"));
 
 		// The game starts again: the song list's record of the song holds the best score.
 		StartGame();
@@ -150,6 +150,38 @@ public class ResultsTests : DataFolderTests
 		Assert.Equal(50, best.Score);
 		Assert.Equal(100, best.Intensity);
 		Assert.True(best.HasSolo);
+	}
+
+	// During the song the HUD's score follows the hits, and passing the kept best (10 here) starts
+	// the high score display's flash; the results show the same score.
+	[Fact]
+	public void TheHudScoreFollowsTheHitsAndFlashesPastTheKeptBest()
+	{
+		SongEntry song = MakeSong("Song");
+		GlobalVariables.Instance.scores.Submit(song.checksum, new InstrumentChart(Instrument.Guitar, Difficulty.Expert, 0, false, 0, 0, 10, 0));
+		GlobalVariables.Instance.CurrentSong = song;
+		SceneManager.LoadScene("Gameplay");
+		Engine.Advance(0.5f);
+		GameObject flash = Game.transform.Find("highScoreDisplay/objects").gameObject;
+		Assert.False(flash.activeSelf);
+		PlayToEnd(true);
+		Assert.True(flash.activeSelf);
+		SpriteFont hud = Game.GetComponent<ScoreManager>().scoreLabel;
+		Assert.Same(hud.DigitSprites[0], hud.DigitRenderers[0].sprite);
+		Assert.Same(hud.DigitSprites[5], hud.DigitRenderers[1].sprite);
+		Assert.Equal("50", Text("scoreText"));
+	}
+
+	// A chart with no notes for the player's instrument is worth no points: the star meter passes
+	// its stages without fault and the results give no stars.
+	[Fact]
+	public void AChartWorthNoPointsGivesNoStars()
+	{
+		string folder = Path.Combine(dataFolder, "Songs", "Drums Only");
+		GameplayTests.WriteSong(folder, "", "[ExpertDrums]\n{\n  384 = N 0 0\n}\n", 2f);
+		Play(SongEntry.FromFolder(folder, Path.Combine(dataFolder, "Songs")), false);
+		Assert.Equal("Stars: 0", Text("starsText"));
+		Assert.DoesNotContain("Exception", log.ToString());
 	}
 
 	// The screenshot is a 1920x1080 PNG whose pixels' low bits hold the packed record: the hashed
@@ -215,7 +247,7 @@ public class ResultsTests : DataFolderTests
 		SongEntry song = MakeSong("Song");
 		Play(song, true);
 		Assert.Contains("The screenshot could not be saved", log.ToString());
-		Assert.True(Box.transform.Find("personalBestText").gameObject.activeSelf);
+		Assert.Equal("New Personal Best!", Text("personalBestText"));
 		Assert.Equal(50, ScoreStore.Load(Path.Combine(dataFolder, ScoreStore.FileName)).GetScore((song.checksum, Instrument.Guitar, Difficulty.Expert)).score);
 	}
 }
