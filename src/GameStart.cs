@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
 using StandIn;
+using Strike.Scripts.Engine;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -85,7 +86,7 @@ public static class GameStart
 		Engine.DefineRoot("Credits", "Prompt", gameObject => gameObject.GetComponent<ConfirmationMenu>().ShowDirectPrompt("Credits", "Back", null, BackToMainMenu, BackToMainMenu), typeof(ConfirmationMenu));
 		DefinePongers();
 		Engine.DefineScene("Gameplay");
-		Engine.DefineRoot("Gameplay", "Game Manager", typeof(GameManager), typeof(ScoreManager), typeof(ScoreManager_Versus));
+		Engine.DefineRoot("Gameplay", "Game Manager", DefinePlayerPrefabs, typeof(GameManager), typeof(ScoreManager), typeof(ScoreManager_Versus));
 		// The pause menu and the menus it opens, which the scene holds hidden.
 		Engine.DefineRoot("Gameplay", "Pause Menu", gameObject => gameObject.GetComponent<PauseMenu>().menuStrings = new[] { "Resume", "Restart", "Options", "Song Settings", "Quit" }, typeof(PauseMenu));
 		DefineHiddenMenu<InGameSettingsMenu>("Options", "Volume", "Calibration");
@@ -197,5 +198,101 @@ public static class GameStart
 			paddle.MinY = -4f;
 			paddle.BallTransform = null;
 		}, typeof(BoxCollider2D), typeof(Paddle));
+	}
+
+	// The game manager's player prefabs: the player on its highway with the note, beat and highway
+	// views, the strike line, the hit window, the star power glow and the HUD that the player finds
+	// among its children. The art is blank, in the numbers the views index.
+	private static void DefinePlayerPrefabs(GameObject gameObject)
+	{
+		GameManager manager = gameObject.GetComponent<GameManager>();
+		foreach (string tail in new[] { "Sustain", "Open_Sustain" })
+		{
+			GameObject sustain = Resources.Load<GameObject>("Prefabs/Gameplay/Notes/" + tail);
+			Child(sustain, "Body", typeof(SpriteRenderer));
+			Child(sustain, "Cap", typeof(SpriteRenderer));
+		}
+		manager.GuitarPlayerPrefab = DefinePlayer("Guitar Player", typeof(GuitarPlayer), typeof(GuitarNoteRenderer), Engine.DefinePrefab("Note", typeof(NoteContainer)));
+		DefineNeck(manager.GuitarPlayerPrefab, typeof(NeckController), typeof(Fret_Animator), 5);
+	}
+
+	// A player prefab: the player and its note renderer, whose note view is the given prefab, with
+	// the beat lines and the fader of the highway's views.
+	private static GameObject DefinePlayer(string name, Type playerType, Type rendererType, GameObject note)
+	{
+		GameObject prefab = Engine.DefinePrefab(name, playerType, rendererType, typeof(BeatRenderer), typeof(TrackFadeManager));
+		BasePlayer player = (BasePlayer)prefab.GetComponent(playerType);
+		BaseNoteRenderer renderer = (BaseNoteRenderer)prefab.GetComponent(rendererType);
+		SetField(renderer, "basePlayer", player);
+		renderer.NotePrefab = note;
+		SetField(renderer, "laneCount", 5f);
+		SetField(renderer, "firstNoteXPos", -1f);
+		renderer.NoteWidth = renderer.NoteHeight = 1f;
+		FillArrays(renderer, 6);
+		FillArrays(note.GetComponent<INoteRenderer>() as Component, 16);
+		// The highway from just behind the strike line to 10 units ahead of it.
+		prefab.GetComponent<TrackFadeManager>().near = -1f;
+		prefab.GetComponent<TrackFadeManager>().far = 10f;
+		HighwayScroll highway = Child(prefab, "Highway", typeof(HighwayScroll), typeof(SpriteRenderer), typeof(UnityEngine.Video.VideoPlayer)).GetComponent<HighwayScroll>();
+		highway.GetComponent<SpriteRenderer>().sprite = new Sprite();
+		SetField(highway, "player", player);
+		SetField(highway, "fadeManager", prefab.GetComponent<TrackFadeManager>());
+		Child(prefab, "Hit Window", typeof(VisibleHitWindow), typeof(SpriteRenderer));
+		// The star power glow of the neck, whose animation shows while star power is on.
+		Child(Child(prefab, "Star Power", typeof(SpNeckRenderer)), "Star Power Animation", typeof(StarPowerController)).SetActive(false);
+		// The HUD beside the highway: multiplier, rock meter, solo counter (which takes the place of
+		// "Solo Move" on a longer highway).
+		FillArrays(Child(prefab, "Multiplier", typeof(ComboColor)).GetComponent<ComboColor>(), 11);
+		HealthContainer rockMeter = Child(prefab, "Rock Meter", typeof(HealthContainer)).GetComponent<HealthContainer>();
+		rockMeter.EmptyPosition = new Vector3(-1f, 0f, 0f);
+		rockMeter.FullPosition = Vector3.right;
+		Child(prefab, "Solo Move", typeof(RectTransform));
+		SoloCounter solo = Child(prefab, "Solo Counter", typeof(RectTransform), typeof(SoloCounter)).GetComponent<SoloCounter>();
+		solo.Player = player;
+		return prefab;
+	}
+
+	// The strike line of a player with the lanes: its fret animators of the type, and an animator,
+	// particles and the like a lane for each of its arrays.
+	private static BaseNeckController DefineNeck(GameObject prefab, Type neckType, Type fretType, int lanes)
+	{
+		BaseNeckController neck = (BaseNeckController)Child(prefab, "Neck", neckType).GetComponent(neckType);
+		neck.FretAnimators = new BaseFretAnimator[lanes];
+		for (int i = 0; i < lanes; i++)
+		{
+			neck.FretAnimators[i] = (BaseFretAnimator)Child(neck.gameObject, "Fret " + (i + 1), fretType).GetComponent(fretType);
+			neck.FretAnimators[i].StringNumber = i;
+		}
+		FillArrays(neck, lanes);
+		prefab.GetComponent<BasePlayer>().neckController = neck;
+		return neck;
+	}
+
+	// A child of a prefab, carrying the components.
+	private static GameObject Child(GameObject parent, string name, params Type[] components)
+	{
+		GameObject child = Engine.DefinePrefab(name, components);
+		child.transform.SetParent(parent.transform, false);
+		return child;
+	}
+
+	// Each empty array of the view filled in the number that the view indexes: blank sprites, or
+	// children carrying the component (an animator with its sprite renderer).
+	private static void FillArrays(Component view, int count)
+	{
+		foreach (FieldInfo field in view.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+		{
+			Type type = field.FieldType.GetElementType();
+			if (!(field.GetValue(view) is Array array) || array.Length != 0 || type.IsAbstract || (type != typeof(Sprite) && !typeof(Component).IsAssignableFrom(type)))
+			{
+				continue;
+			}
+			Array items = Array.CreateInstance(type, count);
+			for (int i = 0; i < count; i++)
+			{
+				items.SetValue(type == typeof(Sprite) ? new Sprite() : Child(view.gameObject, field.Name + " " + (i + 1), typeof(Animator).IsAssignableFrom(type) ? new[] { type, typeof(SpriteRenderer) } : new[] { type }).GetComponent(type), i);
+			}
+			field.SetValue(view, items);
+		}
 	}
 }
