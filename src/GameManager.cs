@@ -157,9 +157,11 @@ public class GameManager : MonoBehaviour
 		SpawnPlayers();
 		musicVideo.GetComponent<UnityEngine.Video.VideoPlayer>().prepareCompleted += musicVideo.MarkPrepared;
 		musicVideo.PrepareLoadingVideo();
-		yield return null;
+		// The audio starts at once, while the players' views build their pools (practice first waits
+		// for the section to be chosen); the players' first frame still sees the song loading.
 		if (practice)
 		{
+			yield return null;
 			yield return ChoosePracticeSection();
 		}
 		audio.SeekTo((float)PlayTimeOffset + AudioLead);
@@ -169,6 +171,7 @@ public class GameManager : MonoBehaviour
 			musicVideo.PlayNow();
 		}
 		CurrentTime = PlayTimeOffset;
+		yield return null;
 		GameplayState.Begin(CurrentTime);
 		foreach (BasePlayer player in Players)
 		{
@@ -232,7 +235,6 @@ public class GameManager : MonoBehaviour
 			{
 				player.drumFills = ChartNoteBuilder.BuildFills(Chart, slot.Peer.difficulty, player.Notes);
 				player.laneEvents = ChartNoteBuilder.BuildLanes(Chart, slot.Peer.difficulty, player.Notes);
-				player.neckController = playerObject.GetComponentInChildren<DrumsNeckController>();
 			}
 			Players[i] = player;
 			SpawnCount++;

@@ -1,7 +1,6 @@
 using System;
 using System.Reflection;
 using StandIn;
-using Strike.Scripts.Engine;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -206,30 +205,43 @@ public static class GameStart
 	private static void DefinePlayerPrefabs(GameObject gameObject)
 	{
 		GameManager manager = gameObject.GetComponent<GameManager>();
+		// The pooled notes, sustain tails (a body and a cap) and beat lines wait inactive until shown.
 		foreach (string tail in new[] { "Sustain", "Open_Sustain" })
 		{
 			GameObject sustain = Resources.Load<GameObject>("Prefabs/Gameplay/Notes/" + tail);
 			Child(sustain, "Body", typeof(SpriteRenderer));
 			Child(sustain, "Cap", typeof(SpriteRenderer));
+			sustain.SetActive(false);
 		}
-		manager.GuitarPlayerPrefab = DefinePlayer("Guitar Player", typeof(GuitarPlayer), typeof(GuitarNoteRenderer), Engine.DefinePrefab("Note", typeof(NoteContainer)));
-		DefineNeck(manager.GuitarPlayerPrefab, typeof(NeckController), typeof(Fret_Animator), 5);
+		GameObject beatLine = Resources.Load<GameObject>("Prefabs/Gameplay/Notes/Beatline");
+		beatLine.AddComponent<SpriteRenderer>();
+		beatLine.SetActive(false);
+		manager.GuitarPlayerPrefab = DefinePlayer("Guitar Player", typeof(GuitarPlayer), typeof(GuitarNoteRenderer), typeof(NoteContainer), 5);
+		DefineNeck(manager.GuitarPlayerPrefab, typeof(NeckController), typeof(Fret_Animator), 5, 5);
+		// The drums: four pads and the kick across them.
+		manager.DrumsPlayerPrefab = DefinePlayer("Drums Player", typeof(DrumsPlayer), typeof(DrumsNoteRenderer), typeof(DrumsNoteContainer), 4);
+		DefineNeck(manager.DrumsPlayerPrefab, typeof(DrumsNeckController), typeof(DrumsFretAnimator), 4, 5);
+		// Six frets in three columns, a black and a white fret each.
+		manager.GHLPlayerPrefab = DefinePlayer("GHL Player", typeof(GHLPlayer), typeof(GuitarNoteRenderer), typeof(GHLNoteContainer), 3);
+		DefineNeck(manager.GHLPlayerPrefab, typeof(NeckController), typeof(GHLFret_Animator), 3, 6);
 	}
 
-	// A player prefab: the player and its note renderer, whose note view is the given prefab, with
-	// the beat lines and the fader of the highway's views.
-	private static GameObject DefinePlayer(string name, Type playerType, Type rendererType, GameObject note)
+	// A player prefab: the player and its note renderer, whose note view has the type, on a highway
+	// of the lanes, with the beat lines and the fader of the highway's views.
+	private static GameObject DefinePlayer(string name, Type playerType, Type rendererType, Type noteType, int lanes)
 	{
+		GameObject note = Engine.DefinePrefab("Note", noteType);
+		note.SetActive(false);
 		GameObject prefab = Engine.DefinePrefab(name, playerType, rendererType, typeof(BeatRenderer), typeof(TrackFadeManager));
 		BasePlayer player = (BasePlayer)prefab.GetComponent(playerType);
 		BaseNoteRenderer renderer = (BaseNoteRenderer)prefab.GetComponent(rendererType);
 		SetField(renderer, "basePlayer", player);
 		renderer.NotePrefab = note;
-		SetField(renderer, "laneCount", 5f);
-		SetField(renderer, "firstNoteXPos", -1f);
+		SetField(renderer, "laneCount", (float)lanes);
+		SetField(renderer, "firstNoteXPos", (1 - lanes) / 4f);
 		renderer.NoteWidth = renderer.NoteHeight = 1f;
 		FillArrays(renderer, 6);
-		FillArrays(note.GetComponent<INoteRenderer>() as Component, 16);
+		FillArrays(note.GetComponent(noteType), 16);
 		// The highway from just behind the strike line to 10 units ahead of it.
 		prefab.GetComponent<TrackFadeManager>().near = -1f;
 		prefab.GetComponent<TrackFadeManager>().far = 10f;
@@ -252,20 +264,19 @@ public static class GameStart
 		return prefab;
 	}
 
-	// The strike line of a player with the lanes: its fret animators of the type, and an animator,
-	// particles and the like a lane for each of its arrays.
-	private static BaseNeckController DefineNeck(GameObject prefab, Type neckType, Type fretType, int lanes)
+	// The strike line of a player: its frets, animated by the type, and an animator, particles and
+	// the like a lane for each of its arrays.
+	private static void DefineNeck(GameObject prefab, Type neckType, Type fretType, int frets, int lanes)
 	{
 		BaseNeckController neck = (BaseNeckController)Child(prefab, "Neck", neckType).GetComponent(neckType);
-		neck.FretAnimators = new BaseFretAnimator[lanes];
-		for (int i = 0; i < lanes; i++)
+		neck.FretAnimators = new BaseFretAnimator[frets];
+		for (int i = 0; i < frets; i++)
 		{
 			neck.FretAnimators[i] = (BaseFretAnimator)Child(neck.gameObject, "Fret " + (i + 1), fretType).GetComponent(fretType);
 			neck.FretAnimators[i].StringNumber = i;
 		}
 		FillArrays(neck, lanes);
 		prefab.GetComponent<BasePlayer>().neckController = neck;
-		return neck;
 	}
 
 	// A child of a prefab, carrying the components.

@@ -486,8 +486,9 @@ public class GuitarNoteRenderer : BaseNoteRenderer
 
 	private void UpdateAltTaps()
 	{
-		// With a GHL controller the note views keep their current head.
-		if (basePlayer.profile.IsGHLController)
+		// With a GHL controller, and on the six-fret highway (whose views have no alt head), the
+		// note views keep their current head.
+		if (basePlayer.profile.IsGHLController || basePlayer is GHLPlayer)
 		{
 			return;
 		}

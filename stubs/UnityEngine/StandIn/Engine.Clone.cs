@@ -91,18 +91,31 @@ namespace StandIn
 			return copy;
 		}
 
+		private static readonly Dictionary<Type, List<FieldInfo>> copiedFields = new Dictionary<Type, List<FieldInfo>>();
+
 		// Script fields as the engine serializes them; engine components (below Component) field by field.
 		private static void CopyFields(object from, object to, Dictionary<Object, Object> map)
 		{
-			for (Type t = from.GetType(); t != null && t != typeof(Component) && t != typeof(object); t = t.BaseType)
+			foreach (FieldInfo field in CopiedFields(from.GetType()))
+				field.SetValue(to, CopyValue(field.GetValue(from), map, 0));
+		}
+
+		private static List<FieldInfo> CopiedFields(Type type)
+		{
+			if (copiedFields.TryGetValue(type, out List<FieldInfo> fields))
+				return fields;
+			fields = new List<FieldInfo>();
+			for (Type t = type; t != null && t != typeof(Component) && t != typeof(object); t = t.BaseType)
 			{
 				bool engine = t.Assembly == engineAssembly;
 				foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (engine || (IsSerialized(field) && IsSerializable(field.FieldType)))
-						field.SetValue(to, CopyValue(field.GetValue(from), map, 0));
+						fields.Add(field);
 				}
 			}
+			copiedFields[type] = fields;
+			return fields;
 		}
 
 		private static bool IsSerializable(Type type)
@@ -130,7 +143,11 @@ namespace StandIn
 				return value;
 			case Array array:
 			{
-				Array copy = Array.CreateInstance(array.GetType().GetElementType(), array.Length);
+				Type element = array.GetType().GetElementType();
+				// Values, strings and assets (sprites, colours...) are the same in the copy.
+				if (element.IsValueType || element == typeof(string) || (typeof(Object).IsAssignableFrom(element) && !element.IsAssignableFrom(typeof(GameObject)) && !element.IsAssignableFrom(typeof(Component)) && !typeof(Component).IsAssignableFrom(element)))
+					return array.Clone();
+				Array copy = Array.CreateInstance(element, array.Length);
 				for (int i = 0; i < array.Length; i++)
 					copy.SetValue(CopyValue(array.GetValue(i), map, nesting), i);
 				return copy;
