@@ -46,4 +46,42 @@ public partial class GameplayTests
 		PlayAt(2.0);
 		Assert.Empty(Shown<NoteContainer>());
 	}
+
+	// The drums player's views: the kick lies across the pads; a struck pad's note goes and its
+	// fret jumps.
+	[Fact]
+	public void TheDrumsPlayersViewsFollowItsNotes()
+	{
+		StartSong("  384 = N 1 0\n  576 = N 0 0\n", 3f, false, Chart.InstrumentType.Drums);
+		PlayAt(0.5);
+		List<DrumsNoteContainer> notes = Shown<DrumsNoteContainer>();
+		Assert.Equal(2, notes.Count);
+		Assert.Equal(-0.75f, notes[0].transform.localPosition.x);
+		Assert.Equal(0f, notes[1].transform.localPosition.x);
+		Assert.Same(GlobalVariables.Instance.colorProfile, notes[0].Palette);
+
+		PlayAt(1.0, "Alpha2");
+		PlayAt(1.05);
+		Assert.Single(Shown<DrumsNoteContainer>());
+		Assert.True(((Fret_Animator)Player.neckController.FretAnimators[0]).RootRenderer.transform.localPosition.y > 0f);
+	}
+
+	// The six-fret player's views: a note takes its fret's column; the solo counter shows the share
+	// of the solo hit, then its verdict.
+	[Fact]
+	public void TheSixFretPlayersViewsFollowItsNotesAndSolo()
+	{
+		StartSong("  384 = E solo\n  384 = N 3 0\n  576 = N 0 0\n  600 = E soloend\n", 3f, false, Chart.InstrumentType.GHLGuitar);
+		PlayAt(0.5);
+		List<GHLNoteContainer> notes = Shown<GHLNoteContainer>();
+		Assert.Equal(2, notes.Count);
+		Assert.Equal(-0.5f, notes[0].transform.localPosition.x);
+		Assert.Same(GlobalVariables.Instance.colorProfile, notes[1].Colors);
+		UnityEngine.UI.Text solo = Player.GetComponentInChildren<SoloCounter>().transform.Find("textObject").GetComponent<UnityEngine.UI.Text>();
+
+		PlayAt(1.0, "Alpha1+UpArrow");
+		Assert.Equal("50%", solo.text);
+		PlayAt(2.0);
+		Assert.Equal("Awesome Choke!", solo.text);
+	}
 }
