@@ -227,12 +227,12 @@ public static class GameStart
 	}
 
 	// A player prefab: the player and its note renderer, whose note view has the type, on a highway
-	// of the lanes, with the beat lines and the fader of the highway's views.
+	// of the lanes, with the beat lines and the fader of the highway's views and materials.
 	private static GameObject DefinePlayer(string name, Type playerType, Type rendererType, Type noteType, int lanes)
 	{
 		GameObject note = Engine.DefinePrefab("Note", noteType);
 		note.SetActive(false);
-		GameObject prefab = Engine.DefinePrefab(name, playerType, rendererType, typeof(BeatRenderer), typeof(TrackFadeManager));
+		GameObject prefab = Engine.DefinePrefab(name, playerType, rendererType, typeof(BeatRenderer), typeof(TrackFadeManager), typeof(TrackFadeMaterials), typeof(NoteFadeMaterial));
 		BasePlayer player = (BasePlayer)prefab.GetComponent(playerType);
 		BaseNoteRenderer renderer = (BaseNoteRenderer)prefab.GetComponent(rendererType);
 		SetField(renderer, "basePlayer", player);
@@ -251,7 +251,9 @@ public static class GameStart
 		SetField(highway, "fadeManager", prefab.GetComponent<TrackFadeManager>());
 		Child(prefab, "Hit Window", typeof(VisibleHitWindow), typeof(SpriteRenderer));
 		// The star power glow of the neck, whose animation shows while star power is on.
-		Child(Child(prefab, "Star Power", typeof(SpNeckRenderer)), "Star Power Animation", typeof(StarPowerController)).SetActive(false);
+		GameObject starPower = Child(Child(prefab, "Star Power", typeof(SpNeckRenderer)), "Star Power Animation", typeof(StarPowerController));
+		FillArrays(starPower.GetComponent<StarPowerController>(), 1);
+		starPower.SetActive(false);
 		// The HUD beside the highway: multiplier, rock meter, solo counter (which takes the place of
 		// "Solo Move" on a longer highway).
 		FillArrays(Child(prefab, "Multiplier", typeof(ComboColor)).GetComponent<ComboColor>(), 11);
