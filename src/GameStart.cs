@@ -106,7 +106,7 @@ public static class GameStart
 		Engine.DefineRoot("Credits", "Prompt", gameObject => gameObject.GetComponent<ConfirmationMenu>().ShowDirectPrompt("Credits", "Back", null, BackToMainMenu, BackToMainMenu), typeof(ConfirmationMenu));
 		DefinePongers();
 		Engine.DefineScene("Gameplay");
-		Engine.DefineRoot("Gameplay", "Game Manager", typeof(GameManager), typeof(ScoreManager), typeof(ScoreManager_Versus));
+		Engine.DefineRoot("Gameplay", "Game Manager", DefinePlayerPrefabs, typeof(GameManager), typeof(ScoreManager), typeof(ScoreManager_Versus));
 		// The pause menu and the menus it opens, which the scene holds hidden.
 		Engine.DefineRoot("Gameplay", "Pause Menu", gameObject => gameObject.GetComponent<PauseMenu>().menuStrings = new[] { "Resume", "Restart", "Options", "Song Settings", "Quit" }, typeof(PauseMenu));
 		DefineHiddenMenu<InGameSettingsMenu>("Options", "Volume", "Calibration");
@@ -372,5 +372,115 @@ public static class GameStart
 			paddle.MinY = -4f;
 			paddle.BallTransform = null;
 		}, typeof(BoxCollider2D), typeof(Paddle));
+	}
+
+	// The game manager's player prefabs: the player on its highway with the note, beat and highway
+	// views, the strike line, the hit window, the star power glow and the HUD that the player finds
+	// among its children. The art is blank, in the numbers the views index.
+	private static void DefinePlayerPrefabs(GameObject gameObject)
+	{
+		GameManager manager = gameObject.GetComponent<GameManager>();
+		// The pooled notes, sustain tails (a body and a cap) and beat lines wait inactive until shown.
+		foreach (string tail in new[] { "Sustain", "Open_Sustain" })
+		{
+			GameObject sustain = Resources.Load<GameObject>("Prefabs/Gameplay/Notes/" + tail);
+			PrefabChild(sustain, "Body", typeof(SpriteRenderer));
+			PrefabChild(sustain, "Cap", typeof(SpriteRenderer));
+			sustain.SetActive(false);
+		}
+		GameObject beatLine = Resources.Load<GameObject>("Prefabs/Gameplay/Notes/Beatline");
+		beatLine.AddComponent<SpriteRenderer>();
+		beatLine.SetActive(false);
+		manager.GuitarPlayerPrefab = DefinePlayer("Guitar Player", typeof(GuitarPlayer), typeof(GuitarNoteRenderer), typeof(NoteContainer), 5);
+		DefineNeck(manager.GuitarPlayerPrefab, typeof(NeckController), typeof(Fret_Animator), 5, 5);
+		// The drums: four pads and the kick across them.
+		manager.DrumsPlayerPrefab = DefinePlayer("Drums Player", typeof(DrumsPlayer), typeof(DrumsNoteRenderer), typeof(DrumsNoteContainer), 4);
+		DefineNeck(manager.DrumsPlayerPrefab, typeof(DrumsNeckController), typeof(DrumsFretAnimator), 4, 5);
+		// Six frets in three columns, a black and a white fret each.
+		manager.GHLPlayerPrefab = DefinePlayer("GHL Player", typeof(GHLPlayer), typeof(GuitarNoteRenderer), typeof(GHLNoteContainer), 3);
+		DefineNeck(manager.GHLPlayerPrefab, typeof(NeckController), typeof(GHLFret_Animator), 3, 6);
+	}
+
+	// A player prefab: the player and its note renderer, whose note view has the type, on a highway
+	// of the lanes, with the beat lines and the fader of the highway's views and materials.
+	private static GameObject DefinePlayer(string name, Type playerType, Type rendererType, Type noteType, int lanes)
+	{
+		GameObject note = Engine.DefinePrefab("Note", noteType);
+		note.SetActive(false);
+		GameObject prefab = Engine.DefinePrefab(name, playerType, rendererType, typeof(BeatRenderer), typeof(TrackFadeManager), typeof(TrackFadeMaterials), typeof(NoteFadeMaterial));
+		BasePlayer player = (BasePlayer)prefab.GetComponent(playerType);
+		BaseNoteRenderer renderer = (BaseNoteRenderer)prefab.GetComponent(rendererType);
+		SetField(renderer, "basePlayer", player);
+		renderer.NotePrefab = note;
+		SetField(renderer, "laneCount", (float)lanes);
+		SetField(renderer, "firstNoteXPos", (1 - lanes) / 4f);
+		renderer.NoteWidth = renderer.NoteHeight = 1f;
+		FillArrays(renderer, 6);
+		FillArrays(note.GetComponent(noteType), 16);
+		// The highway from just behind the strike line to 10 units ahead of it.
+		prefab.GetComponent<TrackFadeManager>().near = -1f;
+		prefab.GetComponent<TrackFadeManager>().far = 10f;
+		HighwayScroll highway = PrefabChild(prefab, "Highway", typeof(HighwayScroll), typeof(SpriteRenderer), typeof(UnityEngine.Video.VideoPlayer)).GetComponent<HighwayScroll>();
+		highway.GetComponent<SpriteRenderer>().sprite = new Sprite();
+		SetField(highway, "player", player);
+		SetField(highway, "fadeManager", prefab.GetComponent<TrackFadeManager>());
+		PrefabChild(prefab, "Hit Window", typeof(VisibleHitWindow), typeof(SpriteRenderer));
+		// The star power glow of the neck, whose animation shows while star power is on.
+		GameObject starPower = PrefabChild(PrefabChild(prefab, "Star Power", typeof(SpNeckRenderer)), "Star Power Animation", typeof(StarPowerController));
+		FillArrays(starPower.GetComponent<StarPowerController>(), 1);
+		starPower.SetActive(false);
+		// The HUD beside the highway: multiplier, rock meter, solo counter (which takes the place of
+		// "Solo Move" on a longer highway).
+		FillArrays(PrefabChild(prefab, "Multiplier", typeof(ComboColor)).GetComponent<ComboColor>(), 11);
+		HealthContainer rockMeter = PrefabChild(prefab, "Rock Meter", typeof(HealthContainer)).GetComponent<HealthContainer>();
+		rockMeter.EmptyPosition = new Vector3(-1f, 0f, 0f);
+		rockMeter.FullPosition = Vector3.right;
+		PrefabChild(prefab, "Solo Move", typeof(RectTransform));
+		SoloCounter solo = PrefabChild(prefab, "Solo Counter", typeof(RectTransform), typeof(SoloCounter)).GetComponent<SoloCounter>();
+		solo.Player = player;
+		return prefab;
+	}
+
+	// The strike line of a player: its frets, animated by the type, and an animator, particles and
+	// the like a lane for each of its arrays.
+	private static void DefineNeck(GameObject prefab, Type neckType, Type fretType, int frets, int lanes)
+	{
+		BaseNeckController neck = (BaseNeckController)PrefabChild(prefab, "Neck", neckType).GetComponent(neckType);
+		neck.FretAnimators = new BaseFretAnimator[frets];
+		for (int i = 0; i < frets; i++)
+		{
+			neck.FretAnimators[i] = (BaseFretAnimator)PrefabChild(neck.gameObject, "Fret " + (i + 1), fretType).GetComponent(fretType);
+			neck.FretAnimators[i].StringNumber = i;
+		}
+		FillArrays(neck, lanes);
+		prefab.GetComponent<BasePlayer>().neckController = neck;
+	}
+
+	// A child of a prefab, carrying the components.
+	private static GameObject PrefabChild(GameObject parent, string name, params Type[] components)
+	{
+		GameObject child = Engine.DefinePrefab(name, components);
+		child.transform.SetParent(parent.transform, false);
+		return child;
+	}
+
+	// Each empty array of the view filled in the number that the view indexes: blank sprites, or
+	// children carrying the component (an animator with its sprite renderer).
+	private static void FillArrays(Component view, int count)
+	{
+		foreach (FieldInfo field in view.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+		{
+			Type type = field.FieldType.GetElementType();
+			if (!(field.GetValue(view) is Array array) || array.Length != 0 || type.IsAbstract || (type != typeof(Sprite) && !typeof(Component).IsAssignableFrom(type)))
+			{
+				continue;
+			}
+			Array items = Array.CreateInstance(type, count);
+			for (int i = 0; i < count; i++)
+			{
+				items.SetValue(type == typeof(Sprite) ? new Sprite() : PrefabChild(view.gameObject, field.Name + " " + (i + 1), typeof(Animator).IsAssignableFrom(type) ? new[] { type, typeof(SpriteRenderer) } : new[] { type }).GetComponent(type), i);
+			}
+			field.SetValue(view, items);
+		}
 	}
 }
