@@ -35,16 +35,20 @@ public class EndOfSong : MonoBehaviour
 		ScoreRecord record = new ScoreRecord(players.Length);
 		int score = 0;
 		int stars = 0;
+		// A remote member's box shows the final results its own game sends once its song has ended
+		// (in the seat's entry of the registry), unless the member has left.
+		yield return new WaitUntil(() => players.All(player => !player.profile.isRemotePlayer || player.inputHub.Stats != player.Stats || !player.inputHub.HasPlayer));
 		foreach (BasePlayer player in players)
 		{
-			PlayerStats stats = player.Stats;
+			PlayerStats stats = player.inputHub.Stats;
 			stats.stars = Stars(player);
 			// The song list shows a chart's best percentage and, as its solo flag, a full combo.
 			InstrumentChart result = new InstrumentChart(EnumConverter.ToInstrument(player.profile.instrument), EnumConverter.ToDifficulty(player.profile.difficulty), (byte)stats.Accuracy, player.IsFullCombo, (byte)stats.stars, (Modifier)0, stats.score, 0);
 			PlayerStatsBox box = Instantiate(statsBoxPrefab, transform);
 			box.playerID = player.playerIndex;
 			bool personalBest = !manager.IsHighScoreDisabled() && !player.profile.isRemotePlayer && globals.scores.Submit(song.checksum, result);
-			box.Show(stats, personalBest, globals.scores.GetScore((song.checksum, result.Instrument, result.Difficulty)).score);
+			// This machine's record is its own players'; a remote member's is not known here.
+			box.Show(stats, personalBest, player.profile.isRemotePlayer ? "-" : globals.scores.GetScore((song.checksum, result.Instrument, result.Difficulty)).score.ToString());
 			record.AddPlayer(player.inputHub, stats);
 			score += stats.score;
 			stars = Math.Max(stars, stats.stars);

@@ -41,7 +41,7 @@ public class PlayerStatsBox : MonoBehaviour
 	[SerializeField]
 	private TextMeshProUGUI personalBestText;
 
-	public void Show(PlayerStats stats, bool personalBest, int best)
+	public void Show(PlayerStats stats, bool personalBest, string best)
 	{
 		LanguageManager language = LanguageManager.Instance;
 		scoreText.text = stats.score.ToString();

@@ -286,15 +286,20 @@ public class OnlineTests : DataFolderTests
 		Assert.True(Until(() => game.Players[1].score == 500 && game.Players[1].Stats.soloNotesHit.Count == 1, peer));
 		Assert.Equal(4, game.Players[1].Stats.soloNotesTotal[0]);
 
-		peer.Send(new SongDataPacket { PlayerStats = new StrikeCore.PlayerStats { score = 777 } });
-		Assert.True(Until(() => peer.All<SongDataPacket>().Exists(p => p.PlayerIndex == 0) && PlayerStatsRegistry.AllStats[1].score == 777, peer));
+		// Bob's final results come after this game's have gone: his box shows them, not this
+		// machine's record.
+		Assert.True(Until(() => peer.All<SongDataPacket>().Exists(p => p.PlayerIndex == 0), peer));
+		peer.Send(new SongDataPacket { PlayerStats = new StrikeCore.PlayerStats { score = 500, notesHit = 3, notesMissed = 1 } });
 		Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<EndOfSong>().enabled, peer));
-		Assert.Contains(UnityEngine.Object.FindObjectsOfType<PlayerStatsBox>(), box => box.playerID == 1);
+		Transform bob = Array.Find(UnityEngine.Object.FindObjectsOfType<PlayerStatsBox>(), box => box.playerID == 1).transform;
+		Assert.Equal("Notes Hit: 3  Notes Missed: 1", bob.Find("notesText").GetComponent<TextMeshProUGUI>().text);
+		Assert.Equal("Personal Best: -", bob.Find("personalBestText").GetComponent<TextMeshProUGUI>().text);
 
 		MenuTests.Press("Escape");
 		Assert.True(Until(() => GameObject.Find("Game Manager")?.GetComponent<GameManager>() is GameManager next && next != game && next.IsPaused, peer));
 		Assert.Equal(1, GlobalVariables.Instance.SetlistIndex);
 		peer.Send(new PeerInfo());
+		peer.Send(new SongDataPacket { PlayerStats = new StrikeCore.PlayerStats() });
 		Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<EndOfSong>()?.enabled == true, peer));
 		MenuTests.Press("Backspace");
 		Assert.True(Until(() => GameObject.Find("Main Canvas") != null && Lobby().isActiveAndEnabled, peer));
