@@ -176,8 +176,8 @@ public abstract class BaseNoteRenderer : MonoBehaviour, Fader, IColorCombo
     /// <summary>
     /// Returns the first and last indices of notes that overlap the visible window, or (-1, -1) if
     /// there are none or the list is null. The list must be sorted by time, since the scan stops at
-    /// the first note starting after visibleEnd. startIndex moves past notes that ended before
-    /// visibleStart, so later calls skip them.
+    /// the first note starting after visibleEnd. startIndex moves past the notes before the first
+    /// visible one that ended before visibleStart, so later calls skip them.
     /// </summary>
     protected (int, int) GetVisibleRange<T>(List<T> notes, ref int startIndex)
         where T : ChartElement
@@ -199,7 +199,10 @@ public abstract class BaseNoteRenderer : MonoBehaviour, Fader, IColorCombo
 
             if (t.Time + t.Length < visibleStart)
             {
-                startIndex++;
+                if (n == -1)
+                {
+                    startIndex++;
+                }
                 continue;
             }
 
@@ -238,7 +241,7 @@ public abstract class BaseNoteRenderer : MonoBehaviour, Fader, IColorCombo
 
             T t = notes[j];
             var wrapper = ChartLookup.ˁʿʸʲʺʳʴʳˁʼʾ(t.Buttons).ʼˀʸʹʴʻʾʶʼʷˁ();
-            while (wrapper.ʿʵʷʻʵʻʷʵʶʺʼ())
+            while (count < i && wrapper.ʿʵʷʻʵʻʷʵʶʺʼ())
             {
                 var noteType = (ushort)wrapper.ʹʺʻʴˀʴʶʲʹʳʿ;
                 int num3 = GetLaneIndex(noteType);

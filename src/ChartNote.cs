@@ -472,7 +472,7 @@ public class ChartNote : ChartElement
 				this.current = this.current.ChildNote;
 				if (this.current != null)
 				{
-					return false;
+					return true;
 				}
 				this.childrenDone = true;
 				this.current = this.root;
@@ -484,7 +484,7 @@ public class ChartNote : ChartElement
 				{
 					return true;
 				}
-				this.siblingsDone = false;
+				this.siblingsDone = true;
 				this.current = this.root;
 			}
 			if (this.childrenDone && this.siblingsDone && !this.rootReturned &&

@@ -217,12 +217,12 @@ public class DrumsNoteContainer : MonoBehaviour, INoteRenderer, IColorCombo
                     Head.sprite = LongHeadSprite;
                 }
                 if (note.HasStarPower) {
-                    Body.color = Palette.DrumNoteAnimTomSpPhraseActive;
-                    Anim.color = Palette.DrumNoteAnimTomSpPhraseActive;
-                    Head.color = spActive ? Palette.DrumNoteAnimTomSpPhraseActive : Palette.DrumNoteTomSpActive;
+                    Body.color = spActive ? Palette.DrumNoteAnimTomSpPhraseActive : Palette.DrumNoteAnimTomSpPhrase;
+                    Anim.color = spActive ? Palette.DrumNoteAnimTomSpPhraseActive : Palette.DrumNoteAnimTomSpPhrase;
+                    Head.color = spActive ? Palette.DrumNoteAnimTomSpPhraseActive : Palette.DrumNoteTomSpPhrase;
                 } else if (spActive) {
-                    Anim.color = Palette.DrumNoteAnimTomSpPhraseActive;
-                    Body.color = Palette.DrumNoteTomSpPhraseActive;
+                    Anim.color = Palette.DrumNoteAnimTomSpActive;
+                    Body.color = Palette.DrumNoteTomSpActive;
                 } else {
                     Body.color = Palette.DrumNoteTomColors[lane];
                     Anim.color = Palette.DrumNoteAnimTomColors[lane];
@@ -307,7 +307,7 @@ public class DrumsNoteContainer : MonoBehaviour, INoteRenderer, IColorCombo
                 Overlay.sortingOrder = 1;
             }
             if (spActive) {
-                Body.color = Palette.DrumNoteCymSpActive;
+                Body.color = note.HasStarPower ? Palette.DrumNoteCymSpPhraseActive : Palette.DrumNoteCymSpActive;
                 Anim.color = Palette.DrumNoteAnimCymSpActive;
             } else {
                 Body.color = Palette.DrumNoteCymColors[lane];

@@ -179,9 +179,9 @@ public class DrumsNoteRenderer : BaseNoteRenderer
     {
         if (basePlayer.Notes == null) return;
 
-        // A pending note is queued only when the queue is empty, so at most one queued note is
-        // drawn.
-        if (basePlayer.pendingNote != null && queuedNotes.Count == 0)
+        // The queue holds this frame's pending note only, so at most one queued note is drawn.
+        queuedNotes.Clear();
+        if (basePlayer.pendingNote != null)
         {
             queuedNotes.Add(basePlayer.pendingNote);
         }

@@ -180,12 +180,11 @@ public class Fret_Animator : BaseFretAnimator
 	private void Start()
 	{
 		CachedTransform = RootRenderer.transform;
-		// Heights are taken from the root's world y at start, but later code compares and writes
-		// localPosition, so they only line up while the parent sits at world origin height.
-		// Example: a start y of 1.0 gives raised 1.0375, rest 1.0 and pressed 0.9825.
-		raisedY = CachedTransform.position.y + 0.0375f;
-		restY = CachedTransform.position.y;
-		pressedY = CachedTransform.position.y - 0.0175f;
+		// Heights are taken from the root's local y at start, as later code compares and writes
+		// localPosition. Example: a start y of 1.0 gives raised 1.0375, rest 1.0 and pressed 0.9825.
+		raisedY = CachedTransform.localPosition.y + 0.0375f;
+		restY = CachedTransform.localPosition.y;
+		pressedY = CachedTransform.localPosition.y - 0.0175f;
 		SetInitialColors();
 		SetBackSortingOrder();
 	}

@@ -208,7 +208,7 @@ public class GHLNoteContainer : MonoBehaviour, INoteRenderer, IColorCombo
 			if (note.HasStarPower)
 			{
 				SP_Bolt.sprite = BoltSprite;
-				SP_Bolt.color = Colors.SixFretGuitarNoteSpPhrase;
+				SP_Bolt.color = (spActive ? Colors.SixFretGuitarNoteSpPhraseActive : Colors.SixFretGuitarNoteSpPhrase);
 			}
 			Body.sprite = BodyFlatSprite;
 			Overlay.sprite = OverlayFlatSprite;

@@ -337,8 +337,8 @@ public class GuitarNoteRenderer : BaseNoteRenderer
 				_noteIndex++;
 			}
 		}
-		// Held notes are drawn after the scan, so their tails take the pool slots left over;
-		// PositionSustainHeads does no pool-full check of its own.
+		// Held notes are drawn after the scan, so their tails take the pool slots left over, as
+		// many as there are.
 		if (Notes != null)
 		{
 			foreach (ChartNote heldNote in Notes)
@@ -370,6 +370,10 @@ public class GuitarNoteRenderer : BaseNoteRenderer
 			// Bit 64 marks an open note; it uses the open pool and is centred on the highway at x
 			// = 0.
 			bool flag = (note.Buttons & 64) != 0;
+			if (flag ? _openNoteCount >= MaxOpenSustainCount : _susNoteCount >= MaxSustainCount)
+			{
+				break;
+			}
 			if (flag)
 			{
 				GameObject gameObject = OpenSustainObjects[_openNoteCount];

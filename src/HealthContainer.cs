@@ -55,6 +55,7 @@ public class HealthContainer : MonoBehaviour
 			{
 				HighIcon.SetActive(value: true);
 				LowIcon.SetActive(value: false);
+				MidIcon.SetActive(value: false);
 				IndicatorRenderer.color = CriticalColor;
 			}
 		}
@@ -75,6 +76,7 @@ public class HealthContainer : MonoBehaviour
 		}
 		else if (lastHealth > lowThreshold)
 		{
+			HighIcon.SetActive(value: false);
 			LowIcon.SetActive(value: false);
 			MidIcon.SetActive(value: true);
 			IndicatorRenderer.color = HealthyColor;

@@ -105,7 +105,7 @@ public class NeckController : BaseNeckController
         // the whole strike line.
         if (note.Buttons == 64)
         {
-            if (accurateSustainParticles && !this.isBounce)
+            if (accurateSustainParticles && !isBounce)
             {
                 this.openHitAnimator.Restart(hasActiveSustain);
             }

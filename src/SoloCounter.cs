@@ -244,6 +244,7 @@ public class SoloCounter : MonoBehaviour
 		this.overlayTracker = 0f;
 		if (CHNetManager.Instance.IsConnected && this.Player.profile.isRemotePlayer && (bool)GameSettings.HideRemoteSolos)
 		{
+			this.Solo_HUD.enabled = false;
 			return;
 		}
 		if (this.ScoreRevertProcedure != null)

@@ -5,6 +5,7 @@ public class SpNeckRenderer : MonoBehaviour {
 	private bool starPowerActive;
 	[SerializeField]
 	private StarPowerController spController;
+	private Coroutine deployRoutine;
     public Vector2 FlashAlphaRange = new Vector2(0.35f, 1);
     public float FlashSpeed = 1;
 
@@ -83,7 +84,11 @@ public class SpNeckRenderer : MonoBehaviour {
 		starPowerActive = true;
 		ChannelRegistry.ʾˁʶʵʺʸʽʾˀʸʸ(DrumSoundId.StarPowerDeployed);
 		if (GameSettings.ˁʳʺʹʴʳʻʶʼʼʻ) {
-			StartCoroutine(StarPowerRoutine(true));
+			// The last deployment's routine may still be fading out; it would hide the glow.
+			if (deployRoutine != null) {
+				StopCoroutine(deployRoutine);
+			}
+			deployRoutine = StartCoroutine(StarPowerRoutine(true));
 		}
 	}
 

@@ -16,7 +16,7 @@ public class StarPowerController : MonoBehaviour, IColorCombo
 
 	public void TriggerVideoAnimation()
 	{
-		MainAnimator.SetTrigger("{0:n0}");
+		MainAnimator.SetTrigger("Background Video");
 		BackgroundAnimator.SetTrigger("Background Video");
 	}
 

@@ -105,7 +105,7 @@ public class StarProgress : MonoBehaviour
         // star slides from x 1.07 to 1.63 as the fill goes from 0 to 1.
         _travelX -= _startX;
         _starY = StarTransform.localPosition.y;
-        if (!(bool)GameSettings.ReducedEffects)
+        if ((bool)GameSettings.ReducedEffects)
         {
             var em = starParticles.emission;
             em.enabled = false;

@@ -45,7 +45,7 @@ public class TrackFadeManager : MonoBehaviour
             forceFadePositions = true;
         if (forceFadePositions)
         {
-            ResetFade(0f);
+            ResetFade(fadeCloseDistance);
         }
     }
 
