@@ -59,7 +59,7 @@ public partial class GameplayTests : DataFolderTests
 	}
 
 	// A song folder with the chart's track of the instrument and a silent backing track of the given length.
-	private void StartSong(string track, float seconds, bool bot = false, Chart.InstrumentType instrument = Chart.InstrumentType.Guitar, bool practice = false, bool lefty = false)
+	private void StartSong(string track, float seconds, bool bot = false, Chart.InstrumentType instrument = Chart.InstrumentType.Guitar, bool practice = false, bool lefty = false, bool squareToms = false)
 	{
 		string folder = Path.Combine(dataFolder, "song");
 		WriteSong(folder, "", "[Expert" + (instrument == Chart.InstrumentType.Guitar ? "Single" : instrument == Chart.InstrumentType.ProDrums ? "Drums" : instrument.ToString()) + "]\n{\n" + track + "}\n", seconds);
@@ -68,6 +68,7 @@ public partial class GameplayTests : DataFolderTests
 		seat.Peer.isBot.CurrentValue = bot;
 		seat.Peer.instrument = instrument;
 		seat.Peer.leftyFlip.CurrentValue = lefty;
+		seat.Peer.squareTomNotes.CurrentValue = squareToms;
 		GlobalVariables.Instance.isPracticeMode = practice;
 		frets = ReInput.controllers.CreateCustomController(1);
 		seat.RewiredPlayer.controllers.AddController(frets, false);
