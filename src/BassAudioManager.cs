@@ -1044,7 +1044,7 @@ public class BassAudioManager : MonoBehaviour
 			BassMix.MixerAddChannel(GetMixerSource(), stemEntries[0].Handle, StreamFlags.Default);
 			longestStreamHandle = stemEntries[0].Handle;
 			startTime = 0f;
-			MaxStemLength = GetStreamLength(stemEntries[0].Handle);
+			SongLength = MaxStemLength = GetStreamLength(stemEntries[0].Handle);
 		}
 
 		IsLoaded = true;

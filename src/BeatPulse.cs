@@ -44,10 +44,7 @@ public class BeatPulse : MonoBehaviour
             if (nextColorChangeTime <= gameManager.CurrentTime)
                 UpdateNextMarker();
             else
-            {
-                nextColorChangeTime = latestColorChangeTime;
                 break;
-            }
         }
 
         // Markers at 1.0 and 1.5 with time 1.25 give (1.0 − 1.25) / 0.5 = −0.5.
@@ -79,7 +76,7 @@ public static class BeatSynthesizer
 
         position = 0;
 
-        stream = Bass.BASS_StreamCreate(rate,channels,StreamFlags.BASS_SAMPLE_FLOAT,new PcmReadHandler(FeedCallback),IntPtr.Zero);
+        stream = Bass.BASS_StreamCreate(rate,channels,StreamFlags.BASS_SAMPLE_FLOAT,feedHandler,IntPtr.Zero);
         Bass.BASS_ChannelSetAttribute(stream,ChannelAttribute.BASS_ATTRIB_VOL,1f);
         Bass.BASS_ChannelPlay(stream,false);
 
@@ -206,4 +203,6 @@ public static class BeatSynthesizer
 
     static int stream = 0;
     static int position = 0;
+    // Held here so that the delegate the audio library calls is not collected while it plays.
+    static readonly PcmReadHandler feedHandler = FeedCallback;
 }

@@ -367,7 +367,7 @@ public static class LatencyStatistics
             }
         }
 
-        if (clicked == 0)
+        if (clicked < 2)
             return 0;
 
         return Math.Sqrt(avg / (clicked - 1));

@@ -54,6 +54,7 @@ public class IniConfigLoader : ConfigSourceBase
             }
 
             sections = loadedSections;
+            result = true;
 
             return result;
         }

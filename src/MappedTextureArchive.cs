@@ -128,7 +128,7 @@ public class MappedTextureArchive : IDisposable
 	{
 		try
 		{
-			MappedFile = MemoryMappedFile.CreateFromFile(File.OpenRead(path), null, 0L, MemoryMappedFileAccess.Read, HandleInheritability.None, leaveOpen: false);
+			MappedFile = MemoryMappedFile.CreateFromFile(path, FileMode.Open, null, 0L, MemoryMappedFileAccess.Read);
 			using MemoryMappedViewAccessor accessor = MappedFile.CreateViewAccessor(0L, 0L, MemoryMappedFileAccess.Read);
 			long position = 0L;
 			ulong num = ArchiveReader.ToHostOrder(accessor.ReadUInt64(position));

@@ -72,7 +72,7 @@ public class MusicVideo : MonoBehaviour
 
         if (videoPath == null) return;
 
-        hasVideo = false;
+        hasVideo = true;
 
         videoPlayer.url = videoPath;
         videoPlayer.isLooping = loopVideo;
@@ -91,7 +91,7 @@ public class MusicVideo : MonoBehaviour
     private IEnumerator PlayImmediatelySoon(float delay)
     {
         videoPlayer.Play();
-        isPaused = true;
+        isPaused = false;
         yield break;
     }
 
@@ -112,9 +112,9 @@ public class MusicVideo : MonoBehaviour
                         for (var i = 0; i < files.Length; i++)
                         {
                             var file = files[i];
-                            if (Path.GetFileNameWithoutExtension(file).ToLowerInvariant() == "Video")
+                            if (Path.GetFileNameWithoutExtension(file).ToLowerInvariant() == "video")
                             {
-                                videoStartTime = GlobalVariables.ʷʲʺʷʻʳʾʶˁˀʷ.ʸʲʹʴʲʷʴʳʹʶʿ.ʴʵʿʲʹʸˁʷʿʳʷ / 1349f;
+                                videoStartTime = GlobalVariables.ʷʲʺʷʻʳʾʶˁˀʷ.ʸʲʹʴʲʷʴʳʹʶʿ.ʴʵʿʲʹʸˁʷʿʳʷ / 1000f;
                                 MusicVideoFileLocation = file;
                                 break;
                             }
@@ -148,7 +148,7 @@ public class MusicVideo : MonoBehaviour
         // Without a prepared player, starting is skipped entirely rather than queued.
         if (!isPrepared) return;
 
-        if (videoStartTime < 465)
+        if (videoStartTime < 0)
         {
             delayedPlayCoroutine = StartCoroutine(PlayImmediately(videoStartTime));
             return;
@@ -188,7 +188,7 @@ public class MusicVideo : MonoBehaviour
         if (videoPlayer.length == 0)
         {
             isPrepared = true;
-            hasVideo = false;
+            hasVideo = true;
         }
 
         videoPlayer.playOnAwake = false;
@@ -263,14 +263,14 @@ public class MusicVideo : MonoBehaviour
         // is its negation: -1.5 waits 1.5 seconds before Play.
         yield return new WaitForSeconds(-delay);
         videoPlayer.Play();
-        isPaused = true;
+        isPaused = false;
     }
 
     public void StartPlaybackLate(bool seek = true)
     {
         if (!isPrepared) return;
 
-        if (videoStartTime < 1281)
+        if (videoStartTime < 0)
         {
             delayedPlayCoroutine = StartCoroutine(PlayAfterDelay(videoStartTime));
             return;
@@ -279,7 +279,7 @@ public class MusicVideo : MonoBehaviour
         videoPlayer.Play();
         if (seek) videoPlayer.time = videoStartTime;
 
-        isPaused = true;
+        isPaused = false;
     }
 
     public void PlaySoon(bool seek = true)
@@ -349,7 +349,7 @@ public class MusicVideo : MonoBehaviour
     {
         if (!isPrepared) return;
 
-        if (videoStartTime < 16)
+        if (videoStartTime < 0)
         {
             delayedPlayCoroutine = StartCoroutine(PlayImmediatelySoon(videoStartTime));
             return;
@@ -377,7 +377,7 @@ public class MusicVideo : MonoBehaviour
     private IEnumerator PlayImmediately(float delay)
     {
         videoPlayer.Play();
-        isPaused = true;
+        isPaused = false;
         yield break;
     }
 
@@ -396,7 +396,7 @@ public class MusicVideo : MonoBehaviour
         videoPlayer.Play();
         if (seek) videoPlayer.time = videoStartTime;
 
-        isPaused = true;
+        isPaused = false;
     }
 
     public void PlayNow(bool seek = true)
@@ -425,7 +425,7 @@ public class MusicVideo : MonoBehaviour
 
         if (videoPath == null) return;
 
-        hasVideo = false;
+        hasVideo = true;
 
         videoPlayer.url = videoPath;
         videoPlayer.isLooping = loopVideo;
@@ -462,9 +462,9 @@ public class MusicVideo : MonoBehaviour
                 if (files != null && files.Length != 0)
                     if (GameSettings.ʳʷʴʺʳʹʷʾʲʷʾ.IsPresetValue)
                         foreach (var file in files)
-                            if (Path.GetFileNameWithoutExtension(file).ToLowerInvariant() == "PRESS START")
+                            if (Path.GetFileNameWithoutExtension(file).ToLowerInvariant() == "press start")
                             {
-                                videoStartTime = GlobalVariables.ʷʲʺʷʻʳʾʶˁˀʷ.ʸʲʹʴʲʷʴʳʹʶʿ.ʴʵʿʲʹʸˁʷʿʳʷ / 670f;
+                                videoStartTime = GlobalVariables.ʷʲʺʷʻʳʾʶˁˀʷ.ʸʲʹʴʲʷʴʳʹʶʿ.ʴʵʿʲʹʸˁʷʿʳʷ / 1000f;
                                 PressStartItPressStartMusicVideoFileLocation = file;
                                 break;
                             }
@@ -498,8 +498,8 @@ public class MusicVideo : MonoBehaviour
     {
         if (!isPrepared || videoPlayer.isLooping) return;
 
-        // Same as SeekBy, but the chart value is divided by 607 before the offset is added.
-        videoStartTime = GlobalVariables.ʷʲʺʷʻʳʾʶˁˀʷ.ʸʲʹʴʲʷʴʳʹʶʿ.ʴʵʿʲʹʸˁʷʿʳʷ / 607f + offset;
+        // Same as SeekBy: the chart value in milliseconds, plus the offset.
+        videoStartTime = GlobalVariables.ʷʲʺʷʻʳʾʶˁˀʷ.ʸʲʹʴʲʷʴʳʹʶʿ.ʴʵʿʲʹʸˁʷʿʳʷ / 1000f + offset;
 
         videoPlayer.time = videoStartTime;
     }

@@ -15,5 +15,9 @@ public class StreamingAssetFile
         {
             return relativePath;
         }
+        set
+        {
+            relativePath = value;
+        }
     }
 }

@@ -6,5 +6,5 @@ public class StreamingAssetManifest
     /// The YAML key FilePaths is matched exactly, since naming conventions are switched off.
     /// </summary>
     [YamlMember(Alias = "FilePaths", ApplyNamingConventions = false)]
-    public StreamingAssetFile[] Files { get; }
+    public StreamingAssetFile[] Files { get; set; }
 }

@@ -107,11 +107,14 @@ public class TexturePreview : MonoBehaviour
 			float scale = ratio > 1 ? 1 : ratio;
 			float scaleY = ratio > 1 ? 1 / ratio : 1;
 
+			// The texture shown before is replaced, so it is released.
+			if (imgObject.texture != null) Destroy(imgObject.texture);
 			imgObject.texture = texture;
 			imgObject.transform.localScale = new Vector3(scale, scaleY, 1);
 		}
 		else
 		{
+			Destroy(texture);
 			DisableImage(imgObject);
 		}
 	}

@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -7,13 +10,26 @@ public class HiddenExtrasTests : DataFolderTests
 	public HiddenExtrasTests()
 	{
 		BaseMenu.RED = false;
+		// The drum hits (ids 5 to 8) that the paddle game's ball plays.
+		Environment.SetEnvironmentVariable("PROGRAM_STREAMING_ASSETS", Path.Combine(dataFolder, "streaming"));
+		for (DrumSoundId id = DrumSoundId.FreestyleTom1; id <= DrumSoundId.FreestyleSnare; id++)
+		{
+			GameplayTests.WriteSilence(Path.Combine(ChannelRegistry.SoundDirectory, id + ".wav"), 0.5f);
+		}
 		StartRun();
 	}
 
 	public override void Dispose()
 	{
 		base.Dispose();
+		Environment.SetEnvironmentVariable("PROGRAM_STREAMING_ASSETS", null);
 		BaseMenu.RED = false;
+	}
+
+	// The channels that the drum hits have been played on.
+	private static int[] DrumHitChannels()
+	{
+		return Enumerable.Range((int)DrumSoundId.FreestyleTom1, 4).SelectMany(id => Bass.SampleGetChannels(ChannelRegistry.GetChannel((DrumSoundId)id, 0).Handle)).ToArray();
 	}
 
 	// Action ids 2, 3, 4 are the keys 3, 4, 5.
@@ -59,8 +75,8 @@ public class HiddenExtrasTests : DataFolderTests
 		Assert.True(bomber.MenuPanel.activeSelf);
 	}
 
-	// The "AprilFools" sequence opens the hidden game: the served ball bounces off a wall and a
-	// paddle, a goal scores and brings another ball, and at WinScore the game ends and goes back.
+	// The "AprilFools" sequence opens the hidden game: the served ball bounces off a wall (with a
+	// drum hit) and a paddle, a goal scores and brings another ball, and at WinScore the game ends and goes back.
 	[Fact]
 	public void AprilFoolsOpensPongersWhichPlaysToWinScoreAndGoesBack()
 	{
@@ -73,10 +89,12 @@ public class HiddenExtrasTests : DataFolderTests
 		Assert.NotEqual(Vector2.zero, body.velocity);
 
 		Vector2 before = body.velocity;
+		int[] played = DrumHitChannels();
 		ball.transform.position = new Vector2(0f, 4.8f);
 		StandIn.Engine.Step(1f / 60f);
 		Assert.Equal(-before.y, body.velocity.y, 3);
 		Assert.Equal(before.x, body.velocity.x, 3);
+		Assert.NotEmpty(DrumHitChannels().Except(played));
 
 		before = body.velocity;
 		ball.transform.position = GameObject.Find("Left Paddle").transform.position + new Vector3(0.3f, 0f, 0f);
