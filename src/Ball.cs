@@ -181,7 +181,7 @@ public class Ball : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        useAudio = BassAudioManager.Instance != null && BassAudioManager.Instance.InitFailed;
+        useAudio = BassAudioManager.Instance != null && !BassAudioManager.Instance.InitFailed;
         rb2D = GetComponent<Rigidbody2D>();
         dynamicBallRenderer = GetComponent<SpriteRenderer>();
         c2D = GetComponent<CircleCollider2D>();

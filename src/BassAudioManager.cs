@@ -73,10 +73,11 @@ public class BassAudioManager : MonoBehaviour
 		if (!Bass.Init((int)device, 48000, DeviceInitFlags.Latency | (DeviceInitFlags)GetDriverType(((NumericGameSetting<int>)GameSettings.AudioDriver).CurrentValue), IntPtr.Zero, IntPtr.Zero))
 		{
 			Debug.Log(Bass.LastError());
+			InitFailed = true;
 		}
 		else
 		{
-			InitFailed = true;
+			InitFailed = false;
 		}
 
 		ApplyLatencySettings();
