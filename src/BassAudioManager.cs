@@ -73,10 +73,11 @@ public class BassAudioManager : MonoBehaviour
 		if (!Bass.Init((int)device, 48000, DeviceInitFlags.Latency | (DeviceInitFlags)GetDriverType(((NumericGameSetting<int>)GameSettings.AudioDriver).CurrentValue), IntPtr.Zero, IntPtr.Zero))
 		{
 			Debug.Log(Bass.LastError());
+			InitFailed = true;
 		}
 		else
 		{
-			InitFailed = true;
+			InitFailed = false;
 		}
 
 		ApplyLatencySettings();
@@ -1044,7 +1045,7 @@ public class BassAudioManager : MonoBehaviour
 			BassMix.MixerAddChannel(GetMixerSource(), stemEntries[0].Handle, StreamFlags.Default);
 			longestStreamHandle = stemEntries[0].Handle;
 			startTime = 0f;
-			MaxStemLength = GetStreamLength(stemEntries[0].Handle);
+			SongLength = MaxStemLength = GetStreamLength(stemEntries[0].Handle);
 		}
 
 		IsLoaded = true;
