@@ -31,6 +31,8 @@ public class CanvasFader : MonoBehaviour
 	float targetAlpha; // Value being smoothdamped towards
 
 	bool applyFade = false; // Are we SmoothDamping().
+	bool deactivateAfterRoutine; // deactivateOnHide as set before FadeRoutine cleared it.
+	Coroutine fadeRoutine; // The running FadeRoutine.
 	float waitTime; // time to wait before starting transition.
 	float velocity; // SmoothDamps time derivative.
 
@@ -59,7 +61,7 @@ public class CanvasFader : MonoBehaviour
         {
 			IsTransitioning = true;
 
-            StartCoroutine(FadeRoutine());
+            fadeRoutine = StartCoroutine(FadeRoutine());
         }
         else
         {
@@ -85,7 +87,13 @@ public class CanvasFader : MonoBehaviour
         if (canvasGroup == null)
             canvasGroup = GetComponent<CanvasGroup>();
 
-		// Clearing the pending fade stops Update from overwriting the snapped alpha.
+		// Clearing the pending fade stops Update from overwriting the snapped alpha, and stopping the
+		// running hide routine stops it from fading the canvas back in.
+		if (IsTransitioning)
+		{
+			StopCoroutine(fadeRoutine);
+			deactivateOnHide = deactivateAfterRoutine;
+		}
 		IsTransitioning = false;
 		applyFade = false;
 		waitTime = 0;
@@ -209,7 +217,9 @@ public class CanvasFader : MonoBehaviour
     /// Fades out, waits, then fades back in.
     private IEnumerator FadeRoutine()
     {
-        // Deactivating the object would stop this coroutine, so it stays active while hidden.
+        // Deactivating the object would stop this coroutine, so it stays active while hidden; the
+        // configured choice comes back at the end.
+        deactivateAfterRoutine = deactivateOnHide;
         deactivateOnHide = false;
         IsTransitioning = true;
 
@@ -220,7 +230,7 @@ public class CanvasFader : MonoBehaviour
         StartFadeIn(0);
 
         IsTransitioning = false;
-        deactivateOnHide = true;
+        deactivateOnHide = deactivateAfterRoutine;
     }
 
     public bool IsWaiting { get { return fadeTimeLength.keepWaiting; } }

@@ -4,7 +4,7 @@ using UnityEngine;
 public class FrameRate : MonoBehaviour
 {
     public float SampleInterval = 0.5f;
-    private int frameCount = 60;
+    private int frameCount = 0;
 
     private float fpsAccumulator;
     private float timeLeft;

@@ -151,7 +151,7 @@ public class LanguageManager
 
         CurrentLanguage = language;
 
-        string outputPath = Path.Combine(Application.persistentDataPath, "Disposed of memorymapped file", value + "{0:N0}");
+        string outputPath = Path.Combine(Application.persistentDataPath, "languages", value + ".yaml");
         GetLocalization().LoadFile<TranslationRecord>(outputPath, value, value, null, true);
     }
 }

@@ -73,11 +73,10 @@ public class PracticeSectionDisplay : MonoBehaviour
 
     public void BeginPlayback(List<PracticeSection> p)
     {
-        // The array is sized once from the chart's song data count, so every later section list
-        // must have no more entries than that.
-        if (practiceTimes == null)
+        // The array is sized again whenever a section list has more entries than it holds.
+        if (practiceTimes == null || practiceTimes.Length < p.Count)
         {
-            practiceTimes = new float[gameManager.Chart.Sections.Count];
+            practiceTimes = new float[p.Count];
         }
         enabled = true;
         Sections = p;
@@ -89,9 +88,9 @@ public class PracticeSectionDisplay : MonoBehaviour
 
     public void ResumePlayback(List<PracticeSection> p)
     {
-        if (practiceTimes == null)
+        if (practiceTimes == null || practiceTimes.Length < p.Count)
         {
-            practiceTimes = new float[gameManager.Chart.Sections.Count];
+            practiceTimes = new float[p.Count];
         }
         enabled = true;
         Sections = p;
@@ -125,9 +124,9 @@ public class PracticeSectionDisplay : MonoBehaviour
 
     public void LoadSectionsPaused(List<PracticeSection> p)
     {
-        if (practiceTimes == null)
+        if (practiceTimes == null || practiceTimes.Length < p.Count)
         {
-            practiceTimes = new float[gameManager.Chart.Sections.Count];
+            practiceTimes = new float[p.Count];
         }
         enabled = false;
         Sections = p;
@@ -139,9 +138,9 @@ public class PracticeSectionDisplay : MonoBehaviour
 
     public void PreloadSections(List<PracticeSection> p)
     {
-        if (practiceTimes == null)
+        if (practiceTimes == null || practiceTimes.Length < p.Count)
         {
-            practiceTimes = new float[gameManager.Chart.Sections.Count];
+            practiceTimes = new float[p.Count];
         }
         enabled = false;
         Sections = p;
@@ -153,9 +152,9 @@ public class PracticeSectionDisplay : MonoBehaviour
 
     public void StartSections(List<PracticeSection> p)
     {
-        if (practiceTimes == null)
+        if (practiceTimes == null || practiceTimes.Length < p.Count)
         {
-            practiceTimes = new float[gameManager.Chart.Sections.Count];
+            practiceTimes = new float[p.Count];
         }
         enabled = true;
         Sections = p;
@@ -167,9 +166,9 @@ public class PracticeSectionDisplay : MonoBehaviour
 
     public void ActivateSections(List<PracticeSection> p)
     {
-        if (practiceTimes == null)
+        if (practiceTimes == null || practiceTimes.Length < p.Count)
         {
-            practiceTimes = new float[gameManager.Chart.Sections.Count];
+            practiceTimes = new float[p.Count];
         }
         enabled = true;
         Sections = p;

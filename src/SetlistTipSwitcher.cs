@@ -72,9 +72,9 @@ public class SetlistTipSwitcher : MonoBehaviour
 
     public void ApplyNormalTipsFromOnePrimary()
     {
-        for (int i = 1; i < setlistTips.Length; i++)
+        for (int i = 1; i < normalTips.Length; i++)
         {
-            textObjects[i].text = LanguageManager.GetSharedInstance().Translate(setlistTips[i]);
+            textObjects[i].text = LanguageManager.GetSharedInstance().Translate(normalTips[i]);
         }
     }
 

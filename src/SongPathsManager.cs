@@ -27,9 +27,9 @@ public class SongPathsManager : MonoBehaviour
             return true;
 
         if (instance.PathsCanvas == null)
-            return false;
+            return true;
 
-        return instance.PathsCanvas.gameObject.activeInHierarchy;
+        return !instance.PathsCanvas.gameObject.activeInHierarchy;
     }
 
 	/// <summary>
@@ -152,7 +152,7 @@ public class SongPathsManager : MonoBehaviour
 			WasActive = false;
 		}
 		
-		instance.PathsCanvas.gameObject.SetActive(true);
+		instance.PathsCanvas.gameObject.SetActive(false);
 
 		CloseButton.onClick.RemoveAllListeners();
 		CloseButton.onClick.AddListener(CloseThis);
@@ -193,7 +193,7 @@ public class SongPathsManager : MonoBehaviour
     public static void OpenPathsPanel()
     {
         instance.ActualShow();
-        Cursor.visible = false;
+        Cursor.visible = true;
     }
 
     public static void OpenRemoveView()

@@ -21,7 +21,7 @@ public class TextTruncExt : Text
 		if (rect.x / preferredWidth < 1f)
 		{
 			// get cropped size (=character count)
-			str = text.Substring (0, cachedTextGenerator.characterCount - 4);
+			str = text.Substring (0, System.Math.Max (0, cachedTextGenerator.characterCount - 4));
 			// add ellipsis
 			str += "...";
 		}
@@ -35,13 +35,15 @@ public class TextTruncExt : Text
 	/// </summary>
 	void Update()
 	{
-		// Nothing has been shortened while str is still empty.
+		// Nothing is waiting to be applied while str is empty; once applied it is cleared, so a new
+		// text set later is not overwritten with the old shortened one.
 		if (str != string.Empty)
 		{
 			if (str != text)
 			{
 				text = str;
 			}
+			str = string.Empty;
 		}
 	}
 }

@@ -130,9 +130,7 @@ public class TipLanguage : MonoBehaviour
         }
         else
         {
-            // This path does not wait for readiness; the coroutine translates on the current
-            // frame.
-            StartCoroutine(ApplyTranslationImmediately());
+            StartCoroutine(WaitForInstanceAndTranslatedText());
         }
     }
     public void UpdateTextFromFallback()
@@ -152,9 +150,7 @@ public class TipLanguage : MonoBehaviour
         }
         else
         {
-            // This path does not wait for readiness; the coroutine translates on the current
-            // frame.
-            StartCoroutine(ApplyFallbackImmediately());
+            StartCoroutine(WaitForInstanceAndTranslatedText());
         }
     }
     /// <summary>
@@ -255,7 +251,7 @@ public class TipLanguage : MonoBehaviour
         }
         else
         {
-            StartCoroutine(ApplyTranslationImmediately());
+            StartCoroutine(WaitForInstanceAndTranslatedText());
         }
     }
 }

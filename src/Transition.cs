@@ -71,8 +71,8 @@ public class Transition : MonoBehaviour
 
         var rect = animatedComponent as RectTransform;
         if (_speed > 0f) {
-            // Realtime waiting ignores Time.timeScale, but the step below uses scaled
-            // Time.deltaTime, so at timeScale 0 the loop never advances.
+            // Realtime waiting and the unscaled step below ignore Time.timeScale, so the items
+            // also animate while the game is paused.
             yield return new WaitForSecondsRealtime(offset);
 
             float t = 0f;
@@ -87,7 +87,7 @@ public class Transition : MonoBehaviour
 
                 yield return new WaitForEndOfFrame();
 
-                t += Time.deltaTime * _speed;
+                t += Time.unscaledDeltaTime * _speed;
             }
         }
 
@@ -127,7 +127,7 @@ public class Transition : MonoBehaviour
 
                 yield return new WaitForEndOfFrame();
 
-                t -= Time.deltaTime * _speed;
+                t -= Time.unscaledDeltaTime * _speed;
             }
         }
 
