@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using TMPro;
 using UnityEngine;
@@ -80,8 +81,19 @@ public class StartTests : DataFolderTests
 		MainMenu menu = StartMainMenu();
 		Assert.Equal("Quickplay", menu.textObjects[0].text);
 		Assert.Equal("Quit", menu.textObjects[6].text);
-		Assert.NotEmpty(GameObject.Find("Main Menu/buildTag").GetComponent<TextMeshProUGUI>().text);
 		Assert.Single(SongLibrary.AllSongs);
+		// A tip every 15 s, each pass showing all of its list: the essential tips, then all the tips.
+		List<string> tips = new List<string>();
+		StandIn.Engine.Advance(7.5f);
+		for (int i = 0; i < 8; i++)
+		{
+			tips.Add(GameObject.Find("Main Menu/buildTag").GetComponent<TextMeshProUGUI>().text);
+			StandIn.Engine.Advance(15f);
+		}
+		string[] essential = GlobalVariables.Instance.essentialTips;
+		IEnumerable<string> all = essential.Concat(GlobalVariables.Instance.extraTips).Select(tip => string.Format(tip, Environment.UserName));
+		Assert.Equal(essential.OrderBy(tip => tip), tips.Take(3).OrderBy(tip => tip));
+		Assert.Equal(all.OrderBy(tip => tip), tips.Skip(3).OrderBy(tip => tip));
 
 		MenuTests.Press("UpArrow", "Return");
 		ConfirmationMenu prompt = GameObject.Find("Prompt").GetComponent<ConfirmationMenu>();
