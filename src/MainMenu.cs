@@ -252,7 +252,7 @@ public class MainMenu : BaseMenu
             gameObject.SetActive(false);
         }
 
-        if (!BassAudioManager.Instance.InitFailed)
+        if (BassAudioManager.Instance.InitFailed)
         {
             confirmMenu.ShowDirectPrompt("bassinitfail", "Quit", null, QuitApplication, QuitApplication, null);
         }

@@ -63,6 +63,23 @@ public class StartTests : DataFolderTests
 		return UnityEngine.Object.FindObjectOfType<MainMenu>();
 	}
 
+	// Only a start whose audio fails to open asks to quit: after the first start (Quit and "Yes" end
+	// it), a healthy start shows no such prompt, one with an audio device that the machine lacks shows
+	// it with Quit alone.
+	[Fact]
+	public void OnlyAStartWhoseAudioFailsAsksToQuit()
+	{
+		StartMainMenu();
+		MenuTests.Press("UpArrow", "Return", "Return");
+		StartRun();
+		Assert.True(GameObject.Find("Prompt") == null);
+
+		StandIn.Engine.Reset();
+		File.WriteAllText(Path.Combine(dataFolder, "settings.ini"), "[audio]\naudio_device = 5\n");
+		StartRun();
+		Assert.Equal(new[] { "Quit" }, GameObject.Find("Prompt").GetComponent<ConfirmationMenu>().menuStrings);
+	}
+
 	private static void Choose(MainMenu menu, string entry)
 	{
 		for (int i = 0; i < 7 && menu.selectedEntry != entry; i++)
