@@ -71,9 +71,9 @@ public class CheatManager : MonoBehaviour {
         foreach (Coroutine coroutine in cheats[index].Coroutines) {
             if (coroutine != null) StopCoroutine(coroutine);
         }
-        // RemoveAt shifts later entries down, so indices returned earlier for them now point one
-        // lower.
-        cheats.RemoveAt(index);
+        // The slot is emptied, not removed, so indices returned for later entries stay valid and
+        // RegisterCheat reuses it.
+        cheats[index] = null;
     }
 
     public void RemoveCheatEntry(int index) {
@@ -81,7 +81,7 @@ public class CheatManager : MonoBehaviour {
         foreach (Coroutine coroutine in cheats[index].Coroutines) {
             if (coroutine != null) StopCoroutine(coroutine);
         }
-        cheats.RemoveAt(index);
+        cheats[index] = null;
     }
 
     void Update() {
@@ -97,9 +97,11 @@ public class CheatManager : MonoBehaviour {
                 // other local players cannot start the same cheat.
                 if (!cheat.IsEnabled || cheat.IsRunning || !slot.RewiredPlayer.GetButtonDown(cheat.Keys[0])) continue;
                 cheat.IsRunning = true;
-                // coIndex is the count before Add, so it equals the new coroutine's position in
-                // the list. The list keeps growing, with finished slots set to null.
-                cheat.Coroutines.Add(StartCoroutine(WatchSequence(slot, cheat, cheat.Coroutines.Count)));
+                // The coroutine's slot is added before it starts, because a one-key sequence ends
+                // (and clears its slot) within StartCoroutine. The list keeps growing, with
+                // finished slots set to null.
+                cheat.Coroutines.Add(null);
+                cheat.Coroutines[cheat.Coroutines.Count - 1] = StartCoroutine(WatchSequence(slot, cheat, cheat.Coroutines.Count - 1));
             }
         }
     }

@@ -379,9 +379,7 @@ public class DrumsPlayer : BasePlayer
 					case 2: padVelocities.Lane2Velocity = velocity; break;
 					case 4: padVelocities.Lane3Velocity = velocity; break;
 					case 8: padVelocities.Lane4Velocity = velocity; break;
-					// The kick is stored under 384 here but read back under 128 in
-					// GetLaneVelocity, so these two switches do not share a key for the kick.
-					case 384: padVelocities.Lane8Velocity = velocity; break;
+					case 128: padVelocities.Lane8Velocity = velocity; break;
 					case 32: padVelocities.Lane6Velocity = velocity; break;
 					case 64: padVelocities.Lane7Velocity = velocity; break;
 					case 16: padVelocities.Lane5Velocity = velocity; break;
@@ -396,7 +394,7 @@ public class DrumsPlayer : BasePlayer
 		if (starPowerAmount < 0.5f && starPowerAmount + amount >= 0.5f && !isStarPowerActive) {
 			UnflagPassedNotes(GameplayState.SongTime);
 		}
-		base.OnSongTimeUpdate(amount, true);
+		base.OnSongTimeUpdate(amount, notify);
 	}
 
 	private void RegisterLaneHit(ushort lanes) {

@@ -16,7 +16,7 @@ public sealed class GuitarPlayer : BaseGuitarPlayer
     protected override void ApplyInputState(ChartNote note)
     {
         base.ApplyInputState(note);
-        GameplayState.Instance.RegisterNoteInput(this, note, note.Buttons);
+        GameplayState.Instance.RegisterNoteInput(this, note, pressedButtonMask);
     }
 
     public override ushort StrumMask => StrumFlag;

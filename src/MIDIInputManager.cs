@@ -308,8 +308,6 @@ public class MIDIInputManager : MonoBehaviour
 	private MidiProfile LoadMIDIProfile(string Guid)
 	{
 		MidiProfile result = default(MidiProfile);
-		// The load path sanitizes the identifier but the save path below uses it as given, so
-		// names with invalid file characters can be saved and loaded under different paths.
 		string path = Path.Combine(ChartLookup.WorkingDirectory(), "MIDI Profiles", ChartLookup.SanitizeFileName(Guid) + ".yaml");
 		if (File.Exists(path))
 		{
@@ -339,7 +337,7 @@ public class MIDIInputManager : MonoBehaviour
 
 	private void SaveMIDIProfile(MidiProfile Profile, string Guid)
 	{
-		string path = Path.Combine(ChartLookup.WorkingDirectory(), "MIDI Profiles", Guid + ".yaml");
+		string path = Path.Combine(ChartLookup.WorkingDirectory(), "MIDI Profiles", ChartLookup.SanitizeFileName(Guid) + ".yaml");
 		if (!Directory.Exists(MidiProfilesPath))
 		{
 			Directory.CreateDirectory(MidiProfilesPath);
@@ -638,9 +636,10 @@ public class MIDIInputManager : MonoBehaviour
 					if (Managers[j].Player.Peer.MIDIDevice.CurrentValue != k)
 					{
 						Managers[j].Player.Peer.MIDIDevice.CurrentValue = k;
-						// AssignPlayerDevice removes and may re-add this slot, so Managers can
-						// shrink or reorder during this loop.
+						// AssignPlayerDevice removes this slot and may re-add it at the end, so
+						// the loop steps back to the slot that took its place.
 						AssignPlayerDevice(Managers[j].Player, k);
+						j--;
 					}
 					break;
 				}

@@ -295,11 +295,12 @@ internal class EndOfSongHandler : GameplayControllerBase
 	}
 
 	/// <summary>
-	/// panel must have been filled by Enter; after Action or Start nulls it, a quit, ready-state or
-	/// peer update arriving before the next Enter throws on the null array.
+	/// panel is filled by Enter; after Action or Start nulls it, a quit, ready-state or peer update
+	/// arriving before the next Enter finds no boxes to mark.
 	/// </summary>
 	public override void ShowPlayerProfile(int playerID)
 	{
+		if (panel == null) return;
 		foreach (PlayerStatsBox playerStatsBox in panel)
 		{
 			if (playerStatsBox.playerID == playerID)
@@ -337,6 +338,7 @@ internal class EndOfSongHandler : GameplayControllerBase
 	private void OnPlayerReadyState()
 	{
 		Client.ReadMessage(roleData);
+		if (panel == null) return;
 
 		foreach (PlayerStatsBox playerStatsBox in panel)
 		{
@@ -351,6 +353,7 @@ internal class EndOfSongHandler : GameplayControllerBase
 
 	public override void HandlePeerUpdate(PeerInfo peer)
 	{
+		if (panel == null) return;
 		foreach (PlayerStatsBox playerStatsBox in panel)
 		{
 			if (playerStatsBox.playerID == peer.playerID)

@@ -227,7 +227,7 @@ public class NetworkLobbyController : ISession
                 {
                     continue;
                 }
-                profiles[g].nameText.text = profile.Peer.playerName;
+                profiles[g].nameText.text = profile.Peer.playerName.CurrentValueNoTags;
                 break;
             }
         }

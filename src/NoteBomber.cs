@@ -21,7 +21,10 @@ public class NoteBomber : MonoBehaviour
 
     private void OnEnable()
     {
-        CheatManager.Instance.enabled = true;
+        if (CheatManager.Instance != null)
+        {
+            CheatManager.Instance.enabled = true;
+        }
         log();
     }
 

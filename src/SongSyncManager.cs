@@ -34,24 +34,20 @@ public class SongSyncManager
 
     /// <summary>
     /// Each request holds availability flags for the next run of songs, so songOffset carries
-    /// across calls; an empty request still sets one song, because the count check only runs after
-    /// a flag is read.
+    /// across calls; an empty request sets none.
     /// </summary>
     public void UpdateOnlineAvailability()
     {
         client.ReadMessage<SongSyncRequest>(syncRequest);
         int num = 0;
         syncRequest.ResetReader();
-        for (int i = songOffset; i < SongLibrary.SongCount; i++)
+        // Stops once as many flags as the request holds have been read, or at the end of the
+        // library if the request is longer.
+        for (int i = songOffset; i < SongLibrary.SongCount && num < syncRequest.Count; i++)
         {
             SongLibrary.AllSongs[i].isAvailableOnline =
                 syncRequest.ReadNextBool();
-            // Stops once as many flags as the request holds have been read; the loop also stops at
-            // the end of the library if the request is longer.
-            if (++num == syncRequest.Count)
-            {
-                break;
-            }
+            num++;
         }
         songOffset += num;
         SongOffsetSnapshot = songOffset;

@@ -139,7 +139,7 @@ public class TextBox : MonoBehaviour
     void resetTheBackspaceDes()
     {
         // Gives a starting code outside the pick range until a key changes it.
-        characterCode = -46;
+        characterCode = 46;
     }
     void resetTheBackspace()
     {
@@ -148,17 +148,17 @@ public class TextBox : MonoBehaviour
     void OnBackspaceReal()
     {
         resetTheBackspace();
-        // A single slot is overwritten and one more is appended, so the buffer holds two
-        // underscores afterwards.
+        // A single slot is only reset; otherwise the last typed character and the caret slot go,
+        // and a fresh caret slot takes their place.
         if (buffer.Length == 1)
         {
             buffer[0] = (char)characterCode;
         }
         else
         {
-            buffer.Remove(buffer.Length - 1, 1);
+            buffer.Remove(buffer.Length - 2, 2);
+            buffer.Append((char)characterCode);
         }
-        buffer.Append((char)characterCode);
         label.text = buffer.ToString();
     }
     public void LoadSource(PlayerSlot slot)

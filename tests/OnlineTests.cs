@@ -157,9 +157,9 @@ public class OnlineTests : DataFolderTests
 		Lobby().ʳʵʹʿʸʷʻʼʿʸʻ(request);
 	}
 
-	// A second player's profile reaches the game and the game's reaches the player, the song
-	// lists are compared so each song knows whether the other has it, and the game hears when the
-	// player leaves.
+	// A second player's profile reaches the game (and renames the seat's panel when sent again) and
+	// the game's reaches the player, the song lists are compared so each song knows whether the
+	// other has it, and the game hears when the player leaves.
 	[Fact]
 	public void TwoPlayersShareProfilesAndSongListsAndTheLeavingOneIsCleared()
 	{
@@ -177,6 +177,14 @@ public class OnlineTests : DataFolderTests
 		Assert.Equal(2, GlobalVariables.Instance.PlayerCount);
 		Assert.True(Until(() => peer.All<ProfileMessage>().Count > 0, peer));
 		Assert.Equal(0, peer.All<ProfileMessage>()[0].PlayerIndex);
+		// A full profile sent again renames the seat's panel, without the name's tags.
+		ProfileMessage renamed = new ProfileMessage();
+		NetworkPlayer bob = new NetworkPlayer();
+		bob.playerName.CurrentValue = "<color=#FF0000>Bobby</color>";
+		renamed.SetProfile(bob);
+		peer.Send(renamed);
+		Assert.True(Until(() => GlobalVariables.Instance.PlayerSlots[1].Peer.playerName.CurrentValue != "Bob", peer));
+		Assert.Equal("Bobby", GlobalVariables.Instance.PlayerSlots[1].ProfileMenu.nameText.text);
 
 		peer.Send(new SongHashPacket { SongCount = 1 });
 		peer.Send(new SongBatchPacket { Count = 1, Songs = new[] { shared.checksum } }, 1);

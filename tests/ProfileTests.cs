@@ -12,7 +12,7 @@ public class ProfileTests : DataFolderTests
 	}
 
 	// A second player's controller (the second input player's joystick) joins the free seat with
-	// green; an empty name shows the default, the player types a name, picks drums and Hard and leaves with red, and after a restart
+	// green; an empty name shows the default, the player types a name (backspace takes a letter back), picks drums and Hard and leaves with red, and after a restart
 	// the seat's profile comes back when the player joins again.
 	[Fact]
 	public void SecondPlayerJoinsPicksDrumsAndTheProfileIsThereAfterARestart()
@@ -25,7 +25,7 @@ public class ProfileTests : DataFolderTests
 		MenuTests.Press("F2", "F2");
 		Assert.Equal("", seat.Peer.playerName.CurrentValue);
 		Assert.Equal("Name: Player", seat.ProfileMenu.menuStrings[0]);
-		MenuTests.Press("F2", "LeftShift+B", "O", "B");
+		MenuTests.Press("F2", "LeftShift+B", "O", "X", "Backspace", "B");
 		MenuTests.Press("F2");
 		MenuTests.Press("PageDown", "End", "End", "End", "End", "PageDown", "End");
 		Assert.Equal("Instrument: Drums", seat.ProfileMenu.menuStrings[1]);
