@@ -367,7 +367,7 @@ public static class LatencyStatistics
             }
         }
 
-        if (clicked < 2)
+        if (clicked == 0)
             return 0;
 
         return Math.Sqrt(avg / (clicked - 1));
