@@ -5,14 +5,14 @@ public class ConfirmationMenu : BaseMenu
 {
 	public override void Confirm()
 	{
-		if (ConfirmCallback != new ConfirmationMenu.ResultCallback(Confirm))
+		if (NoCallback != new ConfirmationMenu.ResultCallback(Confirm))
 		{
-			ConfirmCallback();
+			NoCallback();
 		}
 		CleanUpMenu(true, false);
 	}
 
-	public virtual void ShowDirectPrompt(string messageTitle, string yesString, string noString, ConfirmationMenu.ResultCallback onNo, ConfirmationMenu.ResultCallback onYes, string _messageBody = null)
+	public virtual void ShowDirectPrompt(string messageTitle, string yesString, string noString, ConfirmationMenu.ResultCallback onYes, ConfirmationMenu.ResultCallback onNo, string _messageBody = null)
 	{
 		CloseDialogs();
 		messageTitleText.text = LanguageManager.Instance.Translate(messageTitle);
@@ -30,8 +30,8 @@ public class ConfirmationMenu : BaseMenu
 		}
 		// A missing callback falls back to Confirm, which Confirm itself detects by delegate
 		// equality and skips, avoiding endless recursion.
-		ConfirmCallback = ((onYes != null) ? onYes : new ConfirmationMenu.ResultCallback(Confirm));
-		CancelCallback = ((onNo != null) ? onNo : new ConfirmationMenu.ResultCallback(Confirm));
+		NoCallback = ((onNo != null) ? onNo : new ConfirmationMenu.ResultCallback(Confirm));
+		YesCallback = ((onYes != null) ? onYes : new ConfirmationMenu.ResultCallback(Confirm));
 		SetSaveSlotMenu();
 		ConstructMenu();
 		gameObject.SetActive(true);
@@ -43,11 +43,11 @@ public class ConfirmationMenu : BaseMenu
 		string str = messageTitleText.text;
 		if (selectedIndex == 0)
 		{
-			CancelCallback();
+			YesCallback();
 		}
 		else if (selectedIndex == 1)
 		{
-			ConfirmCallback();
+			NoCallback();
 		}
 		// The title text is used as a marker: if a callback opened a new prompt, the title
 		// changed, so this menu stays open for it.
@@ -63,9 +63,9 @@ public class ConfirmationMenu : BaseMenu
 
 	public delegate void ResultCallback();
 
-	protected ConfirmationMenu.ResultCallback CancelCallback;
+	protected ConfirmationMenu.ResultCallback YesCallback;
 
-	protected ConfirmationMenu.ResultCallback ConfirmCallback;
+	protected ConfirmationMenu.ResultCallback NoCallback;
 
 	[SerializeField]
 	private TextMeshProUGUI messageTitleText;
