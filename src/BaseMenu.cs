@@ -615,7 +615,7 @@ public abstract class BaseMenu : MonoBehaviour
 	/// <summary>
 	/// A new set of entries starts on the first one.
 	/// </summary>
-	public void SetSaveSlotMenu()
+	public void ResetSelection()
 	{
 		selectedOption = null;
 		submenuNum = 0;

@@ -32,7 +32,7 @@ public class ConfirmationMenu : BaseMenu
 		// equality and skips, avoiding endless recursion.
 		NoCallback = ((onNo != null) ? onNo : new ConfirmationMenu.ResultCallback(Confirm));
 		YesCallback = ((onYes != null) ? onYes : new ConfirmationMenu.ResultCallback(Confirm));
-		SetSaveSlotMenu();
+		ResetSelection();
 		ConstructMenu();
 		gameObject.SetActive(true);
 		Canvas.ForceUpdateCanvases();
