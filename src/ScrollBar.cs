@@ -19,9 +19,9 @@ public class ScrollBar : MonoBehaviour
 	RectTransform rectTransform;
 	float originY, originScaleY;
 
-    public void ApplyOffsetSkip0(int index)
+    public void SetHandlePosition(int index)
     {
-        // halfHeight stays zero until RebuildTrackHalf has run with a positive count, so calls
+        // halfHeight stays zero until UpdateHandle has run with a positive count, so calls
         // before then change nothing.
         if (halfHeight == 0f)
         {
@@ -35,7 +35,7 @@ public class ScrollBar : MonoBehaviour
         rectTransform.anchoredPosition = position;
     }
 
-    public void RebuildTrackHalf(int itemCount, int index)
+    public void UpdateHandle(int itemCount, int index)
     {
         // The first call records the resting position and scale; later calls reuse them, so the
         // track never shrinks with the handle.
@@ -68,7 +68,7 @@ public class ScrollBar : MonoBehaviour
         // Spreads the free track over itemCount steps. Example: track 10, handle 7, 6 entries
         // gives 0.5 per step.
         stepSize = (trackLength - scaleY) / itemCount;
-        ApplyOffsetSkip0(index);
+        SetHandlePosition(index);
     }
 
 }

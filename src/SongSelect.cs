@@ -205,7 +205,7 @@ public class SongSelect : BaseMenu
 				ˀʷʺʿʻʶʶʴʶʽʶ[i].UpdateStarRating(song != null ? song.chartData.GetChart(instrument) : new InstrumentChart { Instrument = Instrument.Skip });
 			}
 		}
-		scrollBar.RebuildTrackHalf(menuStrings.Length, selectedIndex);
+		scrollBar.UpdateHandle(menuStrings.Length, selectedIndex);
 		SongEntry selected = SelectedSong;
 		if (selected != null && BassAudioManager.Instance.CurrentSong != selected)
 		{
