@@ -19,7 +19,7 @@ public class SectionBrowser : BaseMenu
 	private void Back()
 	{
 		// The selected entry is passed to songSelect before the menu hides.
-		songSelect.CloseFilterMenu(selectedEntry);
+		songSelect.ApplySortOrder(selectedEntry);
 		gameObject.SetActive(value: false);
 	}
 
@@ -115,23 +115,22 @@ public class SectionBrowser : BaseMenu
 				songSelect.ClearAllEntries();
 				return;
 			}
-			UpdateSortOrder();
+			ToggleFilterEntry();
 			return;
 		}
 		ResetFilterSearch();
 	}
 
-	private void UpdateSortOrder()
+	private void ToggleFilterEntry()
 	{
-		// An entry that is already active has its favourite data refreshed; otherwise the song
-		// list is resorted by it.
+		// An entry that is already active is switched off; otherwise it is switched on.
 		if (SongLibrary.IsEntryActive(selectedEntry))
 		{
-			songSelect.RefreshFavoriteSongData(selectedEntry);
+			songSelect.DisableFilterEntry(selectedEntry);
 		}
 		else
 		{
-			songSelect.ResortSongList(selectedEntry);
+			songSelect.EnableFilterEntry(selectedEntry);
 		}
 		UpdateItemDisplay();
 	}

@@ -399,7 +399,7 @@ public class SongSelect : BaseMenu
 	/// <summary>
 	/// The sort list's choice: the songs are sorted by it.
 	/// </summary>
-	public void CloseFilterMenu(string sortOrder)
+	public void ApplySortOrder(string sortOrder)
 	{
 		SongLibrary.Sort(sortOrder ?? SongLibrary.SortOrder);
 		ShowList();
@@ -423,7 +423,7 @@ public class SongSelect : BaseMenu
 	/// <summary>
 	/// A filter entry that is on goes off.
 	/// </summary>
-	public void RefreshFavoriteSongData(string entry)
+	public void DisableFilterEntry(string entry)
 	{
 		SongLibrary.ActiveEntries.Remove(entry);
 		ApplyFilter();
@@ -432,7 +432,7 @@ public class SongSelect : BaseMenu
 	/// <summary>
 	/// A filter entry that is off goes on.
 	/// </summary>
-	public void ResortSongList(string entry)
+	public void EnableFilterEntry(string entry)
 	{
 		SongLibrary.ActiveEntries.Add(entry);
 		ApplyFilter();
