@@ -112,7 +112,7 @@ public class SongPathsManager : MonoBehaviour
 		Cursor.visible = true;
 	}
 
-	public static void OpenPathsView()
+	public static void HidePathsPanel()
 	{
 		instance.ActualHide();
 		Cursor.visible = false;
