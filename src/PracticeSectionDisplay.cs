@@ -4,8 +4,8 @@ using TMPro;
 
 /// <summary>
 /// Shows the name of the section being played: as playback passes each section start, the old name
-/// fades out over loadingScreenCap seconds and the new name fades in over the next
-/// loadingScreenCap.
+/// fades out over fadeHalfTime seconds and the new name fades in over the next
+/// fadeHalfTime.
 /// </summary>
 public class PracticeSectionDisplay : MonoBehaviour
 {
@@ -25,7 +25,7 @@ public class PracticeSectionDisplay : MonoBehaviour
     private bool fadeInComplete;
 
     private const float _k_fade = 1f;
-    private float loadingScreenCap;
+    private float fadeHalfTime;
 
     void FixedUpdate()
     {
@@ -45,7 +45,7 @@ public class PracticeSectionDisplay : MonoBehaviour
         // Hoist elapsed computation into a local
         float elapsed = (float)(gameManager.CurrentTime - practiceTimes[currentIndex]);
 
-        // With loadingScreenCap at 0.5, the fade-in ends at 1.0s, which is _k_fade; this branch
+        // With fadeHalfTime at 0.5, the fade-in ends at 1.0s, which is _k_fade; this branch
         // pins alpha to exactly 1 and stops further work.
         if (elapsed >= _k_fade && currentDone)
         {
@@ -56,9 +56,9 @@ public class PracticeSectionDisplay : MonoBehaviour
 
         // Fade-out half: at 0.25s into the section, alpha is 1 - 0.25/0.5 = 0.5. The old name
         // still shows here.
-        if (elapsed < loadingScreenCap)
+        if (elapsed < fadeHalfTime)
         {
-            sectionDisplay.alpha = 1f - elapsed / loadingScreenCap;
+            sectionDisplay.alpha = 1f - elapsed / fadeHalfTime;
             return;
         }
         // The text is swapped only once, at the midpoint, when alpha has reached 0.
@@ -68,7 +68,7 @@ public class PracticeSectionDisplay : MonoBehaviour
             currentDone = true;
         }
 
-        sectionDisplay.alpha = (elapsed - loadingScreenCap) / loadingScreenCap;
+        sectionDisplay.alpha = (elapsed - fadeHalfTime) / fadeHalfTime;
     }
 
     public void BeginPlayback(List<PracticeSection> p)
@@ -188,7 +188,7 @@ public class PracticeSectionDisplay : MonoBehaviour
             return;
         }
         sectionDisplay.text = "[P]ractice Mode";
-        loadingScreenCap = 0.5f;
+        fadeHalfTime = 0.5f;
         enabled = false;
     }
 }
