@@ -17,7 +17,7 @@ public class Ball : MonoBehaviour
     private SpriteRenderer dynamicBallRenderer;
     private Transform t;
     private CircleCollider2D c2D;
-    private int customBallFirst = 0;
+    private int customPicksInRow = 0;
 
     public int MaxSpawnAttempts;
 
@@ -129,21 +129,21 @@ public class Ball : MonoBehaviour
 
     void NonRandomResetBall()
     {
-        int customBallSize = 0;
+        int ballLookCount = 0;
         if (GlobalVariables.Instance && GlobalVariables.Instance._customBallSchemes != null)
         {
             // Custom schemes join the pool only while the count of consecutive custom picks stays
             // below MaxSpawnAttempts; picking a built-in sprite resets it to 0.
-            if (customBallFirst++ < MaxSpawnAttempts)
+            if (customPicksInRow++ < MaxSpawnAttempts)
             {
-                customBallSize = GlobalVariables.Instance._customBallSchemes.Count;
+                ballLookCount = GlobalVariables.Instance._customBallSchemes.Count;
             }
         }
-        customBallSize += Sprites.Length;
+        ballLookCount += Sprites.Length;
         // Integer Random.Range excludes the upper bound, so -1 selects the animated ball and 0 to
-        // customBallSize - 1 select a sprite, with built-in sprites first and custom schemes after
+        // ballLookCount - 1 select a sprite, with built-in sprites first and custom schemes after
         // them.
-        int ballIndex = UnityEngine.Random.Range(-1, customBallSize);
+        int ballIndex = UnityEngine.Random.Range(-1, ballLookCount);
 
         // Only the animated ball and the first five built-in sprites spin; all other looks keep
         // rotation frozen.
@@ -173,7 +173,7 @@ public class Ball : MonoBehaviour
         }
 
         dynamicBallRenderer.sprite = Sprites[ballIndex];
-        customBallFirst = 0;
+        customPicksInRow = 0;
         c2D.offset = Vector2.zero;
     }
 
