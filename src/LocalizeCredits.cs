@@ -20,13 +20,13 @@ public class LocalizeCredits : MonoBehaviour
     private void LocalizeText()
     {
         LocalizationService localization = LocalizationFactory.Create();
-        if (!localization.LanguageCodes.TryGetValue(LanguageManager.Instance.CurrentLanguage, out string localizedText))
+        if (!localization.LanguageCodes.TryGetValue(LanguageManager.Instance.CurrentLanguage, out string languageCode))
         {
             // Languages without a mapped file fall back to English.
-            localizedText = "en";
+            languageCode = "en";
         }
-        string path = Path.Combine(Application.persistentDataPath, "languages", localizedText + ".yaml");
-        localization.LoadFile<TranslationRecord>(path, localizedText, localizedText, NodePath.FromNodes(new PathNode[] { PathNode.Create("CREDITS") }), false);
+        string path = Path.Combine(Application.persistentDataPath, "languages", languageCode + ".yaml");
+        localization.LoadFile<TranslationRecord>(path, languageCode, languageCode, NodePath.FromNodes(new PathNode[] { PathNode.Create("CREDITS") }), false);
         StringBuilder stringBuilder = new StringBuilder();
         using (StringReader stringReader = new StringReader(creditsText.text))
         {
