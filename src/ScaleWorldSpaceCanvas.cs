@@ -88,34 +88,34 @@ public class ScaleWorldSpaceCanvas : UnityEngine.EventSystems.UIBehaviour
 	protected virtual void ApplyCameraFitScale()
 	{
 		Camera main = Camera.main;
-		Vector2 vector = new Vector2(Screen.width, Screen.height);
+		Vector2 screenSize = new Vector2(Screen.width, Screen.height);
 		if (main.targetTexture != null)
 		{
-			vector = new Vector2(main.targetTexture.width, main.targetTexture.height);
+			screenSize = new Vector2(main.targetTexture.width, main.targetTexture.height);
 		}
 		// The smaller ratio keeps the whole reference layout visible; 3840x1080 against 1920x1080
 		// gives min(2, 1) = 1.
-		float num = Mathf.Min(vector.x / referenceResolution.x, vector.y / referenceResolution.y);
-		SetScaleFactorSafe(num);
+		float scaleFactor = Mathf.Min(screenSize.x / referenceResolution.x, screenSize.y / referenceResolution.y);
+		SetScaleFactorSafe(scaleFactor);
 		SetReferencePixelsPerUnitChecked(pixelsPerUnit);
-		float num2 = vector.x / vector.y;
-		float num3 = referenceResolution.x / referenceResolution.y;
+		float screenAspect = screenSize.x / screenSize.y;
+		float referenceAspect = referenceResolution.x / referenceResolution.y;
 		// A wider screen keeps the reference height and widens the panel; 2560x1080 gives a width
 		// of about 2560 at height 1080.
-		if (num2 > num3)
+		if (screenAspect > referenceAspect)
 		{
-			rect.sizeDelta = new Vector2(referenceResolution.y * num2, referenceResolution.y);
+			rect.sizeDelta = new Vector2(referenceResolution.y * screenAspect, referenceResolution.y);
 		}
 		else
 		{
-			rect.sizeDelta = new Vector2(referenceResolution.x, referenceResolution.x * (1f / num2));
+			rect.sizeDelta = new Vector2(referenceResolution.x, referenceResolution.x * (1f / screenAspect));
 		}
 		// Height of the camera's view at planeDistance; e.g. a 60° field of view at 100 units
 		// gives 2*100*tan(30°) ≈ 115.5 world units.
-		float num4 = 2f * planeDistance * Mathf.Tan(renderCamera.fieldOfView * 0.5f * Mathf.Deg2Rad);
+		float viewHeight = 2f * planeDistance * Mathf.Tan(renderCamera.fieldOfView * 0.5f * Mathf.Deg2Rad);
 		// Scaling by view height over panel height makes the panel fill the view vertically at
 		// that distance.
-		rect.localScale = Vector3.one * (num4 / rect.sizeDelta.y);
+		rect.localScale = Vector3.one * (viewHeight / rect.sizeDelta.y);
 		rect.pivot = new Vector2(0.5f, 0.5f);
 		rect.localPosition = Vector3.forward * planeDistance;
 	}
