@@ -17,37 +17,37 @@ public class Paddle : MonoBehaviour
 	{
 		cachedTransform = base.transform;
 		startPosition = cachedTransform.localPosition;
-		PlayerSlot playerSlot = null;
-		PlayerSlot playerSlot2 = null;
+		PlayerSlot firstSlot = null;
+		PlayerSlot secondSlot = null;
 		if ((bool)GlobalVariables.Instance)
 		{
 			// Joined players are taken in slot order from the four slots. The first goes to the
 			// left paddle and the second to the right; any later ones are ignored.
 			for (int i = 0; i < 4; i++)
 			{
-				PlayerSlot playerSlot3 = GlobalVariables.Instance.PlayerSlots[i];
-				if (playerSlot3 != null && playerSlot3.HasPlayer)
+				PlayerSlot slot = GlobalVariables.Instance.PlayerSlots[i];
+				if (slot != null && slot.HasPlayer)
 				{
-					if (playerSlot == null)
+					if (firstSlot == null)
 					{
-						playerSlot = playerSlot3;
+						firstSlot = slot;
 					}
-					else if (playerSlot2 == null)
+					else if (secondSlot == null)
 					{
-						playerSlot2 = playerSlot3;
+						secondSlot = slot;
 					}
 				}
 			}
 		}
 		if (IsLeftSide)
 		{
-			assignedSlot = playerSlot;
+			assignedSlot = firstSlot;
 			return;
 		}
-		assignedSlot = playerSlot2;
+		assignedSlot = secondSlot;
 		// Only the right paddle can become automatic, and only when there is no second joined
 		// player.
-		isAutoControlled = playerSlot2 == null;
+		isAutoControlled = secondSlot == null;
 	}
 	private void Update()
 	{
