@@ -676,7 +676,7 @@ public class MainMenu : BaseMenu
                     return;
                 }
 
-                var pcc = 0;
+                var playerCount = 0;
 
                 // Only the first four player slots are counted, so players must hold at least four
                 // entries. Online play allows only one joined player.
@@ -684,11 +684,11 @@ public class MainMenu : BaseMenu
                 {
                     if (GlobalVariables.Instance.PlayerSlots[i].HasPlayer)
                     {
-                        pcc++;
+                        playerCount++;
                     }
                 }
 
-                if (pcc > 1)
+                if (playerCount > 1)
                 {
                     confirmMenu.ShowDirectPrompt("Too many players! Only one player is supported!", "Okay", null, null, null, null);
                     return;
