@@ -20,7 +20,7 @@ public class ModifierFlowElement : MonoBehaviour
     {
         ActiveModifier = (Modifier)modifier;
         gameObject.SetActive(true);
-        textbox.text = LanguageManager.Instance.Translate(PlayerSelectionMenu.GetConfig(ActiveModifier, instrument));
+        textbox.text = LanguageManager.Instance.Translate(PlayerSelectionMenu.GetModifierNameKey(ActiveModifier, instrument));
         // Sizes the layout to the label's measured width plus 10 units of padding, so the element
         // grows or shrinks with each translated text.
         layoutElement.preferredWidth = textbox.GetPreferredValues().x + 10f;

@@ -57,7 +57,7 @@ public class PlayerSelectionMenu : MonoBehaviour
 	/// <summary>
 	/// The localisation key of a modifier's name.
 	/// </summary>
-	public static string GetConfig(StrikeCore.Modifier modifier, StrikeCore.Instrument instrument)
+	public static string GetModifierNameKey(StrikeCore.Modifier modifier, StrikeCore.Instrument instrument)
 	{
 		return modifier.ToString();
 	}
