@@ -282,7 +282,7 @@ public class MainMenu : BaseMenu
 
         // Start, RestoreCursorVisibility, ApplyCursorSetting, EnsureCursorVisible and
         // ResetCursorVisibility all set the cursor from the same setting.
-        Cursor.visible = (bool) GameSettings.showCursorInGameplay;
+        Cursor.visible = GameSettings.showCursorInGameplay;
     }
 
     protected override void OnDisable()
@@ -735,7 +735,7 @@ public class MainMenu : BaseMenu
 
     public void RestoreCursorVisibility()
     {
-        Cursor.visible = (bool) GameSettings.showCursorInGameplay;
+        Cursor.visible = GameSettings.showCursorInGameplay;
     }
 
     public override void MoveDown()
@@ -771,12 +771,12 @@ public class MainMenu : BaseMenu
 
     public void ApplyCursorSetting()
     {
-        Cursor.visible = (bool) GameSettings.showCursorInGameplay;
+        Cursor.visible = GameSettings.showCursorInGameplay;
     }
 
     public void EnsureCursorVisible()
     {
-        Cursor.visible = (bool) GameSettings.showCursorInGameplay;
+        Cursor.visible = GameSettings.showCursorInGameplay;
     }
 
     protected override void OnEnable()
@@ -815,7 +815,7 @@ public class MainMenu : BaseMenu
 
     public void ResetCursorVisibility()
     {
-        Cursor.visible = (bool) GameSettings.showCursorInGameplay;
+        Cursor.visible = GameSettings.showCursorInGameplay;
     }
 
     public override void OpenSelectedSong()

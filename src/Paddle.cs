@@ -19,7 +19,7 @@ public class Paddle : MonoBehaviour
 		startPosition = cachedTransform.localPosition;
 		PlayerSlot firstSlot = null;
 		PlayerSlot secondSlot = null;
-		if ((bool)GlobalVariables.Instance)
+		if (GlobalVariables.Instance)
 		{
 			// Joined players are taken in slot order from the four slots. The first goes to the
 			// left paddle and the second to the right; any later ones are ignored.
@@ -59,7 +59,7 @@ public class Paddle : MonoBehaviour
 				// Once the ball is found by its clone name, the paddle does not move until the
 				// next frame.
 				GameObject gameObject = GameObject.Find("Ball(Clone)");
-				if ((bool)gameObject)
+				if (gameObject)
 				{
 					BallTransform = gameObject.transform;
 				}

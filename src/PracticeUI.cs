@@ -148,7 +148,7 @@ public class PracticeUI : MonoBehaviour
 		// Notes minus one over the real-time length, which is the song length divided by the speed
 		// factor, cut to two decimals. For example, 201 notes over 100 s at 50% speed gives 200 /
 		// 200 s = 1.00 nps.
-		avgNpsText.text = $"<b>{(int)((float)num / (songLength / ((float)speedPercent / 100f)) * 100f) / 100f}</b> nps";
+		avgNpsText.text = $"<b>{(int)(num / (songLength / (speedPercent / 100f)) * 100f) / 100f}</b> nps";
 	}
 
 	private TextMeshProUGUI CreateRow(string label)
@@ -180,7 +180,7 @@ public class PracticeUI : MonoBehaviour
 		{
 			hitNotes = gameManager.FocusPlayer.ʳʵˁʷˁˁʺʲʵʽʷ;
 			// Integer truncation, so 2 of 3 notes shows 66%.
-			hitPercent = (int)((float)hitNotes / (float)totalNotes * 100f);
+			hitPercent = (int)((float)hitNotes / totalNotes * 100f);
 			hitPercentText.text = $"<b>{hitPercent}</b>%";
 			hitNotesText.text = $"<b>{hitNotes}</b>/<b>{totalNotes}</b>";
 			if (fretGhostsText != null)

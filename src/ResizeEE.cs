@@ -30,7 +30,7 @@ public class ResizeEE : MonoBehaviour
         // Both fields start at zero, so the first call always computes a rect.
         if (Screen.width == lastScreenWidth && Screen.height == lastScreenHeight) { return; }
         float targetaspect = 1.7777778f;
-        float windowaspect = (float)Screen.width / (float)Screen.height / targetaspect;
+        float windowaspect = (float)Screen.width / Screen.height / targetaspect;
         var cam = GetComponent<Camera>();
         // Example: 1600x1200 gives 1.333/1.778 = 0.75, so height 0.75 and y 0.125 (letterbox).
         if (windowaspect < 1.0f)

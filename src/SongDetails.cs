@@ -105,11 +105,11 @@ public class SongDetails : MonoBehaviour
 	{
 		// The speed percentage is added only when SongSpeed is not its preset value, so default
 		// speed shows the bare title.
-		SongName.text = GlobalVariables.Instance.CurrentSong.Name.RawText + (((NumericGameSetting<int>)GameSettings.SongSpeed).IsPresetValue ? "" : " (" + GameSettings.SongSpeed.GetPercentString + ")");
+		SongName.text = GlobalVariables.Instance.CurrentSong.Name.RawText + (GameSettings.SongSpeed.IsPresetValue ? "" : " (" + GameSettings.SongSpeed.GetPercentString + ")");
 		Artist.text = GlobalVariables.Instance.CurrentSong.Artist.RawText;
 		// Practice runs, or a disabled difficulty display, take the overlayed-logo fade in;
 		// otherwise the panel fades out.
-		if (GlobalVariables.Instance.isPracticeMode || !(bool)GameSettings.difficultyDisplayer)
+		if (GlobalVariables.Instance.isPracticeMode || !GameSettings.difficultyDisplayer)
 			canvasFader.StartFadeIn(0f);
 		else
 			canvasFader.StartFadeOut(3);
