@@ -139,8 +139,8 @@ public class PracticeUI : MonoBehaviour
 
 	private void UpdateAverageNps()
 	{
-		int num = totalNotes - 1;
-		if (num <= 0 || songLength <= 0f)
+		int intervalCount = totalNotes - 1;
+		if (intervalCount <= 0 || songLength <= 0f)
 		{
 			avgNpsText.text = "<b>0</b> nps";
 			return;
@@ -148,19 +148,19 @@ public class PracticeUI : MonoBehaviour
 		// Notes minus one over the real-time length, which is the song length divided by the speed
 		// factor, cut to two decimals. For example, 201 notes over 100 s at 50% speed gives 200 /
 		// 200 s = 1.00 nps.
-		avgNpsText.text = $"<b>{(int)(num / (songLength / (speedPercent / 100f)) * 100f) / 100f}</b> nps";
+		avgNpsText.text = $"<b>{(int)(intervalCount / (songLength / (speedPercent / 100f)) * 100f) / 100f}</b> nps";
 	}
 
 	private TextMeshProUGUI CreateRow(string label)
 	{
-		GameObject obj = Object.Instantiate(elementRowPrefab, Vector3.zero, Quaternion.identity, base.gameObject.transform);
+		GameObject row = Object.Instantiate(elementRowPrefab, Vector3.zero, Quaternion.identity, base.gameObject.transform);
 		// The shade image is toggled on every other row.
-		obj.GetComponentsInChildren<Image>()[0].enabled = alternateRowShade;
+		row.GetComponentsInChildren<Image>()[0].enabled = alternateRowShade;
 		alternateRowShade = !alternateRowShade;
-		TextMeshProUGUI[] componentsInChildren = obj.GetComponentsInChildren<TextMeshProUGUI>();
-		componentsInChildren[0].text = LanguageManager.Instance.Translate(label);
+		TextMeshProUGUI[] texts = row.GetComponentsInChildren<TextMeshProUGUI>();
+		texts[0].text = LanguageManager.Instance.Translate(label);
 		// This expects the prefab's first text to be the label and the second to be the value.
-		return componentsInChildren[1];
+		return texts[1];
 	}
 
 	private void Update()
