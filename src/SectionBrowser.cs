@@ -287,10 +287,10 @@ public class SectionBrowser : BaseMenu
 			// this depends on activeButtons never exceeding Sections.Count.
 			textObjects[m].text = SongLibrary.Sections[m + firstMenuIndex].Path.ToUpperInvariant();
 			backgroundObjects[m].enabled = true;
-			Color color2 = defaultColor;
-			color2.a = 1f;
-			Color color3 = highlightColor;
-			color3.a = 1f;
+			Color opaqueDefault = defaultColor;
+			opaqueDefault.a = 1f;
+			Color opaqueHighlight = highlightColor;
+			opaqueHighlight.a = 1f;
 			// The selected row swaps the two colours: default background with highlight text, the
 			// reverse of the other rows.
 			if (m == submenuNum)
@@ -301,7 +301,7 @@ public class SectionBrowser : BaseMenu
 				}
 				if (textObjects[m] != null)
 				{
-					textObjects[m].color = color3;
+					textObjects[m].color = opaqueHighlight;
 				}
 			}
 			else
@@ -312,7 +312,7 @@ public class SectionBrowser : BaseMenu
 				}
 				if (textObjects[m] != null)
 				{
-					textObjects[m].color = color2;
+					textObjects[m].color = opaqueDefault;
 				}
 			}
 		}
