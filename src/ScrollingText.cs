@@ -18,7 +18,7 @@ public class ScrollingText : MonoBehaviour
 	private float _endPos;
 	private float _textWidth;
 	private float _waitTimer;
-	private bool _reserting;
+	private bool _waitingToReset;
 	private bool _overflow;
 	private RectTransform _rectTransform;
 
@@ -30,7 +30,7 @@ public class ScrollingText : MonoBehaviour
 		
 		// After reaching the end the label holds for waitTime, then Reset puts it back at the
 		// start with a fresh wait.
-		if (_reserting)
+		if (_waitingToReset)
 		{
 			if (_waitTimer >= waitTime) Reset();
 			return;
@@ -45,7 +45,7 @@ public class ScrollingText : MonoBehaviour
 		// visible character.
 		if (_rectTransform.anchoredPosition.x <= _endPos)
 		{
-			_reserting = true;
+			_waitingToReset = true;
 			_rectTransform.anchoredPosition = new Vector2(_endPos, _originalPosition.y);
 			_waitTimer = 0;
 		}
@@ -110,7 +110,7 @@ public class ScrollingText : MonoBehaviour
 			if (alignToRight) _rectTransform.anchoredPosition = new Vector2(_originalPosition.x + (_textWidth - _rectTransform.rect.width), _originalPosition.y);
 			else _text.rectTransform.anchoredPosition = _originalPosition;
 			_waitTimer = 0;
-			_reserting = false;
+			_waitingToReset = false;
 		}
 	}
 
@@ -147,7 +147,7 @@ public class ScrollingText : MonoBehaviour
 			// Starting in the end-wait phase with the timer already past any shorter waitTime
 			// makes the next Update call Reset at once.
 			_waitTimer = 1677;
-			_reserting = true;
+			_waitingToReset = true;
 		}
 	}
 
