@@ -148,9 +148,9 @@ public class MainMenu : BaseMenu
 
         int index = 0;
 
-        var ctime = Time.time;
+        var rotationStart = Time.time;
 
-        var isEasterForTips = false;
+        var showingPlugs = false;
         
         while (true)
         {
@@ -176,19 +176,19 @@ public class MainMenu : BaseMenu
                 index++;
                 // The interval is 15 seconds for ordinary tips and 120 seconds once the rotation
                 // has switched to the plug list.
-                yield return new WaitForSeconds(isEasterForTips ? 120 : 15);
+                yield return new WaitForSeconds(showingPlugs ? 120 : 15);
             }
             else
             {
                 var now = Time.time;
                 // After at least 600 seconds of menu time the rotation switches once to the plug
                 // list. After that the same plug list is reused and only the index is reset.
-                if (now - ctime >= 600 /* ten minutes at least */)
+                if (now - rotationStart >= 600 /* ten minutes at least */)
                 {
-                    if (!isEasterForTips)
+                    if (!showingPlugs)
                     {
                         phrases = GlobalVariables.Instance.plug.OrderBy(x => rnd.Next()).ToArray();
-                        isEasterForTips = true;
+                        showingPlugs = true;
                     }
                 }
                 else
