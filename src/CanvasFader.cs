@@ -205,9 +205,7 @@ public class CanvasFader : MonoBehaviour
 			if (deactivateOnHide)
 			{
 				// Only a finished fade-out switches the object off.
-				bool active = targetAlpha > 0f;
-
-				gameObject.SetActive(active);
+				gameObject.SetActive(targetAlpha > 0f);
 			}
 			velocity = 0f;
 		}

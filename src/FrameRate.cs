@@ -25,9 +25,7 @@ public class FrameRate : MonoBehaviour
         {
             float value = fpsAccumulator / frameCount;
 
-            string text = string.Format("{0:N0} FPS", value);
-
-            fpsText.text = text;
+            fpsText.text = string.Format("{0:N0} FPS", value);
 
             if (value < 10) fpsText.color = Color.red;
             else if (value < 30) fpsText.color = Color.yellow;

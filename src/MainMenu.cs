@@ -578,8 +578,7 @@ public class MainMenu : BaseMenu
             return;
         }
         
-        string menu = selectedEntry;
-        switch (menu)
+        switch (selectedEntry)
         {
             case "Quickplay":
                 if (ValidateCanPlay())
