@@ -70,7 +70,7 @@ public class ScoreManager : MonoBehaviour {
             }
         }
         totalScore = score + scorePerfectBarAmount;
-        scoreLabel.SetDisplayValueC(totalScore);
+        scoreLabel.SetDisplayValue(totalScore);
     }
 
     /// <summary>
@@ -171,7 +171,7 @@ public class ScoreManager : MonoBehaviour {
             }
         }
         prevBarsPerfectScore = barsPerfectScore;
-        valueLabel.SetDisplayValueC(barsPerfectScore);
+        valueLabel.SetDisplayValue(barsPerfectScore);
         if (BarsMoveUp(barsMoveType)) {
             Needle.localPosition = defaultPosition;
         }

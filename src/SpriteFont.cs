@@ -26,7 +26,7 @@ public class SpriteFont : MonoBehaviour
         text = new StringBuilder(0, 20);
 
         // show zero with all leading digits hidden
-        SetDisplayValueC(0);
+        SetDisplayValue(0);
 
         // Read after the initial zero is drawn, so that zero is never randomized.
         randomize = GlobalVariables.localUser.lucky;
@@ -37,7 +37,7 @@ public class SpriteFont : MonoBehaviour
     /// </summary>
     private int _lastDisplayedNumber = -1;
 
-    public void SetDisplayValueC(int number)
+    public void SetDisplayValue(int number)
     {
         // Calls while inactive are dropped and don't update the last shown value.
         if (!isActiveAndEnabled) return;
