@@ -55,10 +55,10 @@ public class TranslateTextMeshPro : MonoBehaviour
     /// One WaitUntil shared by every instance and every waiting coroutine in this class. Its
     /// condition checks that the manager exists and reports ready.
     /// </summary>
-    private static WaitUntil englishTranslationWaitEarlyStatic = new WaitUntil(() => LanguageManager.Instance != null && LanguageManager.Instance.IsReady);
+    private static WaitUntil waitForLanguageManager = new WaitUntil(() => LanguageManager.Instance != null && LanguageManager.Instance.IsReady);
     private IEnumerator WaitForLocalizationEarly()
     {
-        yield return englishTranslationWaitEarlyStatic;
+        yield return waitForLanguageManager;
         textComponent.text = LanguageManager.Instance.Translate(SourceText);
     }
 
@@ -88,7 +88,7 @@ public class TranslateTextMeshPro : MonoBehaviour
     /// </summary>
     private IEnumerator WaitForLocalization()
     {
-        yield return englishTranslationWaitEarlyStatic;
+        yield return waitForLanguageManager;
         textComponent.text = LanguageManager.Instance.Translate(SourceText);
     }
 
@@ -106,7 +106,7 @@ public class TranslateTextMeshPro : MonoBehaviour
 
     private IEnumerator WaitForInstanceAndTranslatedText()
     {
-        yield return englishTranslationWaitEarlyStatic;
+        yield return waitForLanguageManager;
         textComponent.text = LanguageManager.Instance.Translate(SourceText);
     }
 
