@@ -118,7 +118,7 @@ public class SectionBrowser : BaseMenu
 			ToggleFilterEntry();
 			return;
 		}
-		ResetFilterSearch();
+		JumpToSection();
 	}
 
 	private void ToggleFilterEntry()
@@ -462,7 +462,7 @@ public class SectionBrowser : BaseMenu
 		gameObject.SetActive(value: true);
 	}
 
-	private void ResetFilterSearch()
+	private void JumpToSection()
 	{
 		if (SongLibrary.IsSelectionEnabled)
 		{
@@ -482,7 +482,7 @@ public class SectionBrowser : BaseMenu
 		{
 			return;
 		}
-		ResetFilterSearch();
+		JumpToSection();
 	}
 
 	public override void HandleHide()
