@@ -26,7 +26,7 @@ public class CanvasFader : MonoBehaviour
 	/// The wait is realtime so the hidden period passes during pause. It is one shared instance, so
 	/// Reset lengthens the current wait.
 	/// </summary>
-	private WaitForSecondsRealtime fadeTimeLength = new WaitForSecondsRealtime(0.3f);
+	private WaitForSecondsRealtime hiddenWait = new WaitForSecondsRealtime(0.3f);
 
 	float targetAlpha; // Value being smoothdamped towards
 
@@ -66,7 +66,7 @@ public class CanvasFader : MonoBehaviour
         else
         {
 			// Reset wait.
-            fadeTimeLength.Reset();
+            hiddenWait.Reset();
         }
     }
 
@@ -75,7 +75,7 @@ public class CanvasFader : MonoBehaviour
 	/// </summary>
 	public void ResetWait()
 	{
-		fadeTimeLength.Reset();
+		hiddenWait.Reset();
 	}
 
 	/// <summary>
@@ -223,7 +223,7 @@ public class CanvasFader : MonoBehaviour
 
         StartFadeOut(0);
         
-        yield return fadeTimeLength;
+        yield return hiddenWait;
 
         StartFadeIn(0);
 
@@ -231,7 +231,7 @@ public class CanvasFader : MonoBehaviour
         deactivateOnHide = deactivateAfterRoutine;
     }
 
-    public bool IsWaiting { get { return fadeTimeLength.keepWaiting; } }
+    public bool IsWaiting { get { return hiddenWait.keepWaiting; } }
 
     public bool IsFadingOut 
 	{ 
