@@ -48,7 +48,7 @@ internal class PlayerSelectionHandler : GameplayControllerBase
 
 	public override void ShowPlayerProfile(int playerID)
 	{
-		PlayerProfileMenu.OpenProfileWithRole(playerID, string.Empty);
+		PlayerProfileMenu.ShowPlayerName(playerID, string.Empty);
 	}
 
 	public override void HandlePeerUpdate(PeerInfo peer)
@@ -113,7 +113,7 @@ public class OnlineMenuHandler : GameplayControllerBase
 
 	public override void ShowPlayerProfile(int playerID)
 	{
-		PlayerProfileMenu.OpenProfileWithRole(playerID, string.Empty);
+		PlayerProfileMenu.ShowPlayerName(playerID, string.Empty);
 	}
 
 	protected override void RegisterHandlers() { }
@@ -173,7 +173,7 @@ public class SongSelectHandler : GameplayControllerBase
 
 	public override void ShowPlayerProfile(int playerID)
 	{
-		PlayerProfileMenu.OpenProfileWithRole(playerID, string.Empty);
+		PlayerProfileMenu.ShowPlayerName(playerID, string.Empty);
 	}
 
 	public void SetReadyState(bool on)

@@ -35,7 +35,7 @@ public class PlayerProfileMenu : BaseMenu
 	/// <summary>
 	/// Shows the seat's player again (nothing for an empty seat), followed by the role.
 	/// </summary>
-	public static void OpenProfileWithRole(int playerID, string role)
+	public static void ShowPlayerName(int playerID, string role)
 	{
 		foreach (PlayerProfileMenu menu in FindObjectsOfType<PlayerProfileMenu>())
 		{
