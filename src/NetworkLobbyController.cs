@@ -290,7 +290,7 @@ public class NetworkLobbyController : ISession
         }
         // The old slot index is saved so the local profile can be moved if the server assigned a
         // different slot.
-        var zxc = OwnSlotIndex;
+        var oldSlotIndex = OwnSlotIndex;
         OwnSlotIndex = sessionInfo.PlayerIndex;
         HostIndex = sessionInfo.HostIndex;
         GlobalVariables.Instance.CurrentGameMode = sessionInfo.GameMode;
@@ -307,24 +307,24 @@ public class NetworkLobbyController : ISession
         Room.SendSongHash();
 
         //Update Player Profile UI
-        if (zxc != OwnSlotIndex && !IsHosting)
+        if (oldSlotIndex != OwnSlotIndex && !IsHosting)
         {
             var other = GlobalVariables.Instance.PlayerSlots[OwnSlotIndex];
-            GlobalVariables.Instance.PlayerSlots[OwnSlotIndex] = GlobalVariables.Instance.PlayerSlots[zxc];
-            GlobalVariables.Instance.PlayerSlots[zxc] = other;
+            GlobalVariables.Instance.PlayerSlots[OwnSlotIndex] = GlobalVariables.Instance.PlayerSlots[oldSlotIndex];
+            GlobalVariables.Instance.PlayerSlots[oldSlotIndex] = other;
             GlobalVariables.Instance.PlayerSlots[OwnSlotIndex].PlayerIndex = OwnSlotIndex;
-            PlayerProfileMenu ppm = null, ppm2 = null;
+            PlayerProfileMenu oldSlotMenu = null, ownSlotMenu = null;
             var profiles = UnityEngine.Object.FindObjectsOfType<PlayerProfileMenu>();
             foreach (var p in profiles)
             {
-                if (p.PlayerIndex == zxc)
+                if (p.PlayerIndex == oldSlotIndex)
                 {
-                    ppm = p;
+                    oldSlotMenu = p;
                     continue;
                 }
                 if (p.PlayerIndex == OwnSlotIndex)
                 {
-                    ppm2 = p;
+                    ownSlotMenu = p;
                 }
                 //Clear the other name tags for now
                 p.nameText.text = "";
@@ -332,12 +332,12 @@ public class NetworkLobbyController : ISession
             }
             // The two seats' menus trade places; without a menu for either seat there is nothing to
             // move.
-            if (ppm == null || ppm2 == null) return;
-            var znz = ppm.GetComponent<RectTransform>().anchoredPosition;
-            ppm.GetComponent<RectTransform>().anchoredPosition = ppm2.GetComponent<RectTransform>().anchoredPosition;
-            ppm2.GetComponent<RectTransform>().anchoredPosition = znz;
-            ppm.PlayerIndex = OwnSlotIndex;
-            ppm2.PlayerIndex = zxc;
+            if (oldSlotMenu == null || ownSlotMenu == null) return;
+            var oldSlotMenuPosition = oldSlotMenu.GetComponent<RectTransform>().anchoredPosition;
+            oldSlotMenu.GetComponent<RectTransform>().anchoredPosition = ownSlotMenu.GetComponent<RectTransform>().anchoredPosition;
+            ownSlotMenu.GetComponent<RectTransform>().anchoredPosition = oldSlotMenuPosition;
+            oldSlotMenu.PlayerIndex = OwnSlotIndex;
+            ownSlotMenu.PlayerIndex = oldSlotIndex;
             return;
         }
         // Spectators pass -1 so no menu is marked as local.
@@ -505,11 +505,11 @@ public class NetworkLobbyController : ISession
     /// </summary>
     public override void OnConnectionFailed(ProfileStatusMessage status, DisconnectInfo info)
     {
-        var noft = string.Empty;
+        var messageKey = string.Empty;
         switch (info.Reason)
         {
             case DisconnectReason.ConnectionFailed:
-                noft = "connectionfailed";
+                messageKey = "connectionfailed";
                 break;
             case DisconnectReason.ConnectionRejected:
                 // For rejections, the first byte of the additional data holds the reject reason.
@@ -517,33 +517,33 @@ public class NetworkLobbyController : ISession
                 {
                     case RejectReason.fullPlayers:
                     case RejectReason.fullSpectators:
-                        noft = "fullserver";
+                        messageKey = "fullserver";
                         break;
                     case RejectReason.nobodyToSpectate:
-                        noft = "noplayerstospectate";
+                        messageKey = "noplayerstospectate";
                         break;
                     case RejectReason.outdatedVersion:
-                        noft = "wrongserverversion";
+                        messageKey = "wrongserverversion";
                         break;
                     case RejectReason.mismatchedMod:
-                        noft = "serverunjoinable";
+                        messageKey = "serverunjoinable";
                         break;
                     case RejectReason.wrongPassword:
-                        noft = "wrongserverpassword";
+                        messageKey = "wrongserverpassword";
                         break;
                 }
                 break;
             case DisconnectReason.HostUnreachable:
-                noft = "serverunreachable";
+                messageKey = "serverunreachable";
                 break;
             case DisconnectReason.RemoteConnectionClose:
-                noft = "connectionclosed";
+                messageKey = "connectionclosed";
                 break;
             case DisconnectReason.Timeout:
-                noft = "connectiontimeout";
+                messageKey = "connectiontimeout";
                 break;
         }
-        CHNetChatBox.PostMessage(noft, "FF0000", true);
+        CHNetChatBox.PostMessage(messageKey, "FF0000", true);
         ResetToHostMode();
     }
 }
