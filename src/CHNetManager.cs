@@ -15,7 +15,7 @@ public class CHNetManager : MonoBehaviour
     public bool BeginConnect(string ip, ushort port, bool isDedicated)
     {
         ConnectRequest args = new();
-        args.SetSettings(isDedicated);
+        args.SetSpectator(isDedicated);
         args.SetAddress(ip);
         args.SetPort(port);
         return ConnectDirect(args);

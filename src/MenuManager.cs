@@ -326,9 +326,9 @@ internal class EndOfSongHandler : GameplayControllerBase
 			panel = UnityEngine.Object.FindObjectsOfType<PlayerStatsBox>();
 			return;
 		}
-		// notifiedNetGame is reset only by Initialize, so the host sends room-ready at most once
+		// notifiedNetGame is reset only by Initialize, so a spectator sends room-ready at most once
 		// per initialization.
-		if (NetworkLobbyController.Instance.IsHosting && !notifiedNetGame)
+		if (NetworkLobbyController.Instance.IsSpectating && !notifiedNetGame)
 		{
 			notifiedNetGame = true;
 			NetworkLobbyController.Instance.SendRoomReady();

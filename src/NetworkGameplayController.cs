@@ -285,8 +285,8 @@ public class NetworkGameplayController : GameplayControllerBase
                     gameManager = gameObject.GetComponent<GameManager>();
                 }
             }
-            // Hosts have no local player; a client takes the player at its own slot.
-            if (!localPlayer && !NetworkLobbyController.Instance.IsHosting &&
+            // Spectators have no local player; anyone else takes the player at its own slot.
+            if (!localPlayer && !NetworkLobbyController.Instance.IsSpectating &&
                 (Object)gameManager != null && gameManager.Players != null &&
                 gameManager.Players.Length != 0)
             {
@@ -295,7 +295,7 @@ public class NetworkGameplayController : GameplayControllerBase
             // Ready is sent once per scene, only when the game manager and, for a client, the
             // local player are both found.
             if ((bool)gameManager && ((bool)localPlayer ||
-                                          NetworkLobbyController.Instance.IsHosting) && !readySent)
+                                          NetworkLobbyController.Instance.IsSpectating) && !readySent)
             {
                 readySent = true;
                 NetworkLobbyController.Instance.SendRoomReady();
@@ -303,13 +303,13 @@ public class NetworkGameplayController : GameplayControllerBase
         }
         else if (gameManager.IsSongEnded)
         {
-            // Runs once after the song has ended: hosts send room ready, clients send their own
+            // Runs once after the song has ended: spectators send room ready, players send their own
             // final stats.
             if (!songEndHandled)
             {
                 songEndHandled = true;
                 suppressUpdates = true;
-                if (NetworkLobbyController.Instance.IsHosting)
+                if (NetworkLobbyController.Instance.IsSpectating)
                 {
                     NetworkLobbyController.Instance.SendRoomReady();
                     return;
@@ -321,7 +321,7 @@ public class NetworkGameplayController : GameplayControllerBase
                     0);
             }
         }
-        else if (!suppressUpdates && !NetworkLobbyController.Instance.IsHosting)
+        else if (!suppressUpdates && !NetworkLobbyController.Instance.IsSpectating)
         {
             // State is sent when it changes, or at least every 2 seconds of song time; the
             // Sequenced mode means a later packet supersedes an earlier one.

@@ -96,7 +96,7 @@ public class NetworkLobbyController : ISession
         CHNetChatBox.Refresh();
 
         //Join teams
-        if (IsHosting)
+        if (IsSpectating)
         {
             // A spectator gives up its local slot: it is parked in StoredLocalSlot and replaced
             // with an empty slot. ResetToHostMode puts it back into slot 0, not into OwnSlotIndex.
@@ -155,7 +155,7 @@ public class NetworkLobbyController : ISession
 
     //Network Messages
     //Handshake
-    public bool IsHosting => connectRequest.IsSpectator();
+    public bool IsSpectating => connectRequest.IsSpectator();
 
     public int HostIndex { get; private set; }
     public override void ShowSystemMessage(string message)
@@ -307,7 +307,7 @@ public class NetworkLobbyController : ISession
         Room.SendSongHash();
 
         //Update Player Profile UI
-        if (oldSlotIndex != OwnSlotIndex && !IsHosting)
+        if (oldSlotIndex != OwnSlotIndex && !IsSpectating)
         {
             var other = GlobalVariables.Instance.PlayerSlots[OwnSlotIndex];
             GlobalVariables.Instance.PlayerSlots[OwnSlotIndex] = GlobalVariables.Instance.PlayerSlots[oldSlotIndex];
@@ -341,7 +341,7 @@ public class NetworkLobbyController : ISession
             return;
         }
         // Spectators pass -1 so no menu is marked as local.
-        PlayerProfileMenu.SetLocalIndex(IsHosting ? -1 : OwnSlotIndex); //-1 for spectator
+        PlayerProfileMenu.SetLocalIndex(IsSpectating ? -1 : OwnSlotIndex); //-1 for spectator
     }
     private static bool IsValidSlotIndex(int index)
     {
@@ -395,7 +395,7 @@ public class NetworkLobbyController : ISession
             GlobalVariables.Instance.PlayerSlots[i].Peer = null;
         }
         //restore the local slot that was stored while spectating
-        if (IsHosting)
+        if (IsSpectating)
         {
             // The spectator's stored slot always goes back into slot 0 and the stored reference is
             // cleared.

@@ -153,7 +153,7 @@ public class OnlineTests : DataFolderTests
 		ConnectRequest request = new ConnectRequest();
 		request.SetAddress("localhost");
 		request.SetPort((ushort)port);
-		request.SetSettings(spectate);
+		request.SetSpectator(spectate);
 		Lobby().ʳʵʹʿʸʷʻʼʿʸʻ(request);
 	}
 

@@ -27,7 +27,7 @@ namespace CHNet.Core
 		/// <summary>
 		/// A dedicated seat joins without a player of its own: it watches.
 		/// </summary>
-		public void SetSettings(bool isDedicated)
+		public void SetSpectator(bool isDedicated)
 		{
 			spectator = isDedicated;
 		}
