@@ -58,7 +58,7 @@ public class CHNetManager : MonoBehaviour
         tickTimer += Time.deltaTime;
         if (tickTimer >= tickRate)
         {
-            if (relaySession != null) ((ISession)relaySession).LastRecievedPacket();
+            if (relaySession != null) relaySession.LastRecievedPacket();
             if (lobby != null) lobby.LastRecievedPacket();
             // The timer resets to zero rather than subtracting tickRate, so a long frame still
             // yields only one tick.
@@ -68,7 +68,7 @@ public class CHNetManager : MonoBehaviour
     public bool ConnectRelaySecure(ConnectRequest args)
     {
         // An open relay is reused by refusing the call, not replaced.
-        if (relaySession != null && ((ISession)relaySession).IsOpen())
+        if (relaySession != null && relaySession.IsOpen())
             return false;
         RequestBuilder settings = RequestFactory.Create();
         settings.SetMode(4);
@@ -85,7 +85,7 @@ public class CHNetManager : MonoBehaviour
         tickRate = 1f / newPPS;
     }
     public bool IsConnected => CONNECTION_STATE == ConnectionState.CONNECTED;
-    public bool IsRelayConnected => relaySession != null && ((ISession)relaySession).IsOpen();
+    public bool IsRelayConnected => relaySession != null && relaySession.IsOpen();
     private void OnApplicationQuit()
     {
         Shutdown();
@@ -94,7 +94,7 @@ public class CHNetManager : MonoBehaviour
     {
         if (relaySession != null)
         {
-            ((ISession)relaySession).DisposeSocket();
+            relaySession.DisposeSocket();
             relaySession = null;
         }
 

@@ -320,7 +320,7 @@ public class MIDIInputManager : MonoBehaviour
 			catch (Exception ex)
 			{
 				// DeviceName is still unset here, so the logged name is empty.
-				Debug.LogError((object)("Error while reading MIDI Profile for " + result.DeviceName + ": " + ex.Message));
+				Debug.LogError("Error while reading MIDI Profile for " + result.DeviceName + ": " + ex.Message);
 				result.DeviceName = Guid;
 				result.Mappings = DefaultGemMappings();
 				SaveMIDIProfile(result, Guid);
@@ -349,7 +349,7 @@ public class MIDIInputManager : MonoBehaviour
 		}
 		catch (Exception ex)
 		{
-			Debug.LogError((object)ex.Message);
+			Debug.LogError(ex.Message);
 		}
 	}
 
@@ -521,7 +521,7 @@ public class MIDIInputManager : MonoBehaviour
 			}
 			catch (Exception ex)
 			{
-				Debug.LogError((object)ex.Message);
+				Debug.LogError(ex.Message);
 				Player.Peer.MIDIDevice.Reset();
 			}
 			// Listening starts with the first slot; it runs even after a failed assignment only if
@@ -543,7 +543,7 @@ public class MIDIInputManager : MonoBehaviour
 	{
 		if (Controller.Profile.DeviceName != QueueEvent.DeviceName)
 		{
-			Debug.LogError((object)"Wrong midi device detected skipping check");
+			Debug.LogError("Wrong midi device detected skipping check");
 			return false;
 		}
 		if (!Controller.Profile.Mappings.TryGetValue(DeviceGuid, out var value))
@@ -646,7 +646,7 @@ public class MIDIInputManager : MonoBehaviour
 			}
 			if (!flag)
 			{
-				Debug.Log((object)(Managers[j].Input.DeviceName + " was disconnected"));
+				Debug.Log(Managers[j].Input.DeviceName + " was disconnected");
 				list2.Add(Managers[j].Player);
 			}
 		}

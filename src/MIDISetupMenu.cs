@@ -484,7 +484,7 @@ public class MIDISetupMenu : BaseMenu
                     _editingNoteValue = true;
                     // The stored threshold is narrowed to a byte so it can share the 1 to 127
                     // note-value editor with the per-mapping velocity.
-                    _currentNoteInput = (byte)((NumericGameSetting<int>)_playerSlot.Peer.MIDIDynamicsThreshold).CurrentValue;
+                    _currentNoteInput = (byte)_playerSlot.Peer.MIDIDynamicsThreshold.CurrentValue;
                     selectedOption = HIT_WINDOW_LABEL;
                     _deviceSetting = _playerSlot.Peer.MIDIDynamicsThreshold;
                     OffsetNoteValue(0);
@@ -542,7 +542,7 @@ public class MIDISetupMenu : BaseMenu
             }
             else
             {
-                string deviceName = MIDIInputManager.Instance.GetDeviceDisplayName(_playerSlot, ((NumericGameSetting<int>)_playerSlot.Peer.MIDIDevice).CurrentValue);
+                string deviceName = MIDIInputManager.Instance.GetDeviceDisplayName(_playerSlot, _playerSlot.Peer.MIDIDevice.CurrentValue);
                 settingText += deviceName;
                 if(!deviceName.Contains(MIDIInputManager.Instance.GetDeviceInUsePrefix()))
                     ShowMainMenu();

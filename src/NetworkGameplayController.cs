@@ -47,7 +47,7 @@ public class NetworkGameplayController : GameplayControllerBase
         updatePacket.SecondaryValue = secondaryValue;
         updatePacket.FloatValue = floatValue;
         NetworkLobbyController.Instance.Send(
-            (NetChannel)updatePacket,
+            updatePacket,
             DeliveryMode.ReliableOrdered,
             0);
     }
@@ -61,7 +61,7 @@ public class NetworkGameplayController : GameplayControllerBase
         updatePacket.SecondaryValue = secondaryValue;
         updatePacket.FloatValue = floatValue;
         NetworkLobbyController.Instance.Send(
-            (NetChannel)updatePacket,
+            updatePacket,
             DeliveryMode.Sequenced,
             0);
     }
@@ -72,7 +72,7 @@ public class NetworkGameplayController : GameplayControllerBase
     public void SendReady()
     {
         NetworkLobbyController.Instance.Send(
-            (NetChannel)songEndPacket,
+            songEndPacket,
             DeliveryMode.ReliableOrdered,
             0);
     }
@@ -86,7 +86,7 @@ public class NetworkGameplayController : GameplayControllerBase
         updatePacket.SecondaryValue = secondaryValue;
         updatePacket.FloatValue = floatValue;
         NetworkLobbyController.Instance.Send(
-            (NetChannel)updatePacket,
+            updatePacket,
             DeliveryMode.ReliableUnordered,
             0);
     }
@@ -107,14 +107,14 @@ public class NetworkGameplayController : GameplayControllerBase
             }
             else
             {
-                Debug.LogError((object)"Received too many song start packets!");
+                Debug.LogError("Received too many song start packets!");
             }
         }
         else if (songStarted)
         {
             if (songStartPacket.PlayerIndex == NetworkLobbyController.Instance.OwnSlotIndex)
             {
-                Debug.Log((object)"Received gameplay update for local player!");
+                Debug.Log("Received gameplay update for local player!");
             }
             else if (IsPlayerIndexInRange(songStartPacket.PlayerIndex))
             {
@@ -129,7 +129,7 @@ public class NetworkGameplayController : GameplayControllerBase
     /// </summary>
     private bool IsPlayerIndexInRange(int playerIndex)
     {
-        return (bool)gameManager && gameManager.Players != null && playerIndex >= 0 &&
+        return gameManager && gameManager.Players != null && playerIndex >= 0 &&
                playerIndex < gameManager.Players.Length;
     }
 
@@ -204,11 +204,11 @@ public class NetworkGameplayController : GameplayControllerBase
             gameManager.Players[playerIndex].gameObject.SetActive(value: false);
             if (GlobalVariables.Instance.CurrentGameMode == global::StrikeCore.GameMode.Default)
             {
-                ((Component)gameManager).GetComponent<ScoreManager>().ApplyPlayerPenalty(playerIndex);
+                gameManager.GetComponent<ScoreManager>().ApplyPlayerPenalty(playerIndex);
             }
             else
             {
-                ((Component)gameManager).GetComponent<ScoreManager_Versus>().RemovePlayer(playerIndex);
+                gameManager.GetComponent<ScoreManager_Versus>().RemovePlayer(playerIndex);
             }
         }
     }
@@ -280,21 +280,21 @@ public class NetworkGameplayController : GameplayControllerBase
             if (!gameManager)
             {
                 GameObject gameObject = GameObject.Find("Game Manager");
-                if ((bool)gameObject)
+                if (gameObject)
                 {
                     gameManager = gameObject.GetComponent<GameManager>();
                 }
             }
             // Spectators have no local player; anyone else takes the player at its own slot.
             if (!localPlayer && !NetworkLobbyController.Instance.IsSpectating &&
-                (Object)gameManager != null && gameManager.Players != null &&
+                gameManager != null && gameManager.Players != null &&
                 gameManager.Players.Length != 0)
             {
                 localPlayer = gameManager.Players[NetworkLobbyController.Instance.OwnSlotIndex];
             }
             // Ready is sent once per scene, only when the game manager and, for a client, the
             // local player are both found.
-            if ((bool)gameManager && ((bool)localPlayer ||
+            if (gameManager && (localPlayer ||
                                           NetworkLobbyController.Instance.IsSpectating) && !readySent)
             {
                 readySent = true;
@@ -317,7 +317,7 @@ public class NetworkGameplayController : GameplayControllerBase
                 songDataPacket.PlayerStats =
                     PlayerStatsRegistry.AllStats[NetworkLobbyController.Instance.OwnSlotIndex];
                 NetworkLobbyController.Instance.Send(
-                    (NetChannel)songDataPacket, DeliveryMode.ReliableOrdered,
+                    songDataPacket, DeliveryMode.ReliableOrdered,
                     0);
             }
         }
@@ -330,7 +330,7 @@ public class NetworkGameplayController : GameplayControllerBase
             {
                 nextUpdateTime = gameManager.CurrentTime + 2.0;
                 NetworkLobbyController.Instance.Send(
-                    (NetChannel)songStartPacket, DeliveryMode.Sequenced,
+                    songStartPacket, DeliveryMode.Sequenced,
                     0);
             }
         }

@@ -190,7 +190,7 @@ public class PlayerSlot
         ActionElementMap fourth = RewiredPlayer.controllers.maps.GetFirstButtonMapWithAction(ControllerType.Joystick, 43, true);
         // All four actions must have a joystick button map and the input profile cast must equal
         // -1.
-        return first != null && second != null && third != null && fourth != null && (int)(StrikeCore.IntGameSetting)Peer.InputProfile == -1;
+        return first != null && second != null && third != null && fourth != null && (int)Peer.InputProfile == -1;
     }
 }
 

@@ -205,7 +205,7 @@ internal class ServerListMenu : BaseMenu
     {
         serverList = new ServerEntryList();
         serverList.ʻʹʹʶʺʴʽʵʶʽʹ(GlobalVariables.ʷʲʺʷʻʳʾʶˁˀʷ.ʶʸʹˁʻʾʲʿʽʴʻ);
-        serverList.ʻʹʹʶʺʴʽʵʶʽʹ(((ArrayGameSetting<string>)GameSettings.ʴʳʳʷˁʾʼʹʴʼʻ).CurrentValue);
+        serverList.ʻʹʹʶʺʴʽʵʶʽʹ(GameSettings.ʴʳʳʷˁʾʼʹʴʼʻ.CurrentValue);
         serverList.ʺʷʻʲʴʺʷʺʺʶʴ(CHNetManager.Instance.ServerUrl);
         thisSelection.gameObject.SetActive(false);
         ʿˁʲˁʴʸʿˁˁʹʸ = true;

@@ -68,7 +68,7 @@ public class SongSyncManager
         SongHashPacket hashPacket = new SongHashPacket();
         hashPacket.Hash = CurrentSongHash;
         hashPacket.SongCount = SongLibrary.SongCount;
-        NetworkLobbyController.Instance.Send((NetChannel)hashPacket, DeliveryMode.ReliableOrdered,
+        NetworkLobbyController.Instance.Send(hashPacket, DeliveryMode.ReliableOrdered,
             0);
     }
 
@@ -88,7 +88,7 @@ public class SongSyncManager
                 SongLibrary.GetSongRange(sentSongCount, num);
             sentSongCount += num;
             NetworkLobbyController.Instance.Send(
-                (NetChannel)batchPacket, DeliveryMode.ReliableOrdered,
+                batchPacket, DeliveryMode.ReliableOrdered,
                 1);
         }
         // Also ends syncing on an empty library, where nothing is sent.
