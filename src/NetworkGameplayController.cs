@@ -30,7 +30,7 @@ public class NetworkGameplayController : GameplayControllerBase
     private SongEndPacket songEndPacket = new SongEndPacket();
 
     /// <summary>
-    /// Enter and Initialize use the literal 2.0 instead of this constant.
+    /// Song time in seconds between two sends of an unchanged live state.
     /// </summary>
     private const double UpdateInterval = 2.0;
 
@@ -176,7 +176,7 @@ public class NetworkGameplayController : GameplayControllerBase
         localPlayer = null;
         songEndHandled = false;
         // Makes the first periodic state send wait until song time reaches 2 seconds.
-        nextUpdateTime = 2.0;
+        nextUpdateTime = UpdateInterval;
         GlobalVariables.Instance.SessionFlags.IsPaused = false;
     }
 
@@ -328,7 +328,7 @@ public class NetworkGameplayController : GameplayControllerBase
             localPlayer.WriteState(songStartPacket);
             if (gameManager.CurrentTime >= nextUpdateTime || songStartPacket.HasChanged())
             {
-                nextUpdateTime = gameManager.CurrentTime + 2.0;
+                nextUpdateTime = gameManager.CurrentTime + UpdateInterval;
                 NetworkLobbyController.Instance.Send(
                     songStartPacket, DeliveryMode.Sequenced,
                     0);
