@@ -58,8 +58,8 @@ public class CHNetManager : MonoBehaviour
         tickTimer += Time.deltaTime;
         if (tickTimer >= tickRate)
         {
-            if (relaySession != null) relaySession.LastRecievedPacket();
-            if (lobby != null) lobby.LastRecievedPacket();
+            if (relaySession != null) relaySession.Tick();
+            if (lobby != null) lobby.Tick();
             // The timer resets to zero rather than subtracting tickRate, so a long frame still
             // yields only one tick.
             tickTimer = 0f;

@@ -353,13 +353,13 @@ public class NetworkLobbyController : ISession
         SelectedSlot = slotMessage.SelectedSlot;
     }
     public int SelectedSlot { get; private set; }
-    protected override void RegisterSerializers()
+    protected override void RegisterComponents()
     {
-        serializers.Add(ComponentKind.OnlineMenu, new OnlineMenuHandler());
-        serializers.Add(ComponentKind.SongSelect, new SongSelectHandler());
-        serializers.Add(ComponentKind.PlayerSelection, new PlayerSelectionHandler());
-        serializers.Add(ComponentKind.Gameplay, new NetworkGameplayController());
-        serializers.Add(ComponentKind.EndOfSong, new EndOfSongHandler());
+        components.Add(ComponentKind.OnlineMenu, new OnlineMenuHandler());
+        components.Add(ComponentKind.SongSelect, new SongSelectHandler());
+        components.Add(ComponentKind.PlayerSelection, new PlayerSelectionHandler());
+        components.Add(ComponentKind.Gameplay, new NetworkGameplayController());
+        components.Add(ComponentKind.EndOfSong, new EndOfSongHandler());
     }
     public void SendRoomReady()
     {

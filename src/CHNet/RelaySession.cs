@@ -41,7 +41,7 @@ namespace CHNet
 			return manager.IsRunning && manager.FirstPeer != null;
 		}
 
-		public override void LastRecievedPacket()
+		public override void Tick()
 		{
 			manager.PollEvents();
 		}

@@ -15,7 +15,7 @@ namespace CHNet.Core
 	{
 		protected readonly MessageRouter MessageRouter = new MessageRouter();
 
-		protected readonly Dictionary<ComponentKind, GameplayBase> serializers = new Dictionary<ComponentKind, GameplayBase>();
+		protected readonly Dictionary<ComponentKind, GameplayBase> components = new Dictionary<ComponentKind, GameplayBase>();
 
 		private readonly NetworkClient client = new NetworkClient();
 
@@ -50,8 +50,8 @@ namespace CHNet.Core
 		/// </summary>
 		public void Initialize()
 		{
-			RegisterSerializers();
-			foreach (GameplayBase component in serializers.Values)
+			RegisterComponents();
+			foreach (GameplayBase component in components.Values)
 			{
 				component.Attach();
 			}
@@ -67,7 +67,7 @@ namespace CHNet.Core
 		/// <summary>
 		/// One tick: handles what arrived, then lets the active component do its part.
 		/// </summary>
-		public virtual void LastRecievedPacket()
+		public virtual void Tick()
 		{
 			NetworkHub.Poll();
 			activeComponent?.Enter();
@@ -103,7 +103,7 @@ namespace CHNet.Core
 
 		public GameplayBase GetController(ComponentKind kind)
 		{
-			return serializers[kind];
+			return components[kind];
 		}
 
 		public GameplayBase GetActiveComponent()
@@ -117,7 +117,7 @@ namespace CHNet.Core
 		/// </summary>
 		public bool ActivateComponent(ComponentKind kind)
 		{
-			if (serializers.TryGetValue(kind, out GameplayBase component))
+			if (components.TryGetValue(kind, out GameplayBase component))
 			{
 				activeComponent = component;
 				component.Initialize();
@@ -141,7 +141,7 @@ namespace CHNet.Core
 		{
 		}
 
-		protected virtual void RegisterSerializers()
+		protected virtual void RegisterComponents()
 		{
 		}
 
