@@ -46,8 +46,8 @@ public class Chart {
     private List<PracticeSection> sections;
     public List<PracticeSection> Sections { get { return sections; } private set { sections = value; } }
 
-    private List<TimedOperation> bpmEvents;
-    public List<TimedOperation> BpmEvents { get { return bpmEvents; } private set { bpmEvents = value; } }
+    private List<BpmEvent> bpmEvents;
+    public List<BpmEvent> BpmEvents { get { return bpmEvents; } private set { bpmEvents = value; } }
 
     private List<TimeSignatureEvent> timeSignatures;
     public List<TimeSignatureEvent> TimeSignatures { get { return timeSignatures; } private set { timeSignatures = value; } }
@@ -93,13 +93,13 @@ public class Chart {
     #region Parsing
     public Chart() {
         Sections = new List<PracticeSection>();
-        BpmEvents = new List<TimedOperation>();
+        BpmEvents = new List<BpmEvent>();
         TimeSignatures = new List<TimeSignatureEvent>();
         TextEventTimes = new List<float>();
         endEventValue = null;
 
         // Default tempo of 120 bpm in 4/4
-        Add(new TimedOperation(0u, 120000u));
+        Add(new BpmEvent(0u, 120000u));
         Add(new TimeSignatureEvent(0u, 4u, 4u));
 
         tracks = new TrackParser[InstrumentCount * DifficultyCount];
@@ -760,7 +760,7 @@ public class Chart {
                         uint bpm = uint.Parse(match.Groups[BpmGroup].Value);
 
                         // Apply the Bpm
-                        Add(new TimedOperation(tick, bpm));
+                        Add(new BpmEvent(tick, bpm));
 
                         break;
                     }
@@ -920,7 +920,7 @@ public class Chart {
     /// </summary>
     public float GetTimeAtTick(uint tick) {
         var bpm = SearchUtils.FindLastAtOrBefore
-            <TimedOperation, List<TimedOperation>>(
+            <BpmEvent, List<BpmEvent>>(
                 BpmEvents,
                 tick,
                 bpmEvent => bpmEvent.tick
@@ -928,14 +928,14 @@ public class Chart {
         return bpm.Weight
                + TicksToSeconds(
                    bpm.tick, tick,
-                   resolution, (bpm.TimeoutMs / 1000f)
+                   resolution, (bpm.MilliBpm / 1000f)
                );
     }
 
     public TimeSignatureEvent GetTimeSignatureAt(uint tick) {
         // The constructor always adds a 4/4 signature at tick 0, so the fallback to the first
         // entry always exists.
-        var index = Packet.FindClosestIndex(tick, TimeSignatures);
+        var index = TickEvent.FindClosestIndex(tick, TimeSignatures);
         if (index != -1) {
             if (TimeSignatures[index].tick <= tick) {
                 return TimeSignatures[index];
@@ -1045,7 +1045,7 @@ public class Chart {
                                bpm.Weight,
                                time,
                                resolution,
-                               (bpm.TimeoutMs / 1000f)
+                               (bpm.MilliBpm / 1000f)
                            );
 
         return tick;
@@ -1072,7 +1072,7 @@ public class Chart {
     #endregion
 
     #region Saving
-    public void Add(TimedOperation bpm) {
+    public void Add(BpmEvent bpm) {
         // Tempos must be added in tick order. Each one's time in seconds is measured from the last
         // tempo in the list.
         bpm.ParentChart = this;
@@ -1091,7 +1091,7 @@ public class Chart {
                     lastBpm.tick,
                     bpm.tick,
                     resolution,
-                    (lastBpm.TimeoutMs / 1_000f)
+                    (lastBpm.MilliBpm / 1_000f)
                 );
         }
 

@@ -1,7 +1,7 @@
 /// <summary>
 /// A phrase of a track that lasts a number of ticks: the star-power phrase ("S 2").
 /// </summary>
-public class ChartEvent : Packet
+public class ChartEvent : TickEvent
 {
     public uint Length;
 

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// flags of its line and of the flag lines on its tick. Next and Previous chain the notes of a
 /// track in the order they were read.
 /// </summary>
-public class ChartNote2 : Packet
+public class ChartNote2 : TickEvent
 {
     public uint Length;
     public ChartNote2 Next;

@@ -2,7 +2,7 @@
 /// A named part of the song ("section" event, or a generated 10% step) that practice can start
 /// from.
 /// </summary>
-public class PracticeSection : Packet
+public class PracticeSection : TickEvent
 {
     public string name;
 

@@ -1,4 +1,4 @@
-public abstract class MessageBase : Packet
+public abstract class MessageBase : TickEvent
 {
     /// <summary>
     /// Not set by any constructor here; stays null until assigned elsewhere.
@@ -40,9 +40,9 @@ public class StatusMessage : MessageBase
 }
 
 /// <summary>
-/// Derives from Packet directly, so it has no messagePartner field.
+/// Derives from TickEvent directly, so it has no messagePartner field.
 /// </summary>
-public class TextMessage : Packet
+public class TextMessage : TickEvent
 {
     public string Content;
 
@@ -63,9 +63,9 @@ public class KeyedMessage : MessageBase
 }
 
 /// <summary>
-/// Derives from Packet directly, so it has no messagePartner field.
+/// Derives from TickEvent directly, so it has no messagePartner field.
 /// </summary>
-public class LyricPhrase : Packet
+public class LyricPhrase : TickEvent
 {
     public string Lyric;
     public LyricPhrase.PhraseKind Kind;

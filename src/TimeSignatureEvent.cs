@@ -1,8 +1,8 @@
 /// <summary>
 /// A time signature from its tick on: Numerator beats a measure, each a 1/Denominator note.
-/// Weight is its start time in seconds, as with TimedOperation.
+/// Weight is its start time in seconds, as with BpmEvent.
 /// </summary>
-public class TimeSignatureEvent : Packet
+public class TimeSignatureEvent : TickEvent
 {
     public uint Numerator;
     public uint Denominator;

@@ -459,7 +459,7 @@ public class TrackParser
         {
             foreach (PendingFlag flag in a.flags)
             {
-                var range = Packet
+                var range = TickEvent
                     .FindRange<ChartNote2>(flag.Tick, Notes);
                 foreach (var note
                     in StrikeCore.EnumerableRanges.EnumerateRange(Notes, range.Item1, range.Item2))
@@ -580,7 +580,7 @@ public class TrackParser
             // (forced) and 6 (tap) have an effect, and all other numbers are dropped.
             foreach (PendingFlag flag in a.flags)
             {
-                (int rangeStart, int rangeEnd) = Packet.FindRange<ChartNote2>
+                (int rangeStart, int rangeEnd) = TickEvent.FindRange<ChartNote2>
                     (
                         flag.Tick,
                         Notes

@@ -4,13 +4,13 @@ using System.Collections.Generic;
 /// Base of every event of a chart that sits at a tick: text, lyric, tempo, time signature,
 /// section, star-power phrase and note. The lists it searches are kept in tick order.
 /// </summary>
-public abstract class Packet
+public abstract class TickEvent
 {
     public uint tick;
     public Chart ParentChart;
     public TrackParser ParentTrack;
 
-    protected Packet(uint tick)
+    protected TickEvent(uint tick)
     {
         this.tick = tick;
     }
@@ -19,7 +19,7 @@ public abstract class Packet
     /// Index of the event whose tick is nearest to the given one (the earlier on a tie), or -1
     /// for an empty list.
     /// </summary>
-    public static int FindClosestIndex<T>(uint tick, List<T> events) where T : Packet
+    public static int FindClosestIndex<T>(uint tick, List<T> events) where T : TickEvent
     {
         if (events.Count == 0)
         {
@@ -41,7 +41,7 @@ public abstract class Packet
     /// First and last index (inclusive) of the events at exactly this tick. With none, the start
     /// is past the end, so the range is empty.
     /// </summary>
-    public static (int, int) FindRange<T>(uint tick, List<T> list) where T : Packet
+    public static (int, int) FindRange<T>(uint tick, List<T> list) where T : TickEvent
     {
         int start = LowerBound(tick, list);
         int end = start - 1;
@@ -53,7 +53,7 @@ public abstract class Packet
     }
 
     /// <summary>First index whose tick is not below the given one.</summary>
-    private static int LowerBound<T>(uint tick, List<T> list) where T : Packet
+    private static int LowerBound<T>(uint tick, List<T> list) where T : TickEvent
     {
         return SearchUtils.CountWhile(list, element => element.tick < tick);
     }
