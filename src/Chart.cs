@@ -881,7 +881,7 @@ public class Chart {
                 SetEndTick(tick);
             }
             else if (eventText == "coda") {
-                CodaEvent = new LabeledMessage(
+                CodaEvent = new TextEvent(
                                 tick,
                                 "coda"
                             );
@@ -902,8 +902,8 @@ public class Chart {
         return index + 1;
     }
 
-    private LabeledMessage codaEvent;
-    public LabeledMessage CodaEvent { get { return codaEvent; } set { codaEvent = value; } }
+    private TextEvent codaEvent;
+    public TextEvent CodaEvent { get { return codaEvent; } set { codaEvent = value; } }
     
     private TextMessage endEvent;
     public TextMessage endEventValue { get { return endEvent; } private set { endEvent = value; } }

@@ -115,23 +115,23 @@ public static class ChartNoteBuilder
         }
         // A drum fill ends on the note that activates star power (one, so that turning the fill off
         // turns it off).
-        foreach (KeyedMessage fill in track.Sections)
+        foreach (DrumFillPhrase fill in track.Sections)
         {
-            int end = notes.FindLastIndex(n => n.Tick >= fill.tick && n.Tick <= fill.tick + fill.Key);
+            int end = notes.FindLastIndex(n => n.Tick >= fill.tick && n.Tick <= fill.tick + fill.Length);
             if (end != -1)
             {
                 notes[end].Flags |= ChartNote.NoteFlags.DRUM_ACTIVATION;
             }
         }
-        // Drum rolls: 65 one lane, 66 two lanes (IsReady).
-        foreach (StatusMessage roll in track.SpecialPhrases)
+        // Drum rolls: 65 one lane, 66 two lanes (IsDouble).
+        foreach (DrumRollPhrase roll in track.SpecialPhrases)
         {
-            Mark(notes, roll.tick, roll.tick + roll.Code,
-                roll.IsReady ? ChartNote.NoteFlags.DRUMS_LANE_DOUBLE : ChartNote.NoteFlags.DRUMS_LANE,
+            Mark(notes, roll.tick, roll.tick + roll.Length,
+                roll.IsDouble ? ChartNote.NoteFlags.DRUMS_LANE_DOUBLE : ChartNote.NoteFlags.DRUMS_LANE,
                 ChartNote.NoteFlags.NONE, ChartNote.NoteFlags.DRUMS_LANE_END);
         }
         uint soloStart = 0;
-        foreach (LabeledMessage text in track.TextEvents)
+        foreach (TextEvent text in track.TextEvents)
         {
             if (text.Label == "solo")
             {
@@ -220,7 +220,7 @@ public static class ChartNoteBuilder
     private static List<(uint start, uint end)> DiscoSections(TrackParser track, Chart.Difficulty2 difficulty)
     {
         var sections = new List<(uint start, uint end)>();
-        foreach (ValueMessage mix in track.MixEvents)
+        foreach (MixEvent mix in track.MixEvents)
         {
             if (EnumConverter.Convert(mix.Value) != difficulty)
             {
@@ -245,18 +245,18 @@ public static class ChartNoteBuilder
     public static List<DualNote> BuildLanes(Chart chart, Chart.Difficulty2 difficulty, List<ChartNote> notes)
     {
         var lanes = new List<DualNote>();
-        foreach (StatusMessage roll in chart.GetTrack(Chart.InstrumentType.Drums, difficulty).SpecialPhrases)
+        foreach (DrumRollPhrase roll in chart.GetTrack(Chart.InstrumentType.Drums, difficulty).SpecialPhrases)
         {
-            List<ChartNote> rolled = notes.FindAll(n => n.Tick >= roll.tick && n.Tick < roll.tick + roll.Code);
+            List<ChartNote> rolled = notes.FindAll(n => n.Tick >= roll.tick && n.Tick < roll.tick + roll.Length);
             if (rolled.Count == 0)
             {
                 continue;
             }
-            ChartNote secondary = roll.IsReady ? rolled.Find(n => n.Buttons != rolled[0].Buttons) : null;
+            ChartNote secondary = roll.IsDouble ? rolled.Find(n => n.Buttons != rolled[0].Buttons) : null;
             float start = chart.GetTimeAtTick(roll.tick);
             lanes.Add(new DualNote
             {
-                Time = start, Length = chart.GetTimeAtTick(roll.tick + roll.Code) - start, Tick = roll.tick, Order = lanes.Count,
+                Time = start, Length = chart.GetTimeAtTick(roll.tick + roll.Length) - start, Tick = roll.tick, Order = lanes.Count,
                 Primary = rolled[0], Secondary = secondary, HasSecondary = secondary != null
             });
         }
@@ -270,9 +270,9 @@ public static class ChartNoteBuilder
     public static List<PlayerInfo> BuildFills(Chart chart, Chart.Difficulty2 difficulty, List<ChartNote> notes)
     {
         var fills = new List<PlayerInfo>();
-        foreach (KeyedMessage fill in chart.GetTrack(Chart.InstrumentType.Drums, difficulty).Sections)
+        foreach (DrumFillPhrase fill in chart.GetTrack(Chart.InstrumentType.Drums, difficulty).Sections)
         {
-            ChartNote end = notes.FindLast(n => n.Tick >= fill.tick && n.Tick <= fill.tick + fill.Key && n.IsDrumActivation);
+            ChartNote end = notes.FindLast(n => n.Tick >= fill.tick && n.Tick <= fill.tick + fill.Length && n.IsDrumActivation);
             if (end != null)
             {
                 float start = chart.GetTimeAtTick(fill.tick);

@@ -1,41 +1,41 @@
-public abstract class MessageBase : TickEvent
+public abstract class TrackEvent : TickEvent
 {
     /// <summary>
     /// Not set by any constructor here; stays null until assigned elsewhere.
     /// </summary>
     public TrackParser messagePartner;
 
-    public MessageBase(uint ofType) : base(ofType)
+    public TrackEvent(uint tick) : base(tick)
     {
     }
 
 }
 
-public class ValueMessage : MessageBase
+public class MixEvent : TrackEvent
 {
     public int Value;
     public string Text;
 
-    public ValueMessage(int value, string text, uint editType) : base(editType)
+    public MixEvent(int value, string text, uint tick) : base(tick)
     {
         this.Value = value;
         this.Text = text;
     }
 }
 
-public class StatusMessage : MessageBase
+public class DrumRollPhrase : TrackEvent
 {
-    public uint Code;
-    public bool IsReady;
+    public uint Length;
+    public bool IsDouble;
     public ushort Channel;
 
     /// <summary>
     /// Channel is not set here and keeps its default of 0.
     /// </summary>
-    public StatusMessage(uint editType, uint code, bool isReady = false) : base(editType)
+    public DrumRollPhrase(uint tick, uint length, bool isDouble = false) : base(tick)
     {
-        this.Code = code;
-        this.IsReady = isReady;
+        this.Length = length;
+        this.IsDouble = isDouble;
     }
 }
 
@@ -46,19 +46,19 @@ public class TextMessage : TickEvent
 {
     public string Content;
 
-    public TextMessage(string content, uint editType) : base(editType)
+    public TextMessage(string content, uint tick) : base(tick)
     {
         this.Content = content;
     }
 }
 
-public class KeyedMessage : MessageBase
+public class DrumFillPhrase : TrackEvent
 {
-    public uint Key;
+    public uint Length;
 
-    public KeyedMessage(uint editType, uint key) : base(editType)
+    public DrumFillPhrase(uint tick, uint length) : base(tick)
     {
-        this.Key = key;
+        this.Length = length;
     }
 }
 
@@ -70,7 +70,7 @@ public class LyricPhrase : TickEvent
     public string Lyric;
     public LyricPhrase.PhraseKind Kind;
 
-    public LyricPhrase(LyricPhrase.PhraseKind kind, uint editType, string lyric) : base(editType)
+    public LyricPhrase(LyricPhrase.PhraseKind kind, uint tick, string lyric) : base(tick)
     {
         this.Lyric = lyric;
         this.Kind = kind;

@@ -12,8 +12,8 @@ public class TrackParser
     private readonly Chart chart;
     private List<ChartNote2> notes;
     private List<ChartEvent> events;
-    private List<LabeledMessage> textEvents;
-    private List<KeyedMessage> sections;
+    private List<TextEvent> textEvents;
+    private List<DrumFillPhrase> sections;
     public List<Vector2> Points;
     public Chart.InstrumentType Instrument;
     public Chart.Difficulty2 Difficulty;
@@ -31,7 +31,7 @@ public class TrackParser
     }
 
     /// <summary>
-    /// Type 2 adds a ChartEvent, 64 adds a KeyedMessage, and 65 and 66 add a StatusMessage with the
+    /// Type 2 adds a ChartEvent, 64 adds a DrumFillPhrase, and 65 and 66 add a DrumRollPhrase with the
     /// flag false and true. Any other type is read and then ignored.
     /// </summary>
     private void ParseSpecial(uint tick, ref ParseState a)
@@ -52,7 +52,7 @@ public class TrackParser
             case 64:
                 Add
                 (
-                    new KeyedMessage
+                    new DrumFillPhrase
                     (
                         tick,
                         length
@@ -62,7 +62,7 @@ public class TrackParser
             case 65:
                 Add
                 (
-                    new StatusMessage
+                    new DrumRollPhrase
                     (
                         tick,
                         length,
@@ -73,7 +73,7 @@ public class TrackParser
             case 66:
                 Add
                 (
-                    new StatusMessage
+                    new DrumRollPhrase
                     (
                         tick,
                         length,
@@ -84,7 +84,7 @@ public class TrackParser
         }
     }
 
-    public List<KeyedMessage> Sections
+    public List<DrumFillPhrase> Sections
     {
         get
         {
@@ -168,7 +168,7 @@ public class TrackParser
         return result;
     }
 
-    public void Add(LabeledMessage item)
+    public void Add(TextEvent item)
     {
         item.ParentChart = chart;
         item.ParentTrack = this;
@@ -277,7 +277,7 @@ public class TrackParser
                 }
                 Add
                 (
-                    new ValueMessage
+                    new MixEvent
                     (
                         difficulty,
                         mixValue,
@@ -289,7 +289,7 @@ public class TrackParser
         }
         Add
         (
-            new LabeledMessage
+            new TextEvent
             (
                 tick,
                 text.Trim()
@@ -319,21 +319,21 @@ public class TrackParser
         }
     }
 
-    public void Add(KeyedMessage item)
+    public void Add(DrumFillPhrase item)
     {
         item.ParentChart = chart;
         item.ParentTrack = this;
         Sections.Add(item);
     }
 
-    public void Add(StatusMessage item)
+    public void Add(DrumRollPhrase item)
     {
         item.ParentChart = chart;
         item.ParentTrack = this;
         SpecialPhrases.Add(item);
     }
 
-    public List<StatusMessage> SpecialPhrases
+    public List<DrumRollPhrase> SpecialPhrases
     {
         get
         {
@@ -362,15 +362,15 @@ public class TrackParser
         }
     }
 
-    public void Add(ValueMessage item)
+    public void Add(MixEvent item)
     {
         item.ParentChart = chart;
         MixEvents.Add(item);
     }
 
     private List<PhraseMarker> phraseMarkers = new List<PhraseMarker>();
-    private List<StatusMessage> specialPhrases = new List<StatusMessage>();
-    private List<ValueMessage> mixEvents = new List<ValueMessage>();
+    private List<DrumRollPhrase> specialPhrases = new List<DrumRollPhrase>();
+    private List<MixEvent> mixEvents = new List<MixEvent>();
 
     public TrackParser(
         Chart chart,
@@ -380,8 +380,8 @@ public class TrackParser
         this.chart = chart;
         Notes = new List<ChartNote2>();
         Events = new List<ChartEvent>();
-        TextEvents = new List<LabeledMessage>();
-        Sections = new List<KeyedMessage>();
+        TextEvents = new List<TextEvent>();
+        Sections = new List<DrumFillPhrase>();
         this.Instrument = instrument;
         this.Difficulty = difficulty;
     }
@@ -665,7 +665,7 @@ public class TrackParser
         }
     }
 
-    public List<LabeledMessage> TextEvents
+    public List<TextEvent> TextEvents
     {
         get
         {
@@ -689,7 +689,7 @@ public class TrackParser
         }
     }
 
-    public List<ValueMessage> MixEvents
+    public List<MixEvent> MixEvents
     {
         get
         {
