@@ -211,7 +211,7 @@ public abstract class BasePlayer : MonoBehaviour
 	/// <summary>
 	/// The drum fills of the chart in time order; each ends on a note that activates star power.
 	/// </summary>
-	public List<PlayerInfo> drumFills = new List<PlayerInfo>();
+	public List<DrumFill> drumFills = new List<DrumFill>();
 
 	/// <summary>
 	/// The drum rolls of the chart in time order: the lane of the roll's pad, or the two lanes of a

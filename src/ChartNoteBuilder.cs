@@ -267,16 +267,16 @@ public static class ChartNoteBuilder
     /// The drum fills of a chart's notes (Build's): each from its start to the note that ends it,
     /// which activates star power.
     /// </summary>
-    public static List<PlayerInfo> BuildFills(Chart chart, Chart.Difficulty2 difficulty, List<ChartNote> notes)
+    public static List<DrumFill> BuildFills(Chart chart, Chart.Difficulty2 difficulty, List<ChartNote> notes)
     {
-        var fills = new List<PlayerInfo>();
+        var fills = new List<DrumFill>();
         foreach (DrumFillPhrase fill in chart.GetTrack(Chart.InstrumentType.Drums, difficulty).Sections)
         {
             ChartNote end = notes.FindLast(n => n.Tick >= fill.tick && n.Tick <= fill.tick + fill.Length && n.IsDrumActivation);
             if (end != null)
             {
                 float start = chart.GetTimeAtTick(fill.tick);
-                fills.Add(new PlayerInfo { Time = start, Length = end.Time - start, NetInfo = end, IsActive = true, Index = fills.Count });
+                fills.Add(new DrumFill { Time = start, Length = end.Time - start, ActivationNote = end, IsActive = true, Index = fills.Count });
             }
         }
         return fills;

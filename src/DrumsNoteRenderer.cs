@@ -262,7 +262,7 @@ public class DrumsNoteRenderer : BaseNoteRenderer
 
         if (basePlayer.canActivateStarPower)
         {
-            var indexes3 = GetVisibleRange<PlayerInfo>(basePlayer.drumFills, ref activationCursor);
+            var indexes3 = GetVisibleRange<DrumFill>(basePlayer.drumFills, ref activationCursor);
             int startIndex3 = indexes3.Item1;
             int endIndex3 = indexes3.Item2;
             if (startIndex3 != -1)
@@ -276,7 +276,7 @@ public class DrumsNoteRenderer : BaseNoteRenderer
                 }
                 if (startIndex3 <= endIndex3)
                 {
-                    activationIndex = RenderNotes<PlayerInfo>(basePlayer.drumFills, ActivationObjects, ActivationRenderers, startIndex3, endIndex3, 0);
+                    activationIndex = RenderNotes<DrumFill>(basePlayer.drumFills, ActivationObjects, ActivationRenderers, startIndex3, endIndex3, 0);
                 }
             }
         }

@@ -579,7 +579,7 @@ public class DrumsPlayer : BasePlayer
 	}
 
 	public void UnflagPassedNotes(double time) {
-		foreach (PlayerInfo fill in drumFills) {
+		foreach (DrumFill fill in drumFills) {
 			if (fill.Time > time + FillLookAhead) {
 				return;
 			}
@@ -588,7 +588,7 @@ public class DrumsPlayer : BasePlayer
 			// drumFills must be in time order.
 			if (fill.Time < time + fill.Length * 1f || fill.Time < time + FillMinGap) {
 				fill.IsActive = false;
-				fill.NetInfo.Flags &= ~ChartNote.NoteFlags.DRUM_ACTIVATION;
+				fill.ActivationNote.Flags &= ~ChartNote.NoteFlags.DRUM_ACTIVATION;
 			}
 		}
 	}

@@ -2,15 +2,15 @@ using CHNet.Shared.Serializable;
 
 /// <summary>
 /// A drum fill: it starts at Time and lasts Length seconds, and ends on the note that activates
-/// star power (NetInfo). A fill that comes too soon after star power is ready is not active.
+/// star power (ActivationNote). A fill that comes too soon after star power is ready is not active.
 /// </summary>
-public class PlayerInfo : ChartElement
+public class DrumFill : ChartElement
 {
-	private float positionX;
+	private float time;
 
-	private float positionY;
+	private float length;
 
-	public ChartNote NetInfo;
+	public ChartNote ActivationNote;
 
 	private uint timestamp;
 
@@ -34,11 +34,11 @@ public class PlayerInfo : ChartElement
 	{
 		get
 		{
-			return positionX;
+			return time;
 		}
 		set
 		{
-			positionX = value;
+			time = value;
 		}
 	}
 
@@ -70,24 +70,24 @@ public class PlayerInfo : ChartElement
 	{
 		get
 		{
-			return positionY;
+			return length;
 		}
 		set
 		{
-			positionY = value;
+			length = value;
 		}
 	}
 
 	/// <summary>
-	/// Buttons reads from NetInfo, which must be assigned before this getter is used.
+	/// Buttons reads from ActivationNote, which must be assigned before this getter is used.
 	/// </summary>
 	public ushort Buttons
 	{
 		get
 		{
-			return NetInfo.Buttons;
+			return ActivationNote.Buttons;
 		}
 	}
 
-	public PlayerInfo() { }
+	public DrumFill() { }
 }
