@@ -130,7 +130,7 @@ public class MIDIInputManager : MonoBehaviour
 
 	public static MIDIInputManager Instance;
 
-	private MidiDriver eventsQueue;
+	private MidiDriver driver;
 
 	private bool listening;
 
@@ -262,7 +262,7 @@ public class MIDIInputManager : MonoBehaviour
 		}
 	}
 
-	private void DevicePurgeProcedure(ControllerSlot Controller)
+	private void ProcessMessages(ControllerSlot Controller)
 	{
 		for (int i = 0; i < Managers.Count; i++)
 		{
@@ -353,7 +353,7 @@ public class MIDIInputManager : MonoBehaviour
 		}
 	}
 
-	public List<NoteMapping> GetNoteMappings(PlayerSlot Player, string DeviceGuid)
+	public List<NoteMapping> GetNoteMappings(PlayerSlot Player, string padName)
 	{
 		for (int i = 0; i < Managers.Count; i++)
 		{
@@ -362,7 +362,7 @@ public class MIDIInputManager : MonoBehaviour
 				List<NoteMapping> value = new List<NoteMapping>();
 				// The out value replaces the new list; a player with no slot, or a slot without
 				// this pad name, yields null.
-				if (Managers[i].Profile.Mappings.TryGetValue(DeviceGuid, out value))
+				if (Managers[i].Profile.Mappings.TryGetValue(padName, out value))
 				{
 					return value;
 				}
@@ -371,7 +371,7 @@ public class MIDIInputManager : MonoBehaviour
 		return null;
 	}
 
-	public void SetNoteMappings(PlayerSlot Player, string DeviceGuid, List<NoteMapping> MappingsToApply)
+	public void SetNoteMappings(PlayerSlot Player, string padName, List<NoteMapping> MappingsToApply)
 	{
 		for (int i = 0; i < Managers.Count; i++)
 		{
@@ -383,7 +383,7 @@ public class MIDIInputManager : MonoBehaviour
 				}
 				// A null list is stored as empty so the pad stays present but matches nothing, and
 				// the change is written to disk at once.
-				Managers[i].Profile.Mappings[DeviceGuid] = MappingsToApply;
+				Managers[i].Profile.Mappings[padName] = MappingsToApply;
 				SaveMIDIProfile(Managers[i].Profile, Managers[i].Input.DeviceName);
 			}
 		}
@@ -413,7 +413,7 @@ public class MIDIInputManager : MonoBehaviour
 
 	private void Start()
 	{
-		eventsQueue = new MidiDriver(MidiDriver.Api.Unspecified);
+		driver = new MidiDriver(MidiDriver.Api.Unspecified);
 		MidiProfilesPath = Path.Combine(ChartLookup.WorkingDirectory(), "MIDI Profiles");
 		// The kit saved in the first seat's profile is in use from the start.
 		AssignPlayerDevice(GlobalVariables.Instance.PlayerSlots[0], GlobalVariables.Instance.PlayerSlots[0].Peer.MIDIDevice.CurrentValue);
@@ -434,12 +434,12 @@ public class MIDIInputManager : MonoBehaviour
 
 	public int GetDeviceCount()
 	{
-		return eventsQueue.GetInputDeviceCount();
+		return driver.GetInputDeviceCount();
 	}
 
 	public int GetConnectedDeviceCount()
 	{
-		return eventsQueue.GetInputDeviceCount();
+		return driver.GetInputDeviceCount();
 	}
 
 	public PlayerSlot FindPlayerByDevice(string DeviceName)
@@ -458,7 +458,7 @@ public class MIDIInputManager : MonoBehaviour
 	public string GetDeviceDisplayName(PlayerSlot Player, int idx)
 	{
 		string result = LanguageManager.Instance.Translate("Device not available.");
-		string inputDeviceIdentifier = eventsQueue.GetInputDeviceIdentifier(idx);
+		string inputDeviceIdentifier = driver.GetInputDeviceIdentifier(idx);
 		if (inputDeviceIdentifier != "")
 		{
 			// A device owned by another player is shown with that player's name instead of its
@@ -495,7 +495,7 @@ public class MIDIInputManager : MonoBehaviour
 					Player.Peer.MIDIDevice.Reset();
 					return;
 				}
-				string inputDeviceIdentifier = eventsQueue.GetInputDeviceIdentifier(idx);
+				string inputDeviceIdentifier = driver.GetInputDeviceIdentifier(idx);
 				// A device already owned by any slot is refused, keeping one player per kit.
 				if (FindPlayerByDevice(inputDeviceIdentifier) != null)
 				{
@@ -528,7 +528,7 @@ public class MIDIInputManager : MonoBehaviour
 			// other slots exist.
 			if (Managers.Count > 0 && !listening)
 			{
-				ReInput.InputSourceUpdateEvent += LegacyBinding;
+				ReInput.InputSourceUpdateEvent += OnInputSourceUpdate;
 				listening = true;
 			}
 		}
@@ -539,36 +539,36 @@ public class MIDIInputManager : MonoBehaviour
 	/// its repeat window and at least as loud as its velocity floor. A missing pad key yields
 	/// false.
 	/// </summary>
-	private bool QueryOutputProcedure(ControllerSlot Controller, string DeviceGuid, NoteHit QueueEvent)
+	private bool MatchesPad(ControllerSlot Controller, string padName, NoteHit hit)
 	{
-		if (Controller.Profile.DeviceName != QueueEvent.DeviceName)
+		if (Controller.Profile.DeviceName != hit.DeviceName)
 		{
 			Debug.LogError("Wrong midi device detected skipping check");
 			return false;
 		}
-		if (!Controller.Profile.Mappings.TryGetValue(DeviceGuid, out var value))
+		if (!Controller.Profile.Mappings.TryGetValue(padName, out var value))
 		{
 			return false;
 		}
 		for (int i = 0; i < value.Count; i++)
 		{
-			NoteMapping mIDINoteMapping = value[i];
-			if (mIDINoteMapping.NoteNumber != QueueEvent.NoteNumber)
+			NoteMapping mapping = value[i];
+			if (mapping.NoteNumber != hit.NoteNumber)
 			{
 				continue;
 			}
 			// A hit registers only once the previous match's window (last accepted time +
 			// OverHitThreshold) has passed; an earlier repeat stops the search so later mappings
 			// for the same note are not tried.
-			if (!(mIDINoteMapping.WindowEnd < QueueEvent.Time))
+			if (!(mapping.WindowEnd < hit.Time))
 			{
 				break;
 			}
 			// The window restarts from this hit even when its velocity is too low below, so a soft
 			// hit still blocks a hard one arriving within the threshold.
-			mIDINoteMapping.Time = QueueEvent.Time;
+			mapping.Time = hit.Time;
 			// Velocity acts as a minimum: a mapping with Velocity 10 ignores hits of 0 to 9.
-			if (QueueEvent.Velocity < mIDINoteMapping.Velocity)
+			if (hit.Velocity < mapping.Velocity)
 			{
 				break;
 			}
@@ -577,7 +577,7 @@ public class MIDIInputManager : MonoBehaviour
 		return false;
 	}
 
-	private void DestroyDecoder(MidiInputSource Input)
+	private void CloseInput(MidiInputSource Input)
 	{
 		Input.Dispose();
 	}
@@ -589,7 +589,7 @@ public class MIDIInputManager : MonoBehaviour
 			ControllerSlot mIDIDevice = Managers[i];
 			if (mIDIDevice.Player == Player)
 			{
-				DestroyDecoder(mIDIDevice.Input);
+				CloseInput(mIDIDevice.Input);
 				Player.RewiredPlayer.controllers.RemoveController(mIDIDevice.Controller);
 				Managers.Remove(mIDIDevice);
 				break;
@@ -599,7 +599,7 @@ public class MIDIInputManager : MonoBehaviour
 		// rescan in Update.
 		if (Managers.Count == 0 && listening)
 		{
-			ReInput.InputSourceUpdateEvent -= LegacyBinding;
+			ReInput.InputSourceUpdateEvent -= OnInputSourceUpdate;
 			listening = false;
 		}
 	}
@@ -617,20 +617,20 @@ public class MIDIInputManager : MonoBehaviour
 		{
 			return;
 		}
-		List<string> list = new List<string>();
+		List<string> deviceNames = new List<string>();
 		for (int i = 0; i < connectedDeviceCount; i++)
 		{
-			list.Add(eventsQueue.GetInputDeviceIdentifier(i));
+			deviceNames.Add(driver.GetInputDeviceIdentifier(i));
 		}
-		List<PlayerSlot> list2 = new List<PlayerSlot>();
+		List<PlayerSlot> disconnectedPlayers = new List<PlayerSlot>();
 		for (int j = 0; j < Managers.Count; j++)
 		{
-			bool flag = false;
-			for (int k = 0; k < list.Count; k++)
+			bool connected = false;
+			for (int k = 0; k < deviceNames.Count; k++)
 			{
-				if (Managers[j].Input.DeviceName == list[k])
+				if (Managers[j].Input.DeviceName == deviceNames[k])
 				{
-					flag = true;
+					connected = true;
 					// When a kit's index moved, the combo box is updated and the slot rebuilt at
 					// the new index, because the input source is opened by index.
 					if (Managers[j].Player.Peer.MIDIDevice.CurrentValue != k)
@@ -644,18 +644,18 @@ public class MIDIInputManager : MonoBehaviour
 					break;
 				}
 			}
-			if (!flag)
+			if (!connected)
 			{
 				Debug.Log(Managers[j].Input.DeviceName + " was disconnected");
-				list2.Add(Managers[j].Player);
+				disconnectedPlayers.Add(Managers[j].Player);
 			}
 		}
 		// Disconnected players are removed after the scan so the Managers loop above does not
 		// remove entries mid-iteration.
-		for (int l = 0; l < list2.Count; l++)
+		for (int l = 0; l < disconnectedPlayers.Count; l++)
 		{
-			list2[l].Peer.MIDIDevice.Reset();
-			RemovePlayerSlot(list2[l]);
+			disconnectedPlayers[l].Peer.MIDIDevice.Reset();
+			RemovePlayerSlot(disconnectedPlayers[l]);
 		}
 		midiDevices = connectedDeviceCount;
 	}
@@ -680,7 +680,7 @@ public class MIDIInputManager : MonoBehaviour
 
 	private void CloseMIDI()
 	{
-		eventsQueue.Dispose();
+		driver.Dispose();
 		// Iterates backwards because RemovePlayerSlot removes from Managers.
 		for (int i = Managers.Count - 1; i >= 0; i--)
 		{
@@ -694,7 +694,7 @@ public class MIDIInputManager : MonoBehaviour
 		{
 			if (Managers[i].Player == Player)
 			{
-				DevicePurgeProcedure(Managers[i]);
+				ProcessMessages(Managers[i]);
 				if (Managers[i].PendingHits.Count > 0)
 				{
 					// Only the most recent hit is returned and all older pending hits are dropped.
@@ -713,7 +713,7 @@ public class MIDIInputManager : MonoBehaviour
 	/// Runs on Rewired's input source update while at least one slot exists; subscription and
 	/// removal are paired with the listening flag.
 	/// </summary>
-	private void LegacyBinding()
+	private void OnInputSourceUpdate()
 	{
 		// Axes are zeroed every input update so a pad only reads as struck during the update in
 		// which its hit was consumed.
@@ -725,50 +725,50 @@ public class MIDIInputManager : MonoBehaviour
 			{
 				continue;
 			}
-			DevicePurgeProcedure(mIDIDevice);
+			ProcessMessages(mIDIDevice);
 			// One hit may drive several axes when pad names share a note number.
-			foreach (NoteHit eventsQueue in mIDIDevice.PendingHits)
+			foreach (NoteHit hit in mIDIDevice.PendingHits)
 			{
 				// Maps MIDI velocity 0..127 onto 0.5..1.0 so any accepted hit reads at least half
 				// strength; velocity 127 gives 1.0 and velocity 0 gives 0.5.
-				float value = eventsQueue.Velocity / 127f / 2f + 0.5f;
-				if (QueryOutputProcedure(mIDIDevice, "Red Pad", eventsQueue))
+				float value = hit.Velocity / 127f / 2f + 0.5f;
+				if (MatchesPad(mIDIDevice, "Red Pad", hit))
 				{
 					mIDIDevice.Controller.SetAxisValue("Snare", value);
 				}
-				if (QueryOutputProcedure(mIDIDevice, "Yellow Pad", eventsQueue))
+				if (MatchesPad(mIDIDevice, "Yellow Pad", hit))
 				{
 					mIDIDevice.Controller.SetAxisValue("Tom1", value);
 				}
-				if (QueryOutputProcedure(mIDIDevice, "Blue Pad", eventsQueue))
+				if (MatchesPad(mIDIDevice, "Blue Pad", hit))
 				{
 					mIDIDevice.Controller.SetAxisValue("Tom2", value);
 				}
-				if (QueryOutputProcedure(mIDIDevice, "Green Pad", eventsQueue))
+				if (MatchesPad(mIDIDevice, "Green Pad", hit))
 				{
 					mIDIDevice.Controller.SetAxisValue("Tom3", value);
 				}
-				if (QueryOutputProcedure(mIDIDevice, "Yellow Cymbal", eventsQueue))
+				if (MatchesPad(mIDIDevice, "Yellow Cymbal", hit))
 				{
 					mIDIDevice.Controller.SetAxisValue("Cymbal1", value);
 				}
-				if (QueryOutputProcedure(mIDIDevice, "Blue Cymbal", eventsQueue))
+				if (MatchesPad(mIDIDevice, "Blue Cymbal", hit))
 				{
 					mIDIDevice.Controller.SetAxisValue("Cymbal2", value);
 				}
-				if (QueryOutputProcedure(mIDIDevice, "Green Cymbal", eventsQueue))
+				if (MatchesPad(mIDIDevice, "Green Cymbal", hit))
 				{
 					mIDIDevice.Controller.SetAxisValue("Cymbal3", value);
 				}
-				if (QueryOutputProcedure(mIDIDevice, "Kick Pad", eventsQueue))
+				if (MatchesPad(mIDIDevice, "Kick Pad", hit))
 				{
 					mIDIDevice.Controller.SetAxisValue("Kick", 1f);
 				}
-				if (QueryOutputProcedure(mIDIDevice, "Start", eventsQueue))
+				if (MatchesPad(mIDIDevice, "Start", hit))
 				{
 					mIDIDevice.Controller.SetAxisValue("StartPad", 1f);
 				}
-				if (QueryOutputProcedure(mIDIDevice, "Select", eventsQueue))
+				if (MatchesPad(mIDIDevice, "Select", hit))
 				{
 					mIDIDevice.Controller.SetAxisValue("SelectPad", 1f);
 				}
