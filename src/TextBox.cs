@@ -19,7 +19,7 @@ public class TextBox : MonoBehaviour
     Coroutine caretAnimation;
     StringBuilder buffer;
     bool holdCaret;
-    void OnBackspace()
+    void NextCharacter()
     {
         // Steps forward through the pick set: 'A' follows '_', 'a' follows 'Z', '0' follows 'z',
         // and 'A' follows '9'.
@@ -45,11 +45,11 @@ public class TextBox : MonoBehaviour
         label.text = buffer.ToString();
         holdCaret = true;
     }
-    void OnCharacterReal(char c)
+    void TypeCharacter(char c)
     {
         // A full buffer ignores input; the caret slot counts toward maxCharacterCount.
         if (buffer.Length >= maxCharacterCount) return;
-        resetTheBackspace();
+        ResetCharacter();
         holdCaret = true;
         // Only a slot showing '_' takes the character; a slot showing a picked character keeps it,
         // and a new slot is opened after it.
@@ -64,7 +64,7 @@ public class TextBox : MonoBehaviour
             buffer.Append((char)characterCode);
         label.text = buffer.ToString();
     }
-    void OnArrowDown()
+    void PreviousCharacter()
     {
         // Steps backward through the pick set: from '0' to 'z', from 'a' to 'Z', and from 'A' to
         // '9'.
@@ -91,7 +91,7 @@ public class TextBox : MonoBehaviour
     }
     public void ShowSource(PlayerSlot slot)
     {
-        resetTheBackspace();
+        ResetCharacter();
         if (buffer == null)
         {
             buffer = new StringBuilder(maxCharacterCount);
@@ -113,7 +113,7 @@ public class TextBox : MonoBehaviour
     }
     public void ResetDisplay(PlayerSlot slot)
     {
-        resetTheBackspace();
+        ResetCharacter();
         if (buffer == null)
         {
             buffer = new StringBuilder(maxCharacterCount);
@@ -136,18 +136,18 @@ public class TextBox : MonoBehaviour
         ResetDisplay(null);
     }
 
-    void resetTheBackspaceDes()
+    void ResetCharacterToPeriod()
     {
         // Gives a starting code outside the pick range until a key changes it.
         characterCode = 46;
     }
-    void resetTheBackspace()
+    void ResetCharacter()
     {
         characterCode = 95;
     }
-    void OnBackspaceReal()
+    void DeleteCharacter()
     {
-        resetTheBackspace();
+        ResetCharacter();
         // A single slot is only reset; otherwise the last typed character and the caret slot go,
         // and a fresh caret slot takes their place.
         if (buffer.Length == 1)
@@ -163,7 +163,7 @@ public class TextBox : MonoBehaviour
     }
     public void LoadSource(PlayerSlot slot)
     {
-        resetTheBackspaceDes();
+        ResetCharacterToPeriod();
         if (buffer == null)
         {
             buffer = new StringBuilder(maxCharacterCount);
@@ -183,7 +183,7 @@ public class TextBox : MonoBehaviour
     }
     public void ApplySource(PlayerSlot slot)
     {
-        resetTheBackspaceBes();
+        ResetCharacterToComma();
         if (buffer == null)
         {
             buffer = new StringBuilder(maxCharacterCount);
@@ -201,7 +201,7 @@ public class TextBox : MonoBehaviour
         label.text = buffer.ToString();
         source = slot;
     }
-    void resetTheBackspaceBes()
+    void ResetCharacterToComma()
     {
         characterCode = 44;
     }
@@ -209,25 +209,25 @@ public class TextBox : MonoBehaviour
     {
         if (Input.GetKeyDown(KeyCode.UpArrow))
         {
-            OnArrowDown();
+            PreviousCharacter();
         }
         if (Input.GetKeyDown(KeyCode.DownArrow))
         {
-            OnBackspace();
+            NextCharacter();
         }
         if (Input.GetKeyDown(KeyCode.F1))
         {
-            OnCharacterReal((char)characterCode);
+            TypeCharacter((char)characterCode);
         }
         foreach (char c in Input.inputString)
         {
             if (c == '\b')
             {
-                OnBackspaceReal();
+                DeleteCharacter();
             }
             else
             {
-                OnCharacterReal(c);
+                TypeCharacter(c);
             }
         }
     }
