@@ -25,7 +25,7 @@ public class NoteBomber : MonoBehaviour
         {
             CheatManager.Instance.enabled = true;
         }
-        log();
+        RegisterCheats();
     }
 
     void OnDisable()
@@ -47,10 +47,10 @@ public class NoteBomber : MonoBehaviour
     {
         // Start repeats the registration for the case where CheatManager.Instance was still null
         // during OnEnable; the -1 checks prevent double registration.
-        log();
+        RegisterCheats();
     }
 
-    void log()
+    void RegisterCheats()
     {
         if (CheatManager.Instance != null)
         {
@@ -91,10 +91,10 @@ public class NoteBomber : MonoBehaviour
 
     void CheatAprilFools(int id)
     {
-        NoteBomberCE();
+        LoadPongers();
     }
 
-    void NoteBomberCE()
+    void LoadPongers()
     {
         SceneManager.LoadScene("Pongers");
     }
