@@ -98,7 +98,7 @@ public class OnlineMenuHandler : GameplayControllerBase
 
 	public override void Cleanup()
 	{
-		UnityEngine.Object.FindObjectOfType<OnlineMenu>().Cleanup();
+		UnityEngine.Object.FindObjectOfType<OnlineMenu>().ShowHostControls();
 	}
 
 	public override bool HandleMenuAction(ComponentKind command)

@@ -61,7 +61,7 @@ public class OnlineMenu : MonoBehaviour
 	/// <summary>
 	/// Shows what the host may do once this player is the host.
 	/// </summary>
-	public void Cleanup()
+	public void ShowHostControls()
 	{
 		hostText.text = LanguageManager.Instance.Translate("onbecomehost");
 		RefreshGameMode();

@@ -12,7 +12,7 @@ public class SongSyncManager
 
     private NetworkClient client;
 
-    private SongSyncRequest syncRequest = new SongSyncRequest();
+    private OnlineAvailabilityMessage syncRequest = new OnlineAvailabilityMessage();
 
     private int sentSongCount;
 
@@ -38,7 +38,7 @@ public class SongSyncManager
     /// </summary>
     public void UpdateOnlineAvailability()
     {
-        client.ReadMessage<SongSyncRequest>(syncRequest);
+        client.ReadMessage<OnlineAvailabilityMessage>(syncRequest);
         int num = 0;
         syncRequest.ResetReader();
         // Stops once as many flags as the request holds have been read, or at the end of the

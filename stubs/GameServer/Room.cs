@@ -332,7 +332,7 @@ namespace GameServer
 			foreach (Member player in players)
 			{
 				bool[] flags = player.Songs.Select(song => players.All(other => other == player || other.Songs.Contains(song))).ToArray();
-				Send(player, new SongSyncRequest { Count = flags.Length, Flags = flags });
+				Send(player, new OnlineAvailabilityMessage { Count = flags.Length, Flags = flags });
 			}
 		}
 
