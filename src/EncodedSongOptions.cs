@@ -1,7 +1,7 @@
 /// <summary>
 /// A room's song options as they travel between the players (the network form of SongOptions).
 /// </summary>
-public class EncodedSongOptions : NetChannel
+public class EncodedSongOptions : NetMessage
 {
 	public override HandlerId Id => HandlerId.RoomInfo;
 

@@ -2,7 +2,7 @@
 /// One gameplay event of a player (such as a solo's progress), passed on by the server with the
 /// player's slot.
 /// </summary>
-public class GameplayUpdatePacket : NetChannel
+public class GameplayUpdatePacket : NetMessage
 {
 	public override HandlerId Id => HandlerId.GameplayUpdate;
 

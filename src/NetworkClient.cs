@@ -13,7 +13,7 @@ public class NetworkClient
 		reader = incoming;
 	}
 
-	public void ReadMessage<T>(T message) where T : NetChannel
+	public void ReadMessage<T>(T message) where T : NetMessage
 	{
 		message.Deserialize(reader);
 	}

@@ -2,7 +2,7 @@
 /// Availability flags from the server, one per song of the local library in the order it was
 /// sent: whether every other player in the room has that song too.
 /// </summary>
-public class OnlineAvailabilityMessage : NetChannel
+public class OnlineAvailabilityMessage : NetMessage
 {
 	public override HandlerId Id => HandlerId.OnlineAvailability;
 

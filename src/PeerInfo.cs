@@ -1,7 +1,7 @@
 /// <summary>
 /// A player's readiness for the screen in hand (room ready), stamped by the server with the player's slot.
 /// </summary>
-public class PeerInfo : NetChannel
+public class PeerInfo : NetMessage
 {
 	public override HandlerId Id => HandlerId.PeerUpdate;
 

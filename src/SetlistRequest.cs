@@ -1,7 +1,7 @@
 /// <summary>
 /// Whether the setlist may start, as a player's ready toggle in song select.
 /// </summary>
-public class SetlistRequest : NetChannel
+public class SetlistRequest : NetMessage
 {
 	public override HandlerId Id => HandlerId.SetlistRequest;
 

@@ -3,7 +3,7 @@ using StrikeCore;
 /// <summary>
 /// The checksums of the next run of the local library's songs.
 /// </summary>
-public class SongBatchPacket : NetChannel
+public class SongBatchPacket : NetMessage
 {
 	public override HandlerId Id => HandlerId.SongBatch;
 

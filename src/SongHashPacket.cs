@@ -3,7 +3,7 @@ using StrikeCore;
 /// <summary>
 /// The local library's hash and size, sent when a session is joined.
 /// </summary>
-public class SongHashPacket : NetChannel
+public class SongHashPacket : NetMessage
 {
 	public override HandlerId Id => HandlerId.SongHash;
 

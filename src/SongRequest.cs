@@ -3,7 +3,7 @@ using StrikeCore;
 /// <summary>
 /// A song asked for the setlist, by checksum and difficulty; the server stamps the asking player's slot.
 /// </summary>
-public class SongRequest : NetChannel
+public class SongRequest : NetMessage
 {
 	public override HandlerId Id => HandlerId.SongRequest;
 

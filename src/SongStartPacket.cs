@@ -2,7 +2,7 @@
 /// Player index 5 is the server's signal that every player is ready and the song starts; any
 /// other index carries that player's live state, which the player writes and the others show.
 /// </summary>
-public class SongStartPacket : NetChannel
+public class SongStartPacket : NetMessage
 {
 	public override HandlerId Id => HandlerId.SongStart;
 

@@ -49,7 +49,7 @@ public class ScriptedPeer
 		server = manager.Connect("localhost", port, data);
 	}
 
-	public void Send(NetChannel message, byte channel = 0)
+	public void Send(NetMessage message, byte channel = 0)
 	{
 		NetDataWriter writer = new NetDataWriter();
 		writer.Put((byte)message.Id);
@@ -60,7 +60,7 @@ public class ScriptedPeer
 	/// <summary>
 	/// Every message of the kind received so far, read into fresh message objects.
 	/// </summary>
-	public List<T> All<T>() where T : NetChannel, new()
+	public List<T> All<T>() where T : NetMessage, new()
 	{
 		List<T> found = new List<T>();
 		foreach (byte[] bytes in Received)

@@ -341,13 +341,13 @@ namespace GameServer
 			SendToAll(new ServerInfoMessage { AvailablePorts = new[] { (short)port }, Spectators = members.Count(m => m.Spectator) });
 		}
 
-		private static T Read<T>(NetDataReader reader, T message) where T : NetChannel
+		private static T Read<T>(NetDataReader reader, T message) where T : NetMessage
 		{
 			message.Deserialize(reader);
 			return message;
 		}
 
-		private static void Send(Member member, NetChannel message, DeliveryMethod method = DeliveryMethod.ReliableOrdered)
+		private static void Send(Member member, NetMessage message, DeliveryMethod method = DeliveryMethod.ReliableOrdered)
 		{
 			NetDataWriter writer = new NetDataWriter();
 			writer.Put((byte)message.Id);
@@ -355,12 +355,12 @@ namespace GameServer
 			member.Peer.Send(writer, 0, method);
 		}
 
-		private void SendToAll(NetChannel message)
+		private void SendToAll(NetMessage message)
 		{
 			members.ForEach(m => Send(m, message));
 		}
 
-		private void SendToOthers(Member sender, NetChannel message, DeliveryMethod method = DeliveryMethod.ReliableOrdered)
+		private void SendToOthers(Member sender, NetMessage message, DeliveryMethod method = DeliveryMethod.ReliableOrdered)
 		{
 			foreach (Member member in members.Where(m => m != sender))
 			{

@@ -3,7 +3,7 @@ namespace CHNet.Core
 	/// <summary>
 	/// A line of chat; the server stamps the sender's slot.
 	/// </summary>
-	public class ChatMessage : NetChannel
+	public class ChatMessage : NetMessage
 	{
 		public override HandlerId Id => HandlerId.Chat;
 

@@ -3,7 +3,7 @@ namespace CHNet.Core
 	/// <summary>
 	/// The host moves the room to a screen, or gives the screen in hand a command.
 	/// </summary>
-	public class ComponentMessage : NetChannel
+	public class ComponentMessage : NetMessage
 	{
 		public override HandlerId Id => HandlerId.SessionStart;
 

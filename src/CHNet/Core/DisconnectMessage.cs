@@ -3,7 +3,7 @@ namespace CHNet.Core
 	/// <summary>
 	/// A player left the room.
 	/// </summary>
-	public class DisconnectMessage : NetChannel
+	public class DisconnectMessage : NetMessage
 	{
 		public override HandlerId Id => HandlerId.PeerDisconnect;
 

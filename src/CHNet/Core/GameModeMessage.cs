@@ -5,7 +5,7 @@ namespace CHNet.Core
 	/// <summary>
 	/// The room's game mode.
 	/// </summary>
-	public class GameModeMessage : NetChannel
+	public class GameModeMessage : NetMessage
 	{
 		public override HandlerId Id => HandlerId.GameMode;
 

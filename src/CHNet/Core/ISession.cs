@@ -88,7 +88,7 @@ namespace CHNet.Core
 			return client;
 		}
 
-		public void Send(NetChannel message, DeliveryMode mode, int channel)
+		public void Send(NetMessage message, DeliveryMode mode, int channel)
 		{
 			NetDataWriter data = new NetDataWriter();
 			data.Put((byte)message.Id);

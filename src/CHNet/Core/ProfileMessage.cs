@@ -6,7 +6,7 @@ namespace CHNet.Core
 	/// A player's profile, whole or as an update; the server stamps the player's slot. The profile
 	/// travels as its name and controller type.
 	/// </summary>
-	public class ProfileMessage : NetChannel
+	public class ProfileMessage : NetMessage
 	{
 		public override HandlerId Id => HandlerId.Profile;
 

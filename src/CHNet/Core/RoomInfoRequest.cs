@@ -3,7 +3,7 @@ namespace CHNet.Core
 	/// <summary>
 	/// Asks the server for the room's song options.
 	/// </summary>
-	public class RoomInfoRequest : NetChannel
+	public class RoomInfoRequest : NetMessage
 	{
 		public override HandlerId Id => HandlerId.RoomInfoRequest;
 

@@ -3,7 +3,7 @@ namespace CHNet.Core
 	/// <summary>
 	/// The room's state as the server sends it to each member: its open ports and how many watch.
 	/// </summary>
-	public class ServerInfoMessage : NetChannel
+	public class ServerInfoMessage : NetMessage
 	{
 		public override HandlerId Id => HandlerId.ServerInfo;
 

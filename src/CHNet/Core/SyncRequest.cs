@@ -3,7 +3,7 @@ namespace CHNet.Core
 	/// <summary>
 	/// Asks the server to sync the song libraries again.
 	/// </summary>
-	public class SyncRequest : NetChannel
+	public class SyncRequest : NetMessage
 	{
 		public override HandlerId Id => HandlerId.SongSync;
 

@@ -11,7 +11,7 @@ using StrikeCore;
 /// they are declared (numbers, flags, text, enums, song hashes, arrays, lists and nested objects
 /// of these), so both ends of a connection that share these classes agree on the layout.
 /// </summary>
-public abstract class NetChannel
+public abstract class NetMessage
 {
 	public abstract HandlerId Id { get; }
 
