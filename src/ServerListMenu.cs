@@ -70,25 +70,25 @@ internal class ServerListMenu : BaseMenu
             Transform transform = itemObjects[i].transform;
             // The highlighted row is drawn black on its selection bar and every other row white.
             Color c = (i == ʳʿʻʻʵʷʸʾʷʳʳ) ? Color.black : Color.white;
-            Transform child = transform.GetChild(0);
-            Transform child2 = transform.GetChild(1);
-            Transform child3 = transform.GetChild(2);
-            Transform child4 = transform.GetChild(3);
-            Transform child5 = transform.GetChild(4);
-            Transform child6 = transform.GetChild(5);
+            Transform nameColumn = transform.GetChild(0);
+            Transform joinableIcon = transform.GetChild(1);
+            Transform passwordIcon = transform.GetChild(2);
+            Transform playersColumn = transform.GetChild(3);
+            Transform spectatorsColumn = transform.GetChild(4);
+            Transform gameModeColumn = transform.GetChild(5);
 
-            child.GetComponent<ScrollingText>().SetTextAndColor(serverItem.ʾʴʸʻʻʻʾʼʺʾʽ, c, i == ʳʿʻʻʵʷʸʾʷʳʳ);
+            nameColumn.GetComponent<ScrollingText>().SetTextAndColor(serverItem.ʾʴʸʻʻʻʾʼʺʾʽ, c, i == ʳʿʻʻʵʷʸʾʷʳʳ);
             // GameMode.Strike shows the Quickplay label; every other mode shows Versus.
-            child6.GetComponent<TextMeshProUGUI>().text = ((serverItem.ʲʺʸʼʴʾʺʴʵʻʶ == GameMode.Strike) ? quickplayLabel : versusLabel);
-            child4.GetComponent<TextMeshProUGUI>().text = $"{serverItem.ʺʵʾˁʺʶʲʴʸʳʳ}/{serverItem.ʺʲˀʺʳʹˀʶʾʻʽ}";
-            child5.GetComponent<TextMeshProUGUI>().text = $"{serverItem.ʻʶʷʲʻʻʶʵʽʴˀ}/{serverItem.ʽʹʹʷʴˁˀˀʳʻˀ}";
-            child3.gameObject.SetActive(serverItem.ˁʻʻʵʳʺʼʾʼʸʼ);
-            child2.gameObject.SetActive(serverItem.ʼʹʶʺʸʸʹʻʵʴʺ);
-            child6.GetComponent<TextMeshProUGUI>().color = c;
-            child4.GetComponent<TextMeshProUGUI>().color = c;
-            child5.GetComponent<TextMeshProUGUI>().color = c;
-            child3.GetComponent<Image>().color = c;
-            child2.GetComponent<Image>().color = c;
+            gameModeColumn.GetComponent<TextMeshProUGUI>().text = ((serverItem.ʲʺʸʼʴʾʺʴʵʻʶ == GameMode.Strike) ? quickplayLabel : versusLabel);
+            playersColumn.GetComponent<TextMeshProUGUI>().text = $"{serverItem.ʺʵʾˁʺʶʲʴʸʳʳ}/{serverItem.ʺʲˀʺʳʹˀʶʾʻʽ}";
+            spectatorsColumn.GetComponent<TextMeshProUGUI>().text = $"{serverItem.ʻʶʷʲʻʻʶʵʽʴˀ}/{serverItem.ʽʹʹʷʴˁˀˀʳʻˀ}";
+            passwordIcon.gameObject.SetActive(serverItem.ˁʻʻʵʳʺʼʾʼʸʼ);
+            joinableIcon.gameObject.SetActive(serverItem.ʼʹʶʺʸʸʹʻʵʴʺ);
+            gameModeColumn.GetComponent<TextMeshProUGUI>().color = c;
+            playersColumn.GetComponent<TextMeshProUGUI>().color = c;
+            spectatorsColumn.GetComponent<TextMeshProUGUI>().color = c;
+            passwordIcon.GetComponent<Image>().color = c;
+            joinableIcon.GetComponent<Image>().color = c;
         }
     }
 
