@@ -142,28 +142,28 @@ public class SongSelectHandler : GameplayControllerBase
 		Client.ReadMessage(songRequest);
 		// Matches on checksum only; if no library entry has the requested checksum the request is
 		// logged and dropped without touching the setlist.
-		SongEntry song1 = SongLibrary.AllSongs.Find(SongExists);
-		string text = "";
+		SongEntry song = SongLibrary.AllSongs.Find(SongExists);
+		string requester = "";
 		// A playerID at or past the profile count is shown as "Host", so the host's requests need
 		// no profile entry.
 		if (songRequest.playerID < GlobalVariables.Instance.PlayerSlots.Count)
 		{
 			// The cast to int follows the bounds check; a negative id would still fail here if
 			// playerID is a signed type.
-			text = GlobalVariables.Instance.PlayerSlots[(int)songRequest.playerID].Peer.playerName.CurrentValueDisplay;
+			requester = GlobalVariables.Instance.PlayerSlots[(int)songRequest.playerID].Peer.playerName.CurrentValueDisplay;
 		}
 		else
 		{
-			text = "Host";
+			requester = "Host";
 		}
 
-		if (song1 == null)
+		if (song == null)
 		{
 			Debug.LogError("Server tried adding a song that doesn't exist!");
 			return;
 		}
 
-		UnityEngine.Object.FindObjectOfType<SetlistMenu>().AddSongToSetlist(song1, songRequest.difficulty, text);
+		UnityEngine.Object.FindObjectOfType<SetlistMenu>().AddSongToSetlist(song, songRequest.difficulty, requester);
 	}
 
 	public override void Enter()
