@@ -12,7 +12,7 @@ public class SongSyncManager
 
     private NetworkClient client;
 
-    private OnlineAvailabilityMessage syncRequest = new OnlineAvailabilityMessage();
+    private OnlineAvailabilityMessage availabilityMessage = new OnlineAvailabilityMessage();
 
     private int sentSongCount;
 
@@ -33,20 +33,20 @@ public class SongSyncManager
     }
 
     /// <summary>
-    /// Each request holds availability flags for the next run of songs, so songOffset carries
-    /// across calls; an empty request sets none.
+    /// Each message holds availability flags for the next run of songs, so songOffset carries
+    /// across calls; an empty message sets none.
     /// </summary>
     public void UpdateOnlineAvailability()
     {
-        client.ReadMessage<OnlineAvailabilityMessage>(syncRequest);
+        client.ReadMessage<OnlineAvailabilityMessage>(availabilityMessage);
         int num = 0;
-        syncRequest.ResetReader();
-        // Stops once as many flags as the request holds have been read, or at the end of the
-        // library if the request is longer.
-        for (int i = songOffset; i < SongLibrary.SongCount && num < syncRequest.Count; i++)
+        availabilityMessage.ResetReader();
+        // Stops once as many flags as the message holds have been read, or at the end of the
+        // library if the message is longer.
+        for (int i = songOffset; i < SongLibrary.SongCount && num < availabilityMessage.Count; i++)
         {
             SongLibrary.AllSongs[i].isAvailableOnline =
-                syncRequest.ReadNextBool();
+                availabilityMessage.ReadNextBool();
             num++;
         }
         songOffset += num;
