@@ -905,8 +905,8 @@ public class Chart {
     private TextEvent codaEvent;
     public TextEvent CodaEvent { get { return codaEvent; } set { codaEvent = value; } }
     
-    private TextMessage endEvent;
-    public TextMessage endEventValue { get { return endEvent; } private set { endEvent = value; } }
+    private ChartTextEvent endEvent;
+    public ChartTextEvent endEventValue { get { return endEvent; } private set { endEvent = value; } }
 
     private bool headerLoaded;
     public bool HeaderLoaded { get { return headerLoaded; } private set { headerLoaded = value; } }
@@ -952,7 +952,7 @@ public class Chart {
     /// </summary>
     public void SetEndTick(uint tick) {
         if (endEventValue == null) {
-            endEventValue = new TextMessage("end", tick);
+            endEventValue = new ChartTextEvent("end", tick);
             endEventValue.ParentChart = this;
         }
     }

@@ -42,11 +42,11 @@ public class DrumRollPhrase : TrackEvent
 /// <summary>
 /// Derives from TickEvent directly, so it has no messagePartner field.
 /// </summary>
-public class TextMessage : TickEvent
+public class ChartTextEvent : TickEvent
 {
     public string Content;
 
-    public TextMessage(string content, uint tick) : base(tick)
+    public ChartTextEvent(string content, uint tick) : base(tick)
     {
         this.Content = content;
     }
