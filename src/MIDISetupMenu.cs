@@ -294,12 +294,12 @@ public class MIDISetupMenu : BaseMenu
     {
         if(_detectionTimer > 0f)
         {
-            MIDIInputManager.NoteHit MIDIAttack = MIDIInputManager.Instance.TakeNewestHit(_playerSlot);
-            if(MIDIAttack.Velocity != 0)
+            MIDIInputManager.NoteHit hit = MIDIInputManager.Instance.TakeNewestHit(_playerSlot);
+            if(hit.Velocity != 0)
             {
                 if(_testingVelocity)
                 {
-                    byte curVelocity = MIDIAttack.Velocity;
+                    byte curVelocity = hit.Velocity;
                     if(curVelocity != _lastTestVelocity)
                     {
                         menuStrings[1] = LanguageManager.Instance.Translate("Velocity") + ": " + curVelocity.ToString();
@@ -307,11 +307,11 @@ public class MIDISetupMenu : BaseMenu
                         HighlightSubmenus();
                     }
                 }
-                else if(_firstDetectedHit.NoteNumber != MIDIAttack.NoteNumber)
+                else if(_firstDetectedHit.NoteNumber != hit.NoteNumber)
                 {
-                    _firstDetectedHit = MIDIAttack;
+                    _firstDetectedHit = hit;
                     _detectionTimer = 5f;
-                    ShowDetectedNote(MIDIAttack.NoteNumber);
+                    ShowDetectedNote(hit.NoteNumber);
                 }
                 else
                 {
@@ -325,7 +325,7 @@ public class MIDISetupMenu : BaseMenu
                     }
                     // New mappings start at a velocity floor of 10 and the default over-hit
                     // window. These can be changed later in the edit menu.
-                    MIDIInputManager.NoteMapping inProgressMapping = new MIDIInputManager.NoteMapping() {NoteNumber = MIDIAttack.NoteNumber, Velocity = 10};
+                    MIDIInputManager.NoteMapping inProgressMapping = new MIDIInputManager.NoteMapping() {NoteNumber = hit.NoteNumber, Velocity = 10};
                     _inProgressMap.Add(inProgressMapping);
                     MIDIInputManager.Instance.SetNoteMappings(_playerSlot, _quickSetup ? _drumPadNamesGeneral[_currentDrumGlyphIndex] : _currentPadName, _inProgressMap);
                     if(_quickSetup)
