@@ -233,7 +233,7 @@ public class TextBox : MonoBehaviour
     }
     IEnumerator BlinkCaret()
     {
-        WaitForSeconds x = new WaitForSeconds(0.4f);
+        WaitForSeconds blinkDelay = new WaitForSeconds(0.4f);
         bool toggle = false;
         while (true)
         {
@@ -262,7 +262,7 @@ public class TextBox : MonoBehaviour
                 }
                 label.text = buffer.ToString();
             }
-            yield return x;
+            yield return blinkDelay;
         }
     }
 }
