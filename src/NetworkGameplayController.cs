@@ -30,7 +30,7 @@ public class NetworkGameplayController : GameplayControllerBase
     private SongEndPacket songEndPacket = new SongEndPacket();
 
     /// <summary>
-    /// Enter and Initialize use the literal 2.0 instead of this constant.
+    /// Song time in seconds between two sends of an unchanged live state.
     /// </summary>
     private const double UpdateInterval = 2.0;
 
@@ -47,7 +47,7 @@ public class NetworkGameplayController : GameplayControllerBase
         updatePacket.SecondaryValue = secondaryValue;
         updatePacket.FloatValue = floatValue;
         NetworkLobbyController.Instance.Send(
-            (NetChannel)updatePacket,
+            updatePacket,
             DeliveryMode.ReliableOrdered,
             0);
     }
@@ -61,7 +61,7 @@ public class NetworkGameplayController : GameplayControllerBase
         updatePacket.SecondaryValue = secondaryValue;
         updatePacket.FloatValue = floatValue;
         NetworkLobbyController.Instance.Send(
-            (NetChannel)updatePacket,
+            updatePacket,
             DeliveryMode.Sequenced,
             0);
     }
@@ -72,7 +72,7 @@ public class NetworkGameplayController : GameplayControllerBase
     public void SendReady()
     {
         NetworkLobbyController.Instance.Send(
-            (NetChannel)songEndPacket,
+            songEndPacket,
             DeliveryMode.ReliableOrdered,
             0);
     }
@@ -86,7 +86,7 @@ public class NetworkGameplayController : GameplayControllerBase
         updatePacket.SecondaryValue = secondaryValue;
         updatePacket.FloatValue = floatValue;
         NetworkLobbyController.Instance.Send(
-            (NetChannel)updatePacket,
+            updatePacket,
             DeliveryMode.ReliableUnordered,
             0);
     }
@@ -107,14 +107,14 @@ public class NetworkGameplayController : GameplayControllerBase
             }
             else
             {
-                Debug.LogError((object)"Received too many song start packets!");
+                Debug.LogError("Received too many song start packets!");
             }
         }
         else if (songStarted)
         {
             if (songStartPacket.PlayerIndex == NetworkLobbyController.Instance.OwnSlotIndex)
             {
-                Debug.Log((object)"Received gameplay update for local player!");
+                Debug.Log("Received gameplay update for local player!");
             }
             else if (IsPlayerIndexInRange(songStartPacket.PlayerIndex))
             {
@@ -129,7 +129,7 @@ public class NetworkGameplayController : GameplayControllerBase
     /// </summary>
     private bool IsPlayerIndexInRange(int playerIndex)
     {
-        return (bool)gameManager && gameManager.Players != null && playerIndex >= 0 &&
+        return gameManager && gameManager.Players != null && playerIndex >= 0 &&
                playerIndex < gameManager.Players.Length;
     }
 
@@ -176,7 +176,7 @@ public class NetworkGameplayController : GameplayControllerBase
         localPlayer = null;
         songEndHandled = false;
         // Makes the first periodic state send wait until song time reaches 2 seconds.
-        nextUpdateTime = 2.0;
+        nextUpdateTime = UpdateInterval;
         GlobalVariables.Instance.SessionFlags.IsPaused = false;
     }
 
@@ -204,11 +204,11 @@ public class NetworkGameplayController : GameplayControllerBase
             gameManager.Players[playerIndex].gameObject.SetActive(value: false);
             if (GlobalVariables.Instance.CurrentGameMode == global::StrikeCore.GameMode.Default)
             {
-                ((Component)gameManager).GetComponent<ScoreManager>().ApplyPlayerPenalty(playerIndex);
+                gameManager.GetComponent<ScoreManager>().ApplyPlayerPenalty(playerIndex);
             }
             else
             {
-                ((Component)gameManager).GetComponent<ScoreManager_Versus>().RemovePlayer(playerIndex);
+                gameManager.GetComponent<ScoreManager_Versus>().RemovePlayer(playerIndex);
             }
         }
     }
@@ -280,22 +280,22 @@ public class NetworkGameplayController : GameplayControllerBase
             if (!gameManager)
             {
                 GameObject gameObject = GameObject.Find("Game Manager");
-                if ((bool)gameObject)
+                if (gameObject)
                 {
                     gameManager = gameObject.GetComponent<GameManager>();
                 }
             }
-            // Hosts have no local player; a client takes the player at its own slot.
-            if (!localPlayer && !NetworkLobbyController.Instance.IsHosting &&
-                (Object)gameManager != null && gameManager.Players != null &&
+            // Spectators have no local player; anyone else takes the player at its own slot.
+            if (!localPlayer && !NetworkLobbyController.Instance.IsSpectating &&
+                gameManager != null && gameManager.Players != null &&
                 gameManager.Players.Length != 0)
             {
                 localPlayer = gameManager.Players[NetworkLobbyController.Instance.OwnSlotIndex];
             }
             // Ready is sent once per scene, only when the game manager and, for a client, the
             // local player are both found.
-            if ((bool)gameManager && ((bool)localPlayer ||
-                                          NetworkLobbyController.Instance.IsHosting) && !readySent)
+            if (gameManager && (localPlayer ||
+                                          NetworkLobbyController.Instance.IsSpectating) && !readySent)
             {
                 readySent = true;
                 NetworkLobbyController.Instance.SendRoomReady();
@@ -303,13 +303,13 @@ public class NetworkGameplayController : GameplayControllerBase
         }
         else if (gameManager.IsSongEnded)
         {
-            // Runs once after the song has ended: hosts send room ready, clients send their own
+            // Runs once after the song has ended: spectators send room ready, players send their own
             // final stats.
             if (!songEndHandled)
             {
                 songEndHandled = true;
                 suppressUpdates = true;
-                if (NetworkLobbyController.Instance.IsHosting)
+                if (NetworkLobbyController.Instance.IsSpectating)
                 {
                     NetworkLobbyController.Instance.SendRoomReady();
                     return;
@@ -317,20 +317,20 @@ public class NetworkGameplayController : GameplayControllerBase
                 songDataPacket.PlayerStats =
                     PlayerStatsRegistry.AllStats[NetworkLobbyController.Instance.OwnSlotIndex];
                 NetworkLobbyController.Instance.Send(
-                    (NetChannel)songDataPacket, DeliveryMode.ReliableOrdered,
+                    songDataPacket, DeliveryMode.ReliableOrdered,
                     0);
             }
         }
-        else if (!suppressUpdates && !NetworkLobbyController.Instance.IsHosting)
+        else if (!suppressUpdates && !NetworkLobbyController.Instance.IsSpectating)
         {
             // State is sent when it changes, or at least every 2 seconds of song time; the
             // Sequenced mode means a later packet supersedes an earlier one.
             localPlayer.WriteState(songStartPacket);
             if (gameManager.CurrentTime >= nextUpdateTime || songStartPacket.HasChanged())
             {
-                nextUpdateTime = gameManager.CurrentTime + 2.0;
+                nextUpdateTime = gameManager.CurrentTime + UpdateInterval;
                 NetworkLobbyController.Instance.Send(
-                    (NetChannel)songStartPacket, DeliveryMode.Sequenced,
+                    songStartPacket, DeliveryMode.Sequenced,
                     0);
             }
         }

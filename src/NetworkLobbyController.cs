@@ -96,7 +96,7 @@ public class NetworkLobbyController : ISession
         CHNetChatBox.Refresh();
 
         //Join teams
-        if (IsHosting)
+        if (IsSpectating)
         {
             // A spectator gives up its local slot: it is parked in StoredLocalSlot and replaced
             // with an empty slot. ResetToHostMode puts it back into slot 0, not into OwnSlotIndex.
@@ -155,7 +155,7 @@ public class NetworkLobbyController : ISession
 
     //Network Messages
     //Handshake
-    public bool IsHosting => connectRequest.IsSpectator();
+    public bool IsSpectating => connectRequest.IsSpectator();
 
     public int HostIndex { get; private set; }
     public override void ShowSystemMessage(string message)
@@ -290,7 +290,7 @@ public class NetworkLobbyController : ISession
         }
         // The old slot index is saved so the local profile can be moved if the server assigned a
         // different slot.
-        var zxc = OwnSlotIndex;
+        var oldSlotIndex = OwnSlotIndex;
         OwnSlotIndex = sessionInfo.PlayerIndex;
         HostIndex = sessionInfo.HostIndex;
         GlobalVariables.Instance.CurrentGameMode = sessionInfo.GameMode;
@@ -307,24 +307,24 @@ public class NetworkLobbyController : ISession
         Room.SendSongHash();
 
         //Update Player Profile UI
-        if (zxc != OwnSlotIndex && !IsHosting)
+        if (oldSlotIndex != OwnSlotIndex && !IsSpectating)
         {
             var other = GlobalVariables.Instance.PlayerSlots[OwnSlotIndex];
-            GlobalVariables.Instance.PlayerSlots[OwnSlotIndex] = GlobalVariables.Instance.PlayerSlots[zxc];
-            GlobalVariables.Instance.PlayerSlots[zxc] = other;
+            GlobalVariables.Instance.PlayerSlots[OwnSlotIndex] = GlobalVariables.Instance.PlayerSlots[oldSlotIndex];
+            GlobalVariables.Instance.PlayerSlots[oldSlotIndex] = other;
             GlobalVariables.Instance.PlayerSlots[OwnSlotIndex].PlayerIndex = OwnSlotIndex;
-            PlayerProfileMenu ppm = null, ppm2 = null;
+            PlayerProfileMenu oldSlotMenu = null, ownSlotMenu = null;
             var profiles = UnityEngine.Object.FindObjectsOfType<PlayerProfileMenu>();
             foreach (var p in profiles)
             {
-                if (p.PlayerIndex == zxc)
+                if (p.PlayerIndex == oldSlotIndex)
                 {
-                    ppm = p;
+                    oldSlotMenu = p;
                     continue;
                 }
                 if (p.PlayerIndex == OwnSlotIndex)
                 {
-                    ppm2 = p;
+                    ownSlotMenu = p;
                 }
                 //Clear the other name tags for now
                 p.nameText.text = "";
@@ -332,16 +332,16 @@ public class NetworkLobbyController : ISession
             }
             // The two seats' menus trade places; without a menu for either seat there is nothing to
             // move.
-            if (ppm == null || ppm2 == null) return;
-            var znz = ppm.GetComponent<RectTransform>().anchoredPosition;
-            ppm.GetComponent<RectTransform>().anchoredPosition = ppm2.GetComponent<RectTransform>().anchoredPosition;
-            ppm2.GetComponent<RectTransform>().anchoredPosition = znz;
-            ppm.PlayerIndex = OwnSlotIndex;
-            ppm2.PlayerIndex = zxc;
+            if (oldSlotMenu == null || ownSlotMenu == null) return;
+            var oldSlotMenuPosition = oldSlotMenu.GetComponent<RectTransform>().anchoredPosition;
+            oldSlotMenu.GetComponent<RectTransform>().anchoredPosition = ownSlotMenu.GetComponent<RectTransform>().anchoredPosition;
+            ownSlotMenu.GetComponent<RectTransform>().anchoredPosition = oldSlotMenuPosition;
+            oldSlotMenu.PlayerIndex = OwnSlotIndex;
+            ownSlotMenu.PlayerIndex = oldSlotIndex;
             return;
         }
         // Spectators pass -1 so no menu is marked as local.
-        PlayerProfileMenu.SetLocalIndex(IsHosting ? -1 : OwnSlotIndex); //-1 for spectator
+        PlayerProfileMenu.SetLocalIndex(IsSpectating ? -1 : OwnSlotIndex); //-1 for spectator
     }
     private static bool IsValidSlotIndex(int index)
     {
@@ -353,13 +353,13 @@ public class NetworkLobbyController : ISession
         SelectedSlot = slotMessage.SelectedSlot;
     }
     public int SelectedSlot { get; private set; }
-    protected override void RegisterSerializers()
+    protected override void RegisterComponents()
     {
-        serializers.Add(ComponentKind.OnlineMenu, new OnlineMenuHandler());
-        serializers.Add(ComponentKind.SongSelect, new SongSelectHandler());
-        serializers.Add(ComponentKind.PlayerSelection, new PlayerSelectionHandler());
-        serializers.Add(ComponentKind.Gameplay, new NetworkGameplayController());
-        serializers.Add(ComponentKind.EndOfSong, new EndOfSongHandler());
+        components.Add(ComponentKind.OnlineMenu, new OnlineMenuHandler());
+        components.Add(ComponentKind.SongSelect, new SongSelectHandler());
+        components.Add(ComponentKind.PlayerSelection, new PlayerSelectionHandler());
+        components.Add(ComponentKind.Gameplay, new NetworkGameplayController());
+        components.Add(ComponentKind.EndOfSong, new EndOfSongHandler());
     }
     public void SendRoomReady()
     {
@@ -395,7 +395,7 @@ public class NetworkLobbyController : ISession
             GlobalVariables.Instance.PlayerSlots[i].Peer = null;
         }
         //restore the local slot that was stored while spectating
-        if (IsHosting)
+        if (IsSpectating)
         {
             // The spectator's stored slot always goes back into slot 0 and the stored reference is
             // cleared.
@@ -505,11 +505,11 @@ public class NetworkLobbyController : ISession
     /// </summary>
     public override void OnConnectionFailed(ProfileStatusMessage status, DisconnectInfo info)
     {
-        var noft = string.Empty;
+        var messageKey = string.Empty;
         switch (info.Reason)
         {
             case DisconnectReason.ConnectionFailed:
-                noft = "connectionfailed";
+                messageKey = "connectionfailed";
                 break;
             case DisconnectReason.ConnectionRejected:
                 // For rejections, the first byte of the additional data holds the reject reason.
@@ -517,33 +517,33 @@ public class NetworkLobbyController : ISession
                 {
                     case RejectReason.fullPlayers:
                     case RejectReason.fullSpectators:
-                        noft = "fullserver";
+                        messageKey = "fullserver";
                         break;
                     case RejectReason.nobodyToSpectate:
-                        noft = "noplayerstospectate";
+                        messageKey = "noplayerstospectate";
                         break;
                     case RejectReason.outdatedVersion:
-                        noft = "wrongserverversion";
+                        messageKey = "wrongserverversion";
                         break;
                     case RejectReason.mismatchedMod:
-                        noft = "serverunjoinable";
+                        messageKey = "serverunjoinable";
                         break;
                     case RejectReason.wrongPassword:
-                        noft = "wrongserverpassword";
+                        messageKey = "wrongserverpassword";
                         break;
                 }
                 break;
             case DisconnectReason.HostUnreachable:
-                noft = "serverunreachable";
+                messageKey = "serverunreachable";
                 break;
             case DisconnectReason.RemoteConnectionClose:
-                noft = "connectionclosed";
+                messageKey = "connectionclosed";
                 break;
             case DisconnectReason.Timeout:
-                noft = "connectiontimeout";
+                messageKey = "connectiontimeout";
                 break;
         }
-        CHNetChatBox.PostMessage(noft, "FF0000", true);
+        CHNetChatBox.PostMessage(messageKey, "FF0000", true);
         ResetToHostMode();
     }
 }
