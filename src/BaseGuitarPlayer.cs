@@ -186,7 +186,7 @@ public abstract class BaseGuitarPlayer : BasePlayer
 	{
 		ProcessNoteHit(note);
 		ApplyNoteOffset(note, PointsPerNote);
-		BassAudioManager.Instance.ResetInstrumentVolume(profile.instrument, true);
+		BassAudioManager.Instance.SetInstrumentVolumeLevel(profile.instrument, true);
 		if (neckController != null)
 		{
 			neckController.UpdateState(note, GameSettings.HitEffects, isStarPowerActive);
@@ -200,7 +200,7 @@ public abstract class BaseGuitarPlayer : BasePlayer
 			if (part.Length > 0f)
 			{
 				heldNotes.Add(part);
-				BassAudioManager.Instance.StopInstrument(profile.instrument);
+				BassAudioManager.Instance.ApplyPitchShift(profile.instrument);
 			}
 		}
 	}
@@ -214,7 +214,7 @@ public abstract class BaseGuitarPlayer : BasePlayer
 	public override void HandleNoteInput(ChartNote note)
 	{
 		base.HandleNoteInput(note);
-		BassAudioManager.Instance.ResetInstrumentVolume(profile.instrument, false);
+		BassAudioManager.Instance.SetInstrumentVolumeLevel(profile.instrument, false);
 	}
 
 	private void Overstrum()
@@ -222,7 +222,7 @@ public abstract class BaseGuitarPlayer : BasePlayer
 		BreakCombo(true);
 		overhitCount++;
 		rockMeterValue = Mathf.Max(0f, rockMeterValue - RockMeterMissLoss / 2f);
-		BassAudioManager.Instance.ResetInstrumentVolume(profile.instrument, false);
+		BassAudioManager.Instance.SetInstrumentVolumeLevel(profile.instrument, false);
 		if (rockMeterValue <= 0f)
 		{
 			gameManager.FailSong();

@@ -50,9 +50,9 @@ public class BassAudioManager : MonoBehaviour
 
 	public bool IsReady { get; private set; }
 
-	public void PlayStem(DrumSoundId soundId, short variant = 0)
+	public void PlaySound(DrumSoundId soundId, short variant = 0)
 	{
-        PlayStemSample(soundId, variant, GameSettings.DrumSfxVolume.GetFloatPercent);
+        PlaySoundAtVolume(soundId, variant, GameSettings.DrumSfxVolume.GetFloatPercent);
 	}
 
 	public void InitializeBass(OutputDevice device = OutputDevice.Default)
@@ -91,7 +91,7 @@ public class BassAudioManager : MonoBehaviour
 
 		ChannelRegistry.Initialize();
         SetSampleVolume();
-        SetBufferSize();
+        SetStreamVolume();
 	}
 
 	[MonoPInvokeCallback(typeof(PcmReadCallback))]
@@ -171,9 +171,9 @@ public class BassAudioManager : MonoBehaviour
 		WasPlayingOnFocus = true;
 	}
 
-	public void PlayStem(DrumSoundId soundId)
+	public void PlaySound(DrumSoundId soundId)
 	{
-		PlayStemSample(soundId, 0, GameSettings.SfxVolume.GetFloatPercent);
+		PlaySoundAtVolume(soundId, 0, GameSettings.SfxVolume.GetFloatPercent);
 	}
 
 	public void LoadSongStems(
@@ -323,7 +323,7 @@ public class BassAudioManager : MonoBehaviour
 		}
 	}
 
-	private void PlayStemSample(DrumSoundId soundId, short variant = 0, float volume = 100f)
+	private void PlaySoundAtVolume(DrumSoundId soundId, short variant = 0, float volume = 100f)
 	{
 		ChannelInfo channel = ChannelRegistry.GetChannel(soundId, variant);
 		int sampleHandle = channel.Handle;
@@ -337,7 +337,7 @@ public class BassAudioManager : MonoBehaviour
 		Bass.ChannelPlay(playbackChannel, false);
 	}
 
-	public void SetMasterVolume(float tempo)
+	public void SetTempo(float tempo)
 	{
 		Bass.ChannelSetAttribute(mixerHandle, ChannelAttribute.Tempo, tempo);
 		UpdateTempoEffects(tempo);
@@ -380,7 +380,7 @@ public class BassAudioManager : MonoBehaviour
 		return info.GetMessage();
 	}
 
-	public void StopInstrument(Chart.InstrumentType instrument)
+	public void ApplyPitchShift(Chart.InstrumentType instrument)
 	{
 		// Runs the parameter setup first, so the effect below gets the current FFT size and
 		// oversampling.
@@ -400,7 +400,7 @@ public class BassAudioManager : MonoBehaviour
 
 		// Attaches a pitch shift of 1 (no change) to each stem in the range. It records the
 		// instrument so SetStemPitch can bend it, SeekTo can offset it, and the parameterless
-		// StopInstrument can reattach it.
+		// ReapplyPitchShifts can reattach it.
 		for (int index = range.X; index <= range.Y; index++)
 		{
 			int streamHandle = stemEntries[index] != null ? stemEntries[index].Handle : 0;
@@ -429,14 +429,14 @@ public class BassAudioManager : MonoBehaviour
 
 			fxInstruments[index] = (int)instrument;
 			// The stem moves ahead of its own position by the effect's latency, as in SeekTo.
-			BassMix.ChannelSetPosition(streamHandle, Bass.ChannelGetPosition(streamHandle, PositionMode.Bytes) + GetStemPosition(streamHandle), PositionMode.Bytes);
+			BassMix.ChannelSetPosition(streamHandle, Bass.ChannelGetPosition(streamHandle, PositionMode.Bytes) + GetPitchShiftLatency(streamHandle), PositionMode.Bytes);
 		}
 	}
 
 	private void UpdateTempoEffects(float tempo)
 	{
 		// When the setting is on, any tempo other than 0 removes the effects but keeps
-		// fxInstruments. A later call with 0 reattaches them through StopInstrument().
+		// fxInstruments. A later call with 0 reattaches them through ReapplyPitchShifts().
 		if (GlobalVariables.Instance.SuspendEffectsOnSpeed && tempo != 0f)
 		{
 			RemoveEffects(false);
@@ -447,7 +447,7 @@ public class BassAudioManager : MonoBehaviour
 		if (GlobalVariables.Instance.SuspendEffectsOnSpeed && tempo == 0f && effectsSuspended)
 		{
 			effectsSuspended = false;
-			StopInstrument();
+			ReapplyPitchShifts();
 		}
 
 		// Parameters are rebuilt only when fftSize differs from the last applied value.
@@ -468,7 +468,7 @@ public class BassAudioManager : MonoBehaviour
 		return info.GetIndex();
 	}
 
-	public long GetStemPosition(int streamHandle)
+	public long GetPitchShiftLatency(int streamHandle)
 	{
 		// Converts currentFftSize samples to bytes for this stream. For example, 2048 at 48000 Hz
 		// is about 42.7 ms. This is 0 until UpdateTempoEffects has copied fftSize.
@@ -533,11 +533,11 @@ public class BassAudioManager : MonoBehaviour
 			// A stem shorter than the target is left where it is.
 			if (bytes < length)
 			{
-				// Stems carrying a pitch-shift effect are moved ahead by GetStemPosition bytes,
+				// Stems carrying a pitch-shift effect are moved ahead by GetPitchShiftLatency bytes,
 				// unless effects are suspended.
 				if (fxInstruments[i] != -1 && !effectsSuspended)
 				{
-					bytes += GetStemPosition(stemEntries[i].Handle);
+					bytes += GetPitchShiftLatency(stemEntries[i].Handle);
 				}
 
 				BassMix.ChannelSetPosition(stemEntries[i].Handle, bytes, PositionMode.Bytes);
@@ -545,13 +545,13 @@ public class BassAudioManager : MonoBehaviour
 		}
 	}
 
-	public void StopInstrument()
+	public void ReapplyPitchShifts()
 	{
 		for (int i = 0; i < fxInstruments.Length; i++)
 		{
 			if (fxInstruments[i] != -1)
 			{
-				StopInstrument((Chart.InstrumentType)fxInstruments[i]);
+				ApplyPitchShift((Chart.InstrumentType)fxInstruments[i]);
 			}
 		}
 	}
@@ -595,7 +595,7 @@ public class BassAudioManager : MonoBehaviour
 		}
 	}
 
-	public void SetBufferSize(int volume = -1)
+	public void SetStreamVolume(int volume = -1)
 	{
 		// GlobalStreamVolume is MasterVolume times the given factor, or times 100 by default. For
 		// example, 80 gives 8000 on BASS's 0 to 10000 scale.
@@ -838,7 +838,7 @@ public class BassAudioManager : MonoBehaviour
 		InitializeBass((OutputDevice)((NumericGameSetting<int>)GameSettings.AudioDevice).CurrentValue);
 	}
 
-	public void ResetInstrumentVolume(Chart.InstrumentType instrument, bool isHit, float missVolume = -1f)
+	public void SetInstrumentVolumeLevel(Chart.InstrumentType instrument, bool isHit, float missVolume = -1f)
 	{
 		if (!IsReady || !(bool)GameSettings.MuteOnMiss)
 			return;
@@ -978,7 +978,7 @@ public class BassAudioManager : MonoBehaviour
 		// while the focus handler passes false.
 		if (applyVolumes)
 		{
-			SetBufferSize(-1);
+			SetStreamVolume(-1);
 			ApplyStemVolumes(-1);
 		}
 

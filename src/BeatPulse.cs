@@ -80,7 +80,7 @@ public static class BeatSynthesizer
         Bass.BASS_ChannelSetAttribute(stream,ChannelAttribute.BASS_ATTRIB_VOL,1f);
         Bass.BASS_ChannelPlay(stream,false);
 
-        BassAudioManager.Instance.SetBufferSize(-1);
+        BassAudioManager.Instance.SetStreamVolume(-1);
     }
 
     public static void CloseStream() {

@@ -69,13 +69,13 @@ public static class ChannelRegistry
 	}
 
 	/// <summary>
-	/// Plays a sound effect at the effects volume, as BassAudioManager.PlayStem does.
+	/// Plays a sound effect at the effects volume, as BassAudioManager.PlaySound does.
 	/// </summary>
 	public static void ʾˁʶʵʺʸʽʾˀʸʸ(DrumSoundId id)
 	{
 		if (BassAudioManager.Instance != null)
 		{
-			BassAudioManager.Instance.PlayStem(id);
+			BassAudioManager.Instance.PlaySound(id);
 		}
 	}
 }

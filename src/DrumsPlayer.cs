@@ -293,11 +293,11 @@ public class DrumsPlayer : BasePlayer
 		}
 		if (isBotActive)
 		{
-			BassAudioManager.Instance.ResetInstrumentVolume(Chart.InstrumentType.Drums, false, 0.15f);
+			BassAudioManager.Instance.SetInstrumentVolumeLevel(Chart.InstrumentType.Drums, false, 0.15f);
 		}
 		else if (isFreePlayMode)
 		{
-			BassAudioManager.Instance.ResetInstrumentVolume(Chart.InstrumentType.Drums, true, -1f);
+			BassAudioManager.Instance.SetInstrumentVolumeLevel(Chart.InstrumentType.Drums, true, -1f);
 		}
 		// While loading, blocked, or idle between songs, pads only make free-play sounds and are
 		// never scored.
@@ -559,7 +559,7 @@ public class DrumsPlayer : BasePlayer
 			return;
 		}
 		// A velocity of -1 plays at full 127.
-		BassAudioManager.Instance.PlayStem(sound, (short)(velocity < 0 ? 127 : velocity));
+		BassAudioManager.Instance.PlaySound(sound, (short)(velocity < 0 ? 127 : velocity));
 	}
 
 	private int GetLaneVelocity(ChartNote note) {

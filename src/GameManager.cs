@@ -285,7 +285,7 @@ public class GameManager : MonoBehaviour
 				player.Notes = player.Notes.FindAll(note => note.Time >= PlayTimeOffset && note.Time < PracticeEndTime);
 			}
 		}
-		BassAudioManager.Instance.SetMasterVolume(PracticeSpeed - 100);
+		BassAudioManager.Instance.SetTempo(PracticeSpeed - 100);
 		practiceUI.LoadSongTracks(sections, FocusPlayer.TotalNoteCount, (float)(PracticeEndTime - PlayTimeOffset));
 	}
 
@@ -418,7 +418,7 @@ public class GameManager : MonoBehaviour
 			return;
 		}
 		IsSongFailed = true;
-		BassAudioManager.Instance.PlayStem(DrumSoundId.SongFail);
+		BassAudioManager.Instance.PlaySound(DrumSoundId.SongFail);
 		EndSongAndFade();
 	}
 

@@ -174,15 +174,15 @@ public class AudioTests : DataFolderTests
 
 		// Mute on miss: a miss drops the guitar stem to the miss volume, a hit brings it back.
 		Assert.True(GameSettings.MuteOnMiss.CurrentValue);
-		audio.ResetInstrumentVolume(Chart.InstrumentType.Guitar, false);
+		audio.SetInstrumentVolumeLevel(Chart.InstrumentType.Guitar, false);
 		Assert.Equal(GameSettings.MissVolume.GetFloatPercent, Volume(guitar));
 		Assert.Equal(GameSettings.StemVolumes[1].GetFloatPercent, Volume(StemHandle(audio, 1)));
-		audio.ResetInstrumentVolume(Chart.InstrumentType.Guitar, true);
+		audio.SetInstrumentVolumeLevel(Chart.InstrumentType.Guitar, true);
 		Assert.Equal(GameSettings.StemVolumes[0].GetFloatPercent, Volume(guitar));
 
 		// Each sound effect gets a channel of its own; a drum hit's velocity sets its volume.
 		ChannelRegistry.ʾˁʶʵʺʸʽʾˀʸʸ(DrumSoundId.OverStrum1);
-		audio.PlayStem(DrumSoundId.OverStrum1, 64);
+		audio.PlaySound(DrumSoundId.OverStrum1, 64);
 		int[] channels = Bass.SampleGetChannels(ChannelRegistry.GetChannel(DrumSoundId.OverStrum1, 0).Handle);
 		Assert.Equal(2, channels.Length);
 		Assert.Equal(PlaybackState.Playing, Bass.ChannelIsActive(channels[0]));
@@ -193,10 +193,10 @@ public class AudioTests : DataFolderTests
 		// The whammy: a pitch shift goes on the guitar stem, which moves ahead by the effect's
 		// latency (2048 samples at 8 kHz), and the bend sets its pitch.
 		double before = Seconds(guitar);
-		audio.StopInstrument(Chart.InstrumentType.Guitar);
+		audio.ApplyPitchShift(Chart.InstrumentType.Guitar);
 		Assert.Equal(before + 2048 / 8000.0, Seconds(guitar), 3);
 		int firstEffect = Field<int[]>(audio, "fxHandles")[0];
-		audio.StopInstrument(Chart.InstrumentType.Guitar);
+		audio.ApplyPitchShift(Chart.InstrumentType.Guitar);
 		Assert.False(Bass.ChannelRemoveFX(guitar, firstEffect));
 		audio.SetStemPitch(Chart.InstrumentType.Guitar, 12f);
 		Assert.Equal(0.5f, Field<PitchShiftParameters>(audio, "pitchShiftParameters").fPitchShift, 3);
