@@ -684,31 +684,31 @@ public class BassAudioManager : MonoBehaviour
 		}
 	}
 
-	public static int GetPreviewStreamFlags(int channelCount, bool first, bool second, bool third, bool fourth)
+	public static int GetDrumStemIndex(int stemCount, bool isTom, bool isCymbal, bool isKick, bool isSnare)
 	{
-		switch (channelCount)
+		switch (stemCount)
 		{
 			case 1:
 				return 6;
 
 			case 2:
-				return third ? 7 : 8;
+				return isKick ? 7 : 8;
 
 			case 3:
-				if (third)
+				if (isKick)
 					return 7;
-				if (fourth)
+				if (isSnare)
 					return 8;
 				return 9;
 
 			case 4:
-				if (third)
+				if (isKick)
 					return 7;
-				if (fourth)
+				if (isSnare)
 					return 8;
-				if (first)
+				if (isTom)
 					return 9;
-				if (second)
+				if (isCymbal)
 					return 10;
 				return 6;
 

@@ -103,7 +103,7 @@ public class DrumsPlayer : BasePlayer
 		base.ProcessNoteHit(note);
 		ApplyNoteOffset(note, 50);
 		ShowSustainEffect(note);
-		int stream = BassAudioManager.GetPreviewStreamFlags(BassAudioManager.Instance.GetStemCount(Chart.InstrumentType.Drums), note.IsDrumTom, note.IsDrumCymbal, note.Buttons == PadOneTwentyEight, note.IsDrumSnare);
+		int stream = BassAudioManager.GetDrumStemIndex(BassAudioManager.Instance.GetStemCount(Chart.InstrumentType.Drums), note.IsDrumTom, note.IsDrumCymbal, note.Buttons == PadOneTwentyEight, note.IsDrumSnare);
 		if (!isBotActive) {
 			BassAudioManager.Instance.SetStemVolumeLevel(stream, true, -1f);
 		}
@@ -354,7 +354,7 @@ public class DrumsPlayer : BasePlayer
 			ResetLaneState();
 		}
 		base.HandleNoteInput(note);
-		int stream = BassAudioManager.GetPreviewStreamFlags(BassAudioManager.Instance.GetStemCount(Chart.InstrumentType.Drums), note.IsDrumTom, note.IsDrumCymbal, note.Buttons == PadOneTwentyEight, note.IsDrumSnare);
+		int stream = BassAudioManager.GetDrumStemIndex(BassAudioManager.Instance.GetStemCount(Chart.InstrumentType.Drums), note.IsDrumTom, note.IsDrumCymbal, note.Buttons == PadOneTwentyEight, note.IsDrumSnare);
 		if (!isBotActive) {
 			BassAudioManager.Instance.SetStemVolumeLevel(stream, false, -1f);
 		}
