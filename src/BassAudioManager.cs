@@ -68,9 +68,9 @@ public class BassAudioManager : MonoBehaviour
 
 		ApplyBufferSettings();
 
-		Debug.Log(GetDriverType(((NumericGameSetting<int>)GameSettings.AudioDriver).CurrentValue));
+		Debug.Log(GetDriverType(GameSettings.AudioDriver.CurrentValue));
 
-		if (!Bass.Init((int)device, 48000, DeviceInitFlags.Latency | (DeviceInitFlags)GetDriverType(((NumericGameSetting<int>)GameSettings.AudioDriver).CurrentValue), IntPtr.Zero, IntPtr.Zero))
+		if (!Bass.Init((int)device, 48000, DeviceInitFlags.Latency | (DeviceInitFlags)GetDriverType(GameSettings.AudioDriver.CurrentValue), IntPtr.Zero, IntPtr.Zero))
 		{
 			Debug.Log(Bass.LastError());
 			InitFailed = true;
@@ -189,7 +189,7 @@ public class BassAudioManager : MonoBehaviour
 		if (!isEncrypted && !Directory.Exists(song.folderPath))
 			return;
 
-		int songCount = 0;
+		int stemCount = 0;
 
 		IsReady = false;
 		seekPastEnd = false;
@@ -197,18 +197,18 @@ public class BassAudioManager : MonoBehaviour
 
 		// An instrument that GetStemRange does not list returns 0..0, which skips stem 0. None
 		// returns 99..99, which matches no stem.
-		GridPoint guitarTrackInfo = GetStemRange(excludedInstrument);
-		GridPoint bassTrackInfo = GetStemRange(secondExcludedInstrument);
+		GridPoint excludedRange = GetStemRange(excludedInstrument);
+		GridPoint secondExcludedRange = GetStemRange(secondExcludedInstrument);
 
 		// The tempo value is SongSpeed minus 100. For example, 120 becomes +20 and 100 becomes 0.
-		CreateMixer(useTempo ? ((NumericGameSetting<int>)GameSettings.SongSpeed).CurrentValue - 100 : -1);
+		CreateMixer(useTempo ? GameSettings.SongSpeed.CurrentValue - 100 : -1);
 
 		for (int i = 0; i < stemEntries.Length; i++)
 		{
-			if (i >= guitarTrackInfo.X && i <= guitarTrackInfo.Y)
+			if (i >= excludedRange.X && i <= excludedRange.Y)
 				continue;
 
-			if (i >= bassTrackInfo.X && i <= bassTrackInfo.Y)
+			if (i >= secondExcludedRange.X && i <= secondExcludedRange.Y)
 				continue;
 
 			double len;
@@ -259,7 +259,7 @@ public class BassAudioManager : MonoBehaviour
 				// least two other stems.
 				if (i < StemFileNames.Length - 1)
 				{
-					songCount++;
+					stemCount++;
 				}
 
 				len = GetStreamLength(stemEntries[i].Handle);
@@ -281,7 +281,7 @@ public class BassAudioManager : MonoBehaviour
 			stemEntries[2] = null;
 		}
 
-		if (songCount > 1)
+		if (stemCount > 1)
         {
             IsReady = true;
         }
@@ -300,7 +300,7 @@ public class BassAudioManager : MonoBehaviour
 
 	public void ApplyBufferSettings()
 	{
-		switch (((NumericGameSetting<int>)GameSettings.AudioLatency).CurrentValue)
+		switch (GameSettings.AudioLatency.CurrentValue)
 		{
 			// Other latency values leave the BASS defaults untouched.
 			default:
@@ -472,7 +472,7 @@ public class BassAudioManager : MonoBehaviour
 	{
 		// Converts currentFftSize samples to bytes for this stream. For example, 2048 at 48000 Hz
 		// is about 42.7 ms. This is 0 until UpdateTempoEffects has copied fftSize.
-		return Bass.ChannelSeconds2Bytes(streamHandle, (double)currentFftSize / (double)Bass.ChannelGetInfo(streamHandle).GetFrequency());
+		return Bass.ChannelSeconds2Bytes(streamHandle, (double)currentFftSize / Bass.ChannelGetInfo(streamHandle).GetFrequency());
 	}
 
 	private void OnApplicationFocus(bool hasFocus)
@@ -528,7 +528,7 @@ public class BassAudioManager : MonoBehaviour
 				continue;
 
 			long length = Bass.ChannelGetLength(stemEntries[i].Handle, PositionMode.Bytes);
-			long bytes = Bass.ChannelSeconds2Bytes(stemEntries[i].Handle, (double)position);
+			long bytes = Bass.ChannelSeconds2Bytes(stemEntries[i].Handle, position);
 
 			// A stem shorter than the target is left where it is.
 			if (bytes < length)
@@ -599,7 +599,7 @@ public class BassAudioManager : MonoBehaviour
 	{
 		// GlobalStreamVolume is MasterVolume times the given factor, or times 100 by default. For
 		// example, 80 gives 8000 on BASS's 0 to 10000 scale.
-		Bass.Configure(Configuration.GlobalStreamVolume, ((NumericGameSetting<int>)GameSettings.MasterVolume).CurrentValue * (volume != -1 ? volume : 100));
+		Bass.Configure(Configuration.GlobalStreamVolume, GameSettings.MasterVolume.CurrentValue * (volume != -1 ? volume : 100));
 	}
 
 	private static GridPoint GetStemRange(Chart.InstrumentType instrument)
@@ -725,7 +725,7 @@ public class BassAudioManager : MonoBehaviour
 
 	public void ApplyLatencySettings()
 	{
-		switch (((NumericGameSetting<int>)GameSettings.AudioLatency).CurrentValue)
+		switch (GameSettings.AudioLatency.CurrentValue)
 		{
 			default:
 				break;
@@ -835,7 +835,7 @@ public class BassAudioManager : MonoBehaviour
 			pluginHandles.Add(pluginHandle);
 		}
 
-		InitializeBass((OutputDevice)((NumericGameSetting<int>)GameSettings.AudioDevice).CurrentValue);
+		InitializeBass((OutputDevice)GameSettings.AudioDevice.CurrentValue);
 	}
 
 	public void SetInstrumentVolumeLevel(Chart.InstrumentType instrument, bool isHit, float missVolume = -1f)
@@ -1006,7 +1006,7 @@ public class BassAudioManager : MonoBehaviour
 		if (previewPath == null)
 		{
 			// The crowd stem is left out of previews built from stems.
-			LoadSongStems(song, !((NumericGameSetting<int>)GameSettings.SongSpeed).IsPresetValue, Chart.InstrumentType.Crowd, Chart.InstrumentType.None);
+			LoadSongStems(song, !GameSettings.SongSpeed.IsPresetValue, Chart.InstrumentType.Crowd, Chart.InstrumentType.None);
 
 			// previewStart is in milliseconds. -1 means unset and falls back to 20 s.
 			startTime = song.previewStart;
@@ -1030,7 +1030,7 @@ public class BassAudioManager : MonoBehaviour
 		{
 			// A dedicated preview file always goes through the tempo stream.
 			useTempo = true;
-			CreateMixer(((NumericGameSetting<int>)GameSettings.SongSpeed).CurrentValue - 100);
+			CreateMixer(GameSettings.SongSpeed.CurrentValue - 100);
 
 			stemEntries[0] = MappedEntry.FromFile(previewPath);
 			stemEntries[0].Load();
