@@ -91,28 +91,28 @@ public class MappedTextureArchive : IDisposable
 		{
 			return null;
 		}
-		ulong num = dataStart;
-		ulong num2 = 0uL;
-		int num3 = 0;
+		ulong chunkOffset = dataStart;
+		ulong chunkLength = 0uL;
+		int chunkIndex = 0;
 		if ((kind & ImageKind.ALBUM_ART) != 0)
 		{
-			num3 = AlbumArtIndex;
+			chunkIndex = AlbumArtIndex;
 		}
 		else if ((kind & ImageKind.BACKGROUND) != 0)
 		{
-			num3 = BackgroundIndex;
+			chunkIndex = BackgroundIndex;
 		}
 		for (int i = 0; i < chunkCount; i++)
 		{
-			num2 = ChunkLengths[i];
-			if (i == num3)
+			chunkLength = ChunkLengths[i];
+			if (i == chunkIndex)
 			{
 				break;
 			}
-			num += num2;
+			chunkOffset += chunkLength;
 		}
 		Texture2D result;
-		using (MemoryMappedViewStream memoryMappedViewStream = MappedFile.CreateViewStream((long)num, (long)num2, MemoryMappedFileAccess.Read))
+		using (MemoryMappedViewStream memoryMappedViewStream = MappedFile.CreateViewStream((long)chunkOffset, (long)chunkLength, MemoryMappedFileAccess.Read))
 		{
 			MemoryStream memoryStream = new MemoryStream();
 			using (DeflateStream deflateStream = new DeflateStream(memoryMappedViewStream, CompressionMode.Decompress))
@@ -141,14 +141,14 @@ public class MappedTextureArchive : IDisposable
 			array = PayloadDecoder.Decode(array);
 			int startIndex = 0;
 			Version = ArchiveReader.ReadUInt32(array, ref startIndex);
-			if (Version != 20210228)
+			if (Version != MagicNumber)
 			{
 				return;
 			}
 			Index.Read(array, ref startIndex);
 			long payloadLength = ArchiveReader.ReadInt64(array, ref startIndex);
 			int entryCount = ArchiveReader.ReadInt32(array, ref startIndex);
-			AvailableKinds = (ImageKind)ArchiveReader.ReadFlags(array, ref startIndex);
+			AvailableKinds = ArchiveReader.ReadFlags(array, ref startIndex);
 			chunkCount = ArchiveReader.ReadInt32(array, ref startIndex);
 			if ((AvailableKinds & ImageKind.ALBUM_ART) != 0)
 			{
@@ -178,9 +178,9 @@ public class MappedTextureArchive : IDisposable
 			Entries = new MappedEntry[entryCount];
 			for (int j = 0; j < entryCount; j++)
 			{
-				ulong num3 = Sizes[j];
-				Entries[j] = MappedEntry.Create(MappedFile, position, checked((long)num3), true);
-				position = checked(position + (long)num3);
+				ulong entrySize = Sizes[j];
+				Entries[j] = MappedEntry.Create(MappedFile, position, checked((long)entrySize), true);
+				position = checked(position + (long)entrySize);
 			}
 		}
 		catch
@@ -212,27 +212,27 @@ public class MappedTextureArchive : IDisposable
 		{
 			return;
 		}
-		ulong num = dataStart;
-		ulong num2 = 0uL;
-		int num3 = 0;
+		ulong chunkOffset = dataStart;
+		ulong chunkLength = 0uL;
+		int chunkIndex = 0;
 		if ((kind & ImageKind.ALBUM_ART) != 0)
 		{
-			num3 = AlbumArtIndex;
+			chunkIndex = AlbumArtIndex;
 		}
 		else if ((kind & ImageKind.BACKGROUND) != 0)
 		{
-			num3 = BackgroundIndex;
+			chunkIndex = BackgroundIndex;
 		}
 		for (int i = 0; i < chunkCount; i++)
 		{
-			num2 = ChunkLengths[i];
-			if (i == num3)
+			chunkLength = ChunkLengths[i];
+			if (i == chunkIndex)
 			{
 				break;
 			}
-			num += num2;
+			chunkOffset += chunkLength;
 		}
-		using MemoryMappedViewStream memoryMappedViewStream = MappedFile.CreateViewStream((long)num, (long)num2, MemoryMappedFileAccess.Read);
+		using MemoryMappedViewStream memoryMappedViewStream = MappedFile.CreateViewStream((long)chunkOffset, (long)chunkLength, MemoryMappedFileAccess.Read);
 		MemoryStream memoryStream = new MemoryStream();
 		using (DeflateStream deflateStream = new DeflateStream(memoryMappedViewStream, CompressionMode.Decompress))
 		{
