@@ -110,19 +110,19 @@ public class SongFilter
 
 public class SongFolder
 {
-    private string text;
+    private string path;
     public List<SongEntry> Songs;
-    public bool IsDescending;
+    public bool IsCollapsed;
     public int BaseOffset;
     public string Path
     {
         get
         {
-            return text;
+            return path;
         }
         set
         {
-            text = value;
+            path = value;
         }
     }
     public void TrimToFileName()
@@ -149,16 +149,16 @@ public class SongFolder
         get
         {
             // A collapsed folder adds none of its songs, so the count is only the rows above it.
-            return BaseOffset + (IsDescending ? 0 : Songs.Count);
+            return BaseOffset + (IsCollapsed ? 0 : Songs.Count);
         }
     }
     /// <summary>
     /// Returns the change in visible rows, negative on collapse, so callers can shift the offsets
     /// of later folders.
     /// </summary>
-    public int ToggleSortOrder()
+    public int ToggleCollapsed()
     {
-        IsDescending = !IsDescending;
-        return IsDescending ? -Songs.Count : Songs.Count;
+        IsCollapsed = !IsCollapsed;
+        return IsCollapsed ? -Songs.Count : Songs.Count;
     }
 }

@@ -469,8 +469,8 @@ public class SectionBrowser : BaseMenu
 		{
 			// selectedIndex counts the sections scrolled past too, as the shown rows do.
 			SongFolder songFolder = SongLibrary.Sections[selectedIndex];
-			// Descending folders jump to BaseOffset itself, others to the entry after it.
-			songSelect.SetSubMenu(songFolder.IsDescending ? songFolder.BaseOffset : songFolder.BaseOffset + 1, true);
+			// Collapsed folders jump to BaseOffset itself, others to the entry after it.
+			songSelect.SetSubMenu(songFolder.IsCollapsed ? songFolder.BaseOffset : songFolder.BaseOffset + 1, true);
 		}
 		// The menu hides even when selection is disabled and no jump happens.
 		gameObject.SetActive(value: false);

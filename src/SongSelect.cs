@@ -174,7 +174,7 @@ public class SongSelect : BaseMenu
 			labels.Add(section.Path);
 			rowSongs.Add(null);
 			rowSections.Add(section);
-			for (int i = 0; !section.IsDescending && i < section.Songs.Count; i++)
+			for (int i = 0; !section.IsCollapsed && i < section.Songs.Count; i++)
 			{
 				labels.Add(section.Songs[i].GetDisplayName().GetCleanText() + " - " + section.Songs[i].Artist.GetCleanText());
 				rowSongs.Add(section.Songs[i]);
@@ -255,7 +255,7 @@ public class SongSelect : BaseMenu
 		SongEntry song = rowSongs[selectedIndex];
 		if (song == null)
 		{
-			rowSections[selectedIndex].ToggleSortOrder();
+			rowSections[selectedIndex].ToggleCollapsed();
 			ShowList();
 			return;
 		}
