@@ -93,7 +93,7 @@ public class Calibrator : MonoBehaviour
         BeatSynthesizer.InitStream();
     }
 
-    private PlayerSlot getButtonDownLatency()
+    private PlayerSlot getButtonDownRetry()
     {
         foreach (var thePlayer in GlobalVariables.Instance.PlayerSlots)
         {
@@ -253,7 +253,7 @@ public class Calibrator : MonoBehaviour
 
                 break;
             case CalibrationPhase.AudioFinished:
-                confirmPlayer = getButtonDownLatency();
+                confirmPlayer = getButtonDownRetry();
                 if (confirmPlayer != null)
                 {
                     // Red repeats the audio pass. The break keeps the same frame from also reading
@@ -280,7 +280,7 @@ public class Calibrator : MonoBehaviour
                 renderer.updateTime();
                 break;
             case CalibrationPhase.VideoFinished:
-                confirmPlayer = getButtonDownLatency();
+                confirmPlayer = getButtonDownRetry();
                 if (confirmPlayer != null)
                 {
                     BeginVideoPhase(confirmPlayer);

@@ -24,8 +24,8 @@ public struct NodePath : IComparable<NodePath>, IComparable, IEquatable<NodePath
         {
             // Null or zero-length paths all hash to -1, matching Equals, which treats them as
             // equal.
-            var isNested = Nodes != null && Nodes.Count() >= 1;
-            cachedHashCode = isNested ? GetCombinedHashCode() : -1;
+            var hasNodes = Nodes != null && Nodes.Count() >= 1;
+            cachedHashCode = hasNodes ? GetCombinedHashCode() : -1;
         }
 
         return cachedHashCode.Value;

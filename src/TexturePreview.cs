@@ -9,7 +9,7 @@ public class TexturePreview : MonoBehaviour
 	public RawImage LeftImage;
 	public RawImage CenterImage;
 	public RawImage RightImage;
-	private static bool _hideZoomPreviews;
+	private static bool _previewsEnabled;
 
 	public void RefreshPreviewsDeactivated(int selectedIndex, bool useAlternateList = false)
 	{
@@ -67,7 +67,7 @@ public class TexturePreview : MonoBehaviour
 
 	public void SetPreviewsEnabled(bool enabled)
 	{
-		_hideZoomPreviews = enabled;
+		_previewsEnabled = enabled;
 		LeftImage.transform.parent.gameObject.SetActive(enabled);
 		CenterImage.transform.parent.gameObject.SetActive(enabled);
 		RightImage.transform.parent.gameObject.SetActive(enabled);
@@ -77,7 +77,7 @@ public class TexturePreview : MonoBehaviour
 	{
 		// The parent's visibility follows the last SetPreviewsEnabled call, while the image itself
 		// is always turned off.
-		imgObject.transform.parent.gameObject.SetActive(_hideZoomPreviews);
+		imgObject.transform.parent.gameObject.SetActive(_previewsEnabled);
 
 		imgObject.enabled = false;
 	}
@@ -97,7 +97,7 @@ public class TexturePreview : MonoBehaviour
 			texture.Apply();
 
 			imgObject.enabled = true;
-			imgObject.transform.parent.gameObject.SetActive(_hideZoomPreviews);
+			imgObject.transform.parent.gameObject.SetActive(_previewsEnabled);
 
 
 			// The longer side scales to 1. For example, 200x100 gives a ratio of 2 and a scale of

@@ -133,10 +133,10 @@ public class BuildHyperlink : MonoBehaviour {
 
 	void setGithubRouting() {
 		string finalmessage;
-		string linkpath;
+		string versionText;
 		finalmessage = LanguageManager.Instance.Translate ("buildUpdateText");
-		linkpath = updateCheck.LatestVersion.ToVersionString();
-		finalmessage = finalmessage.Replace("%version%", linkpath);
+		versionText = updateCheck.LatestVersion.ToVersionString();
+		finalmessage = finalmessage.Replace("%version%", versionText);
 		finalmessage = finalmessage.Replace("%n", "\n");
 		linkText.text = finalmessage;
 		statusChecked = true;
