@@ -50,11 +50,11 @@ public class ColorManager : MonoBehaviour
 		}
 		if (!this.FileNames.Contains(this.DefaultName))
 		{
-			string fileName2 = global::StrikeCore.Settings.RegisterConfigFileName("GameColors_" + this.DefaultName, Path.Combine(this.colorsDirectory, this.DefaultName + ".ini"));
-			ColorSettings colorSettings2 = new ColorSettings();
-			colorSettings2.SetupSettings(fileName2);
+			string defaultFileName = global::StrikeCore.Settings.RegisterConfigFileName("GameColors_" + this.DefaultName, Path.Combine(this.colorsDirectory, this.DefaultName + ".ini"));
+			ColorSettings defaultColorSettings = new ColorSettings();
+			defaultColorSettings.SetupSettings(defaultFileName);
 			this.FileNames.Add(this.DefaultName);
-			this.ColorSettingsList.Add(colorSettings2);
+			this.ColorSettingsList.Add(defaultColorSettings);
 		}
 		// Loading happens after all registrations, including the default, so every listed profile
 		// is read once.
@@ -73,12 +73,12 @@ public class ColorManager : MonoBehaviour
 		}
 		// Unknown names fall back to the default, which LoadIniColors always adds, so this indexes
 		// safely only after that method has run.
-		int num = this.IndexOfFileName(name);
-		if (num == -1)
+		int index = this.IndexOfFileName(name);
+		if (index == -1)
 		{
-			num = this.IndexOfFileName(this.DefaultName);
+			index = this.IndexOfFileName(this.DefaultName);
 		}
-		return this.ColorSettingsList[num];
+		return this.ColorSettingsList[index];
 	}
 
 	public void ReloadAllSettings()

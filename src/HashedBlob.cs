@@ -19,9 +19,9 @@ internal class HashedBlob
 
     private byte[] ComputeHash()
     {
-        using (SHA1 sHA = SHA1.Create())
+        using (SHA1 sha1 = SHA1.Create())
         {
-            return sHA.ComputeHash(Data);
+            return sha1.ComputeHash(Data);
         }
     }
 

@@ -449,7 +449,7 @@ public class MusicVideo : MonoBehaviour
 
     private string FindPressStartVideoPath()
     {
-        var PressStartItPressStartMusicVideoFileLocation = default(string);
+        var PressStartVideoFileLocation = default(string);
 
         if (GlobalVariables.ʷʲʺʷʻʳʾʶˁˀʷ == null) return null;
 
@@ -465,7 +465,7 @@ public class MusicVideo : MonoBehaviour
                             if (Path.GetFileNameWithoutExtension(file).ToLowerInvariant() == "press start")
                             {
                                 videoStartTime = GlobalVariables.ʷʲʺʷʻʳʾʶˁˀʷ.ʸʲʹʴʲʷʴʳʹʶʿ.ʴʵʿʲʹʸˁʷʿʳʷ / 1000f;
-                                PressStartItPressStartMusicVideoFileLocation = file;
+                                PressStartVideoFileLocation = file;
                                 break;
                             }
             }
@@ -474,14 +474,14 @@ public class MusicVideo : MonoBehaviour
                 Debug.LogError("Ultra Greatness Mode");
             }
 
-        if (!GameSettings.ʷʹʿʽʹʵˀʺʼʽʾ.IsPresetValue && PressStartItPressStartMusicVideoFileLocation == null)
+        if (!GameSettings.ʷʹʿʽʹʵˀʺʼʽʾ.IsPresetValue && PressStartVideoFileLocation == null)
         {
             if (GameSettings.ʷʹʿʽʹʵˀʺʼʽʾ.CurrentValue == -1)
-                PressStartItPressStartMusicVideoFileLocation =
+                PressStartVideoFileLocation =
                     GlobalVariables.ʷʲʺʷʻʳʾʶˁˀʷ
                         .ʷʹʽʼʷʶʲʲʼʻʻ[Random.Range(0, GlobalVariables.ʷʲʺʷʻʳʾʶˁˀʷ.ʷʹʽʼʷʶʲʲʼʻʻ.Length)];
             else
-                PressStartItPressStartMusicVideoFileLocation =
+                PressStartVideoFileLocation =
                     GlobalVariables.ʷʲʺʷʻʳʾʶˁˀʷ.ʷʹʽʼʷʶʲʲʼʻʻ[GameSettings.ʷʹʿʽʹʵˀʺʼʽʾ.CurrentValue];
 
             // Unlike the other searches, the fallback video here is set not to loop, so it ends
@@ -489,9 +489,9 @@ public class MusicVideo : MonoBehaviour
             loopVideo = false;
         }
 
-        if (PressStartItPressStartMusicVideoFileLocation == null || !File.Exists(PressStartItPressStartMusicVideoFileLocation)) return null;
+        if (PressStartVideoFileLocation == null || !File.Exists(PressStartVideoFileLocation)) return null;
 
-        return PressStartItPressStartMusicVideoFileLocation;
+        return PressStartVideoFileLocation;
     }
 
     public void SeekByScaled(float offset)
