@@ -60,7 +60,7 @@ public class GlobalVariables : MonoBehaviour
 	public List<PlayerSlot> PlayerSlots = new List<PlayerSlot>();
 
 	/// <summary>
-	/// True while a song is practised (its obfuscated twin is read by the views).
+	/// True while a song is practised (the views read it as ʽʹʷʵʿʼʿʺʾʶʴ).
 	/// </summary>
 	public bool isPracticeMode;
 
