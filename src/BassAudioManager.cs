@@ -48,7 +48,7 @@ public class BassAudioManager : MonoBehaviour
 	public static string[] AudioExtensions = new string[] { ".ogg", ".mp3", ".wav", ".opus" };
 	private static string[] PluginNames = new string[] { "bassopus" };
 
-	public bool IsReady { get; private set; }
+	public bool HasSeparateStems { get; private set; }
 
 	public void PlaySound(DrumSoundId soundId, short variant = 0)
 	{
@@ -191,7 +191,7 @@ public class BassAudioManager : MonoBehaviour
 
 		int stemCount = 0;
 
-		IsReady = false;
+		HasSeparateStems = false;
 		seekPastEnd = false;
 		useTempo = enableTempo;
 
@@ -255,8 +255,8 @@ public class BassAudioManager : MonoBehaviour
 
 			if (stemEntries[i] != null)
 			{
-				// The last stem name is not counted. IsReady, which miss muting requires, needs at
-				// least two other stems.
+				// The last stem name is not counted. HasSeparateStems, which miss muting requires,
+				// needs at least two other stems.
 				if (i < StemFileNames.Length - 1)
 				{
 					stemCount++;
@@ -283,7 +283,7 @@ public class BassAudioManager : MonoBehaviour
 
 		if (stemCount > 1)
         {
-            IsReady = true;
+            HasSeparateStems = true;
         }
 
         IsLoaded = true;
@@ -774,7 +774,7 @@ public class BassAudioManager : MonoBehaviour
 
 	public void SetStemVolumeLevel(int stemIndex, bool isHit, float missVolume = -1f)
 	{
-		if (!IsReady || !(bool)GameSettings.MuteOnMiss)
+		if (!HasSeparateStems || !(bool)GameSettings.MuteOnMiss)
 			return;
 
 		if (stemIndex == -1 || stemIndex == 99)
@@ -840,7 +840,7 @@ public class BassAudioManager : MonoBehaviour
 
 	public void SetInstrumentVolumeLevel(Chart.InstrumentType instrument, bool isHit, float missVolume = -1f)
 	{
-		if (!IsReady || !(bool)GameSettings.MuteOnMiss)
+		if (!HasSeparateStems || !(bool)GameSettings.MuteOnMiss)
 			return;
 
 		GridPoint range = GetStemRange(instrument);

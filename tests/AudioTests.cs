@@ -111,7 +111,7 @@ public class AudioTests : DataFolderTests
 	{
 		BassAudioManager audio = StartGame();
 		LoadSong(audio, false);
-		Assert.True(audio.IsReady);
+		Assert.True(audio.HasSeparateStems);
 		Assert.Equal(0.75, audio.SongLength, 3);
 		Assert.Equal(1, audio.GetStemCount(Chart.InstrumentType.Guitar));
 
@@ -213,7 +213,7 @@ public class AudioTests : DataFolderTests
 		audio = StartGame(() => GameSettings.AudioDevice.CurrentValue = (int)BassAudioManager.OutputDevice.Device5);
 		Assert.Equal(-1, audio.GetDeviceIndex());
 		LoadSong(audio, false);
-		Assert.False(audio.IsReady);
+		Assert.False(audio.HasSeparateStems);
 		Assert.Equal(0.0, audio.SongLength);
 	}
 
@@ -227,7 +227,7 @@ public class AudioTests : DataFolderTests
 
 		audio.LoadSongStems(new SongEntry { folderPath = folder }, false);
 		Assert.True(audio.IsLoaded);
-		Assert.False(audio.IsReady);
+		Assert.False(audio.HasSeparateStems);
 		Assert.Equal(0.0, audio.SongLength);
 		Assert.Equal(0, audio.GetStemCount(Chart.InstrumentType.Guitar));
 	}
