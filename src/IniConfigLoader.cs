@@ -31,8 +31,6 @@ public class IniConfigLoader : ConfigSourceBase
     {
         using (StreamReader reader = new StreamReader(stream))
         {
-            bool result = false;
-
             Dictionary<string, IniSection> loadedSections = new Dictionary<string, IniSection>();
 
             FileIniDataParser parser = new FileIniDataParser();
@@ -54,9 +52,7 @@ public class IniConfigLoader : ConfigSourceBase
             }
 
             sections = loadedSections;
-            result = true;
-
-            return result;
+            return true;
         }
     }
 

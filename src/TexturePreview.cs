@@ -20,11 +20,10 @@ public class TexturePreview : MonoBehaviour
 			return;
 		}
 
-		string[] res = useAlternateList ? GlobalVariables.ʷʲʺʷʻʳʾʶˁˀʷ.ʷʹʽʼʷʶʲʲʼʻʻ : GlobalVariables.ʷʲʺʷʻʳʾʶˁˀʷ.ʹʻʲʸʳʷʳʲʽʹʿ;
-		int resCount = res.Length;
+		string[] imageFiles = useAlternateList ? GlobalVariables.ʷʲʺʷʻʳʾʶˁˀʷ.ʷʹʽʼʷʶʲʲʼʻʻ : GlobalVariables.ʷʲʺʷʻʳʾʶˁˀʷ.ʹʻʲʸʳʷʳʲʽʹʿ;
 
 		List<string> imagePaths = new List<string>();
-		foreach (string image in res)
+		foreach (string image in imageFiles)
 		{
 			imagePaths.Add(ThumbnailCache.ʹˁʼʴʳˁʷʿʸʼʼ(image));
 		}
@@ -55,7 +54,7 @@ public class TexturePreview : MonoBehaviour
 			ShowSquareImage(CenterImage, imagePaths[(0 + selection)]);
 		}
 
-		if (selection + 1 <= resCount - 1)
+		if (selection + 1 <= imageFiles.Length - 1)
 		{
 			ShowSquareImage(RightImage, imagePaths[(0 + (selection + 1))]);
 		}
