@@ -39,20 +39,20 @@ public class ColorManager : MonoBehaviour
 		this.FileNames = new List<string>();
 		// Subfolders are searched too, so two files with the same name in different folders
 		// register under the same key.
-		foreach (string text in Directory.EnumerateFiles(this.colorsDirectory, "*.ini", SearchOption.AllDirectories))
+		foreach (string file in Directory.EnumerateFiles(this.colorsDirectory, "*.ini", SearchOption.AllDirectories))
 		{
-			string fileNameWithoutExtension = Path.GetFileNameWithoutExtension(text);
-			string fileName = global::StrikeCore.Settings.RegisterConfigFileName("GameColors_" + fileNameWithoutExtension, text);
+			string fileNameWithoutExtension = Path.GetFileNameWithoutExtension(file);
+			string configName = global::StrikeCore.Settings.RegisterConfigFileName("GameColors_" + fileNameWithoutExtension, file);
 			ColorSettings colorSettings = new ColorSettings();
-			colorSettings.SetupSettings(fileName);
+			colorSettings.SetupSettings(configName);
 			this.FileNames.Add(fileNameWithoutExtension);
 			this.ColorSettingsList.Add(colorSettings);
 		}
 		if (!this.FileNames.Contains(this.DefaultName))
 		{
-			string defaultFileName = global::StrikeCore.Settings.RegisterConfigFileName("GameColors_" + this.DefaultName, Path.Combine(this.colorsDirectory, this.DefaultName + ".ini"));
+			string defaultConfigName = global::StrikeCore.Settings.RegisterConfigFileName("GameColors_" + this.DefaultName, Path.Combine(this.colorsDirectory, this.DefaultName + ".ini"));
 			ColorSettings defaultColorSettings = new ColorSettings();
-			defaultColorSettings.SetupSettings(defaultFileName);
+			defaultColorSettings.SetupSettings(defaultConfigName);
 			this.FileNames.Add(this.DefaultName);
 			this.ColorSettingsList.Add(defaultColorSettings);
 		}
@@ -85,14 +85,14 @@ public class ColorManager : MonoBehaviour
 	{
 		// Files already known are skipped, so edited or removed files keep their earlier
 		// registration; only new names are added.
-		foreach (string text in Directory.EnumerateFiles(this.colorsDirectory, "*.ini", SearchOption.AllDirectories))
+		foreach (string file in Directory.EnumerateFiles(this.colorsDirectory, "*.ini", SearchOption.AllDirectories))
 		{
-			string fileNameWithoutExtension = Path.GetFileNameWithoutExtension(text);
+			string fileNameWithoutExtension = Path.GetFileNameWithoutExtension(file);
 			if (!this.FileNames.Contains(fileNameWithoutExtension))
 			{
-				string fileName = global::StrikeCore.Settings.RegisterConfigFileName("GameColors_" + fileNameWithoutExtension, text);
+				string configName = global::StrikeCore.Settings.RegisterConfigFileName("GameColors_" + fileNameWithoutExtension, file);
 				ColorSettings colorSettings = new ColorSettings();
-				colorSettings.SetupSettings(fileName);
+				colorSettings.SetupSettings(configName);
 				this.FileNames.Add(fileNameWithoutExtension);
 				this.ColorSettingsList.Add(colorSettings);
 			}

@@ -325,9 +325,9 @@ namespace StrikeCore
 		/// Creates the settings in the [colors] section of the config file registered under
 		/// fileName; Settings.Load then reads them.
 		/// </summary>
-		public void SetupSettings(string fileName)
+		public void SetupSettings(string configName)
 		{
-			SectionKey section = new SectionKey(fileName, "colors");
+			SectionKey section = new SectionKey(configName, "colors");
 			sixFretGuitarNoteBlackLeft = new ColorGameSetting(section, "sixFretGuitarNoteBlackLeft", "202020");
 			sixFretGuitarNoteBlackMiddle = new ColorGameSetting(section, "sixFretGuitarNoteBlackMiddle", "202020");
 			sixFretGuitarNoteBlackRight = new ColorGameSetting(section, "sixFretGuitarNoteBlackRight", "202020");
