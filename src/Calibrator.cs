@@ -64,7 +64,7 @@ public class Calibrator : MonoBehaviour
         int currentPattern = 0;
 
         // The first click falls one bar in, at 2 s, which leaves a lead-in bar for the count shown
-        // by showMixStartUI.
+        // by showCountInUI.
         double curTime = TIME_PER_BAR;
         // Twelve bars of four clicks give 48 clicks from 2 s to 25.5 s, always in rising time
         // order.
@@ -200,7 +200,7 @@ public class Calibrator : MonoBehaviour
         state = CalibrationPhase.VideoFinished;
     }
 
-    private void showMixStartUI()
+    private void showCountInUI()
     {
         double songTime = BeatSynthesizer.GetTime();
         // One beat is 0.5 s at 120 BPM. The count shows beats 0 to 3 and is hidden after 2 s, when
@@ -242,7 +242,7 @@ public class Calibrator : MonoBehaviour
                     startTimeAudio += (float)diff;
                     midsongStartWait = false;
                 }
-                showMixStartUI();
+                showCountInUI();
                 updateCurTime();
 
                 TryRegisterAudioHit();
