@@ -429,10 +429,10 @@ public class SectionBrowser : BaseMenu
 		isFilterMenu = true;
 		isFav5Menu = false;
 		this.smallerSize = smallerSize;
-		menuStrings = SongLibrary.MainMenuStrings;
+		menuStrings = SongLibrary.SortOrderNames;
 		allowMultiLanguage = true;
 		UpdateItemCount();
-		SetSubMenu(SongLibrary.DefaultSectionIndex);
+		SetSubMenu(SongLibrary.SortOrderIndex);
 		HighlightSubmenus();
 		Canvas.ForceUpdateCanvases();
 		gameObject.SetActive(value: true);

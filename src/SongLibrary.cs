@@ -27,7 +27,7 @@ public static class SongLibrary
 	/// <summary>
 	/// The orders the song list sorts by (the section browser's sort list).
 	/// </summary>
-	public static string[] MainMenuStrings = { "Name", "Artist", "Album", "Genre", "Year", "Charter", "Artist - Album" };
+	public static string[] SortOrderNames = { "Name", "Artist", "Album", "Genre", "Year", "Charter", "Artist - Album" };
 
 	public static string SortOrder = "Name";
 
@@ -49,7 +49,7 @@ public static class SongLibrary
 	/// </summary>
 	public static HashSet<string> ActiveEntries = new HashSet<string>(BaseMenuItems.GetRange(2, BaseMenuItems.Count - 2));
 
-	public static int DefaultSectionIndex => Array.IndexOf(MainMenuStrings, SortOrder);
+	public static int SortOrderIndex => Array.IndexOf(SortOrderNames, SortOrder);
 
 	public static bool IsSelectionEnabled => Sections.Count > 0;
 
@@ -148,7 +148,7 @@ public static class SongLibrary
 	}
 
 	/// <summary>
-	/// Sorts the songs by the order (one of MainMenuStrings), then as the scan sorts them.
+	/// Sorts the songs by the order (one of SortOrderNames), then as the scan sorts them.
 	/// </summary>
 	public static void Sort(string order)
 	{
