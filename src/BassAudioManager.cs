@@ -48,11 +48,11 @@ public class BassAudioManager : MonoBehaviour
 	public static string[] AudioExtensions = new string[] { ".ogg", ".mp3", ".wav", ".opus" };
 	private static string[] PluginNames = new string[] { "bassopus" };
 
-	public bool IsReady { get; private set; }
+	public bool HasSeparateStems { get; private set; }
 
-	public void PlayStem(DrumSoundId soundId, short variant = 0)
+	public void PlaySound(DrumSoundId soundId, short variant = 0)
 	{
-        PlayStemSample(soundId, variant, GameSettings.DrumSfxVolume.GetFloatPercent);
+        PlaySoundAtVolume(soundId, variant, GameSettings.DrumSfxVolume.GetFloatPercent);
 	}
 
 	public void InitializeBass(OutputDevice device = OutputDevice.Default)
@@ -68,9 +68,9 @@ public class BassAudioManager : MonoBehaviour
 
 		ApplyBufferSettings();
 
-		Debug.Log(GetDriverType(((NumericGameSetting<int>)GameSettings.AudioDriver).CurrentValue));
+		Debug.Log(GetDriverType(GameSettings.AudioDriver.CurrentValue));
 
-		if (!Bass.Init((int)device, 48000, DeviceInitFlags.Latency | (DeviceInitFlags)GetDriverType(((NumericGameSetting<int>)GameSettings.AudioDriver).CurrentValue), IntPtr.Zero, IntPtr.Zero))
+		if (!Bass.Init((int)device, 48000, DeviceInitFlags.Latency | (DeviceInitFlags)GetDriverType(GameSettings.AudioDriver.CurrentValue), IntPtr.Zero, IntPtr.Zero))
 		{
 			Debug.Log(Bass.LastError());
 			InitFailed = true;
@@ -91,7 +91,7 @@ public class BassAudioManager : MonoBehaviour
 
 		ChannelRegistry.Initialize();
         SetSampleVolume();
-        SetBufferSize();
+        SetStreamVolume();
 	}
 
 	[MonoPInvokeCallback(typeof(PcmReadCallback))]
@@ -171,9 +171,9 @@ public class BassAudioManager : MonoBehaviour
 		WasPlayingOnFocus = true;
 	}
 
-	public void PlayStem(DrumSoundId soundId)
+	public void PlaySound(DrumSoundId soundId)
 	{
-		PlayStemSample(soundId, 0, GameSettings.SfxVolume.GetFloatPercent);
+		PlaySoundAtVolume(soundId, 0, GameSettings.SfxVolume.GetFloatPercent);
 	}
 
 	public void LoadSongStems(
@@ -189,26 +189,26 @@ public class BassAudioManager : MonoBehaviour
 		if (!isEncrypted && !Directory.Exists(song.folderPath))
 			return;
 
-		int songCount = 0;
+		int stemCount = 0;
 
-		IsReady = false;
+		HasSeparateStems = false;
 		seekPastEnd = false;
 		useTempo = enableTempo;
 
 		// An instrument that GetStemRange does not list returns 0..0, which skips stem 0. None
 		// returns 99..99, which matches no stem.
-		GridPoint guitarTrackInfo = GetStemRange(excludedInstrument);
-		GridPoint bassTrackInfo = GetStemRange(secondExcludedInstrument);
+		GridPoint excludedRange = GetStemRange(excludedInstrument);
+		GridPoint secondExcludedRange = GetStemRange(secondExcludedInstrument);
 
 		// The tempo value is SongSpeed minus 100. For example, 120 becomes +20 and 100 becomes 0.
-		CreateMixer(useTempo ? ((NumericGameSetting<int>)GameSettings.SongSpeed).CurrentValue - 100 : -1);
+		CreateMixer(useTempo ? GameSettings.SongSpeed.CurrentValue - 100 : -1);
 
 		for (int i = 0; i < stemEntries.Length; i++)
 		{
-			if (i >= guitarTrackInfo.X && i <= guitarTrackInfo.Y)
+			if (i >= excludedRange.X && i <= excludedRange.Y)
 				continue;
 
-			if (i >= bassTrackInfo.X && i <= bassTrackInfo.Y)
+			if (i >= secondExcludedRange.X && i <= secondExcludedRange.Y)
 				continue;
 
 			double len;
@@ -255,11 +255,11 @@ public class BassAudioManager : MonoBehaviour
 
 			if (stemEntries[i] != null)
 			{
-				// The last stem name is not counted. IsReady, which miss muting requires, needs at
-				// least two other stems.
+				// The last stem name is not counted. HasSeparateStems, which miss muting requires,
+				// needs at least two other stems.
 				if (i < StemFileNames.Length - 1)
 				{
-					songCount++;
+					stemCount++;
 				}
 
 				len = GetStreamLength(stemEntries[i].Handle);
@@ -281,9 +281,9 @@ public class BassAudioManager : MonoBehaviour
 			stemEntries[2] = null;
 		}
 
-		if (songCount > 1)
+		if (stemCount > 1)
         {
-            IsReady = true;
+            HasSeparateStems = true;
         }
 
         IsLoaded = true;
@@ -300,7 +300,7 @@ public class BassAudioManager : MonoBehaviour
 
 	public void ApplyBufferSettings()
 	{
-		switch (((NumericGameSetting<int>)GameSettings.AudioLatency).CurrentValue)
+		switch (GameSettings.AudioLatency.CurrentValue)
 		{
 			// Other latency values leave the BASS defaults untouched.
 			default:
@@ -323,7 +323,7 @@ public class BassAudioManager : MonoBehaviour
 		}
 	}
 
-	private void PlayStemSample(DrumSoundId soundId, short variant = 0, float volume = 100f)
+	private void PlaySoundAtVolume(DrumSoundId soundId, short variant = 0, float volume = 100f)
 	{
 		ChannelInfo channel = ChannelRegistry.GetChannel(soundId, variant);
 		int sampleHandle = channel.Handle;
@@ -337,7 +337,7 @@ public class BassAudioManager : MonoBehaviour
 		Bass.ChannelPlay(playbackChannel, false);
 	}
 
-	public void SetMasterVolume(float tempo)
+	public void SetTempo(float tempo)
 	{
 		Bass.ChannelSetAttribute(mixerHandle, ChannelAttribute.Tempo, tempo);
 		UpdateTempoEffects(tempo);
@@ -380,7 +380,7 @@ public class BassAudioManager : MonoBehaviour
 		return info.GetMessage();
 	}
 
-	public void StopInstrument(Chart.InstrumentType instrument)
+	public void ApplyPitchShift(Chart.InstrumentType instrument)
 	{
 		// Runs the parameter setup first, so the effect below gets the current FFT size and
 		// oversampling.
@@ -400,7 +400,7 @@ public class BassAudioManager : MonoBehaviour
 
 		// Attaches a pitch shift of 1 (no change) to each stem in the range. It records the
 		// instrument so SetStemPitch can bend it, SeekTo can offset it, and the parameterless
-		// StopInstrument can reattach it.
+		// ReapplyPitchShifts can reattach it.
 		for (int index = range.X; index <= range.Y; index++)
 		{
 			int streamHandle = stemEntries[index] != null ? stemEntries[index].Handle : 0;
@@ -429,14 +429,14 @@ public class BassAudioManager : MonoBehaviour
 
 			fxInstruments[index] = (int)instrument;
 			// The stem moves ahead of its own position by the effect's latency, as in SeekTo.
-			BassMix.ChannelSetPosition(streamHandle, Bass.ChannelGetPosition(streamHandle, PositionMode.Bytes) + GetStemPosition(streamHandle), PositionMode.Bytes);
+			BassMix.ChannelSetPosition(streamHandle, Bass.ChannelGetPosition(streamHandle, PositionMode.Bytes) + GetPitchShiftLatency(streamHandle), PositionMode.Bytes);
 		}
 	}
 
 	private void UpdateTempoEffects(float tempo)
 	{
 		// When the setting is on, any tempo other than 0 removes the effects but keeps
-		// fxInstruments. A later call with 0 reattaches them through StopInstrument().
+		// fxInstruments. A later call with 0 reattaches them through ReapplyPitchShifts().
 		if (GlobalVariables.Instance.SuspendEffectsOnSpeed && tempo != 0f)
 		{
 			RemoveEffects(false);
@@ -447,7 +447,7 @@ public class BassAudioManager : MonoBehaviour
 		if (GlobalVariables.Instance.SuspendEffectsOnSpeed && tempo == 0f && effectsSuspended)
 		{
 			effectsSuspended = false;
-			StopInstrument();
+			ReapplyPitchShifts();
 		}
 
 		// Parameters are rebuilt only when fftSize differs from the last applied value.
@@ -468,11 +468,11 @@ public class BassAudioManager : MonoBehaviour
 		return info.GetIndex();
 	}
 
-	public long GetStemPosition(int streamHandle)
+	public long GetPitchShiftLatency(int streamHandle)
 	{
 		// Converts currentFftSize samples to bytes for this stream. For example, 2048 at 48000 Hz
 		// is about 42.7 ms. This is 0 until UpdateTempoEffects has copied fftSize.
-		return Bass.ChannelSeconds2Bytes(streamHandle, (double)currentFftSize / (double)Bass.ChannelGetInfo(streamHandle).GetFrequency());
+		return Bass.ChannelSeconds2Bytes(streamHandle, (double)currentFftSize / Bass.ChannelGetInfo(streamHandle).GetFrequency());
 	}
 
 	private void OnApplicationFocus(bool hasFocus)
@@ -528,16 +528,16 @@ public class BassAudioManager : MonoBehaviour
 				continue;
 
 			long length = Bass.ChannelGetLength(stemEntries[i].Handle, PositionMode.Bytes);
-			long bytes = Bass.ChannelSeconds2Bytes(stemEntries[i].Handle, (double)position);
+			long bytes = Bass.ChannelSeconds2Bytes(stemEntries[i].Handle, position);
 
 			// A stem shorter than the target is left where it is.
 			if (bytes < length)
 			{
-				// Stems carrying a pitch-shift effect are moved ahead by GetStemPosition bytes,
+				// Stems carrying a pitch-shift effect are moved ahead by GetPitchShiftLatency bytes,
 				// unless effects are suspended.
 				if (fxInstruments[i] != -1 && !effectsSuspended)
 				{
-					bytes += GetStemPosition(stemEntries[i].Handle);
+					bytes += GetPitchShiftLatency(stemEntries[i].Handle);
 				}
 
 				BassMix.ChannelSetPosition(stemEntries[i].Handle, bytes, PositionMode.Bytes);
@@ -545,13 +545,13 @@ public class BassAudioManager : MonoBehaviour
 		}
 	}
 
-	public void StopInstrument()
+	public void ReapplyPitchShifts()
 	{
 		for (int i = 0; i < fxInstruments.Length; i++)
 		{
 			if (fxInstruments[i] != -1)
 			{
-				StopInstrument((Chart.InstrumentType)fxInstruments[i]);
+				ApplyPitchShift((Chart.InstrumentType)fxInstruments[i]);
 			}
 		}
 	}
@@ -595,11 +595,11 @@ public class BassAudioManager : MonoBehaviour
 		}
 	}
 
-	public void SetBufferSize(int volume = -1)
+	public void SetStreamVolume(int volume = -1)
 	{
 		// GlobalStreamVolume is MasterVolume times the given factor, or times 100 by default. For
 		// example, 80 gives 8000 on BASS's 0 to 10000 scale.
-		Bass.Configure(Configuration.GlobalStreamVolume, ((NumericGameSetting<int>)GameSettings.MasterVolume).CurrentValue * (volume != -1 ? volume : 100));
+		Bass.Configure(Configuration.GlobalStreamVolume, GameSettings.MasterVolume.CurrentValue * (volume != -1 ? volume : 100));
 	}
 
 	private static GridPoint GetStemRange(Chart.InstrumentType instrument)
@@ -684,31 +684,31 @@ public class BassAudioManager : MonoBehaviour
 		}
 	}
 
-	public static int GetPreviewStreamFlags(int channelCount, bool first, bool second, bool third, bool fourth)
+	public static int GetDrumStemIndex(int stemCount, bool isTom, bool isCymbal, bool isKick, bool isSnare)
 	{
-		switch (channelCount)
+		switch (stemCount)
 		{
 			case 1:
 				return 6;
 
 			case 2:
-				return third ? 7 : 8;
+				return isKick ? 7 : 8;
 
 			case 3:
-				if (third)
+				if (isKick)
 					return 7;
-				if (fourth)
+				if (isSnare)
 					return 8;
 				return 9;
 
 			case 4:
-				if (third)
+				if (isKick)
 					return 7;
-				if (fourth)
+				if (isSnare)
 					return 8;
-				if (first)
+				if (isTom)
 					return 9;
-				if (second)
+				if (isCymbal)
 					return 10;
 				return 6;
 
@@ -725,7 +725,7 @@ public class BassAudioManager : MonoBehaviour
 
 	public void ApplyLatencySettings()
 	{
-		switch (((NumericGameSetting<int>)GameSettings.AudioLatency).CurrentValue)
+		switch (GameSettings.AudioLatency.CurrentValue)
 		{
 			default:
 				break;
@@ -774,7 +774,7 @@ public class BassAudioManager : MonoBehaviour
 
 	public void SetStemVolumeLevel(int stemIndex, bool isHit, float missVolume = -1f)
 	{
-		if (!IsReady || !(bool)GameSettings.MuteOnMiss)
+		if (!HasSeparateStems || !(bool)GameSettings.MuteOnMiss)
 			return;
 
 		if (stemIndex == -1 || stemIndex == 99)
@@ -835,12 +835,12 @@ public class BassAudioManager : MonoBehaviour
 			pluginHandles.Add(pluginHandle);
 		}
 
-		InitializeBass((OutputDevice)((NumericGameSetting<int>)GameSettings.AudioDevice).CurrentValue);
+		InitializeBass((OutputDevice)GameSettings.AudioDevice.CurrentValue);
 	}
 
-	public void ResetInstrumentVolume(Chart.InstrumentType instrument, bool isHit, float missVolume = -1f)
+	public void SetInstrumentVolumeLevel(Chart.InstrumentType instrument, bool isHit, float missVolume = -1f)
 	{
-		if (!IsReady || !(bool)GameSettings.MuteOnMiss)
+		if (!HasSeparateStems || !(bool)GameSettings.MuteOnMiss)
 			return;
 
 		GridPoint range = GetStemRange(instrument);
@@ -978,7 +978,7 @@ public class BassAudioManager : MonoBehaviour
 		// while the focus handler passes false.
 		if (applyVolumes)
 		{
-			SetBufferSize(-1);
+			SetStreamVolume(-1);
 			ApplyStemVolumes(-1);
 		}
 
@@ -1006,7 +1006,7 @@ public class BassAudioManager : MonoBehaviour
 		if (previewPath == null)
 		{
 			// The crowd stem is left out of previews built from stems.
-			LoadSongStems(song, !((NumericGameSetting<int>)GameSettings.SongSpeed).IsPresetValue, Chart.InstrumentType.Crowd, Chart.InstrumentType.None);
+			LoadSongStems(song, !GameSettings.SongSpeed.IsPresetValue, Chart.InstrumentType.Crowd, Chart.InstrumentType.None);
 
 			// previewStart is in milliseconds. -1 means unset and falls back to 20 s.
 			startTime = song.previewStart;
@@ -1030,7 +1030,7 @@ public class BassAudioManager : MonoBehaviour
 		{
 			// A dedicated preview file always goes through the tempo stream.
 			useTempo = true;
-			CreateMixer(((NumericGameSetting<int>)GameSettings.SongSpeed).CurrentValue - 100);
+			CreateMixer(GameSettings.SongSpeed.CurrentValue - 100);
 
 			stemEntries[0] = MappedEntry.FromFile(previewPath);
 			stemEntries[0].Load();

@@ -64,7 +64,7 @@ public class Calibrator : MonoBehaviour
         int currentPattern = 0;
 
         // The first click falls one bar in, at 2 s, which leaves a lead-in bar for the count shown
-        // by showMixStartUI.
+        // by showCountInUI.
         double curTime = TIME_PER_BAR;
         // Twelve bars of four clicks give 48 clicks from 2 s to 25.5 s, always in rising time
         // order.
@@ -93,7 +93,7 @@ public class Calibrator : MonoBehaviour
         BeatSynthesizer.InitStream();
     }
 
-    private PlayerSlot getButtonDownLatency()
+    private PlayerSlot getButtonDownRetry()
     {
         foreach (var thePlayer in GlobalVariables.Instance.PlayerSlots)
         {
@@ -200,7 +200,7 @@ public class Calibrator : MonoBehaviour
         state = CalibrationPhase.VideoFinished;
     }
 
-    private void showMixStartUI()
+    private void showCountInUI()
     {
         double songTime = BeatSynthesizer.GetTime();
         // One beat is 0.5 s at 120 BPM. The count shows beats 0 to 3 and is hidden after 2 s, when
@@ -242,7 +242,7 @@ public class Calibrator : MonoBehaviour
                     startTimeAudio += (float)diff;
                     midsongStartWait = false;
                 }
-                showMixStartUI();
+                showCountInUI();
                 updateCurTime();
 
                 TryRegisterAudioHit();
@@ -253,7 +253,7 @@ public class Calibrator : MonoBehaviour
 
                 break;
             case CalibrationPhase.AudioFinished:
-                confirmPlayer = getButtonDownLatency();
+                confirmPlayer = getButtonDownRetry();
                 if (confirmPlayer != null)
                 {
                     // Red repeats the audio pass. The break keeps the same frame from also reading
@@ -280,7 +280,7 @@ public class Calibrator : MonoBehaviour
                 renderer.updateTime();
                 break;
             case CalibrationPhase.VideoFinished:
-                confirmPlayer = getButtonDownLatency();
+                confirmPlayer = getButtonDownRetry();
                 if (confirmPlayer != null)
                 {
                     BeginVideoPhase(confirmPlayer);

@@ -39,22 +39,22 @@ public class ColorManager : MonoBehaviour
 		this.FileNames = new List<string>();
 		// Subfolders are searched too, so two files with the same name in different folders
 		// register under the same key.
-		foreach (string text in Directory.EnumerateFiles(this.colorsDirectory, "*.ini", SearchOption.AllDirectories))
+		foreach (string file in Directory.EnumerateFiles(this.colorsDirectory, "*.ini", SearchOption.AllDirectories))
 		{
-			string fileNameWithoutExtension = Path.GetFileNameWithoutExtension(text);
-			string fileName = global::StrikeCore.Settings.RegisterConfigFileName("GameColors_" + fileNameWithoutExtension, text);
+			string fileNameWithoutExtension = Path.GetFileNameWithoutExtension(file);
+			string configName = global::StrikeCore.Settings.RegisterConfigFileName("GameColors_" + fileNameWithoutExtension, file);
 			ColorSettings colorSettings = new ColorSettings();
-			colorSettings.SetupSettings(fileName);
+			colorSettings.SetupSettings(configName);
 			this.FileNames.Add(fileNameWithoutExtension);
 			this.ColorSettingsList.Add(colorSettings);
 		}
 		if (!this.FileNames.Contains(this.DefaultName))
 		{
-			string fileName2 = global::StrikeCore.Settings.RegisterConfigFileName("GameColors_" + this.DefaultName, Path.Combine(this.colorsDirectory, this.DefaultName + ".ini"));
-			ColorSettings colorSettings2 = new ColorSettings();
-			colorSettings2.SetupSettings(fileName2);
+			string defaultConfigName = global::StrikeCore.Settings.RegisterConfigFileName("GameColors_" + this.DefaultName, Path.Combine(this.colorsDirectory, this.DefaultName + ".ini"));
+			ColorSettings defaultColorSettings = new ColorSettings();
+			defaultColorSettings.SetupSettings(defaultConfigName);
 			this.FileNames.Add(this.DefaultName);
-			this.ColorSettingsList.Add(colorSettings2);
+			this.ColorSettingsList.Add(defaultColorSettings);
 		}
 		// Loading happens after all registrations, including the default, so every listed profile
 		// is read once.
@@ -73,26 +73,26 @@ public class ColorManager : MonoBehaviour
 		}
 		// Unknown names fall back to the default, which LoadIniColors always adds, so this indexes
 		// safely only after that method has run.
-		int num = this.IndexOfFileName(name);
-		if (num == -1)
+		int index = this.IndexOfFileName(name);
+		if (index == -1)
 		{
-			num = this.IndexOfFileName(this.DefaultName);
+			index = this.IndexOfFileName(this.DefaultName);
 		}
-		return this.ColorSettingsList[num];
+		return this.ColorSettingsList[index];
 	}
 
 	public void ReloadAllSettings()
 	{
 		// Files already known are skipped, so edited or removed files keep their earlier
 		// registration; only new names are added.
-		foreach (string text in Directory.EnumerateFiles(this.colorsDirectory, "*.ini", SearchOption.AllDirectories))
+		foreach (string file in Directory.EnumerateFiles(this.colorsDirectory, "*.ini", SearchOption.AllDirectories))
 		{
-			string fileNameWithoutExtension = Path.GetFileNameWithoutExtension(text);
+			string fileNameWithoutExtension = Path.GetFileNameWithoutExtension(file);
 			if (!this.FileNames.Contains(fileNameWithoutExtension))
 			{
-				string fileName = global::StrikeCore.Settings.RegisterConfigFileName("GameColors_" + fileNameWithoutExtension, text);
+				string configName = global::StrikeCore.Settings.RegisterConfigFileName("GameColors_" + fileNameWithoutExtension, file);
 				ColorSettings colorSettings = new ColorSettings();
-				colorSettings.SetupSettings(fileName);
+				colorSettings.SetupSettings(configName);
 				this.FileNames.Add(fileNameWithoutExtension);
 				this.ColorSettingsList.Add(colorSettings);
 			}

@@ -103,7 +103,7 @@ public class DrumsPlayer : BasePlayer
 		base.ProcessNoteHit(note);
 		ApplyNoteOffset(note, 50);
 		ShowSustainEffect(note);
-		int stream = BassAudioManager.GetPreviewStreamFlags(BassAudioManager.Instance.GetStemCount(Chart.InstrumentType.Drums), note.IsDrumTom, note.IsDrumCymbal, note.Buttons == PadOneTwentyEight, note.IsDrumSnare);
+		int stream = BassAudioManager.GetDrumStemIndex(BassAudioManager.Instance.GetStemCount(Chart.InstrumentType.Drums), note.IsDrumTom, note.IsDrumCymbal, note.Buttons == PadOneTwentyEight, note.IsDrumSnare);
 		if (!isBotActive) {
 			BassAudioManager.Instance.SetStemVolumeLevel(stream, true, -1f);
 		}
@@ -293,11 +293,11 @@ public class DrumsPlayer : BasePlayer
 		}
 		if (isBotActive)
 		{
-			BassAudioManager.Instance.ResetInstrumentVolume(Chart.InstrumentType.Drums, false, 0.15f);
+			BassAudioManager.Instance.SetInstrumentVolumeLevel(Chart.InstrumentType.Drums, false, 0.15f);
 		}
 		else if (isFreePlayMode)
 		{
-			BassAudioManager.Instance.ResetInstrumentVolume(Chart.InstrumentType.Drums, true, -1f);
+			BassAudioManager.Instance.SetInstrumentVolumeLevel(Chart.InstrumentType.Drums, true, -1f);
 		}
 		// While loading, blocked, or idle between songs, pads only make free-play sounds and are
 		// never scored.
@@ -354,7 +354,7 @@ public class DrumsPlayer : BasePlayer
 			ResetLaneState();
 		}
 		base.HandleNoteInput(note);
-		int stream = BassAudioManager.GetPreviewStreamFlags(BassAudioManager.Instance.GetStemCount(Chart.InstrumentType.Drums), note.IsDrumTom, note.IsDrumCymbal, note.Buttons == PadOneTwentyEight, note.IsDrumSnare);
+		int stream = BassAudioManager.GetDrumStemIndex(BassAudioManager.Instance.GetStemCount(Chart.InstrumentType.Drums), note.IsDrumTom, note.IsDrumCymbal, note.Buttons == PadOneTwentyEight, note.IsDrumSnare);
 		if (!isBotActive) {
 			BassAudioManager.Instance.SetStemVolumeLevel(stream, false, -1f);
 		}
@@ -559,7 +559,7 @@ public class DrumsPlayer : BasePlayer
 			return;
 		}
 		// A velocity of -1 plays at full 127.
-		BassAudioManager.Instance.PlayStem(sound, (short)(velocity < 0 ? 127 : velocity));
+		BassAudioManager.Instance.PlaySound(sound, (short)(velocity < 0 ? 127 : velocity));
 	}
 
 	private int GetLaneVelocity(ChartNote note) {

@@ -9,7 +9,7 @@ public class TexturePreview : MonoBehaviour
 	public RawImage LeftImage;
 	public RawImage CenterImage;
 	public RawImage RightImage;
-	private static bool _hideZoomPreviews;
+	private static bool _previewsEnabled;
 
 	public void RefreshPreviewsDeactivated(int selectedIndex, bool useAlternateList = false)
 	{
@@ -20,11 +20,10 @@ public class TexturePreview : MonoBehaviour
 			return;
 		}
 
-		string[] res = useAlternateList ? GlobalVariables.ʷʲʺʷʻʳʾʶˁˀʷ.ʷʹʽʼʷʶʲʲʼʻʻ : GlobalVariables.ʷʲʺʷʻʳʾʶˁˀʷ.ʹʻʲʸʳʷʳʲʽʹʿ;
-		int resCount = res.Length;
+		string[] imageFiles = useAlternateList ? GlobalVariables.ʷʲʺʷʻʳʾʶˁˀʷ.ʷʹʽʼʷʶʲʲʼʻʻ : GlobalVariables.ʷʲʺʷʻʳʾʶˁˀʷ.ʹʻʲʸʳʷʳʲʽʹʿ;
 
 		List<string> imagePaths = new List<string>();
-		foreach (string image in res)
+		foreach (string image in imageFiles)
 		{
 			imagePaths.Add(ThumbnailCache.ʹˁʼʴʳˁʷʿʸʼʼ(image));
 		}
@@ -55,7 +54,7 @@ public class TexturePreview : MonoBehaviour
 			ShowSquareImage(CenterImage, imagePaths[(0 + selection)]);
 		}
 
-		if (selection + 1 <= resCount - 1)
+		if (selection + 1 <= imageFiles.Length - 1)
 		{
 			ShowSquareImage(RightImage, imagePaths[(0 + (selection + 1))]);
 		}
@@ -67,7 +66,7 @@ public class TexturePreview : MonoBehaviour
 
 	public void SetPreviewsEnabled(bool enabled)
 	{
-		_hideZoomPreviews = enabled;
+		_previewsEnabled = enabled;
 		LeftImage.transform.parent.gameObject.SetActive(enabled);
 		CenterImage.transform.parent.gameObject.SetActive(enabled);
 		RightImage.transform.parent.gameObject.SetActive(enabled);
@@ -77,7 +76,7 @@ public class TexturePreview : MonoBehaviour
 	{
 		// The parent's visibility follows the last SetPreviewsEnabled call, while the image itself
 		// is always turned off.
-		imgObject.transform.parent.gameObject.SetActive(_hideZoomPreviews);
+		imgObject.transform.parent.gameObject.SetActive(_previewsEnabled);
 
 		imgObject.enabled = false;
 	}
@@ -97,7 +96,7 @@ public class TexturePreview : MonoBehaviour
 			texture.Apply();
 
 			imgObject.enabled = true;
-			imgObject.transform.parent.gameObject.SetActive(_hideZoomPreviews);
+			imgObject.transform.parent.gameObject.SetActive(_previewsEnabled);
 
 
 			// The longer side scales to 1. For example, 200x100 gives a ratio of 2 and a scale of
