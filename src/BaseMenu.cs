@@ -123,7 +123,7 @@ public abstract class BaseMenu : MonoBehaviour
 
 	public string selectedEntry => selectedIndex < menuStrings.Length ? menuStrings[selectedIndex] : null;
 
-	// The obfuscated names of the same state (ServerListMenu, SettingsMenu).
+	// The same state under the names that ServerListMenu and SettingsMenu use.
 	protected int ʻʳˀʼʿʽʹʲʼʾʷ
 	{
 		get { return firstMenuIndex; }
