@@ -63,9 +63,9 @@ public abstract class BaseNoteRenderer : MonoBehaviour, Fader, IColorCombo
 
     protected TrackFadeManager trackFade;
 
-    public Chart2 Chart2 => global::Chart2.Notes;
+    public FadeTarget FadeTarget => global::FadeTarget.Notes;
 
-    Chart2 Fader.FadeTarget => Chart2;
+    FadeTarget Fader.FadeTarget => FadeTarget;
 
     void Fader.ForceFadePosition(float near, float far, float fadeDistance, float fadeCloseDistance) => SetScrollWindow(near, far, fadeDistance, fadeCloseDistance);
 

@@ -47,11 +47,11 @@ public class BeatRenderer : MonoBehaviour, Fader
 
 	private BasePlayer basePlayer;
 
-	public Chart2 Mode
+	public FadeTarget Mode
 	{
 		get
 		{
-			return Chart2.Highway;
+			return FadeTarget.Highway;
 		}
 	}
 
@@ -61,7 +61,7 @@ public class BeatRenderer : MonoBehaviour, Fader
 		minVisibleZ = visibleStart;
 	}
 
-	Chart2 Fader.FadeTarget => Mode;
+	FadeTarget Fader.FadeTarget => Mode;
 
 	void Fader.ForceFadePosition(float near, float far, float fadeDistance, float fadeCloseDistance) => SetVisibleRange(near, far, fadeDistance, fadeCloseDistance);
 

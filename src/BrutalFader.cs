@@ -29,7 +29,7 @@ public class BrutalFader : MonoBehaviour
 			// Eases at 0.5 per second, so a full swing from 0.705 to 0 takes about 1.4 seconds.
 			this.currentFade = Mathf.MoveTowards(this.currentFade, num, Time.deltaTime * 0.5f);
 			this.TrackFader.near = Mathf.Lerp(0f, this.TrackFader.far, this.currentFade);
-			this.TrackFader.ActiveFadeTarget = Chart2.Notes;
+			this.TrackFader.ActiveFadeTarget = FadeTarget.Notes;
 			this.TrackFader.ResetFade(num2);
 		}
 	}
@@ -71,7 +71,7 @@ public class BrutalFader : MonoBehaviour
 		this.FadeIndex = 63;
 		this.FadeLevel = this.FadeIndex / StepsPerLevel;
 		this.currentFade = this.fadeLevels[this.FadeLevel];
-		this.TrackFader.ActiveFadeTarget = Chart2.Notes;
+		this.TrackFader.ActiveFadeTarget = FadeTarget.Notes;
 		this.TrackFader.near = this.currentFade;
 		this.TrackFader.ResetFade(0f);
 	}

@@ -3,7 +3,7 @@
 /// </summary>
 public interface Fader
 {
-	Chart2 FadeTarget { get; }
+	FadeTarget FadeTarget { get; }
 
 	void ForceFadePosition(float near, float far, float fadeDistance, float fadeCloseDistance);
 }

@@ -6,15 +6,15 @@ using StrikeCore;
 
 public class HighwayScroll : MonoBehaviour, Fader
 {
-	public Chart2 Kind
+	public FadeTarget Kind
 	{
 		get
 		{
-			return Chart2.Highway;
+			return FadeTarget.Highway;
 		}
 	}
 
-	Chart2 Fader.FadeTarget => Kind;
+	FadeTarget Fader.FadeTarget => Kind;
 
 	void Fader.ForceFadePosition(float near, float far, float fadeDistance, float fadeCloseDistance) => ApplyLayout(near, far, fadeDistance, fadeCloseDistance);
 
@@ -162,14 +162,14 @@ public class HighwayScroll : MonoBehaviour, Fader
 		source.Play();
 	}
 
-	public Chart2 GetAlternateKind()
+	public FadeTarget GetAlternateKind()
 	{
-		return Chart2.Max;
+		return FadeTarget.Max;
 	}
 
-	public Chart2 GetOtherKind()
+	public FadeTarget GetOtherKind()
 	{
-		return Chart2.Fullscreen;
+		return FadeTarget.Fullscreen;
 	}
 
 	private void Update()

@@ -40,5 +40,5 @@ internal class NoteFadeMaterial : TrackFadeMaterials
         }
     }
 
-    public override Chart2 MaterialKind => Chart2.Notes;
+    public override FadeTarget MaterialKind => FadeTarget.Notes;
 }

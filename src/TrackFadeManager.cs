@@ -23,7 +23,7 @@ public class TrackFadeManager : MonoBehaviour
 
     private List<Fader> _fadeItems = new List<Fader>();
 
-    public Chart2 ActiveFadeTarget;
+    public FadeTarget ActiveFadeTarget;
 
     public void RegisterFader(Fader fadeItem)
     {
@@ -63,7 +63,7 @@ public class TrackFadeManager : MonoBehaviour
         // This scales far once by the player's highway length, so 100 with a setting of 0.5 gives
         // 50.
         far *= Context.Peer.highwayLength.GetFloatPercent;
-        ActiveFadeTarget = Chart2.All;
+        ActiveFadeTarget = FadeTarget.All;
         ResetFade(0f);
     }
 
@@ -78,12 +78,12 @@ public class TrackFadeManager : MonoBehaviour
         BroadcastFade(ActiveFadeTarget, near, far, fadeDistance, fadeCloseDistance);
     }
 
-    public void BroadcastFade(Chart2 fadeBehavior, float near, float far, float fadeDistance, float fadeCloseDistance)
+    public void BroadcastFade(FadeTarget fadeBehavior, float near, float far, float fadeDistance, float fadeCloseDistance)
     {
         foreach (Fader fadeItem in _fadeItems)
         {
             // With All, every registered fader gets the values whatever its own target is.
-            if (fadeBehavior == Chart2.All || fadeItem.FadeTarget == fadeBehavior)
+            if (fadeBehavior == FadeTarget.All || fadeItem.FadeTarget == fadeBehavior)
                 fadeItem.ForceFadePosition(near, far, fadeDistance, fadeCloseDistance);
         }
     }

@@ -195,15 +195,15 @@ public class TrackFadeMaterials : MonoBehaviour, Fader
     /// <summary>
     /// This component always reports the Highway kind.
     /// </summary>
-    public virtual Chart2 MaterialKind
+    public virtual FadeTarget MaterialKind
     {
         get
         {
-            return Chart2.Highway;
+            return FadeTarget.Highway;
         }
     }
 
-    Chart2 Fader.FadeTarget => MaterialKind;
+    FadeTarget Fader.FadeTarget => MaterialKind;
 
     void Fader.ForceFadePosition(float near, float far, float fadeDistance, float fadeCloseDistance) => SetFadeValues(near, far, fadeDistance, fadeCloseDistance);
 }

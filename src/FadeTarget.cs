@@ -1,7 +1,7 @@
 /// <summary>
 /// What a fade of the highway reaches: the notes, the highway, or everything.
 /// </summary>
-public enum Chart2
+public enum FadeTarget
 {
 	Notes,
 	Highway,
