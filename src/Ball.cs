@@ -45,7 +45,7 @@ public class Ball : MonoBehaviour
             velocity.y = BounceSpread * yP;
             if (useAudio)
             {
-                BassAudioManager.Instance.PlayStem((DrumSoundId)Random.Range(5, 9));
+                BassAudioManager.Instance.PlayStem((SoundEffect)Random.Range(5, 9));
             }
             
         }
@@ -55,7 +55,7 @@ public class Ball : MonoBehaviour
             velocity.y *= -1;
             if (useAudio)
             {
-                BassAudioManager.Instance.PlayStem((DrumSoundId)Random.Range(5, 9));
+                BassAudioManager.Instance.PlayStem((SoundEffect)Random.Range(5, 9));
             }
         }
 
@@ -66,7 +66,7 @@ public class Ball : MonoBehaviour
             ResetBall();
             if (useAudio)
             {
-                BassAudioManager.Instance.PlayStem(DrumSoundId.SongFail);
+                BassAudioManager.Instance.PlayStem(SoundEffect.SongFail);
             }
             // Returning here stops the clamping below from overwriting the serve velocity that
             // ResetBall just set.

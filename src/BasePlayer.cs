@@ -374,7 +374,7 @@ public abstract class BasePlayer : MonoBehaviour
 				}
 				else
 				{
-					BassAudioManager.Instance.PlayStem(DrumSoundId.StarPowerRelease);
+					BassAudioManager.Instance.PlayStem(SoundEffect.StarPowerRelease);
 				}
 			}
 		}
@@ -596,7 +596,7 @@ public abstract class BasePlayer : MonoBehaviour
 		}
 		else
 		{
-			BassAudioManager.Instance.PlayStem(DrumSoundId.StarPowerDeployed);
+			BassAudioManager.Instance.PlayStem(SoundEffect.StarPowerDeployed);
 		}
 	}
 
@@ -608,7 +608,7 @@ public abstract class BasePlayer : MonoBehaviour
 		combo = 0;
 		if (overhit)
 		{
-			BassAudioManager.Instance.PlayStem(Random.Range(0, 2) == 0 ? DrumSoundId.OverStrum1 : DrumSoundId.OverStrum2);
+			BassAudioManager.Instance.PlayStem(Random.Range(0, 2) == 0 ? SoundEffect.OverStrum1 : SoundEffect.OverStrum2);
 		}
 	}
 

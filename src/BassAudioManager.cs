@@ -50,7 +50,7 @@ public class BassAudioManager : MonoBehaviour
 
 	public bool IsReady { get; private set; }
 
-	public void PlayStem(DrumSoundId soundId, short variant = 0)
+	public void PlayStem(SoundEffect soundId, short variant = 0)
 	{
         PlayStemSample(soundId, variant, GameSettings.DrumSfxVolume.GetFloatPercent);
 	}
@@ -171,7 +171,7 @@ public class BassAudioManager : MonoBehaviour
 		WasPlayingOnFocus = true;
 	}
 
-	public void PlayStem(DrumSoundId soundId)
+	public void PlayStem(SoundEffect soundId)
 	{
 		PlayStemSample(soundId, 0, GameSettings.SfxVolume.GetFloatPercent);
 	}
@@ -323,7 +323,7 @@ public class BassAudioManager : MonoBehaviour
 		}
 	}
 
-	private void PlayStemSample(DrumSoundId soundId, short variant = 0, float volume = 100f)
+	private void PlayStemSample(SoundEffect soundId, short variant = 0, float volume = 100f)
 	{
 		ChannelInfo channel = ChannelRegistry.GetChannel(soundId, variant);
 		int sampleHandle = channel.Handle;

@@ -4,7 +4,7 @@ using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// The sound effects, loaded as samples once the audio is initialised. Each DrumSoundId comes from
+/// The sound effects, loaded as samples once the audio is initialised. Each SoundEffect comes from
 /// the file of the same name (any of the audio extensions) in the SFX folder of the streaming
 /// assets; a sound without a file stays silent.
 /// </summary>
@@ -15,7 +15,7 @@ public static class ChannelRegistry
 	/// </summary>
 	private const int MaxPlaybacks = 4;
 
-	private static readonly Dictionary<DrumSoundId, int> samples = new Dictionary<DrumSoundId, int>();
+	private static readonly Dictionary<SoundEffect, int> samples = new Dictionary<SoundEffect, int>();
 
 	public static string SoundDirectory
 	{
@@ -28,7 +28,7 @@ public static class ChannelRegistry
 	public static void Initialize()
 	{
 		Clear();
-		foreach (DrumSoundId id in Enum.GetValues(typeof(DrumSoundId)))
+		foreach (SoundEffect id in Enum.GetValues(typeof(SoundEffect)))
 		{
 			string path = ChartLookup.FindFileWithExtension(Path.Combine(SoundDirectory, id.ToString()), BassAudioManager.AudioExtensions, -1);
 			if (path == null)
@@ -58,7 +58,7 @@ public static class ChannelRegistry
 	/// The sample of a sound. The variant is the velocity of a drum pad hit (1 to 127), which
 	/// scales the volume; 0 plays the sound at full volume.
 	/// </summary>
-	public static ChannelInfo GetChannel(DrumSoundId id, short variant)
+	public static ChannelInfo GetChannel(SoundEffect id, short variant)
 	{
 		samples.TryGetValue(id, out int handle);
 		return new ChannelInfo
@@ -71,7 +71,7 @@ public static class ChannelRegistry
 	/// <summary>
 	/// Plays a sound effect at the effects volume, as BassAudioManager.PlayStem does.
 	/// </summary>
-	public static void ʾˁʶʵʺʸʽʾˀʸʸ(DrumSoundId id)
+	public static void ʾˁʶʵʺʸʽʾˀʸʸ(SoundEffect id)
 	{
 		if (BassAudioManager.Instance != null)
 		{

@@ -544,17 +544,17 @@ public class DrumsPlayer : BasePlayer
 		if (!inputEnabled) {
 			return;
 		}
-		PlayFreestylePad(8, DrumSoundId.FreestyleTom3, padVelocities.Lane4Velocity);
-		PlayFreestylePad(2, DrumSoundId.FreestyleTom1, padVelocities.Lane2Velocity);
-		PlayFreestylePad(4, DrumSoundId.FreestyleTom2, padVelocities.Lane3Velocity);
-		PlayFreestylePad(1, DrumSoundId.FreestyleSnare, padVelocities.Lane1Velocity);
-		PlayFreestylePad(64, DrumSoundId.FreestyleCymbal3, padVelocities.Lane7Velocity);
-		PlayFreestylePad(16, DrumSoundId.FreestyleCymbal1, padVelocities.Lane5Velocity);
-		PlayFreestylePad(32, DrumSoundId.FreestyleCymbal2, padVelocities.Lane6Velocity);
-		PlayFreestylePad(128, DrumSoundId.FreestyleKick, padVelocities.Lane8Velocity);
+		PlayFreestylePad(8, SoundEffect.FreestyleTom3, padVelocities.Lane4Velocity);
+		PlayFreestylePad(2, SoundEffect.FreestyleTom1, padVelocities.Lane2Velocity);
+		PlayFreestylePad(4, SoundEffect.FreestyleTom2, padVelocities.Lane3Velocity);
+		PlayFreestylePad(1, SoundEffect.FreestyleSnare, padVelocities.Lane1Velocity);
+		PlayFreestylePad(64, SoundEffect.FreestyleCymbal3, padVelocities.Lane7Velocity);
+		PlayFreestylePad(16, SoundEffect.FreestyleCymbal1, padVelocities.Lane5Velocity);
+		PlayFreestylePad(32, SoundEffect.FreestyleCymbal2, padVelocities.Lane6Velocity);
+		PlayFreestylePad(128, SoundEffect.FreestyleKick, padVelocities.Lane8Velocity);
 	}
 
-	private void PlayFreestylePad(ushort pad, DrumSoundId sound, int velocity) {
+	private void PlayFreestylePad(ushort pad, SoundEffect sound, int velocity) {
 		if ((rawPadHits & pad) == 0) {
 			return;
 		}

@@ -418,7 +418,7 @@ public class GameManager : MonoBehaviour
 			return;
 		}
 		IsSongFailed = true;
-		BassAudioManager.Instance.PlayStem(DrumSoundId.SongFail);
+		BassAudioManager.Instance.PlayStem(SoundEffect.SongFail);
 		EndSongAndFade();
 	}
 

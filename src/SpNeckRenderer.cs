@@ -49,12 +49,12 @@ public class SpNeckRenderer : MonoBehaviour {
 
     public void OnStarPowerRelease() {
 		starPowerActive = false;
-		ChannelRegistry.ʾˁʶʵʺʸʽʾˀʸʸ(DrumSoundId.StarPowerRelease);
+		ChannelRegistry.ʾˁʶʵʺʸʽʾˀʸʸ(SoundEffect.StarPowerRelease);
 	}
 
 	public void OnOverStrum2() {
 		starPowerActive = false;
-		ChannelRegistry.ʾˁʶʵʺʸʽʾˀʸʸ(DrumSoundId.OverStrum2);
+		ChannelRegistry.ʾˁʶʵʺʸʽʾˀʸʸ(SoundEffect.OverStrum2);
 		// Each call starts another coroutine; overlapping routines all write the same renderers
 		// until the flag clears.
 		if (GameSettings.ˁʳʺʹʴʳʻʶʼʼʻ) {
@@ -64,12 +64,12 @@ public class SpNeckRenderer : MonoBehaviour {
 
 	public void OnOverStrum1() {
 		starPowerActive = true;
-		ChannelRegistry.ʾˁʶʵʺʸʽʾˀʸʸ(DrumSoundId.OverStrum1);
+		ChannelRegistry.ʾˁʶʵʺʸʽʾˀʸʸ(SoundEffect.OverStrum1);
 	}
 
 	public void OnStarPowerReleaseWithFade() {
 		starPowerActive = false;
-		ChannelRegistry.ʾˁʶʵʺʸʽʾˀʸʸ(DrumSoundId.StarPowerRelease);
+		ChannelRegistry.ʾˁʶʵʺʸʽʾˀʸʸ(SoundEffect.StarPowerRelease);
 		if (GameSettings.ˁʳʺʹʴʳʻʶʼʼʻ) {
 			StartCoroutine(StarPowerRoutine(true));
 		}
@@ -82,7 +82,7 @@ public class SpNeckRenderer : MonoBehaviour {
 
 	public void OnStarPowerDeployed() {
 		starPowerActive = true;
-		ChannelRegistry.ʾˁʶʵʺʸʽʾˀʸʸ(DrumSoundId.StarPowerDeployed);
+		ChannelRegistry.ʾˁʶʵʺʸʽʾˀʸʸ(SoundEffect.StarPowerDeployed);
 		if (GameSettings.ˁʳʺʹʴʳʻʶʼʼʻ) {
 			// The last deployment's routine may still be fading out; it would hide the glow.
 			if (deployRoutine != null) {
@@ -94,17 +94,17 @@ public class SpNeckRenderer : MonoBehaviour {
 
 	public void OnOverStrum1Ended() {
 		starPowerActive = false;
-		ChannelRegistry.ʾˁʶʵʺʸʽʾˀʸʸ(DrumSoundId.OverStrum1);
+		ChannelRegistry.ʾˁʶʵʺʸʽʾˀʸʸ(SoundEffect.OverStrum1);
 	}
 
 	public void OnOverStrum1Held() {
 		starPowerActive = true;
-		ChannelRegistry.ʾˁʶʵʺʸʽʾˀʸʸ(DrumSoundId.OverStrum1);
+		ChannelRegistry.ʾˁʶʵʺʸʽʾˀʸʸ(SoundEffect.OverStrum1);
 	}
 
 	public void OnBeginning() {
 		starPowerActive = true;
-		ChannelRegistry.ʾˁʶʵʺʸʽʾˀʸʸ(DrumSoundId.Beginning);
+		ChannelRegistry.ʾˁʶʵʺʸʽʾˀʸʸ(SoundEffect.Beginning);
 		if (GameSettings.ˁʳʺʹʴʳʻʶʼʼʻ) {
 			StartCoroutine(StarPowerRoutine(true));
 		}

@@ -181,9 +181,9 @@ public class AudioTests : DataFolderTests
 		Assert.Equal(GameSettings.StemVolumes[0].GetFloatPercent, Volume(guitar));
 
 		// Each sound effect gets a channel of its own; a drum hit's velocity sets its volume.
-		ChannelRegistry.ʾˁʶʵʺʸʽʾˀʸʸ(DrumSoundId.OverStrum1);
-		audio.PlayStem(DrumSoundId.OverStrum1, 64);
-		int[] channels = Bass.SampleGetChannels(ChannelRegistry.GetChannel(DrumSoundId.OverStrum1, 0).Handle);
+		ChannelRegistry.ʾˁʶʵʺʸʽʾˀʸʸ(SoundEffect.OverStrum1);
+		audio.PlayStem(SoundEffect.OverStrum1, 64);
+		int[] channels = Bass.SampleGetChannels(ChannelRegistry.GetChannel(SoundEffect.OverStrum1, 0).Handle);
 		Assert.Equal(2, channels.Length);
 		Assert.Equal(PlaybackState.Playing, Bass.ChannelIsActive(channels[0]));
 		Assert.Equal(PlaybackState.Playing, Bass.ChannelIsActive(channels[1]));

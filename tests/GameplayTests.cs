@@ -387,7 +387,7 @@ public partial class GameplayTests : DataFolderTests
 		}
 		StartSong("  384 = N 2 0\n  384 = N 66 0\n  576 = N 1 0\n", 2.5f, false, Chart.InstrumentType.Drums);
 		PlayAt(0.5, "Alpha2");
-		int snare = ChannelRegistry.GetChannel(DrumSoundId.FreestyleSnare, 0).Handle;
+		int snare = ChannelRegistry.GetChannel(SoundEffect.FreestyleSnare, 0).Handle;
 		Assert.Equal(PlaybackState.Playing, Bass.ChannelIsActive(Assert.Single(Bass.SampleGetChannels(snare))));
 		PlayAt(1.0, "Alpha7");
 		Assert.Equal(50, Player.score);

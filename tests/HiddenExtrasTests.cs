@@ -12,7 +12,7 @@ public class HiddenExtrasTests : DataFolderTests
 		BaseMenu.RED = false;
 		// The drum hits (ids 5 to 8) that the paddle game's ball plays.
 		Environment.SetEnvironmentVariable("PROGRAM_STREAMING_ASSETS", Path.Combine(dataFolder, "streaming"));
-		for (DrumSoundId id = DrumSoundId.FreestyleTom1; id <= DrumSoundId.FreestyleSnare; id++)
+		for (SoundEffect id = SoundEffect.FreestyleTom1; id <= SoundEffect.FreestyleSnare; id++)
 		{
 			GameplayTests.WriteSilence(Path.Combine(ChannelRegistry.SoundDirectory, id + ".wav"), 0.5f);
 		}
@@ -29,7 +29,7 @@ public class HiddenExtrasTests : DataFolderTests
 	// The channels that the drum hits have been played on.
 	private static int[] DrumHitChannels()
 	{
-		return Enumerable.Range((int)DrumSoundId.FreestyleTom1, 4).SelectMany(id => Bass.SampleGetChannels(ChannelRegistry.GetChannel((DrumSoundId)id, 0).Handle)).ToArray();
+		return Enumerable.Range((int)SoundEffect.FreestyleTom1, 4).SelectMany(id => Bass.SampleGetChannels(ChannelRegistry.GetChannel((SoundEffect)id, 0).Handle)).ToArray();
 	}
 
 	// Action ids 2, 3, 4 are the keys 3, 4, 5.

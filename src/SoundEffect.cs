@@ -2,7 +2,7 @@
 /// The game's sound effects, each loaded as a sample by ChannelRegistry from a file named after
 /// it. Ids 5 to 8 are the drum hits that the paddle game picks from at random.
 /// </summary>
-public enum DrumSoundId
+public enum SoundEffect
 {
 	StarPowerDeployed,
 	StarPowerRelease,
