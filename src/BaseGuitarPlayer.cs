@@ -153,7 +153,7 @@ public abstract class BaseGuitarPlayer : BasePlayer
 	/// The bot holds the frets of the note that is due and strums it, and holds its sustains; it
 	/// takes star power once there is half a meter.
 	/// </summary>
-	protected override void UpdateThresholdsFromNotes()
+	protected override void PlayAsBot()
 	{
 		pressedButtonMask = 0;
 		foreach (ChartNote held in heldNotes)
@@ -185,7 +185,7 @@ public abstract class BaseGuitarPlayer : BasePlayer
 	protected virtual void ApplyInputState(ChartNote note)
 	{
 		ProcessNoteHit(note);
-		ApplyNoteOffset(note, PointsPerNote);
+		ScoreNote(note, PointsPerNote);
 		BassAudioManager.Instance.ResetInstrumentVolume(profile.instrument, true);
 		if (neckController != null)
 		{
@@ -211,9 +211,9 @@ public abstract class BaseGuitarPlayer : BasePlayer
 		heldNotes.Clear();
 	}
 
-	public override void HandleNoteInput(ChartNote note)
+	public override void MissNote(ChartNote note)
 	{
-		base.HandleNoteInput(note);
+		base.MissNote(note);
 		BassAudioManager.Instance.ResetInstrumentVolume(profile.instrument, false);
 	}
 
@@ -246,7 +246,7 @@ public abstract class BaseGuitarPlayer : BasePlayer
 				sustainPoints += seconds * SustainPointsPerSecond * LaneCount(note) * Multiplier;
 				if (note.HasStarPower && !phraseMissed && whammyValue != 0f)
 				{
-					OnSongTimeUpdate(seconds * WhammyGainPerSecond, false);
+					AddStarPower(seconds * WhammyGainPerSecond, false);
 				}
 				BassAudioManager.Instance.SetStemPitch(profile.instrument, whammyValue);
 			}

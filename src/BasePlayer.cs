@@ -355,7 +355,7 @@ public abstract class BasePlayer : MonoBehaviour
 		UpdateActiveNotes(GameplayState.SongTime);
 		if (isBotActive)
 		{
-			UpdateThresholdsFromNotes();
+			PlayAsBot();
 		}
 		if (isStarPowerActive)
 		{
@@ -403,7 +403,7 @@ public abstract class BasePlayer : MonoBehaviour
 				{
 					break;
 				}
-				HandleNoteInput(note);
+				MissNote(note);
 			}
 			noteIndex++;
 		}
@@ -450,7 +450,7 @@ public abstract class BasePlayer : MonoBehaviour
 	/// <summary>
 	/// Bot play: the input is set from the notes due now.
 	/// </summary>
-	protected virtual void UpdateThresholdsFromNotes()
+	protected virtual void PlayAsBot()
 	{
 	}
 
@@ -474,7 +474,7 @@ public abstract class BasePlayer : MonoBehaviour
 	/// <summary>
 	/// A note has left the hit window unhit.
 	/// </summary>
-	public virtual void HandleNoteInput(ChartNote note)
+	public virtual void MissNote(ChartNote note)
 	{
 		lastNoteMissed = true;
 		Stats.notesMissed++;
@@ -530,18 +530,18 @@ public abstract class BasePlayer : MonoBehaviour
 			if (!phraseMissed && note.ForcedHopo)
 			{
 				Stats.starPowerPhrasesHit++;
-				OnSongTimeUpdate(PhraseGain, true);
+				AddStarPower(PhraseGain, true);
 			}
 			phraseMissed = false;
 		}
 	}
 
 	/// <summary>
-	/// Scores a hit note: offset points a lane times the multiplier.
+	/// Scores a hit note: points a lane times the multiplier.
 	/// </summary>
-	protected virtual void ApplyNoteOffset(ChartNote note, int offset = PointsPerNote)
+	protected virtual void ScoreNote(ChartNote note, int points = PointsPerNote)
 	{
-		score += offset * LaneCount(note) * Multiplier;
+		score += points * LaneCount(note) * Multiplier;
 	}
 
 	protected static int LaneCount(ChartNote note)
@@ -574,7 +574,7 @@ public abstract class BasePlayer : MonoBehaviour
 	/// <summary>
 	/// Adds to the star power meter (a full meter is 1).
 	/// </summary>
-	protected virtual void OnSongTimeUpdate(float amount, bool notify)
+	protected virtual void AddStarPower(float amount, bool notify)
 	{
 		starPowerAmount = Mathf.Min(1f, starPowerAmount + amount);
 	}

@@ -101,7 +101,7 @@ public class DrumsPlayer : BasePlayer
 		note.ForcedHopo = true;
 		lastNoteMissed = false;
 		base.ProcessNoteHit(note);
-		ApplyNoteOffset(note, 50);
+		ScoreNote(note, 50);
 		ShowSustainEffect(note);
 		int stream = BassAudioManager.GetPreviewStreamFlags(BassAudioManager.Instance.GetStemCount(Chart.InstrumentType.Drums), note.IsDrumTom, note.IsDrumCymbal, note.Buttons == PadOneTwentyEight, note.IsDrumSnare);
 		if (!isBotActive) {
@@ -323,7 +323,7 @@ public class DrumsPlayer : BasePlayer
 		return (float)(-20.0 + (0.0110924369747899 * i - 2.628539e-05 * Math.Pow(i, 2)) * 170.0) / 1000f;
 	}
 
-	public override void HandleNoteInput(ChartNote note) {
+	public override void MissNote(ChartNote note) {
 		if (canActivateStarPower && note.IsDrumActivation) {
 			ProcessNoteHit(note);
 			return;
@@ -353,14 +353,14 @@ public class DrumsPlayer : BasePlayer
 		if ((note.Buttons & ExtraPadsMask) == 0) { // not kick notes
 			ResetLaneState();
 		}
-		base.HandleNoteInput(note);
+		base.MissNote(note);
 		int stream = BassAudioManager.GetPreviewStreamFlags(BassAudioManager.Instance.GetStemCount(Chart.InstrumentType.Drums), note.IsDrumTom, note.IsDrumCymbal, note.Buttons == PadOneTwentyEight, note.IsDrumSnare);
 		if (!isBotActive) {
 			BassAudioManager.Instance.SetStemVolumeLevel(stream, false, -1f);
 		}
 	}
 
-	protected override void UpdateThresholdsFromNotes() {
+	protected override void PlayAsBot() {
 		inputBits = 0;
 		if (activeNoteCount == 0) {
 			return;
@@ -388,13 +388,13 @@ public class DrumsPlayer : BasePlayer
 		}
 	}
 
-	protected override void OnSongTimeUpdate(float amount, bool notify) {
+	protected override void AddStarPower(float amount, bool notify) {
 		// Fills are cleared once, at the moment star power crosses half and only while it is not
 		// active, so a fill already too close cannot trigger.
 		if (starPowerAmount < 0.5f && starPowerAmount + amount >= 0.5f && !isStarPowerActive) {
 			UnflagPassedNotes(GameplayState.SongTime);
 		}
-		base.OnSongTimeUpdate(amount, notify);
+		base.AddStarPower(amount, notify);
 	}
 
 	private void RegisterLaneHit(ushort lanes) {
@@ -528,16 +528,16 @@ public class DrumsPlayer : BasePlayer
 		return (int)Math.Round((double)((axis - 0.5f) * 2f * 127f), 0);
 	}
 
-	protected override void ApplyNoteOffset(ChartNote note, int offset = 50) {
+	protected override void ScoreNote(ChartNote note, int points = 50) {
 		if (note.HasWhiteOrOpenFret) {
-			// Adds 15 to the offset for a white or open note, then doubles it for a special hit.
+			// Adds 15 to the points for a white or open note, then doubles it for a special hit.
 			// Example: 50 + 15 = 65, or 130 when special.
-			offset += LowNibbleMask;
+			points += LowNibbleMask;
 		}
 		if (note.IsSpecial) {
-			offset *= 2;
+			points *= 2;
 		}
-		base.ApplyNoteOffset(note, offset);
+		base.ScoreNote(note, points);
 	}
 
 	private void PlayFreestyleSounds() {
