@@ -36,7 +36,7 @@ public class CameraShake : MonoBehaviour
 		}
 	}
 
-	public void BeginRecover(Vector3 offset, float speed = 0.25f)
+	public void Shake(Vector3 offset, float speed = 0.25f)
 	{
 		if (this.shakeDisabled)
 		{

@@ -20,7 +20,7 @@ public class DrumsPlayer : BasePlayer
 	public const ushort ExtraPadsMask = 384;
 	public const int LowNibbleMask = 15;
 
-	private PadVelocityThresholds padVelocities;
+	private PadVelocities padVelocities;
 
 	private const double FillMinGap = 0.25;
 	private const double FillLookAhead = 10d;
@@ -102,21 +102,21 @@ public class DrumsPlayer : BasePlayer
 		lastNoteMissed = false;
 		base.ProcessNoteHit(note);
 		ScoreNote(note, 50);
-		ShowSustainEffect(note);
+		ShowHitEffects(note);
 		int stream = BassAudioManager.GetPreviewStreamFlags(BassAudioManager.Instance.GetStemCount(Chart.InstrumentType.Drums), note.IsDrumTom, note.IsDrumCymbal, note.Buttons == PadOneTwentyEight, note.IsDrumSnare);
 		if (!isBotActive) {
 			BassAudioManager.Instance.SetStemVolumeLevel(stream, true, -1f);
 		}
 	}
 
-	protected void ShowSustainEffect(ChartNote note) {
+	protected void ShowHitEffects(ChartNote note) {
 		if (isLeftyFlipped) {
 			neckController.UpdateNeck(note, true, noteHitAnimations);
 		} else {
 			neckController.UpdateNeck(note, false, noteHitAnimations);
 		}
 		if (note.Buttons == PadOneTwentyEight) {
-			spinAroundConstant.BeginRecover(new Vector3(0f, 0.0225f, 0f), 0.25f);
+			spinAroundConstant.Shake(new Vector3(0f, 0.0225f, 0f), 0.25f);
 		}
 	}
 
@@ -596,7 +596,7 @@ public class DrumsPlayer : BasePlayer
 	/// <summary>
 	/// Latest velocity per pad, -1 meaning "none". Lane8 is the kick.
 	/// </summary>
-	private struct PadVelocityThresholds
+	private struct PadVelocities
 	{
 		public int Lane1Velocity;
 		public int Lane2Velocity;
