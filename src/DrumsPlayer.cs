@@ -101,7 +101,7 @@ public class DrumsPlayer : BasePlayer
 		note.ForcedHopo = true;
 		lastNoteMissed = false;
 		base.ProcessNoteHit(note);
-		ScoreNote(note, 50);
+		ScoreNote(note, PointsPerNote);
 		ShowHitEffects(note);
 		int stream = BassAudioManager.GetPreviewStreamFlags(BassAudioManager.Instance.GetStemCount(Chart.InstrumentType.Drums), note.IsDrumTom, note.IsDrumCymbal, note.Buttons == PadOneTwentyEight, note.IsDrumSnare);
 		if (!isBotActive) {
@@ -528,7 +528,7 @@ public class DrumsPlayer : BasePlayer
 		return (int)Math.Round((double)((axis - 0.5f) * 2f * 127f), 0);
 	}
 
-	protected override void ScoreNote(ChartNote note, int points = 50) {
+	protected override void ScoreNote(ChartNote note, int points = PointsPerNote) {
 		if (note.HasWhiteOrOpenFret) {
 			// Adds 15 to the points for a white or open note, then doubles it for a special hit.
 			// Example: 50 + 15 = 65, or 130 when special.
