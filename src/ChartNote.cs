@@ -18,7 +18,7 @@ public class ChartNote : ChartElement
 	public bool IsSpecial;
 	public bool IsLinked;
 	public bool IsTrill;
-	public ChartNote2.PlayMode Mode;
+	public TrackNote.PlayMode Mode;
 	private ushort buttons;
 	private float time;
 	public ChartNote.NoteFlags Flags;
@@ -139,7 +139,7 @@ public class ChartNote : ChartElement
 	{
 		get
 		{
-			return this.Mode == ChartNote2.PlayMode.Strum;
+			return this.Mode == TrackNote.PlayMode.Strum;
 		}
 	}
 
@@ -147,7 +147,7 @@ public class ChartNote : ChartElement
 	{
 		get
 		{
-			return this.Mode == ChartNote2.PlayMode.Hopo;
+			return this.Mode == TrackNote.PlayMode.Hopo;
 		}
 	}
 
@@ -246,7 +246,7 @@ public class ChartNote : ChartElement
 	{
 		get
 		{
-			return this.Mode == ChartNote2.PlayMode.Tap;
+			return this.Mode == TrackNote.PlayMode.Tap;
 		}
 	}
 
@@ -352,7 +352,7 @@ public class ChartNote : ChartElement
 	}
 
 	public ChartNote(float time, float length, ushort buttons,
-		ChartNote2.PlayMode mode,
+		TrackNote.PlayMode mode,
 		ChartNote.NoteFlags flags, uint tick, int order)
 	{
 		this.time = time;

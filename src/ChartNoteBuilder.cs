@@ -1,13 +1,13 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// Turns a parsed track (ChartNote2, ticks) into the notes that players and renderers read
+/// Turns a parsed track (TrackNote, ticks) into the notes that players and renderers read
 /// (ChartNote, seconds): lane buttons, play mode, chord links and the flags of the track's
 /// phrases.
 /// </summary>
 public static class ChartNoteBuilder
 {
-    /// <summary>Lane bits of each ChartNote2.NoteKind, in the order of the enum; the double kick is
+    /// <summary>Lane bits of each TrackNote.NoteKind, in the order of the enum; the double kick is
     /// played on the kick.</summary>
     private static readonly ushort[] KindButtons =
     {
@@ -33,7 +33,7 @@ public static class ChartNoteBuilder
         List<(uint start, uint end)> disco = DiscoSections(track, difficulty);
         uint hopoThreshold = options.HopoFrequency != 0 ? (uint)options.HopoFrequency
             : (uint)(chart.resolutionRaw * (options.EighthNoteHopo ? 0.5f : 65f / 192f));
-        List<ChartNote2> source = track.Notes;
+        List<TrackNote> source = track.Notes;
         var notes = new List<ChartNote>();
         var endTicks = new List<uint>();
         ushort previousButtons = 0;
@@ -43,7 +43,7 @@ public static class ChartNoteBuilder
             uint tick = source[start].tick;
             ushort buttons = 0;
             bool disjoint = false;
-            ChartNote2.NoteFlags groupFlags = ChartNote2.NoteFlags.NONE;
+            TrackNote.NoteFlags groupFlags = TrackNote.NoteFlags.NONE;
             for (end = start; end < source.Count && source[end].tick == tick; end++)
             {
                 buttons |= KindButtons[(int)source[end].Kind];
@@ -52,17 +52,17 @@ public static class ChartNoteBuilder
             }
             end--;
 
-            var mode = ChartNote2.PlayMode.Strum;
+            var mode = TrackNote.PlayMode.Strum;
             if (!drums)
             {
                 bool hopo = start > 0 && (buttons & (buttons - 1)) == 0 && buttons != previousButtons
                             && tick - previousTick <= hopoThreshold;
-                if ((groupFlags & ChartNote2.NoteFlags.FORCED) != 0)
+                if ((groupFlags & TrackNote.NoteFlags.FORCED) != 0)
                 {
                     hopo = !hopo;
                 }
-                mode = (groupFlags & ChartNote2.NoteFlags.TAP) != 0 ? ChartNote2.PlayMode.Tap
-                    : hopo ? ChartNote2.PlayMode.Hopo : ChartNote2.PlayMode.Strum;
+                mode = (groupFlags & TrackNote.NoteFlags.TAP) != 0 ? TrackNote.PlayMode.Tap
+                    : hopo ? TrackNote.PlayMode.Hopo : TrackNote.PlayMode.Strum;
             }
             previousButtons = buttons;
             previousTick = tick;
@@ -146,8 +146,8 @@ public static class ChartNoteBuilder
         return notes;
     }
 
-    private static ChartNote Add(Chart chart, List<ChartNote> notes, List<uint> endTicks, List<ChartNote2> source,
-        int index, ushort buttons, ChartNote2.PlayMode mode, ChartNote.NoteFlags flags)
+    private static ChartNote Add(Chart chart, List<ChartNote> notes, List<uint> endTicks, List<TrackNote> source,
+        int index, ushort buttons, TrackNote.PlayMode mode, ChartNote.NoteFlags flags)
     {
         uint tick = source[index].tick;
         uint endTick = tick + source[index].Length;
@@ -159,27 +159,27 @@ public static class ChartNoteBuilder
         return note;
     }
 
-    private static ChartNote.NoteFlags DrumFlags(ChartNote2 note)
+    private static ChartNote.NoteFlags DrumFlags(TrackNote note)
     {
         var flags = ChartNote.NoteFlags.NONE;
-        if ((note.Flags & ChartNote2.NoteFlags.TOM) != 0)
+        if ((note.Flags & TrackNote.NoteFlags.TOM) != 0)
         {
             // The red pad is the snare.
-            flags |= note.Kind == ChartNote2.NoteKind.TOM_RED ? ChartNote.NoteFlags.DRUMS_SNARE : ChartNote.NoteFlags.DRUMS_TOM;
+            flags |= note.Kind == TrackNote.NoteKind.TOM_RED ? ChartNote.NoteFlags.DRUMS_SNARE : ChartNote.NoteFlags.DRUMS_TOM;
         }
-        if ((note.Flags & ChartNote2.NoteFlags.CYMBAL) != 0)
+        if ((note.Flags & TrackNote.NoteFlags.CYMBAL) != 0)
         {
             flags |= ChartNote.NoteFlags.DRUMS_CYMBAL;
         }
-        if ((note.Flags & ChartNote2.NoteFlags.ACCENT) != 0)
+        if ((note.Flags & TrackNote.NoteFlags.ACCENT) != 0)
         {
             flags |= ChartNote.NoteFlags.DRUMS_ACCENT;
         }
-        if ((note.Flags & ChartNote2.NoteFlags.GHOST) != 0)
+        if ((note.Flags & TrackNote.NoteFlags.GHOST) != 0)
         {
             flags |= ChartNote.NoteFlags.DRUMS_GHOST;
         }
-        if ((note.Flags & ChartNote2.NoteFlags.FLAM) != 0)
+        if ((note.Flags & TrackNote.NoteFlags.FLAM) != 0)
         {
             flags |= ChartNote.NoteFlags.DRUMS_FLAM;
         }

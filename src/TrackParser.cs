@@ -10,7 +10,7 @@ using UnityEngine;
 public class TrackParser
 {
     private readonly Chart chart;
-    private List<ChartNote2> notes;
+    private List<TrackNote> notes;
     private List<ChartEvent> events;
     private List<LabeledMessage> textEvents;
     private List<KeyedMessage> sections;
@@ -157,7 +157,7 @@ public class TrackParser
             return 0;
         }
         uint result = 0;
-        foreach (ChartNote2 i in Notes)
+        foreach (TrackNote i in Notes)
         {
             uint end = i.tick + i.Length;
             if (end > result)
@@ -180,11 +180,11 @@ public class TrackParser
     /// order the notes were added. That order is in tick order only because ParseLine rejects ticks
     /// that go backwards.
     /// </summary>
-    public void Add(ChartNote2 item)
+    public void Add(TrackNote item)
     {
         item.ParentChart = chart;
         item.ParentTrack = this;
-        ChartNote2 previous = Notes.Count > 0 ? Notes[Notes.Count - 1] : null;
+        TrackNote previous = Notes.Count > 0 ? Notes[Notes.Count - 1] : null;
         if (previous != null)
         {
             previous.Next = item;
@@ -208,26 +208,26 @@ public class TrackParser
     /// <summary>
     /// GHL note numbers 5 and 6 have no kind here, so they fall into the pending flags.
     /// </summary>
-    private static ChartNote2.NoteKind GetGhlNoteKind(uint noteNumber)
+    private static TrackNote.NoteKind GetGhlNoteKind(uint noteNumber)
     {
         switch (noteNumber)
         {
             case 0:
-                return ChartNote2.NoteKind.W1;
+                return TrackNote.NoteKind.W1;
             case 1:
-                return ChartNote2.NoteKind.W2;
+                return TrackNote.NoteKind.W2;
             case 2:
-                return ChartNote2.NoteKind.W3;
+                return TrackNote.NoteKind.W3;
             case 3:
-                return ChartNote2.NoteKind.B1;
+                return TrackNote.NoteKind.B1;
             case 4:
-                return ChartNote2.NoteKind.B2;
+                return TrackNote.NoteKind.B2;
             case 7:
-                return ChartNote2.NoteKind.OPEN;
+                return TrackNote.NoteKind.OPEN;
             case 8:
-                return ChartNote2.NoteKind.B3;
+                return TrackNote.NoteKind.B3;
             default:
-                return ChartNote2.NoteKind.NONE;
+                return TrackNote.NoteKind.NONE;
         }
     }
 
@@ -378,7 +378,7 @@ public class TrackParser
         Chart.Difficulty2 difficulty)
     {
         this.chart = chart;
-        Notes = new List<ChartNote2>();
+        Notes = new List<TrackNote>();
         Events = new List<ChartEvent>();
         TextEvents = new List<LabeledMessage>();
         Sections = new List<KeyedMessage>();
@@ -390,26 +390,26 @@ public class TrackParser
     /// Number 32 is the double kick. Numbers from 34 upward are left as NONE so they become accent,
     /// ghost and cymbal flags.
     /// </summary>
-    private static ChartNote2.NoteKind GetDrumNoteKind(uint noteNumber)
+    private static TrackNote.NoteKind GetDrumNoteKind(uint noteNumber)
     {
         switch (noteNumber)
         {
             case 0:
-                return ChartNote2.NoteKind.KICK_ORANGE;
+                return TrackNote.NoteKind.KICK_ORANGE;
             case 1:
-                return ChartNote2.NoteKind.TOM_RED;
+                return TrackNote.NoteKind.TOM_RED;
             case 2:
-                return ChartNote2.NoteKind.TOM_YELLOW;
+                return TrackNote.NoteKind.TOM_YELLOW;
             case 3:
-                return ChartNote2.NoteKind.TOM_BLUE;
+                return TrackNote.NoteKind.TOM_BLUE;
             case 4:
-                return ChartNote2.NoteKind.TOM_GREEN;
+                return TrackNote.NoteKind.TOM_GREEN;
             case 5:
-                return ChartNote2.NoteKind.FIVELANE_DRUM_GREEN;
+                return TrackNote.NoteKind.FIVELANE_DRUM_GREEN;
             case 32:
-                return ChartNote2.NoteKind.DOUBLEKICK_ORANGE;
+                return TrackNote.NoteKind.DOUBLEKICK_ORANGE;
             default:
-                return ChartNote2.NoteKind.NONE;
+                return TrackNote.NoteKind.NONE;
         }
     }
 
@@ -460,115 +460,115 @@ public class TrackParser
             foreach (PendingFlag flag in a.flags)
             {
                 var range = Packet
-                    .FindRange<ChartNote2>(flag.Tick, Notes);
+                    .FindRange<TrackNote>(flag.Tick, Notes);
                 foreach (var note
                     in StrikeCore.EnumerableRanges.EnumerateRange(Notes, range.Item1, range.Item2))
                 {
                     switch (flag.Type)
                     {
                         case 34:
-                            if (note.Kind == ChartNote2.NoteKind.TOM_RED)
+                            if (note.Kind == TrackNote.NoteKind.TOM_RED)
                             {
-                                note.Flags |= ChartNote2.NoteFlags.ACCENT;
+                                note.Flags |= TrackNote.NoteFlags.ACCENT;
                             }
                             break;
                         // The accent and ghost cases accept both the tom and the cymbal kind. This
                         // makes the result the same whether the cymbal flag (66 to 68) comes
                         // before or after them in the list.
                         case 35:
-                            if (note.Kind == ChartNote2.NoteKind.TOM_YELLOW ||
-                                note.Kind == ChartNote2.NoteKind.CYM_YELLOW)
+                            if (note.Kind == TrackNote.NoteKind.TOM_YELLOW ||
+                                note.Kind == TrackNote.NoteKind.CYM_YELLOW)
                             {
-                                note.Flags |= ChartNote2.NoteFlags.ACCENT;
+                                note.Flags |= TrackNote.NoteFlags.ACCENT;
                             }
                             break;
                         case 36:
-                            if (note.Kind == ChartNote2.NoteKind.TOM_BLUE ||
-                                note.Kind == ChartNote2.NoteKind.CYM_BLUE)
+                            if (note.Kind == TrackNote.NoteKind.TOM_BLUE ||
+                                note.Kind == TrackNote.NoteKind.CYM_BLUE)
                             {
-                                note.Flags |= ChartNote2.NoteFlags.ACCENT;
+                                note.Flags |= TrackNote.NoteFlags.ACCENT;
                             }
                             break;
                         case 37:
-                            if (note.Kind == ChartNote2.NoteKind.TOM_GREEN ||
-                                note.Kind == ChartNote2.NoteKind.CYM_GREEN)
+                            if (note.Kind == TrackNote.NoteKind.TOM_GREEN ||
+                                note.Kind == TrackNote.NoteKind.CYM_GREEN)
                             {
-                                note.Flags |= ChartNote2.NoteFlags.ACCENT;
+                                note.Flags |= TrackNote.NoteFlags.ACCENT;
                             }
                             break;
                         case 38:
-                            if (note.Kind == ChartNote2.NoteKind.FIVELANE_DRUM_GREEN)
+                            if (note.Kind == TrackNote.NoteKind.FIVELANE_DRUM_GREEN)
                             {
-                                note.Flags |= ChartNote2.NoteFlags.ACCENT;
+                                note.Flags |= TrackNote.NoteFlags.ACCENT;
                             }
                             break;
                         case 40:
-                            if (note.Kind == ChartNote2.NoteKind.TOM_RED)
+                            if (note.Kind == TrackNote.NoteKind.TOM_RED)
                             {
-                                note.Flags |= ChartNote2.NoteFlags.GHOST;
+                                note.Flags |= TrackNote.NoteFlags.GHOST;
                             }
                             break;
                         case 41:
-                            if (note.Kind == ChartNote2.NoteKind.TOM_YELLOW ||
-                                note.Kind == ChartNote2.NoteKind.CYM_YELLOW)
+                            if (note.Kind == TrackNote.NoteKind.TOM_YELLOW ||
+                                note.Kind == TrackNote.NoteKind.CYM_YELLOW)
                             {
-                                note.Flags |= ChartNote2.NoteFlags.GHOST;
+                                note.Flags |= TrackNote.NoteFlags.GHOST;
                             }
                             break;
                         case 42:
-                            if (note.Kind == ChartNote2.NoteKind.TOM_BLUE ||
-                                note.Kind == ChartNote2.NoteKind.CYM_BLUE)
+                            if (note.Kind == TrackNote.NoteKind.TOM_BLUE ||
+                                note.Kind == TrackNote.NoteKind.CYM_BLUE)
                             {
-                                note.Flags |= ChartNote2.NoteFlags.GHOST;
+                                note.Flags |= TrackNote.NoteFlags.GHOST;
                             }
                             break;
                         case 43:
-                            if (note.Kind == ChartNote2.NoteKind.TOM_GREEN ||
-                                note.Kind == ChartNote2.NoteKind.CYM_GREEN)
+                            if (note.Kind == TrackNote.NoteKind.TOM_GREEN ||
+                                note.Kind == TrackNote.NoteKind.CYM_GREEN)
                             {
-                                note.Flags |= ChartNote2.NoteFlags.GHOST;
+                                note.Flags |= TrackNote.NoteFlags.GHOST;
                             }
                             break;
                         case 44:
-                            if (note.Kind == ChartNote2.NoteKind.FIVELANE_DRUM_GREEN)
+                            if (note.Kind == TrackNote.NoteKind.FIVELANE_DRUM_GREEN)
                             {
-                                note.Flags |= ChartNote2.NoteFlags.GHOST;
+                                note.Flags |= TrackNote.NoteFlags.GHOST;
                             }
                             break;
                         // ParseNote gives every non-kick drum note the TOM flag, so the XOR here
                         // clears it. Turning a note into a cymbal therefore swaps TOM for CYMBAL
                         // rather than setting both.
                         case 66:
-                            if (note.Kind == ChartNote2.NoteKind.TOM_YELLOW)
+                            if (note.Kind == TrackNote.NoteKind.TOM_YELLOW)
                             {
-                                note.Kind = ChartNote2.NoteKind.CYM_YELLOW;
-                                note.Flags ^= ChartNote2.NoteFlags.TOM;
-                                note.Flags |= ChartNote2.NoteFlags.CYMBAL;
+                                note.Kind = TrackNote.NoteKind.CYM_YELLOW;
+                                note.Flags ^= TrackNote.NoteFlags.TOM;
+                                note.Flags |= TrackNote.NoteFlags.CYMBAL;
                                 HasCymbalNotes = true;
                             }
                             break;
                         case 67:
-                            if (note.Kind == ChartNote2.NoteKind.TOM_BLUE)
+                            if (note.Kind == TrackNote.NoteKind.TOM_BLUE)
                             {
-                                note.Kind = ChartNote2.NoteKind.CYM_BLUE;
-                                note.Flags ^= ChartNote2.NoteFlags.TOM;
-                                note.Flags |= ChartNote2.NoteFlags.CYMBAL;
+                                note.Kind = TrackNote.NoteKind.CYM_BLUE;
+                                note.Flags ^= TrackNote.NoteFlags.TOM;
+                                note.Flags |= TrackNote.NoteFlags.CYMBAL;
                                 HasCymbalNotes = true;
                             }
                             break;
                         case 68:
-                            if (note.Kind == ChartNote2.NoteKind.TOM_GREEN)
+                            if (note.Kind == TrackNote.NoteKind.TOM_GREEN)
                             {
-                                note.Kind = ChartNote2.NoteKind.CYM_GREEN;
-                                note.Flags ^= ChartNote2.NoteFlags.TOM;
-                                note.Flags |= ChartNote2.NoteFlags.CYMBAL;
+                                note.Kind = TrackNote.NoteKind.CYM_GREEN;
+                                note.Flags ^= TrackNote.NoteFlags.TOM;
+                                note.Flags |= TrackNote.NoteFlags.CYMBAL;
                                 HasCymbalNotes = true;
                             }
                             break;
                         case 39:
                             break;
                         case 109:
-                            note.Flags |= ChartNote2.NoteFlags.FLAM;
+                            note.Flags |= TrackNote.NoteFlags.FLAM;
                             break;
                     }
                 }
@@ -580,7 +580,7 @@ public class TrackParser
             // (forced) and 6 (tap) have an effect, and all other numbers are dropped.
             foreach (PendingFlag flag in a.flags)
             {
-                (int rangeStart, int rangeEnd) = Packet.FindRange<ChartNote2>
+                (int rangeStart, int rangeEnd) = Packet.FindRange<TrackNote>
                     (
                         flag.Tick,
                         Notes
@@ -588,19 +588,19 @@ public class TrackParser
                 switch (flag.Type)
                 {
                     case /*force*/ 5:
-                        ChartNote2.ApplyFlag
+                        TrackNote.ApplyFlag
                         (
                             Notes,
                             (rangeStart, rangeEnd),
-                            ChartNote2.NoteFlags.FORCED
+                            TrackNote.NoteFlags.FORCED
                         );
                         break;
                     case /*tap*/ 6:
-                        ChartNote2.ApplyFlag
+                        TrackNote.ApplyFlag
                         (
                             Notes,
                             (rangeStart, rangeEnd),
-                            ChartNote2.NoteFlags.TAP
+                            TrackNote.NoteFlags.TAP
                         );
                         break;
                 }
@@ -624,28 +624,28 @@ public class TrackParser
     /// <summary>
     /// Numbers 5 and 6 return NONE on purpose, because they are the forced and tap flags.
     /// </summary>
-    private static ChartNote2.NoteKind GetGuitarNoteKind(uint noteNumber)
+    private static TrackNote.NoteKind GetGuitarNoteKind(uint noteNumber)
     {
         switch (noteNumber)
         {
             case 0:
-                return ChartNote2.NoteKind.GREEN;
+                return TrackNote.NoteKind.GREEN;
             case 1:
-                return ChartNote2.NoteKind.RED;
+                return TrackNote.NoteKind.RED;
             case 2:
-                return ChartNote2.NoteKind.YELLOW;
+                return TrackNote.NoteKind.YELLOW;
             case 3:
-                return ChartNote2.NoteKind.BLUE;
+                return TrackNote.NoteKind.BLUE;
             case 4:
-                return ChartNote2.NoteKind.ORANGE;
+                return TrackNote.NoteKind.ORANGE;
             case 7:
-                return ChartNote2.NoteKind.OPEN;
+                return TrackNote.NoteKind.OPEN;
             default:
-                return ChartNote2.NoteKind.NONE;
+                return TrackNote.NoteKind.NONE;
         }
     }
 
-    public List<ChartNote2> Notes
+    public List<TrackNote> Notes
     {
         get
         {
@@ -704,8 +704,8 @@ public class TrackParser
     private void ParseNote(uint tick, ref ParseState a)
     {
         (uint noteNumber, uint length) = ReadPair(ref a);
-        ChartNote2.NoteKind kind = ChartNote2.NoteKind.NONE;
-        ChartNote2.NoteFlags noteFlags = ChartNote2.NoteFlags.NONE;
+        TrackNote.NoteKind kind = TrackNote.NoteKind.NONE;
+        TrackNote.NoteFlags noteFlags = TrackNote.NoteFlags.NONE;
         switch (a.instrument)
         {
             case Chart.InstrumentType.GHLGuitar:
@@ -719,12 +719,12 @@ public class TrackParser
                 kind = GetDrumNoteKind(noteNumber);
                 // Every drum kind except the two kicks counts as a tom until a cymbal flag
                 // converts it.
-                if (kind != ChartNote2.NoteKind.KICK_ORANGE &&
-                    kind != ChartNote2.NoteKind.DOUBLEKICK_ORANGE)
+                if (kind != TrackNote.NoteKind.KICK_ORANGE &&
+                    kind != TrackNote.NoteKind.DOUBLEKICK_ORANGE)
                 {
-                    noteFlags |= ChartNote2.NoteFlags.TOM;
+                    noteFlags |= TrackNote.NoteFlags.TOM;
                 }
-                if (kind == ChartNote2.NoteKind.FIVELANE_DRUM_GREEN)
+                if (kind == TrackNote.NoteKind.FIVELANE_DRUM_GREEN)
                 {
                     UsesFiveLane = true;
                 }
@@ -733,9 +733,9 @@ public class TrackParser
                 kind = GetGuitarNoteKind(noteNumber);
                 break;
         }
-        if (kind != ChartNote2.NoteKind.NONE)
+        if (kind != TrackNote.NoteKind.NONE)
         {
-            ChartNote2 i = new ChartNote2(tick, kind, length, noteFlags);
+            TrackNote i = new TrackNote(tick, kind, length, noteFlags);
             Add(i);
             return;
         }

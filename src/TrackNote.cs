@@ -6,17 +6,17 @@ using System.Collections.Generic;
 /// flags of its line and of the flag lines on its tick. Next and Previous chain the notes of a
 /// track in the order they were read.
 /// </summary>
-public class ChartNote2 : Packet
+public class TrackNote : Packet
 {
     public uint Length;
-    public ChartNote2 Next;
-    public ChartNote2 Previous;
+    public TrackNote Next;
+    public TrackNote Previous;
 
     public NoteKind Kind { get; set; }
 
     public NoteFlags Flags { get; set; }
 
-    public ChartNote2(uint tick, NoteKind kind, uint length, NoteFlags flags) : base(tick)
+    public TrackNote(uint tick, NoteKind kind, uint length, NoteFlags flags) : base(tick)
     {
         Kind = kind;
         Length = length;
@@ -24,7 +24,7 @@ public class ChartNote2 : Packet
     }
 
     /// <summary>Sets the flag on notes[start..end] (inclusive); nothing for an empty range.</summary>
-    public static void ApplyFlag(List<ChartNote2> notes, (int start, int end) range, NoteFlags flag)
+    public static void ApplyFlag(List<TrackNote> notes, (int start, int end) range, NoteFlags flag)
     {
         for (int i = range.start; i <= range.end; i++)
         {
