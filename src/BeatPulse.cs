@@ -17,7 +17,7 @@ public class BeatPulse : MonoBehaviour
     void Start()
     {
         gameManager = FindObjectOfType<GameManager>();
-        Beats = gameManager.PlaybackInfo;
+        Beats = gameManager.BeatTimeline;
         // At least two markers are needed so that a beat duration exists; with fewer the component
         // stays off and reads none.
         if (Beats.BeatCount < 2)

@@ -187,7 +187,7 @@ public class BeatRenderer : MonoBehaviour, Fader
 		}
 		gameManager = GameObject.Find("Game Manager").GetComponent<GameManager>();
 		noteSpeed = basePlayer.profile.noteSpeed.CurrentValue;
-		beatTimeline = gameManager.PlaybackInfo;
+		beatTimeline = gameManager.BeatTimeline;
 		FindLastBeatIndex();
 		CreateBeatLines();
 		trackFadeManager.RegisterFader(this);

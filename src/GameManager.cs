@@ -112,7 +112,7 @@ public class GameManager : MonoBehaviour
 	/// </summary>
 	public bool IsChoosingPractice;
 
-	public BeatTimeline PlaybackInfo => Chart.BeatTimeline;
+	public BeatTimeline BeatTimeline => Chart.BeatTimeline;
 
 	/// <summary>
 	/// Steps the shared animation frames of the notes and sustains.
@@ -364,7 +364,7 @@ public class GameManager : MonoBehaviour
 	/// The best score of the song's chart as the first player plays it: its checksum, instrument and
 	/// difficulty.
 	/// </summary>
-	public (SongHash song, Instrument instrument, Difficulty difficulty) GetTeamMatchRulesetInfoOfCurrentGameMode()
+	public (SongHash song, Instrument instrument, Difficulty difficulty) GetFirstPlayerChart()
 	{
 		BasePlayer player = System.Array.Find(Players, p => p != null);
 		return (GlobalVariables.Instance.CurrentSong.checksum, EnumConverter.ToInstrument(player.profile.instrument), EnumConverter.ToDifficulty(player.profile.difficulty));

@@ -144,7 +144,7 @@ public class ScoreManager : MonoBehaviour {
                 starProgress.AddPointsIncremental(player.BaseScore);
             }
         }
-        bestScore = GlobalVariables.Instance.scores.GetScore(GlobalVariables.GAME_MANAGER.GetTeamMatchRulesetInfoOfCurrentGameMode()).score;
+        bestScore = GlobalVariables.Instance.scores.GetScore(GlobalVariables.GAME_MANAGER.GetFirstPlayerChart()).score;
         highScoreDisabled = GlobalVariables.GAME_MANAGER.IsHighScoreDisabled();
         enabled = true;
     }
