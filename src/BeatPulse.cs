@@ -64,7 +64,7 @@ public class BeatPulse : MonoBehaviour
 public static class BeatSynthesizer
 {
     static float[] snd;
-    static float[] snd2;
+    static float[] silence;
 
     public static void SetupNotes(List<Beat> notes){
         snd = ConvertNotesToMusic(notes);
@@ -178,15 +178,15 @@ public static class BeatSynthesizer
 
         if(position + needsamples > snd.Length)
         {
-            // Past the end of the click track the stream is fed from snd2, which is only
+            // Past the end of the click track the stream is fed from silence, which is only
             // reallocated when a larger request arrives.
-            if(snd2 == null || snd2.Length < needsamples)
+            if(silence == null || silence.Length < needsamples)
             {
-                snd2 = new float[needsamples];
-                FillSilenceBuffer(snd2, 0, remainsamples);
+                silence = new float[needsamples];
+                FillSilenceBuffer(silence, 0, remainsamples);
             }
 
-            Marshal.Copy(snd2, 0, buffer, needsamples);
+            Marshal.Copy(silence, 0, buffer, needsamples);
         }
         else
         {

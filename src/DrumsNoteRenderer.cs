@@ -23,11 +23,11 @@ public class DrumsNoteRenderer : BaseNoteRenderer
     /// Set only by FlipLanes. It switches both the lane mapping and the colour mapping to their
     /// mirrored forms.
     /// </summary>
-    bool hasm7;
+    bool lanesFlipped;
 
     protected override Color GetNoteColor(ushort noteID)
     {
-        if(hasm7)
+        if(lanesFlipped)
         {
             return GetBaseColor(noteID);
         }
@@ -106,7 +106,7 @@ public class DrumsNoteRenderer : BaseNoteRenderer
 
     protected override void FlipLanes()
     {
-        hasm7 = true;
+        lanesFlipped = true;
     }
 
     protected override Vector3 GetNotePosition(int xValue, float yValue)
@@ -289,7 +289,7 @@ public class DrumsNoteRenderer : BaseNoteRenderer
 
     protected override int GetLaneIndex(ushort noteID)
     {
-        if(hasm7)
+        if(lanesFlipped)
         {
             return MapFlagToLane(noteID);
         }
