@@ -69,15 +69,15 @@ public abstract class BaseNoteRenderer : MonoBehaviour, Fader, IColorCombo
 
     void Fader.ForceFadePosition(float near, float far, float fadeDistance, float fadeCloseDistance) => SetScrollWindow(near, far, fadeDistance, fadeCloseDistance);
 
-    private ColorProfile filter;
+    private ColorProfile colors;
 
-    public ColorProfile Filter
+    public ColorProfile Colors
     {
-        get => filter;
-        set => filter = value;
+        get => colors;
+        set => colors = value;
     }
 
-    ColorProfile IColorCombo.Palette { get => Filter; set => Filter = value; }
+    ColorProfile IColorCombo.Palette { get => Colors; set => Colors = value; }
 
     protected abstract int GetLaneIndex(ushort note);
 
@@ -153,7 +153,7 @@ public abstract class BaseNoteRenderer : MonoBehaviour, Fader, IColorCombo
             noteObjects[i].transform.parent = transform;
             noteObjects[i].transform.localScale = splitNoteScale;
             noteViews[i] = noteObjects[i].GetComponent<INoteRenderer>();
-            noteViews[i].Filter = Filter;
+            noteViews[i].Colors = Colors;
 
             // When the menu flag is set, about half the notes are drawn upside down by negating
             // the y scale.

@@ -122,7 +122,7 @@ public class DrumsNoteContainer : MonoBehaviour, INoteRenderer, IColorCombo
         palette = value;
     }
 
-    ColorProfile INoteRenderer.Filter {
+    ColorProfile INoteRenderer.Colors {
         set { palette = value; }
     }
 

@@ -33,14 +33,14 @@ public class DrumsNoteRenderer : BaseNoteRenderer
         }
         switch (noteID)
         {
-            case 1: return Filter.DrumNoteTomRed;
-            case 2: return Filter.DrumNoteTomYellow;
-            case 4: return Filter.DrumNoteTomBlue;
-            case 8: return Filter.DrumNoteTomGreen;
-            case 0x80: return Filter.DrumNoteKick;
-            case 0x10: return Filter.DrumNoteCymYellow;
-            case 0x20: return Filter.DrumNoteCymBlue;
-            case 0x40: return Filter.DrumNoteCymGreen;
+            case 1: return Colors.DrumNoteTomRed;
+            case 2: return Colors.DrumNoteTomYellow;
+            case 4: return Colors.DrumNoteTomBlue;
+            case 8: return Colors.DrumNoteTomGreen;
+            case 0x80: return Colors.DrumNoteKick;
+            case 0x10: return Colors.DrumNoteCymYellow;
+            case 0x20: return Colors.DrumNoteCymBlue;
+            case 0x40: return Colors.DrumNoteCymGreen;
             default:
                 return Color.white;
 
@@ -56,14 +56,14 @@ public class DrumsNoteRenderer : BaseNoteRenderer
     {
         switch (noteID)
         {
-            case 1: return Filter.DrumNoteTomGreen;
-            case 2: return Filter.DrumNoteTomBlue;
-            case 4: return Filter.DrumNoteTomYellow;
-            case 8: return Filter.DrumNoteTomRed;
-            case 0x80: return Filter.DrumNoteKick;
-            case 0x10: return Filter.DrumNoteCymBlue;
-            case 0x20: return Filter.DrumNoteCymYellow;
-            case 0x40: return Filter.DrumNoteCymRed;
+            case 1: return Colors.DrumNoteTomGreen;
+            case 2: return Colors.DrumNoteTomBlue;
+            case 4: return Colors.DrumNoteTomYellow;
+            case 8: return Colors.DrumNoteTomRed;
+            case 0x80: return Colors.DrumNoteKick;
+            case 0x10: return Colors.DrumNoteCymBlue;
+            case 0x20: return Colors.DrumNoteCymYellow;
+            case 0x40: return Colors.DrumNoteCymRed;
             default:
                 return Color.white;
 

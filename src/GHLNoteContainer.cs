@@ -107,7 +107,7 @@ public class GHLNoteContainer : MonoBehaviour, INoteRenderer, IColorCombo
 
 	ColorProfile IColorCombo.Palette { get => Colors; set => Colors = value; }
 
-	ColorProfile INoteRenderer.Filter
+	ColorProfile INoteRenderer.Colors
 	{
 		set => Colors = value;
 	}

@@ -85,17 +85,17 @@ public class GuitarNoteRenderer : BaseNoteRenderer
 		switch (buttons)
 		{
 		case 1:
-			return Filter.Fret1Color;
+			return Colors.Fret1Color;
 		case 2:
-			return Filter.Fret2Color;
+			return Colors.Fret2Color;
 		case 4:
-			return Filter.Fret3Color;
+			return Colors.Fret3Color;
 		case 8:
-			return Filter.Fret4Color;
+			return Colors.Fret4Color;
 		case 16:
-			return Filter.Fret5Color;
+			return Colors.Fret5Color;
 		case 64:
-			return Filter.OpenColor;
+			return Colors.OpenColor;
 		default:
 			return Color.white;
 		}
@@ -135,11 +135,11 @@ public class GuitarNoteRenderer : BaseNoteRenderer
 				}
 				else if (basePlayer.isStarPowerActive)
 				{
-					spriteRenderer.color = Filter.HighwayColor;
+					spriteRenderer.color = Colors.HighwayColor;
 				}
 				else
 				{
-					spriteRenderer.color = Filter.OpenSustainColor;
+					spriteRenderer.color = Colors.OpenSustainColor;
 				}
 				spriteRenderer.sprite = Sustains[4];
 				spriteRenderer.GetPropertyBlock(SustainPropertyBlock);
@@ -171,11 +171,11 @@ public class GuitarNoteRenderer : BaseNoteRenderer
 				{
 					if (basePlayer.isStarPowerActive)
 					{
-						spriteRenderer.color = Filter.HighwayColor;
+						spriteRenderer.color = Colors.HighwayColor;
 					}
 					else
 					{
-						spriteRenderer.color = Filter.NotesColor[item];
+						spriteRenderer.color = Colors.NotesColor[item];
 					}
 					spriteRenderer.sprite = (note.IsTap ? Sustains[1] : Sustains[0]);
 				}
@@ -386,21 +386,21 @@ public class GuitarNoteRenderer : BaseNoteRenderer
 				spriteRenderer.sprite = Sustains[4];
 				if (basePlayer.isStarPowerActive)
 				{
-					spriteRenderer2.color = Filter.HighwayColor;
-					spriteRenderer.color = Filter.HighwayColor;
+					spriteRenderer2.color = Colors.HighwayColor;
+					spriteRenderer.color = Colors.HighwayColor;
 				}
 				else if (note.HasStarPower && ((BaseGuitarPlayer)basePlayer).rockMeterValue > 0f)
 				{
 					// This branch is only reached when IsP2 is false, so it always yields
 					// StarPowerColor.
-					Color highwayColor = (basePlayer.isStarPowerActive ? Filter.StarPowerAltColor : Filter.StarPowerColor);
+					Color highwayColor = (basePlayer.isStarPowerActive ? Colors.StarPowerAltColor : Colors.StarPowerColor);
 					spriteRenderer2.color = highwayColor;
 					spriteRenderer.color = highwayColor;
 				}
 				else
 				{
-					spriteRenderer2.color = Filter.OpenSustainColor;
-					spriteRenderer.color = Filter.OpenSustainColor;
+					spriteRenderer2.color = Colors.OpenSustainColor;
+					spriteRenderer.color = Colors.OpenSustainColor;
 				}
 				_openNoteCount++;
 			}
@@ -416,15 +416,15 @@ public class GuitarNoteRenderer : BaseNoteRenderer
 				spriteRenderer3.sprite = Sustains[3];
 				if (basePlayer.isStarPowerActive)
 				{
-					spriteRenderer3.color = Filter.HighwayColor;
+					spriteRenderer3.color = Colors.HighwayColor;
 				}
 				else if (note.HasStarPower && ((BaseGuitarPlayer)basePlayer).rockMeterValue > 0f)
 				{
-					spriteRenderer3.color = (basePlayer.isStarPowerActive ? Filter.StarPowerAltColor : Filter.StarPowerColor);
+					spriteRenderer3.color = (basePlayer.isStarPowerActive ? Colors.StarPowerAltColor : Colors.StarPowerColor);
 				}
 				else
 				{
-					spriteRenderer3.color = Filter.NotesColor[(int)b];
+					spriteRenderer3.color = Colors.NotesColor[(int)b];
 				}
 				spriteRenderer4.color = spriteRenderer3.color;
 				_susNoteCount++;

@@ -441,7 +441,7 @@ public class NoteContainer : UnityEngine.MonoBehaviour, INoteRenderer, IColorCom
         colorSet = colors;
     }
 
-    ColorProfile INoteRenderer.Filter { set => ColorSet = value; }
+    ColorProfile INoteRenderer.Colors { set => ColorSet = value; }
 
     ColorProfile IColorCombo.Palette { get => ColorSet; set => ColorSet = value; }
 

@@ -7,7 +7,7 @@ namespace Strike.Scripts.Engine
 	/// </summary>
 	public interface INoteRenderer
 	{
-		ColorProfile Filter { set; }
+		ColorProfile Colors { set; }
 
 		Vector3 ʸˀʿʾʿʹʾʳʺʿʷ { set; }
 
