@@ -315,7 +315,7 @@ public abstract class BasePlayer : MonoBehaviour
 		}
 		if (soloCounter != null)
 		{
-			soloCounter.LoadProDrumSections(gameManager.Chart);
+			soloCounter.LoadSoloSections(gameManager.Chart);
 		}
 	}
 

@@ -28,7 +28,7 @@ public class SoloCounter : MonoBehaviour
 
 	private int prevMultNum;
 
-	private int soloFrameIndex;
+	private int soloIndex;
 
 	private float overlayTracker;
 
@@ -38,7 +38,7 @@ public class SoloCounter : MonoBehaviour
 
 	private Vector2 scaleFactor;
 
-	private Coroutine ScoreRevertProcedure;
+	private Coroutine soloRoutine;
 
 	private string localizedText;
 
@@ -55,19 +55,19 @@ public class SoloCounter : MonoBehaviour
 
 	private WaitForSeconds waitSomeFrames = new WaitForSeconds(0.032f);
 
-	private WaitForSeconds waitHalfSecond = new WaitForSeconds(0.1f);
+	private WaitForSeconds waitTenthOfSecond = new WaitForSeconds(0.1f);
 
-	private WaitForSeconds waitXSeconds = new WaitForSeconds(1.5f);
+	private WaitForSeconds waitOneAndAHalfSeconds = new WaitForSeconds(1.5f);
 
 	public void Reset()
 	{
-		if (this.ScoreRevertProcedure != null)
+		if (this.soloRoutine != null)
 		{
-			this.StopCoroutine(this.ScoreRevertProcedure);
+			this.StopCoroutine(this.soloRoutine);
 		}
 		this.Solo_HUD.enabled = false;
 		this.textObject.text = "";
-		this.soloFrameIndex = 0;
+		this.soloIndex = 0;
 	}
 
 	private void Awake()
@@ -79,7 +79,7 @@ public class SoloCounter : MonoBehaviour
 		LoadSoloMessages();
 	}
 
-	public void LoadProDrumSections(Chart chart)
+	public void LoadSoloSections(Chart chart)
 	{
 		if (!this.Player.profile.isRemotePlayer)
 		{
@@ -106,9 +106,9 @@ public class SoloCounter : MonoBehaviour
 		}
 		yield return null;
 		this.textObject.text = this.localizedText;
-		yield return this.waitXSeconds;
+		yield return this.waitOneAndAHalfSeconds;
 		this.textObject.text = soloMessages[8].Replace("%points%", string.Format("{0}", this.addedSoloPoints));
-		yield return this.waitXSeconds;
+		yield return this.waitOneAndAHalfSeconds;
 		this.Solo_HUD.enabled = false;
 		this.textObject.text = "";
 	}
@@ -116,7 +116,7 @@ public class SoloCounter : MonoBehaviour
 	public void RegisterHit()
 	{
 		this.soloFinished = true;
-		this.soloFrameIndex++;
+		this.soloIndex++;
 		if (this.DisplayValue >= 50)
 		{
 			this.addedSoloPoints = (int)((float)this.soloHitNotes * (float)(((float)this.soloHitNotes / (float)this.soloNotesNeeded - 0.5f) * 2f) * 10f) * 10;
@@ -224,14 +224,14 @@ public class SoloCounter : MonoBehaviour
 		this.soloHitNotes = -1;
 		this.DisplayValue = 0;
 		this.prevMultNum = -1;
-		this.soloNotesNeeded = SoloSections[soloFrameIndex].NoteCount;
-		this.overlayTracker = SoloSections[soloFrameIndex].EndTime;
+		this.soloNotesNeeded = SoloSections[soloIndex].NoteCount;
+		this.overlayTracker = SoloSections[soloIndex].EndTime;
 		ApplyPercentStep();
-		if (this.ScoreRevertProcedure != null)
+		if (this.soloRoutine != null)
 		{
-			this.StopCoroutine(this.ScoreRevertProcedure);
+			this.StopCoroutine(this.soloRoutine);
 		}
-		this.ScoreRevertProcedure = this.StartCoroutine(this.AnimationRoutine());
+		this.soloRoutine = this.StartCoroutine(this.AnimationRoutine());
 	}
 
 	public void ResetAndStart()
@@ -247,11 +247,11 @@ public class SoloCounter : MonoBehaviour
 			this.Solo_HUD.enabled = false;
 			return;
 		}
-		if (this.ScoreRevertProcedure != null)
+		if (this.soloRoutine != null)
 		{
-			this.StopCoroutine(this.ScoreRevertProcedure);
+			this.StopCoroutine(this.soloRoutine);
 		}
-		this.ScoreRevertProcedure = this.StartCoroutine(this.AnimationRoutine());
+		this.soloRoutine = this.StartCoroutine(this.AnimationRoutine());
 	}
 
 	public void ApplyPercentStep()
