@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class SongProgress : MonoBehaviour
 {
-    private GameManager gamer;
+    private GameManager gameManager;
     private float minHandleX = 1.06f, maxHandleX = 1.655f;
     public Transform fillTransform, handleTransform;
     private Vector3 handlePosition = new Vector3(1.06f, -0.148f, 0.0f), fillScale = new Vector3(0, 0.1F, 1);
@@ -13,24 +13,24 @@ public class SongProgress : MonoBehaviour
     void OnEnable()
     {
         GameObject managerObject = GameObject.Find("Game Manager");
-        gamer = managerObject.GetComponent<GameManager>();
+        gameManager = managerObject.GetComponent<GameManager>();
     }
 
     void FixedUpdate()
     {
-        if (gamer.CurrentTime < 0)
+        if (gameManager.CurrentTime < 0)
             return;
 
         float progress;
         if (!GlobalVariables.Instance.isPracticeMode)
         {
-            progress = (float)(gamer.CurrentTime / gamer.SongLength);
+            progress = (float)(gameManager.CurrentTime / gameManager.SongLength);
         }
         else
         {
             // In practice mode progress is measured from PlayTimeOffset, so 0 is the practice
             // start point and 1 is the song end.
-            progress = (float)((gamer.CurrentTime - gamer.PlayTimeOffset) / (gamer.SongLength - gamer.PlayTimeOffset));
+            progress = (float)((gameManager.CurrentTime - gameManager.PlayTimeOffset) / (gameManager.SongLength - gameManager.PlayTimeOffset));
         }
 
         // Clamping keeps the bar inside its track before the start point or past the end, e.g. a
