@@ -7,7 +7,7 @@ public class TrackSidebarColoring : MonoBehaviour
 
     private MaterialPropertyBlock propertyBlock;
 
-    private int svSpecial;
+    private int blendColorId;
 
     [SerializeField]
     private Color drunkModeColor;
@@ -19,7 +19,7 @@ public class TrackSidebarColoring : MonoBehaviour
     {
         propertyBlock = new MaterialPropertyBlock();
         spriteRenderer = GetComponent<SpriteRenderer>();
-        svSpecial = Shader.PropertyToID("_BlendColor");
+        blendColorId = Shader.PropertyToID("_BlendColor");
     }
 
     public void UpdateModeColor(SidebarMode mode)
@@ -35,10 +35,10 @@ public class TrackSidebarColoring : MonoBehaviour
         switch (mode)
         {
             case SidebarMode.DrunkMode:
-                propertyBlock.SetColor(svSpecial, drunkModeColor);
+                propertyBlock.SetColor(blendColorId, drunkModeColor);
                 break;
             case SidebarMode.PrecisionMode:
-                propertyBlock.SetColor(svSpecial, precisionModeColor);
+                propertyBlock.SetColor(blendColorId, precisionModeColor);
                 break;
         }
         // A per-renderer block leaves the shared material unchanged.
@@ -55,10 +55,10 @@ public class TrackSidebarColoring : MonoBehaviour
         switch (mode)
         {
             case SidebarMode.DrunkMode:
-                propertyBlock.SetColor(svSpecial, drunkModeColor);
+                propertyBlock.SetColor(blendColorId, drunkModeColor);
                 break;
             case SidebarMode.PrecisionMode:
-                propertyBlock.SetColor(svSpecial, precisionModeColor);
+                propertyBlock.SetColor(blendColorId, precisionModeColor);
                 break;
         }
         spriteRenderer.SetPropertyBlock(propertyBlock);
