@@ -108,7 +108,7 @@ public static class ChartNoteBuilder
             }
         }
 
-        foreach (ChartEvent starPower in track.Events)
+        foreach (StarPowerPhrase starPower in track.Events)
         {
             Mark(notes, starPower.tick, starPower.tick + starPower.Length, ChartNote.NoteFlags.STAR_POWER,
                 ChartNote.NoteFlags.NONE, ChartNote.NoteFlags.STAR_POWER_END);

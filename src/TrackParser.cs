@@ -11,7 +11,7 @@ public class TrackParser
 {
     private readonly Chart chart;
     private List<TrackNote> notes;
-    private List<ChartEvent> events;
+    private List<StarPowerPhrase> events;
     private List<LabeledMessage> textEvents;
     private List<KeyedMessage> sections;
     public List<Vector2> Points;
@@ -23,7 +23,7 @@ public class TrackParser
     private const char SpecialMarker = 'S';
     private const char EventMarker = 'E';
 
-    public void Add(ChartEvent item)
+    public void Add(StarPowerPhrase item)
     {
         item.ParentChart = chart;
         item.ParentTrack = this;
@@ -31,7 +31,7 @@ public class TrackParser
     }
 
     /// <summary>
-    /// Type 2 adds a ChartEvent, 64 adds a KeyedMessage, and 65 and 66 add a StatusMessage with the
+    /// Type 2 adds a StarPowerPhrase, 64 adds a KeyedMessage, and 65 and 66 add a StatusMessage with the
     /// flag false and true. Any other type is read and then ignored.
     /// </summary>
     private void ParseSpecial(uint tick, ref ParseState a)
@@ -42,7 +42,7 @@ public class TrackParser
             case 2:
                 Add
                 (
-                    new ChartEvent
+                    new StarPowerPhrase
                     (
                         tick,
                         length
@@ -379,7 +379,7 @@ public class TrackParser
     {
         this.chart = chart;
         Notes = new List<TrackNote>();
-        Events = new List<ChartEvent>();
+        Events = new List<StarPowerPhrase>();
         TextEvents = new List<LabeledMessage>();
         Sections = new List<KeyedMessage>();
         this.Instrument = instrument;
@@ -609,7 +609,7 @@ public class TrackParser
         return a.position;
     }
 
-    public List<ChartEvent> Events
+    public List<StarPowerPhrase> Events
     {
         get
         {

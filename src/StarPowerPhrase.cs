@@ -1,11 +1,11 @@
 /// <summary>
 /// A phrase of a track that lasts a number of ticks: the star-power phrase ("S 2").
 /// </summary>
-public class ChartEvent : Packet
+public class StarPowerPhrase : Packet
 {
     public uint Length;
 
-    public ChartEvent(uint tick, uint length) : base(tick)
+    public StarPowerPhrase(uint tick, uint length) : base(tick)
     {
         Length = length;
     }
