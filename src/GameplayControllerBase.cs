@@ -1,7 +1,7 @@
 /// <summary>
 /// Takes its client from the lobby controller rather than holding one.
 /// </summary>
-public abstract class GameplayControllerBase : GameplayBase
+public abstract class GameplayControllerBase : SessionComponent
 {
     protected override NetworkClient Client => NetworkLobbyController.Instance.GetClient();
 

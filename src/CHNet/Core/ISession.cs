@@ -15,13 +15,13 @@ namespace CHNet.Core
 	{
 		protected readonly MessageRouter MessageRouter = new MessageRouter();
 
-		protected readonly Dictionary<ComponentKind, GameplayBase> serializers = new Dictionary<ComponentKind, GameplayBase>();
+		protected readonly Dictionary<ComponentKind, SessionComponent> serializers = new Dictionary<ComponentKind, SessionComponent>();
 
 		private readonly NetworkClient client = new NetworkClient();
 
 		private readonly PacketWriter writer = new PacketWriter();
 
-		private GameplayBase activeComponent;
+		private SessionComponent activeComponent;
 
 		protected ServerInfoMessage serverInfo = new ServerInfoMessage();
 
@@ -51,7 +51,7 @@ namespace CHNet.Core
 		public void Initialize()
 		{
 			RegisterSerializers();
-			foreach (GameplayBase component in serializers.Values)
+			foreach (SessionComponent component in serializers.Values)
 			{
 				component.Attach();
 			}
@@ -101,12 +101,12 @@ namespace CHNet.Core
 		/// </summary>
 		public int Spectators => serverInfo.Spectators;
 
-		public GameplayBase GetController(ComponentKind kind)
+		public SessionComponent GetController(ComponentKind kind)
 		{
 			return serializers[kind];
 		}
 
-		public GameplayBase GetActiveComponent()
+		public SessionComponent GetActiveComponent()
 		{
 			return activeComponent;
 		}
@@ -117,7 +117,7 @@ namespace CHNet.Core
 		/// </summary>
 		public bool ActivateComponent(ComponentKind kind)
 		{
-			if (serializers.TryGetValue(kind, out GameplayBase component))
+			if (serializers.TryGetValue(kind, out SessionComponent component))
 			{
 				activeComponent = component;
 				component.Initialize();

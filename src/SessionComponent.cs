@@ -2,7 +2,7 @@
 /// One screen's part of an online session: its own message handlers, what it does each tick
 /// (Enter), and its answers to the session's events and to the host's commands.
 /// </summary>
-public abstract class GameplayBase
+public abstract class SessionComponent
 {
 	protected readonly MessageRouter MessageRouter = new MessageRouter();
 
