@@ -4,20 +4,20 @@ using UnityEngine;
 
 public class DrumsPlayer : BasePlayer
 {
-	public const ushort PadOne = 1;
-	public const ushort PadTwo = 2;
-	public const ushort PadFour = 4;
-	public const ushort PadEight = 8;
-	public const ushort PadSixteen = 16;
-	public const ushort PadThirtyTwo = 32;
-	public const ushort PadSixtyFour = 64;
-	public const ushort PadFiveTwelve = 512;
-	public const ushort PadOneTwentyEight = 128;
-	public const ushort PadTwoFiftySix = 256;
+	public const ushort RedPadBit = 1;
+	public const ushort YellowPadBit = 2;
+	public const ushort BluePadBit = 4;
+	public const ushort GreenPadBit = 8;
+	public const ushort YellowCymbalBit = 16;
+	public const ushort BlueCymbalBit = 32;
+	public const ushort GreenCymbalBit = 64;
+	public const ushort FiveLaneGreenBit = 512;
+	public const ushort KickBit = 128;
+	public const ushort DoubleKickBit = 256;
 	public const ushort TomPadsMask = 14;
 	public const ushort BasePadsMask = 15;
 	public const ushort CymbalPadsMask = 112;
-	public const ushort ExtraPadsMask = 384;
+	public const ushort KicksMask = 384;
 	public const int LowNibbleMask = 15;
 
 	private PadVelocities padVelocities;
@@ -70,7 +70,7 @@ public class DrumsPlayer : BasePlayer
 	protected override void ProcessNoteHit(ChartNote note) {
 		// Three ordinary, non-kick notes hit while a roll is live end the roll; kick notes never
 		// count toward this.
-		if ((note.Buttons & ExtraPadsMask) == 0 && rollLanes != 0 && (note.Flags & (ChartNote.NoteFlags.DRUMS_LANE | ChartNote.NoteFlags.DRUMS_LANE_DOUBLE)) == 0) {
+		if ((note.Buttons & KicksMask) == 0 && rollLanes != 0 && (note.Flags & (ChartNote.NoteFlags.DRUMS_LANE | ChartNote.NoteFlags.DRUMS_LANE_DOUBLE)) == 0) {
 			nonLaneHitCount++;
 			if (nonLaneHitCount >= 3u) {
 				ResetLaneState();
@@ -103,7 +103,7 @@ public class DrumsPlayer : BasePlayer
 		base.ProcessNoteHit(note);
 		ScoreNote(note, PointsPerNote);
 		ShowHitEffects(note);
-		int stream = BassAudioManager.GetPreviewStreamFlags(BassAudioManager.Instance.GetStemCount(Chart.InstrumentType.Drums), note.IsDrumTom, note.IsDrumCymbal, note.Buttons == PadOneTwentyEight, note.IsDrumSnare);
+		int stream = BassAudioManager.GetPreviewStreamFlags(BassAudioManager.Instance.GetStemCount(Chart.InstrumentType.Drums), note.IsDrumTom, note.IsDrumCymbal, note.Buttons == KickBit, note.IsDrumSnare);
 		if (!isBotActive) {
 			BassAudioManager.Instance.SetStemVolumeLevel(stream, true, -1f);
 		}
@@ -115,7 +115,7 @@ public class DrumsPlayer : BasePlayer
 		} else {
 			neckController.UpdateNeck(note, false, noteHitAnimations);
 		}
-		if (note.Buttons == PadOneTwentyEight) {
+		if (note.Buttons == KickBit) {
 			spinAroundConstant.Shake(new Vector3(0f, 0.0225f, 0f), 0.25f);
 		}
 	}
@@ -153,14 +153,14 @@ public class DrumsPlayer : BasePlayer
 		}
 		// A double roll forgives one kick per roll; laneKickUsed stays set until the lane state
 		// resets.
-		if (rollLanes != 0 && isDoubleLane && !laneKickUsed && (pads & ExtraPadsMask) != 0) {
+		if (rollLanes != 0 && isDoubleLane && !laneKickUsed && (pads & KicksMask) != 0) {
 			laneKickUsed = true;
 			laneOverhitCount = 0u;
 			return;
 		}
 		// Under lefty flip, a chord holding both pad 1 and pad 64 lets stray hits on pads in
 		// leftyForgivenPads go unpunished.
-		if (leftyFlip && (inputBits & PadOne) == PadOne && (inputBits & PadSixtyFour) == PadSixtyFour && pads != 0 && (pads & leftyForgivenPads) != 0u) {
+		if (leftyFlip && (inputBits & RedPadBit) == RedPadBit && (inputBits & GreenCymbalBit) == GreenCymbalBit && pads != 0 && (pads & leftyForgivenPads) != 0u) {
 			return;
 		}
 		ResetLaneState();
@@ -350,11 +350,11 @@ public class DrumsPlayer : BasePlayer
 			return;
 		}
 		// Non-kick notes handled here end any roll; kick notes leave it running.
-		if ((note.Buttons & ExtraPadsMask) == 0) { // not kick notes
+		if ((note.Buttons & KicksMask) == 0) { // not kick notes
 			ResetLaneState();
 		}
 		base.MissNote(note);
-		int stream = BassAudioManager.GetPreviewStreamFlags(BassAudioManager.Instance.GetStemCount(Chart.InstrumentType.Drums), note.IsDrumTom, note.IsDrumCymbal, note.Buttons == PadOneTwentyEight, note.IsDrumSnare);
+		int stream = BassAudioManager.GetPreviewStreamFlags(BassAudioManager.Instance.GetStemCount(Chart.InstrumentType.Drums), note.IsDrumTom, note.IsDrumCymbal, note.Buttons == KickBit, note.IsDrumSnare);
 		if (!isBotActive) {
 			BassAudioManager.Instance.SetStemVolumeLevel(stream, false, -1f);
 		}
