@@ -33,10 +33,10 @@ public class VisibleHitWindow : MonoBehaviour
 
 	private void Update()
 	{
-		cachedTransform.localScale = new Vector3(cachedTransform.localScale.x, player.HitWindowLength * (float)noteSpeed);
+		cachedTransform.localScale = new Vector3(cachedTransform.localScale.x, player.HitWindowLength * noteSpeed);
 		// Placement is the negated sum of audio offset and song start time, scaled by note speed,
 		// so the marker's depth tracks playback timing.
 		float num = -(gameManager.AudioOffsetSeconds + gameManager.SongStartTime);
-		cachedTransform.localPosition = new Vector3(0f, 0f, num * (float)noteSpeed + ZOffset);
+		cachedTransform.localPosition = new Vector3(0f, 0f, num * noteSpeed + ZOffset);
 	}
 }
