@@ -50,7 +50,7 @@ public class BassAudioManager : MonoBehaviour
 
 	public bool HasSeparateStems { get; private set; }
 
-	public void PlaySound(DrumSoundId soundId, short variant = 0)
+	public void PlaySound(SoundEffect soundId, short variant = 0)
 	{
         PlaySoundAtVolume(soundId, variant, GameSettings.DrumSfxVolume.GetFloatPercent);
 	}
@@ -171,7 +171,7 @@ public class BassAudioManager : MonoBehaviour
 		WasPlayingOnFocus = true;
 	}
 
-	public void PlaySound(DrumSoundId soundId)
+	public void PlaySound(SoundEffect soundId)
 	{
 		PlaySoundAtVolume(soundId, 0, GameSettings.SfxVolume.GetFloatPercent);
 	}
@@ -323,7 +323,7 @@ public class BassAudioManager : MonoBehaviour
 		}
 	}
 
-	private void PlaySoundAtVolume(DrumSoundId soundId, short variant = 0, float volume = 100f)
+	private void PlaySoundAtVolume(SoundEffect soundId, short variant = 0, float volume = 100f)
 	{
 		ChannelInfo channel = ChannelRegistry.GetChannel(soundId, variant);
 		int sampleHandle = channel.Handle;

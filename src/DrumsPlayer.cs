@@ -4,23 +4,23 @@ using UnityEngine;
 
 public class DrumsPlayer : BasePlayer
 {
-	public const ushort PadOne = 1;
-	public const ushort PadTwo = 2;
-	public const ushort PadFour = 4;
-	public const ushort PadEight = 8;
-	public const ushort PadSixteen = 16;
-	public const ushort PadThirtyTwo = 32;
-	public const ushort PadSixtyFour = 64;
-	public const ushort PadFiveTwelve = 512;
-	public const ushort PadOneTwentyEight = 128;
-	public const ushort PadTwoFiftySix = 256;
+	public const ushort RedPadBit = 1;
+	public const ushort YellowPadBit = 2;
+	public const ushort BluePadBit = 4;
+	public const ushort GreenPadBit = 8;
+	public const ushort YellowCymbalBit = 16;
+	public const ushort BlueCymbalBit = 32;
+	public const ushort GreenCymbalBit = 64;
+	public const ushort FiveLaneGreenBit = 512;
+	public const ushort KickBit = 128;
+	public const ushort DoubleKickBit = 256;
 	public const ushort TomPadsMask = 14;
 	public const ushort BasePadsMask = 15;
 	public const ushort CymbalPadsMask = 112;
-	public const ushort ExtraPadsMask = 384;
+	public const ushort KicksMask = 384;
 	public const int LowNibbleMask = 15;
 
-	private PadVelocityThresholds padVelocities;
+	private PadVelocities padVelocities;
 
 	private const double FillMinGap = 0.25;
 	private const double FillLookAhead = 10d;
@@ -70,7 +70,7 @@ public class DrumsPlayer : BasePlayer
 	protected override void ProcessNoteHit(ChartNote note) {
 		// Three ordinary, non-kick notes hit while a roll is live end the roll; kick notes never
 		// count toward this.
-		if ((note.Buttons & ExtraPadsMask) == 0 && rollLanes != 0 && (note.Flags & (ChartNote.NoteFlags.DRUMS_LANE | ChartNote.NoteFlags.DRUMS_LANE_DOUBLE)) == 0) {
+		if ((note.Buttons & KicksMask) == 0 && rollLanes != 0 && (note.Flags & (ChartNote.NoteFlags.DRUMS_LANE | ChartNote.NoteFlags.DRUMS_LANE_DOUBLE)) == 0) {
 			nonLaneHitCount++;
 			if (nonLaneHitCount >= 3u) {
 				ResetLaneState();
@@ -101,22 +101,22 @@ public class DrumsPlayer : BasePlayer
 		note.ForcedHopo = true;
 		lastNoteMissed = false;
 		base.ProcessNoteHit(note);
-		ApplyNoteOffset(note, 50);
-		ShowSustainEffect(note);
-		int stream = BassAudioManager.GetDrumStemIndex(BassAudioManager.Instance.GetStemCount(Chart.InstrumentType.Drums), note.IsDrumTom, note.IsDrumCymbal, note.Buttons == PadOneTwentyEight, note.IsDrumSnare);
+		ScoreNote(note, PointsPerNote);
+		ShowHitEffects(note);
+		int stream = BassAudioManager.GetDrumStemIndex(BassAudioManager.Instance.GetStemCount(Chart.InstrumentType.Drums), note.IsDrumTom, note.IsDrumCymbal, note.Buttons == KickBit, note.IsDrumSnare);
 		if (!isBotActive) {
 			BassAudioManager.Instance.SetStemVolumeLevel(stream, true, -1f);
 		}
 	}
 
-	protected void ShowSustainEffect(ChartNote note) {
+	protected void ShowHitEffects(ChartNote note) {
 		if (isLeftyFlipped) {
 			neckController.UpdateNeck(note, true, noteHitAnimations);
 		} else {
 			neckController.UpdateNeck(note, false, noteHitAnimations);
 		}
-		if (note.Buttons == PadOneTwentyEight) {
-			spinAroundConstant.BeginRecover(new Vector3(0f, 0.0225f, 0f), 0.25f);
+		if (note.Buttons == KickBit) {
+			spinAroundConstant.Shake(new Vector3(0f, 0.0225f, 0f), 0.25f);
 		}
 	}
 
@@ -153,14 +153,14 @@ public class DrumsPlayer : BasePlayer
 		}
 		// A double roll forgives one kick per roll; laneKickUsed stays set until the lane state
 		// resets.
-		if (rollLanes != 0 && isDoubleLane && !laneKickUsed && (pads & ExtraPadsMask) != 0) {
+		if (rollLanes != 0 && isDoubleLane && !laneKickUsed && (pads & KicksMask) != 0) {
 			laneKickUsed = true;
 			laneOverhitCount = 0u;
 			return;
 		}
 		// Under lefty flip, a chord holding both pad 1 and pad 64 lets stray hits on pads in
 		// leftyForgivenPads go unpunished.
-		if (leftyFlip && (inputBits & PadOne) == PadOne && (inputBits & PadSixtyFour) == PadSixtyFour && pads != 0 && (pads & leftyForgivenPads) != 0u) {
+		if (leftyFlip && (inputBits & RedPadBit) == RedPadBit && (inputBits & GreenCymbalBit) == GreenCymbalBit && pads != 0 && (pads & leftyForgivenPads) != 0u) {
 			return;
 		}
 		ResetLaneState();
@@ -323,7 +323,7 @@ public class DrumsPlayer : BasePlayer
 		return (float)(-20.0 + (0.0110924369747899 * i - 2.628539e-05 * Math.Pow(i, 2)) * 170.0) / 1000f;
 	}
 
-	public override void HandleNoteInput(ChartNote note) {
+	public override void MissNote(ChartNote note) {
 		if (canActivateStarPower && note.IsDrumActivation) {
 			ProcessNoteHit(note);
 			return;
@@ -350,17 +350,17 @@ public class DrumsPlayer : BasePlayer
 			return;
 		}
 		// Non-kick notes handled here end any roll; kick notes leave it running.
-		if ((note.Buttons & ExtraPadsMask) == 0) { // not kick notes
+		if ((note.Buttons & KicksMask) == 0) { // not kick notes
 			ResetLaneState();
 		}
-		base.HandleNoteInput(note);
-		int stream = BassAudioManager.GetDrumStemIndex(BassAudioManager.Instance.GetStemCount(Chart.InstrumentType.Drums), note.IsDrumTom, note.IsDrumCymbal, note.Buttons == PadOneTwentyEight, note.IsDrumSnare);
+		base.MissNote(note);
+		int stream = BassAudioManager.GetDrumStemIndex(BassAudioManager.Instance.GetStemCount(Chart.InstrumentType.Drums), note.IsDrumTom, note.IsDrumCymbal, note.Buttons == KickBit, note.IsDrumSnare);
 		if (!isBotActive) {
 			BassAudioManager.Instance.SetStemVolumeLevel(stream, false, -1f);
 		}
 	}
 
-	protected override void UpdateThresholdsFromNotes() {
+	protected override void PlayAsBot() {
 		inputBits = 0;
 		if (activeNoteCount == 0) {
 			return;
@@ -388,13 +388,13 @@ public class DrumsPlayer : BasePlayer
 		}
 	}
 
-	protected override void OnSongTimeUpdate(float amount, bool notify) {
+	protected override void AddStarPower(float amount, bool notify) {
 		// Fills are cleared once, at the moment star power crosses half and only while it is not
 		// active, so a fill already too close cannot trigger.
 		if (starPowerAmount < 0.5f && starPowerAmount + amount >= 0.5f && !isStarPowerActive) {
 			UnflagPassedNotes(GameplayState.SongTime);
 		}
-		base.OnSongTimeUpdate(amount, notify);
+		base.AddStarPower(amount, notify);
 	}
 
 	private void RegisterLaneHit(ushort lanes) {
@@ -528,33 +528,33 @@ public class DrumsPlayer : BasePlayer
 		return (int)Math.Round((double)((axis - 0.5f) * 2f * 127f), 0);
 	}
 
-	protected override void ApplyNoteOffset(ChartNote note, int offset = 50) {
+	protected override void ScoreNote(ChartNote note, int points = PointsPerNote) {
 		if (note.HasWhiteOrOpenFret) {
-			// Adds 15 to the offset for a white or open note, then doubles it for a special hit.
+			// Adds 15 to the points for a white or open note, then doubles it for a special hit.
 			// Example: 50 + 15 = 65, or 130 when special.
-			offset += LowNibbleMask;
+			points += LowNibbleMask;
 		}
 		if (note.IsSpecial) {
-			offset *= 2;
+			points *= 2;
 		}
-		base.ApplyNoteOffset(note, offset);
+		base.ScoreNote(note, points);
 	}
 
 	private void PlayFreestyleSounds() {
 		if (!inputEnabled) {
 			return;
 		}
-		PlayFreestylePad(8, DrumSoundId.FreestyleTom3, padVelocities.Lane4Velocity);
-		PlayFreestylePad(2, DrumSoundId.FreestyleTom1, padVelocities.Lane2Velocity);
-		PlayFreestylePad(4, DrumSoundId.FreestyleTom2, padVelocities.Lane3Velocity);
-		PlayFreestylePad(1, DrumSoundId.FreestyleSnare, padVelocities.Lane1Velocity);
-		PlayFreestylePad(64, DrumSoundId.FreestyleCymbal3, padVelocities.Lane7Velocity);
-		PlayFreestylePad(16, DrumSoundId.FreestyleCymbal1, padVelocities.Lane5Velocity);
-		PlayFreestylePad(32, DrumSoundId.FreestyleCymbal2, padVelocities.Lane6Velocity);
-		PlayFreestylePad(128, DrumSoundId.FreestyleKick, padVelocities.Lane8Velocity);
+		PlayFreestylePad(8, SoundEffect.FreestyleTom3, padVelocities.Lane4Velocity);
+		PlayFreestylePad(2, SoundEffect.FreestyleTom1, padVelocities.Lane2Velocity);
+		PlayFreestylePad(4, SoundEffect.FreestyleTom2, padVelocities.Lane3Velocity);
+		PlayFreestylePad(1, SoundEffect.FreestyleSnare, padVelocities.Lane1Velocity);
+		PlayFreestylePad(64, SoundEffect.FreestyleCymbal3, padVelocities.Lane7Velocity);
+		PlayFreestylePad(16, SoundEffect.FreestyleCymbal1, padVelocities.Lane5Velocity);
+		PlayFreestylePad(32, SoundEffect.FreestyleCymbal2, padVelocities.Lane6Velocity);
+		PlayFreestylePad(128, SoundEffect.FreestyleKick, padVelocities.Lane8Velocity);
 	}
 
-	private void PlayFreestylePad(ushort pad, DrumSoundId sound, int velocity) {
+	private void PlayFreestylePad(ushort pad, SoundEffect sound, int velocity) {
 		if ((rawPadHits & pad) == 0) {
 			return;
 		}
@@ -596,7 +596,7 @@ public class DrumsPlayer : BasePlayer
 	/// <summary>
 	/// Latest velocity per pad, -1 meaning "none". Lane8 is the kick.
 	/// </summary>
-	private struct PadVelocityThresholds
+	private struct PadVelocities
 	{
 		public int Lane1Velocity;
 		public int Lane2Velocity;

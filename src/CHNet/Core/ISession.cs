@@ -15,13 +15,13 @@ namespace CHNet.Core
 	{
 		protected readonly MessageRouter MessageRouter = new MessageRouter();
 
-		protected readonly Dictionary<ComponentKind, GameplayBase> components = new Dictionary<ComponentKind, GameplayBase>();
+		protected readonly Dictionary<ComponentKind, SessionComponent> components = new Dictionary<ComponentKind, SessionComponent>();
 
 		private readonly NetworkClient client = new NetworkClient();
 
 		private readonly PacketWriter writer = new PacketWriter();
 
-		private GameplayBase activeComponent;
+		private SessionComponent activeComponent;
 
 		protected ServerInfoMessage serverInfo = new ServerInfoMessage();
 
@@ -51,7 +51,7 @@ namespace CHNet.Core
 		public void Initialize()
 		{
 			RegisterComponents();
-			foreach (GameplayBase component in components.Values)
+			foreach (SessionComponent component in components.Values)
 			{
 				component.Attach();
 			}
@@ -101,12 +101,12 @@ namespace CHNet.Core
 		/// </summary>
 		public int Spectators => serverInfo.Spectators;
 
-		public GameplayBase GetController(ComponentKind kind)
+		public SessionComponent GetController(ComponentKind kind)
 		{
 			return components[kind];
 		}
 
-		public GameplayBase GetActiveComponent()
+		public SessionComponent GetActiveComponent()
 		{
 			return activeComponent;
 		}
@@ -117,7 +117,7 @@ namespace CHNet.Core
 		/// </summary>
 		public bool ActivateComponent(ComponentKind kind)
 		{
-			if (components.TryGetValue(kind, out GameplayBase component))
+			if (components.TryGetValue(kind, out SessionComponent component))
 			{
 				activeComponent = component;
 				component.Initialize();
