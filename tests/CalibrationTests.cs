@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// Job 13: the calibration scene's audio and video passes turn taps along the click track into
+/// The calibration scene's audio and video passes turn taps along the click track into
 /// the offsets, and the statistics behind them.
 /// </summary>
 public class CalibrationTests : DataFolderTests

@@ -87,7 +87,7 @@ public class OnlineTests : DataFolderTests
 		return Row(row).GetChild(child).GetComponent<TextMeshProUGUI>().text;
 	}
 
-	// Job 1: the main menu's Online lists the rooms from the master list with their players and
+	// The main menu's Online lists the rooms from the master list with their players and
 	// lock, sorts them by name (yellow), and the locked room refuses a wrong password, which is told
 	// before the main menu comes back, and takes the right one.
 	[Fact]
@@ -252,7 +252,7 @@ public class OnlineTests : DataFolderTests
 		Assert.True(Until(() => GameObject.Find("OnlineMenu") == null));
 	}
 
-	// Job 3: the game joins a room as a spectator: it gives up its seat while it watches, is
+	// The game joins a room as a spectator: it gives up its seat while it watches, is
 	// counted, and sees a player's part and readiness; leaving gives its seat back.
 	[Fact]
 	public void SpectatorIsCountedAndSeesThePlayers()
@@ -280,7 +280,7 @@ public class OnlineTests : DataFolderTests
 		peer.Stop();
 	}
 
-	// Job 2: the game, host of the room, and Bob play the setlist they asked for. Each sees the
+	// The game, host of the room, and Bob play the setlist they asked for. Each sees the
 	// other's live score and results; the host's start goes on to Bob's song, its red back to the
 	// lobby, and its Escape leaves, which Bob is told.
 	[Fact]

@@ -11,7 +11,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// Job 12: the results screen at the end of a song, its three ways on, the best scores it keeps,
+/// The results screen at the end of a song, its three ways on, the best scores it keeps,
 /// and the screenshot with the score record hidden in its pixels.
 /// </summary>
 public class ResultsTests : DataFolderTests

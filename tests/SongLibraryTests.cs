@@ -11,7 +11,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 3, 4 and the song settings: choosing song folders, scanning them into the library, saving
+/// Choosing song folders, scanning them into the library, and the song settings, which save
 /// a song's metadata. Each test makes its own song tree and data folder.
 /// </summary>
 public class SongLibraryTests : DataFolderTests
@@ -98,7 +98,7 @@ public class SongLibraryTests : DataFolderTests
 		WaitForScan();
 	}
 
-	// Job 2 from the start: Settings, General, Song Paths opens the panel, whose buttons the input lines
+	// From the start: Settings, General, Song Paths opens the panel, whose buttons the input lines
 	// click: two folders are added through the picker, a cancelled picker adds none, one is removed.
 	[Fact]
 	public void ChooseSongFolders_AddTwoThroughThePickerAndRemoveOne()
