@@ -16,26 +16,6 @@ public class TipLanguage : MonoBehaviour
     private Text textComponent;
 
     /// <summary>
-    /// Runs straight through with no wait: it translates on the current frame whether or not the
-    /// language manager reports itself ready.
-    /// </summary>
-    private IEnumerator ApplyTranslationImmediately()
-    {
-        if (textComponent == null)
-        {
-            textComponent = GetComponent<Text>();
-        }
-        // Captures the key only while it is blank, so later passes translate the original text
-        // rather than text that has already been translated.
-        if (string.IsNullOrWhiteSpace(OriginalText))
-        {
-            OriginalText = textComponent.text;
-        }
-
-        textComponent.text = LanguageManager.Instance.Translate(OriginalText);
-        yield break;
-    }
-    /// <summary>
     /// Translates at once when the manager exists and is ready. Otherwise it starts a coroutine
     /// that applies the translation once both conditions hold.
     /// </summary>
@@ -58,20 +38,6 @@ public class TipLanguage : MonoBehaviour
         {
             StartCoroutine(WaitForInstanceAndTranslatedText());
         }
-    }
-    private IEnumerator ApplyFallbackImmediately()
-    {
-        if (textComponent == null)
-        {
-            textComponent = GetComponent<Text>();
-        }
-        if (string.IsNullOrWhiteSpace(OriginalText))
-        {
-            OriginalText = textComponent.text;
-        }
-
-        textComponent.text = LanguageManager.Instance.Translate(OriginalText);
-        yield break;
     }
     /// <summary>
     /// Same flow as UpdateTextFromInstance, but it reads the manager through GetInstance and gets
